@@ -1,0 +1,7 @@
+namespace BrateFen.Droid
+{
+	public class FaqResponse : Java.Lang.Object
+	{
+		public string ResponseText { get; set; }
+	}
+}

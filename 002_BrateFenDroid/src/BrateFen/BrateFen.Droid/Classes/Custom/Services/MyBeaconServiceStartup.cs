@@ -1,0 +1,3 @@
+namespace BrateFen.Droid
+{
+}

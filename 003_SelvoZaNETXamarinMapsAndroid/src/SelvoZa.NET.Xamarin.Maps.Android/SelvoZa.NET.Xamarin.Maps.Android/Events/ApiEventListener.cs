@@ -1,0 +1,9 @@
+using LabsFollowXamarin;
+
+namespace LabsFollowXamarin.events
+{
+    public interface ApiEventListener
+    {
+        void onApiEvent(ApiEvent e);
+    }
+}

@@ -1,0 +1,9 @@
+using LabsFollowXamarin;
+
+namespace LabsFollowXamarin.events
+{
+    public interface ILocationEventListener
+    {
+        void onLocationEvent(LocationEvent e);
+    }
+}

@@ -1,0 +1,10 @@
+using LabsFollowXamarin;
+
+namespace LabsFollowXamarin.events
+{
+    public interface IPositionUpdateListener
+    {
+        void OnPositionUpdate(PositionUpdate e);
+    }
+
+}

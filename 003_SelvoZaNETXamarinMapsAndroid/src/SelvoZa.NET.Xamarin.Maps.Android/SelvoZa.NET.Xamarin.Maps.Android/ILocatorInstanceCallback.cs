@@ -1,0 +1,9 @@
+namespace LabsFollowXamarin
+{ 
+    public interface ILocatorInstanceCallback
+    {
+        void onLocatorInstanceReady ();
+        void onInstancingError(InstancingError error);
+    }
+
+}

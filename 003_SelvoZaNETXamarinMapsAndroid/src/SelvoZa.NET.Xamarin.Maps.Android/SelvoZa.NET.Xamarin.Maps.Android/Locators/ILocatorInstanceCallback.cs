@@ -1,0 +1,9 @@
+namespace LabsFollowXamarin.Locators
+{
+    public interface ILocatorInstanceCallback
+    {
+        void OnLocatorInstanceReady ();
+        void OnInstancingError(InstancingError error);
+    }
+
+}

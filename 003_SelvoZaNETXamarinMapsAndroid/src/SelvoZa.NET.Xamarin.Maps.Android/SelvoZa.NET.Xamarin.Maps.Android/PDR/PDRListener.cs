@@ -1,0 +1,10 @@
+using LabsFollowXamarin;
+
+namespace LabsFollowXamarin.pdr
+{
+    interface PDRListener
+    {
+        void receivePDR();
+
+    }
+}

@@ -1,0 +1,9 @@
+using LabsFollowXamarin;
+
+namespace LabsFollowXamarin.pdr
+{
+    public interface StabilizedSensorReceiver
+    {
+        void onSensorDataUpdate();
+    }
+}

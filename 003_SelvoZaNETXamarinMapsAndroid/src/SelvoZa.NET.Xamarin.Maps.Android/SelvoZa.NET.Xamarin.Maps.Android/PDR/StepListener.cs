@@ -1,0 +1,9 @@
+using LabsFollowXamarin;
+
+namespace LabsFollowXamarin.pdr
+{
+    interface StepListener
+    {
+        void step(long timeNs);
+    }
+}

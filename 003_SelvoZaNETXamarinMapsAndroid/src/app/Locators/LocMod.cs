@@ -1,0 +1,11 @@
+using Org.Json;
+using Object = Java.Lang.Object;
+
+namespace LabsFollowXamarin{
+    public interface ILocMod {
+        bool is_available();
+        bool activate();
+        void Deactivate();
+        LabsFollowXamarin.Locators.LFLocation getLastPosition();
+    }
+}
