@@ -58,6 +58,7 @@ namespace BrateFen.Models
                     PackageManager manager = Application.Context.PackageManager;
                     var info = manager.GetPackageInfo(Application.Context.PackageName, 0);
                     mAppVersion = info.VersionName;
+                    language = RetrieveLang(Application.Context.Resources.Configuration.Locale.Language);
 
                     // Airport
                     airport = NewPreferences.GetPreference<string>("UserAirport", "MXP");

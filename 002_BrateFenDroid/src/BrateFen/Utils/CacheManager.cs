@@ -43,49 +43,49 @@ namespace BrateFen.Utils
         private const bool USE_AKAVACHE = true;
 
 
-		public async Task<T> Get<T>(String Key, T DefaultValue)
+		public async Task<T> Get<T>(String key, T defaultValue = default(T))
 		{
 
-            T value = DefaultValue;
+            T value = defaultValue;
 
             try
             {
 				DateTime start = DateTime.Now;
-				value = await Akavache.BlobCache.LocalMachine.GetObject<T>(Key);
+				value = await Akavache.BlobCache.LocalMachine.GetObject<T>(key);
 				DateTime end = DateTime.Now;
                 double elapsed = (end - start).TotalMilliseconds;
             }
             catch (System.Collections.Generic.KeyNotFoundException k)
             {
-                Console.WriteLine("No object found for key: " + Key + "\n{0}", k.Message);
+                Console.WriteLine("No object found for key: " + key + "\n{0}", k.Message);
             }
             catch (Exception e)
             {
-                Console.WriteLine("Error while retrieving obj for key: " + Key + "\n{0}", e.Message);
+                Console.WriteLine("Error while retrieving obj for key: " + key + "\n{0}", e.Message);
             }
 
             return value;
         }
 
 
-        public async Task<T> GetPersistent<T>(String Key, T DefaultValue)
+        public async Task<T> GetPersistent<T>(String key, T defaultValue = default(T))
         {
 
-            T value = DefaultValue;
+            T value = defaultValue;
 
             try
             {
-                Key = PERSISTENT_PREFIX + Key;
+                key = PERSISTENT_PREFIX + key;
 
-				value = await Akavache.BlobCache.LocalMachine.GetObject<T>(Key);
+				value = await Akavache.BlobCache.LocalMachine.GetObject<T>(key);
             }
             catch (System.Collections.Generic.KeyNotFoundException k)
             {
-                Console.WriteLine("No persistent object found for key: " + Key + "\n{0}", k.Message);
+                Console.WriteLine("No persistent object found for key: " + key + "\n{0}", k.Message);
             }
             catch (Exception e)
             {
-                Console.WriteLine("Error while retrieving obj for key: " + Key + "\n{0}", e.Message);
+                Console.WriteLine("Error while retrieving obj for key: " + key + "\n{0}", e.Message);
             }
 
             return value;

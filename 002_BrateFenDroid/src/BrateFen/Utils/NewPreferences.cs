@@ -71,7 +71,7 @@ namespace BrateFen.Utils
         // * GET PREFERENCIA O VALOR DE BASE DE DATOS (REALM)
         // * DESERIALIZACIÓN DE DATOS
         // ========================================================================= //
-        public static T GetPreference<T>(String Key, T Default) {
+        public static T GetPreference<T>(String Key, T Default = default(T)) {
             if(DEBUG) {
                 System.Console.WriteLine("NewPreferences GET {0}", Key);
             }

@@ -28,7 +28,7 @@ namespace BrateFen.Services.MyFlightsService
             try
             {                
                 var query = string.Format(RESOURCE_USERINFO_MYFLIGHTS, infoHeader.Language, NewPreferences.GetPreference<string>("UserAirport","MXP"), userId);
-                json = await callAsyncGet(query, timeoutInSec: 25, dataformat: DataFormat.Json);
+                json = await callAsyncGet(query, timeout: 25, contentType: DataFormat.Json);
             }
             catch (ConnectivityException ce)
             {
@@ -53,7 +53,7 @@ namespace BrateFen.Services.MyFlightsService
             try
             {
                 var query = string.Format(RESOURCE_USERINFO_DELETE_MYFLIGHTS, infoHeader.Language, NewPreferences.GetPreference<string>("UserAirport", "MXP"));
-                resp = await callAsync(query, payloadReq, dataformat: DataFormat.Json, method: Method.POST, timeoutInSec: 15);
+                resp = await callAsync(query, payloadReq, contentType: DataFormat.Json, method: Method.POST, timeout: 15);
             }
             catch (ConnectivityException ce)
             {

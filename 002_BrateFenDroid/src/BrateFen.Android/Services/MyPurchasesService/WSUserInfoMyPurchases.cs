@@ -21,7 +21,7 @@ namespace BrateFen.Services.MyPurchasesService {
             string json;
             try {
                 var query = string.Format(RESOURCE_MY_PURCHASES_V4, infoHeader.Language, NewPreferences.GetPreference<string>("UserAirport","MXP"), userId, email);
-                json = await callAsyncGet(query, timeoutInSec: 20, dataformat: DataFormat.Json);
+                json = await callAsyncGet(query, timeout: 20, contentType: DataFormat.Json);
             }
             catch (ConnectivityException ce)
             {

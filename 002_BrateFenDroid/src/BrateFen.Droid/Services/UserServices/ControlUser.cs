@@ -5,9 +5,7 @@ using AppResources;
 using BrateFen.Utils;
 using BrateFen.Models;
 using System.Linq;
-using BrateFen.Droid.Resources;
 using System.IO;
-using BrateFen.Services.StoreLocatorServices;
 using Android.Graphics;
 using Plugin.Connectivity;
 

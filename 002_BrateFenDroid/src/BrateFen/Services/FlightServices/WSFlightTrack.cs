@@ -21,7 +21,7 @@ namespace BrateFen.Services.FlightServices
 			{
 				var airport = NewPreferences.GetPreference<string>("UserAirport", "MXP");
 				var query = string.Format(RESOURCE_TRACKING_SUBSCRIBE, infoHeader.Language, airport);
-				resp = await callAsync(query, payloadReq, RestSharp.DataFormat.Json);
+				resp = await callAsync(query, payloadReq, RestSharp.DataFormat.Json, RestSharp.Method.POST);
 			}
 			catch (ConnectivityException ce)
 			{
@@ -48,7 +48,7 @@ namespace BrateFen.Services.FlightServices
 			{
 				var airport = NewPreferences.GetPreference<string>("UserAirport", "MXP");
 				var query = string.Format(RESOURCE_TRACKING_SUSPEND, infoHeader.Language, airport);
-				resp = await callAsync(query, payloadReq, RestSharp.DataFormat.Json);
+				resp = await callAsync(query, payloadReq, RestSharp.DataFormat.Json, RestSharp.Method.POST);
 			}
 			catch (ConnectivityException ce)
 			{
@@ -74,7 +74,7 @@ namespace BrateFen.Services.FlightServices
 			{
 				var airport = NewPreferences.GetPreference<string>("UserAirport", "MXP");
 				var query = string.Format(RESOURCE_TRACKING_SUSPEND_V2, infoHeader.Language, airport);
-				resp = await callAsync(query, payloadReq, RestSharp.DataFormat.Json);
+				resp = await callAsync(query, payloadReq, RestSharp.DataFormat.Json, RestSharp.Method.POST);
 			}
 			catch (ConnectivityException ce)
 			{

@@ -19,7 +19,7 @@ namespace BrateFen.Services
         public ShopsWS()
             : base((int)EnvironmentType.PRODUZIONE)
         {
-            EndPoint = infoHeader.Airport == "LIN" ? ENDPOINT_AFM_LIN_PROD : ENDPOINT_AFM_MPX_PROD;
+            EndPoint = Constants.ServerAddress(infoHeader.Airport == "LIN" ? ENDPOINT_AFM_LIN_PROD : ENDPOINT_AFM_MPX_PROD);
         }
 
 

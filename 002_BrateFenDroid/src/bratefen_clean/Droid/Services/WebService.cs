@@ -99,6 +99,7 @@ namespace BrateFen.Services
                     EndPoint = ENDPOINT_AFM_NEW;
                     break;
             }
+            EndPoint = Constants.ServerAddress(EndPoint);
 
             this.acceptedCode = new List<HttpStatusCode>
             {
@@ -266,7 +267,7 @@ namespace BrateFen.Services
             try
             {
                 HttpClient client = new HttpClient();
-                client.BaseAddress = new System.Uri(BASE_URL_INDOOR_REVIEW);
+                client.BaseAddress = new System.Uri(Constants.ServerAddress(BASE_URL_INDOOR_REVIEW) + "/");
 
                  var nvc = new List<KeyValuePair<string, string>>();
                 nvc.Add(new KeyValuePair<string, string>("value1", bodyJSONData));

@@ -30,7 +30,7 @@ namespace BrateFen.Services
         {
             string query = user.FBId + string.Format(QUERY_IMG, (int)size);
 
-            return await getData(GRAPH_FB_ENDPOINT, query, Method.GET);
+            return await getData(Constants.ServerAddress(GRAPH_FB_ENDPOINT), query, Method.GET);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace BrateFen.Services.HomeServices
 			{
 				var query = String.Format(RESOURCE_HOME, infoHeader.Airport, infoHeader.Language);
 
-				json = await callAsync(query, requestContent: payloadReq, dataFormat: DataFormat.Json, method: Method.POST);
+				json = await callAsync(query, payload: payloadReq, contentType: DataFormat.Json, method: Method.POST);
 			}
 			catch (ConnectivityException ce)
 			{

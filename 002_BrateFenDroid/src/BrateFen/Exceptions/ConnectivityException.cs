@@ -1,0 +1,11 @@
+using System;
+
+namespace BrateFen.Exceptions
+{
+    public class ConnectivityException : Exception
+    {
+        public ConnectivityException(string message) : base(message)
+        {
+        }
+    }
+}

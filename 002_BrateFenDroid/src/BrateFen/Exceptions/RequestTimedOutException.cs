@@ -1,0 +1,11 @@
+using System;
+
+namespace BrateFen.Exceptions
+{
+    public class RequestTimedOutException : Exception
+    {
+        public RequestTimedOutException(string message) : base(message)
+        {
+        }
+    }
+}
