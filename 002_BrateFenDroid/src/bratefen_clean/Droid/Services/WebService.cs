@@ -228,7 +228,7 @@ namespace BrateFen.Services
         // Warning:: questa verifica controlla solo che la stringa sia un JSON, non prospetta qualsiasi errore dovuto alla media typed String.
         private static bool IsValidJSON(IRestResponse response)
         {
-            if (!response.ContentType.Equals("application/json;charset=UTF-8"))
+            if (!response.ContentType.Replace(" ", "").Equals("application/json;charset=UTF-8"))
                 return false;
 
             try
