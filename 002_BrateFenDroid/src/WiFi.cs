@@ -15,7 +15,7 @@ namespace BrateFen
     public class WiFi
 	{
     
-        private static string URL_AIRPORTWIFI = "airport-wifi.example";
+        private static string URL_AIRPORTWIFI = Constants.ServerAddress("http://airport-wifi.example");
         private static string WiFi_SSID1 = "AIRPORT FREE WIFI";
 
         private static string UDID = "";

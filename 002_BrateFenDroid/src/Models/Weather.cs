@@ -45,7 +45,7 @@ namespace BrateFen.Models
                 }
 
                 Uri uri = new Uri(this.ImageUrl);
-                RestClient client = new RestClient(uri.Scheme + "://" + uri.Host);
+                RestClient client = new RestClient(uri.GetLeftPart(UriPartial.Authority));
 
                 RestRequest request = new RestRequest(uri.AbsolutePath, RestSharp.Method.GET);
 
