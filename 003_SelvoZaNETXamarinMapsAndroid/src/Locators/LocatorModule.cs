@@ -27,7 +27,7 @@ namespace LabsFollowXamarin.Locators {
 
         public override bool activate() {
             try {
-                bool act = activate();
+                bool act = is_available();
                 failstate = null;
                 return act;
             } catch (System.Exception e) {

@@ -17,7 +17,7 @@ using Object = Java.Lang.Object;
 
 using LabsFollowXamarin.events;
 using static LabsFollowXamarin.Locators.LocModFactory;
-using static LabsFollowXamarin.Locators.AbstractLocatorModule;
+using static LabsFollowXamarin.AbstractLocatorModule;
 using Math = Java.Lang.Math;
 
 
@@ -77,11 +77,11 @@ namespace LabsFollowXamarin.Locators {
             return 99;
         }
 
-        protected void applyOverride(OVERRIDES param, object value) {
+        public override void ApplyOverride(OVERRIDES param, object value) {
             switch(param) {
-                case OVERRIDES.SCANNING:
+                case OVERRIDES.OVERRIDE_BLETIMINGS:
                     if (value != null) {
-                        Tuple<long, long> o = (Tuple<long,long>)value;
+                        Tuple<long?, long?> o = (Tuple<long?,long?>)value;
                         time_scan = o.Item1;
                         time_wait = o.Item2;
                     } else {
@@ -168,6 +168,10 @@ namespace LabsFollowXamarin.Locators {
 
         long getTimingWait() {
             return (time_wait != null) ? ((long)time_wait) : TIME_WAIT_MILLIS;
+        }
+
+        public override bool is_available() {
+            return badapt != null && badapt.IsEnabled;
         }
 
         public override bool activate() {

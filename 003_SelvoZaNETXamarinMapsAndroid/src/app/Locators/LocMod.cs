@@ -6,6 +6,6 @@ namespace LabsFollowXamarin{
         bool is_available();
         bool activate();
         void Deactivate();
-        LabsFollowXamarin.Locators.LFLocation getLastPosition();
+        LabsFollowXamarin.LFLocation getLastPosition();
     }
 }

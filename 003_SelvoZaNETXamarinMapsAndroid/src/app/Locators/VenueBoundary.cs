@@ -25,7 +25,7 @@ namespace LabsFollowXamarin.Locators {
             try {
                 MapPoint pp = new MapPoint(lon, lat, SR);
                 LFLog.D("LOC/BOUNDS", "bound {0} comparing {1},{2} w poly {3}", fenceid, lon, lat, poly);
-                return true;
+                return GeometryEngine.Contains(poly, pp);
             } catch (System.Exception e) {
                 Console.WriteLine(e);
             }

@@ -52,22 +52,22 @@ namespace LabsFollowXamarin
                     LFLog.D("LOCATOR/NETWORK", "FENCES: {0}", data.ToString());
                     locator.UpdateFences(data);
                     locator.SaveFencesData(data);
-                    callback.OnLocatorInstanceReady();
+                    callback.onLocatorInstanceReady();
                 }
                 else
                 {
-                    callback.OnInstancingError(InstancingError.NO_VENUE_DATA);
+                    callback.onInstancingError(InstancingError.NO_VENUE_DATA);
                 }
             }
 
             public void HandleDataError(int statuscode, string message)
             {
-                callback.OnInstancingError(InstancingError.INVALID_RESPONSE);
+                callback.onInstancingError(InstancingError.INVALID_RESPONSE);
             }
 
             public void HandleNetworkError(string url, System.Exception ex)
             {
-                callback.OnInstancingError(InstancingError.CONNECTION_ERROR);
+                callback.onInstancingError(InstancingError.CONNECTION_ERROR);
             }
         }
 
@@ -146,7 +146,7 @@ namespace LabsFollowXamarin
             this.appkey = appkey;
             this.clientid = GetSetClientKey();
 
-            this.sdkversionid = context.Resources.GetString(Resource.String.labsfollow_sdkversionid);
+            this.sdkversionid = context.Resources.GetString(BrateFen.Droid.Resource.String.labsfollow_sdkversionid);
 
             this.connector = new LocatorConnector(this.serviceurl, this.appkey, this.clientid, sdkversionid);
             this.locfactory = LocModFactory.getInstance();
@@ -809,7 +809,7 @@ namespace LabsFollowXamarin
             }
             else
             {
-                callback.OnLocatorInstanceReady();
+                callback.onLocatorInstanceReady();
             }
         }
 
@@ -826,7 +826,7 @@ namespace LabsFollowXamarin
         {
             if (this.pdr.IsRunning() && this.latest != null)
             {
-                long elapsed = this.pdr.getSince(this.time_latest);
+                PositionDelta elapsed = this.pdr.getSince(this.time_latest);
                 LFLiveLocation live = new LFLiveLocation(this.latest, elapsed);
                 return live;
             }

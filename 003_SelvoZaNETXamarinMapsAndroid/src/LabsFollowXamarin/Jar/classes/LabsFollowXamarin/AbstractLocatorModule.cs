@@ -32,7 +32,7 @@ namespace LabsFollowXamarin
       AddBoundary(geofence.poly, geofence.fenceid);
     }
 
-    public void ApplyOverride(OVERRIDES param, object value)
+    public virtual void ApplyOverride(OVERRIDES param, object value)
     {
 
     }

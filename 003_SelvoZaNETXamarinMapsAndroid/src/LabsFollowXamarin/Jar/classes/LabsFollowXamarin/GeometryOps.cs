@@ -53,8 +53,8 @@ namespace LabsFollowXamarin
       string[] stringArray = stringToParse.Trim().Trim(charsToTrim).Split(" ");
       if (stringArray.Length == 2)
       {
-        double lon = double.Parse(stringArray[1]);
-        double lat = double.Parse(stringArray[0]);
+        double lon = double.Parse(stringArray[0], System.Globalization.CultureInfo.InvariantCulture);
+        double lat = double.Parse(stringArray[1], System.Globalization.CultureInfo.InvariantCulture);
         return new MapPoint(lon, lat, SR);
       }
       return null;

@@ -58,6 +58,10 @@ namespace LabsFollowXamarin
 			tolerance = location.Accuracy;
     }
 
+    public LFLocation(Location location, string venue) : this(location, venue, null)
+    {
+    }
+
     public override string ToString() {
       var res = $"{Lon:###.#####}E,{Lat:###.#####}N";
       if (Venue != null) {

@@ -1,0 +1,7 @@
+// Stand-in for Mono.Android's Android.App: the application (a plain Context).
+namespace Android.App
+{
+    public class Application : Android.Content.Context
+    {
+    }
+}

@@ -1,0 +1,59 @@
+// Stand-in for Mono.Android's Android.Content.Res: Resources reads the text of a string id from the app's values/*.xml.
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Xml.Linq;
+
+namespace Android.Content.Res
+{
+    public class Resources : Java.Lang.Object
+    {
+        // The app's Resources folder (holding values/strings.xml); the Device points it at the app's own.
+        public static string Folder { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
+
+        public string GetString(int id)
+        {
+            string name = NameOf("String", id);
+            string values = Path.Combine(Folder, "values");
+            if (name != null && Directory.Exists(values))
+            {
+                foreach (string file in Directory.GetFiles(values, "*.xml"))
+                {
+                    XElement found = XDocument.Load(file).Root.Elements("string").FirstOrDefault(e => (string)e.Attribute("name") == name);
+                    if (found != null)
+                        return found.Value;
+                }
+            }
+            throw new Java.Lang.RuntimeException("String resource ID #0x" + id.ToString("x") + " not found");
+        }
+
+        // The field name of an id in the app's Resource class (Resource.String, Resource.Id, ...).
+        static string NameOf(string kind, int id)
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type[] types;
+                try
+                {
+                    types = assembly.GetTypes();
+                }
+                catch (ReflectionTypeLoadException e)
+                {
+                    types = e.Types.Where(t => t != null).ToArray();
+                }
+                foreach (Type type in types)
+                {
+                    if (type.Name != kind || type.DeclaringType == null || type.DeclaringType.Name != "Resource")
+                        continue;
+                    foreach (FieldInfo field in type.GetFields(BindingFlags.Public | BindingFlags.Static))
+                    {
+                        if (field.FieldType == typeof(int) && (int)field.GetValue(null) == id)
+                            return field.Name;
+                    }
+                }
+            }
+            return null;
+        }
+    }
+}

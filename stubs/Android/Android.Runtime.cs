@@ -1,0 +1,10 @@
+// Stand-in for Mono.Android's Android.Runtime: the marker attribute of binding-generated enum parameters.
+using System;
+
+namespace Android.Runtime
+{
+    [AttributeUsage(AttributeTargets.Parameter | AttributeTargets.ReturnValue)]
+    public sealed class GeneratedEnumAttribute : Attribute
+    {
+    }
+}
