@@ -3,5 +3,6 @@ namespace Android.App
 {
     public class Application : Android.Content.Context
     {
+        public static Android.Content.Context Context { get; set; } = new Application();
     }
 }

@@ -5,4 +5,17 @@ namespace Android.Content.PM
     {
         Granted = 0
     }
+
+    public class PackageInfo : Java.Lang.Object
+    {
+        public string VersionName { get; set; }
+    }
+
+    public class PackageManager : Java.Lang.Object
+    {
+        public PackageInfo GetPackageInfo(string packageName, int flags)
+        {
+            return new PackageInfo { VersionName = "1.0" };
+        }
+    }
 }

@@ -7,8 +7,15 @@ using System.Xml.Linq;
 
 namespace Android.Content.Res
 {
+    public class Configuration : Java.Lang.Object
+    {
+        public Java.Util.Locale Locale => Java.Util.Locale.Default;
+    }
+
     public class Resources : Java.Lang.Object
     {
+        public Configuration Configuration { get; } = new Configuration();
+
         // The app's Resources folder (holding values/strings.xml); the Device points it at the app's own.
         public static string Folder { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 

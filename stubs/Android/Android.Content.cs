@@ -23,7 +23,11 @@ namespace Android.Content
         public const string SensorService = "sensor";
 
         // The phone's data folder, under which files, cache and shared preferences are kept (the Device sets it).
-        public static string DataFolder { get; set; } = Path.Combine(Path.GetTempPath(), "bratefen-device");
+        public static string DataFolder
+        {
+            get { return Stubs.DeviceStorage.Folder; }
+            set { Stubs.DeviceStorage.Folder = value; }
+        }
 
         static readonly Dictionary<string, Java.Lang.Object> services = new Dictionary<string, Java.Lang.Object>();
         static readonly List<KeyValuePair<BroadcastReceiver, IntentFilter>> receivers = new List<KeyValuePair<BroadcastReceiver, IntentFilter>>();
@@ -31,6 +35,10 @@ namespace Android.Content
         static readonly ContentResolver contentResolver = new ContentResolver();
 
         public virtual Android.Content.Res.Resources Resources => resources;
+
+        public virtual string PackageName => "com.bratefen.droid";
+
+        public virtual Android.Content.PM.PackageManager PackageManager { get; } = new Android.Content.PM.PackageManager();
 
         public virtual ContentResolver ContentResolver => contentResolver;
 

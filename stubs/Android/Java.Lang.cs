@@ -1,8 +1,9 @@
 // Stand-in for Mono.Android's Java.Lang: the plain base object, the Java exception family, Number/Long and Math.
 namespace Java.Lang
 {
-    public class Object
+    public class Object : System.IDisposable
     {
+        public void Dispose() { }
     }
 
     public class Throwable : System.Exception

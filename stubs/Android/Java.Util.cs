@@ -60,4 +60,13 @@ namespace Java.Util
             return DateTimeOffset.FromUnixTimeMilliseconds(TimeInMillis).ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss.fff zzz");
         }
     }
+
+    public class Locale : Java.Lang.Object
+    {
+        public Locale(string language) { Language = language; }
+
+        public string Language { get; private set; }
+
+        public static Locale Default { get; set; } = new Locale(System.Globalization.CultureInfo.CurrentUICulture.TwoLetterISOLanguageName);
+    }
 }
