@@ -35,8 +35,30 @@ namespace Android.Content.Res
             throw new Java.Lang.RuntimeException("String resource ID #0x" + id.ToString("x") + " not found");
         }
 
+        // The value of a name in the app's Resource class (Resource.Id, Resource.Layout, ...), or 0.
+        internal static int IdOf(string kind, string name)
+        {
+            foreach (Type type in ResourceTypes(kind))
+            {
+                FieldInfo field = type.GetField(name, BindingFlags.Public | BindingFlags.Static);
+                if (field != null && field.FieldType == typeof(int))
+                    return (int)field.GetValue(null);
+            }
+            return 0;
+        }
+
+        static System.Collections.Generic.IEnumerable<Type> ResourceTypes(string kind)
+        {
+            foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                Type resource = assembly.IsDynamic ? null : assembly.GetType(assembly.GetName().Name + ".Resource");
+                Type nested = resource?.GetNestedType(kind);
+                if (nested != null) yield return nested;
+            }
+        }
+
         // The field name of an id in the app's Resource class (Resource.String, Resource.Id, ...).
-        static string NameOf(string kind, int id)
+        internal static string NameOf(string kind, int id)
         {
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {

@@ -91,9 +91,37 @@ namespace Android.Content
         }
     }
 
+    [Flags]
+    public enum ActivityFlags
+    {
+        NewTask = 0x10000000,
+        ClearTop = 0x04000000,
+        SingleTop = 0x20000000,
+        ClearTask = 0x00008000,
+        NoHistory = 0x40000000,
+        NoAnimation = 0x00010000,
+        ReorderToFront = 0x00020000,
+        GrantReadUriPermission = 1
+    }
+
+    // An intent names an app class (Component) or an action for another app; extras are typed values.
     public class Intent : Java.Lang.Object
     {
-        readonly Dictionary<string, object> extras = new Dictionary<string, object>();
+        public const string ActionView = "android.intent.action.VIEW";
+        public const string ActionDial = "android.intent.action.DIAL";
+        public const string ActionCall = "android.intent.action.CALL";
+        public const string ActionSend = "android.intent.action.SEND";
+        public const string ActionSendto = "android.intent.action.SENDTO";
+        public const string ActionInsert = "android.intent.action.INSERT";
+        public const string ActionMain = "android.intent.action.MAIN";
+        public const string ActionEdit = "android.intent.action.EDIT";
+        public const string CategoryLauncher = "android.intent.category.LAUNCHER";
+        public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
+        public const string ExtraEmail = "android.intent.extra.EMAIL";
+        public const string ExtraSubject = "android.intent.extra.SUBJECT";
+        public const string ExtraText = "android.intent.extra.TEXT";
+
+        Android.OS.Bundle extras = new Android.OS.Bundle();
 
         public Intent() { }
 
@@ -102,24 +130,88 @@ namespace Android.Content
             Action = action;
         }
 
+        public Intent(string action, Android.Net.Uri uri)
+        {
+            Action = action;
+            Data = uri;
+        }
+
+        public Intent(Context context, Type type)
+        {
+            Component = type;
+        }
+
+        public Intent(Intent other)
+        {
+            Action = other.Action;
+            Component = other.Component;
+            Data = other.Data;
+            Flags = other.Flags;
+            extras = new Android.OS.Bundle(other.extras);
+        }
+
         public string Action { get; set; }
+        public Type Component { get; set; }
+        public Android.Net.Uri Data { get; set; }
+        public string Type { get; set; }
+        public ActivityFlags Flags { get; set; }
+        public List<string> Categories { get; } = new List<string>();
+        public string Package { get; set; }
 
-        public Intent PutExtra(string name, int value)
-        {
-            extras[name] = value;
-            return this;
-        }
+        public Android.OS.Bundle Extras => extras.IsEmpty ? null : extras;
 
-        public int GetIntExtra(string name, int defaultValue)
-        {
-            object value;
-            return extras.TryGetValue(name, out value) && value is int ? (int)value : defaultValue;
-        }
+        public Intent SetAction(string action) { Action = action; return this; }
+        public Intent SetData(Android.Net.Uri data) { Data = data; return this; }
+        public Intent SetType(string type) { Type = type; return this; }
+        public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
+        public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
+        public Intent AddCategory(string category) { Categories.Add(category); return this; }
+        public Intent SetPackage(string package) { Package = package; return this; }
+        public Intent SetClass(Context context, Type type) { Component = type; return this; }
+
+        public Intent PutExtra(string name, int value) { extras.Put(name, value); return this; }
+        public Intent PutExtra(string name, long value) { extras.Put(name, value); return this; }
+        public Intent PutExtra(string name, double value) { extras.Put(name, value); return this; }
+        public Intent PutExtra(string name, bool value) { extras.Put(name, value); return this; }
+        public Intent PutExtra(string name, string value) { extras.Put(name, value); return this; }
+        public Intent PutExtra(string name, string[] value) { extras.Put(name, value); return this; }
+        public Intent PutExtra(string name, byte[] value) { extras.Put(name, value); return this; }
+        public Intent PutExtra(string name, Android.OS.Bundle value) { extras.Put(name, value); return this; }
+        public Intent PutExtra(string name, Java.IO.ISerializable value) { extras.Put(name, value); return this; }
+        public Intent PutExtra(string name, Android.OS.IParcelable value) { extras.Put(name, value); return this; }
+        public Intent PutExtras(Android.OS.Bundle bundle) { if (bundle != null) extras.PutAll(bundle); return this; }
+        public Intent PutStringArrayListExtra(string name, IList<string> value) { extras.Put(name, value); return this; }
+
+        public bool HasExtra(string name) { return extras.ContainsKey(name); }
+        public string GetStringExtra(string name) { return extras.GetString(name); }
+        public int GetIntExtra(string name, int defaultValue) { return extras.GetInt(name, defaultValue); }
+        public long GetLongExtra(string name, long defaultValue) { return extras.GetLong(name, defaultValue); }
+        public double GetDoubleExtra(string name, double defaultValue) { return extras.GetDouble(name, defaultValue); }
+        public bool GetBooleanExtra(string name, bool defaultValue) { return extras.GetBoolean(name, defaultValue); }
+        public string[] GetStringArrayExtra(string name) { return extras.GetStringArray(name); }
+        public IList<string> GetStringArrayListExtra(string name) { return extras.GetStringArrayList(name); }
+        public byte[] GetByteArrayExtra(string name) { return extras.GetByteArray(name); }
+        public Android.OS.Bundle GetBundleExtra(string name) { return extras.GetBundle(name); }
+        public Java.IO.ISerializable GetSerializableExtra(string name) { return extras.GetSerializable(name); }
+        public T GetParcelableExtra<T>(string name) where T : class { return extras.GetParcelable<T>(name); }
+
+        public static Intent CreateChooser(Intent target, string title) { return target; }
+
+        public ComponentName ResolveActivity(Android.Content.PM.PackageManager pm) { return new ComponentName(Package ?? "", Action ?? ""); }
 
         public override string ToString()
         {
-            return "Intent { act=" + Action + " }";
+            return "Intent { " + (Action != null ? "act=" + Action + " " : "") + (Data != null ? "dat=" + Data + " " : "")
+                + (Component != null ? "cmp=" + Component.Name + " " : "") + (extras.IsEmpty ? "" : "extras=" + extras + " ") + "}";
         }
+    }
+
+    public class ComponentName : Java.Lang.Object
+    {
+        public ComponentName(string package, string className) { PackageName = package; ClassName = className; }
+        public ComponentName(Context context, Type type) { ClassName = type.FullName; }
+        public string PackageName { get; }
+        public string ClassName { get; }
     }
 
     public class IntentFilter : Java.Lang.Object

@@ -7,4 +7,19 @@ namespace Android.Runtime
     public sealed class GeneratedEnumAttribute : Attribute
     {
     }
+
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class PreserveAttribute : Attribute
+    {
+        public bool AllMembers;
+        public bool Conditional;
+    }
+
+    [AttributeUsage(AttributeTargets.All)]
+    public sealed class RegisterAttribute : Attribute
+    {
+        public RegisterAttribute(string name) { }
+    }
+
+    public enum JniHandleOwnership { DoNotTransfer, TransferLocalRef }
 }

@@ -16,4 +16,57 @@ namespace Android.Util
         public static void Error(string tag, string msg) { Write("E", tag, msg); }
         public static void Wtf(string tag, string msg) { Write("F", tag, msg); }
     }
+
+    public interface IAttributeSet
+    {
+        int AttributeCount { get; }
+        string GetAttributeValue(string ns, string name);
+        string GetAttributeName(int index);
+        string GetAttributeValue(int index);
+        int GetAttributeResourceValue(string ns, string name, int defaultValue);
+        bool GetAttributeBooleanValue(string ns, string name, bool defaultValue);
+        int GetAttributeIntValue(string ns, string name, int defaultValue);
+    }
+
+    // The stand-in's screen: 1080x1920 at density 3 (480 dpi).
+    public class DisplayMetrics : Java.Lang.Object
+    {
+        public static readonly DisplayMetrics Screen = new DisplayMetrics { WidthPixels = 1080, HeightPixels = 1920, Density = 3f, ScaledDensity = 3f, DensityDpi = Android.Util.DisplayMetricsDensity.Xxhigh, Xdpi = 480f, Ydpi = 480f };
+
+        public int WidthPixels;
+        public int HeightPixels;
+        public float Density;
+        public float ScaledDensity;
+        public DisplayMetricsDensity DensityDpi;
+        public float Xdpi;
+        public float Ydpi;
+
+        public void CopyFrom(DisplayMetrics other)
+        {
+            WidthPixels = other.WidthPixels; HeightPixels = other.HeightPixels; Density = other.Density;
+            ScaledDensity = other.ScaledDensity; DensityDpi = other.DensityDpi; Xdpi = other.Xdpi; Ydpi = other.Ydpi;
+        }
+
+        public void SetToDefaults() { CopyFrom(Screen); }
+    }
+
+    public enum DisplayMetricsDensity { Low = 120, Medium = 160, High = 240, Xhigh = 320, Xxhigh = 480, Xxxhigh = 640 }
+
+    public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2, Pt = 3, In = 4, Mm = 5 }
+
+    public static class TypedValue
+    {
+        public static float ApplyDimension(ComplexUnitType unit, float value, DisplayMetrics metrics)
+        {
+            switch (unit)
+            {
+                case ComplexUnitType.Dip: return value * metrics.Density;
+                case ComplexUnitType.Sp: return value * metrics.ScaledDensity;
+                case ComplexUnitType.Pt: return value * metrics.Xdpi / 72f;
+                case ComplexUnitType.In: return value * metrics.Xdpi;
+                case ComplexUnitType.Mm: return value * metrics.Xdpi / 25.4f;
+                default: return value;
+            }
+        }
+    }
 }

@@ -148,4 +148,6 @@ namespace Java.IO
             writer.Dispose();
         }
     }
+
+    public interface ISerializable { }
 }

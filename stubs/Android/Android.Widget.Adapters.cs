@@ -1,0 +1,474 @@
+// Stand-in for Mono.Android's adapters and adapter views: an adapter view asks its adapter for every item's view and holds them, so the items are on the screen.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Database;
+using Android.Util;
+using Android.Views;
+
+namespace Android.Widget
+{
+    public interface IAdapter
+    {
+        int Count { get; }
+        Java.Lang.Object GetItem(int position);
+        long GetItemId(int position);
+        View GetView(int position, View convertView, ViewGroup parent);
+        void RegisterDataSetObserver(DataSetObserver observer);
+        void UnregisterDataSetObserver(DataSetObserver observer);
+    }
+
+    public interface IListAdapter : IAdapter { }
+
+    public interface ISpinnerAdapter : IAdapter
+    {
+        View GetDropDownView(int position, View convertView, ViewGroup parent);
+    }
+
+    public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
+    {
+        readonly List<DataSetObserver> observers = new List<DataSetObserver>();
+
+        public abstract int Count { get; }
+        public abstract Java.Lang.Object GetItem(int position);
+        public abstract long GetItemId(int position);
+        public abstract View GetView(int position, View convertView, ViewGroup parent);
+        public virtual View GetDropDownView(int position, View convertView, ViewGroup parent) { return GetView(position, convertView, parent); }
+        public virtual bool HasStableIds => false;
+        public virtual int ViewTypeCount => 1;
+        public virtual int GetItemViewType(int position) { return 0; }
+        public virtual bool IsEnabled(int position) { return true; }
+        public bool IsEmpty => Count == 0;
+
+        public void RegisterDataSetObserver(DataSetObserver observer) { observers.Add(observer); }
+        public void UnregisterDataSetObserver(DataSetObserver observer) { observers.Remove(observer); }
+        public virtual void NotifyDataSetChanged() { foreach (var o in observers.ToList()) o.OnChanged(); }
+        public void NotifyDataSetInvalidated() { NotifyDataSetChanged(); }
+    }
+
+    public abstract class BaseAdapter<T> : BaseAdapter
+    {
+        public abstract T this[int position] { get; }
+        public override Java.Lang.Object GetItem(int position) { return Wrap(this[position]); }
+
+        internal static Java.Lang.Object Wrap(object value)
+        {
+            return value as Java.Lang.Object ?? (value == null ? null : new Java.Lang.String(value.ToString()));
+        }
+    }
+
+    public class ArrayAdapter<T> : BaseAdapter<T>, IFilterable
+    {
+        readonly Context context;
+        readonly int resource;
+        readonly int textViewResourceId;
+        readonly List<T> items;
+        int dropDownResource;
+
+        public ArrayAdapter(Context context, int resource) : this(context, resource, 0, new List<T>()) { }
+        public ArrayAdapter(Context context, int resource, IList<T> objects) : this(context, resource, 0, objects) { }
+        public ArrayAdapter(Context context, int resource, T[] objects) : this(context, resource, 0, objects.ToList()) { }
+        public ArrayAdapter(Context context, int resource, int textViewResourceId, IList<T> objects)
+        {
+            this.context = context;
+            this.resource = resource;
+            this.textViewResourceId = textViewResourceId;
+            items = objects.ToList();
+            dropDownResource = resource;
+        }
+
+        public Context Context => context;
+        public override int Count => items.Count;
+        public override T this[int position] => items[position];
+        public T GetItemAt(int position) { return items[position]; }
+        public override long GetItemId(int position) { return position; }
+        public int GetPosition(T item) { return items.IndexOf(item); }
+        public void Add(T item) { items.Add(item); NotifyDataSetChanged(); }
+        public void AddAll(ICollection<T> more) { items.AddRange(more); NotifyDataSetChanged(); }
+        public void Insert(T item, int index) { items.Insert(index, item); NotifyDataSetChanged(); }
+        public void Remove(T item) { items.Remove(item); NotifyDataSetChanged(); }
+        public void Clear() { items.Clear(); NotifyDataSetChanged(); }
+        public void SetDropDownViewResource(int resource) { dropDownResource = resource; }
+        public Filter Filter => new Filter();
+
+        public override View GetView(int position, View convertView, ViewGroup parent) { return Row(resource, position, convertView, parent); }
+        public override View GetDropDownView(int position, View convertView, ViewGroup parent) { return Row(dropDownResource, position, convertView, parent); }
+
+        // A framework row (Android.Resource.Layout) is a plain TextView; an app row is inflated and its text view found.
+        View Row(int layout, int position, View convertView, ViewGroup parent)
+        {
+            View view = convertView;
+            if (view == null)
+                view = Android.Resource.Layout.IsFramework(layout) ? new TextView(context) : LayoutInflater.From(context).Inflate(layout, parent, false);
+            var text = textViewResourceId != 0 ? view.FindViewById<TextView>(textViewResourceId) : view as TextView ?? view.Walk().OfType<TextView>().FirstOrDefault();
+            if (text != null) text.Text = items[position]?.ToString();
+            return view;
+        }
+    }
+
+    public class ArrayAdapter : ArrayAdapter<Java.Lang.Object>
+    {
+        public ArrayAdapter(Context context, int resource) : base(context, resource) { }
+        public ArrayAdapter(Context context, int resource, IList<Java.Lang.Object> objects) : base(context, resource, objects) { }
+        public static ArrayAdapter<Java.Lang.ICharSequence> CreateFromResource(Context context, int arrayId, int resource) { return new ArrayAdapter<Java.Lang.ICharSequence>(context, resource); }
+    }
+
+    public interface IFilterable { Filter Filter { get; } }
+
+    public class Filter : Java.Lang.Object
+    {
+        public void InvokeFilter(string constraint) { }
+    }
+
+    public interface IExpandableListAdapter { }
+
+    public abstract class BaseExpandableListAdapter : Java.Lang.Object, IExpandableListAdapter
+    {
+        readonly List<DataSetObserver> observers = new List<DataSetObserver>();
+
+        public abstract int GroupCount { get; }
+        public abstract int GetChildrenCount(int groupPosition);
+        public abstract Java.Lang.Object GetGroup(int groupPosition);
+        public abstract Java.Lang.Object GetChild(int groupPosition, int childPosition);
+        public abstract long GetGroupId(int groupPosition);
+        public abstract long GetChildId(int groupPosition, int childPosition);
+        public abstract bool HasStableIds { get; }
+        public abstract View GetGroupView(int groupPosition, bool isExpanded, View convertView, ViewGroup parent);
+        public abstract View GetChildView(int groupPosition, int childPosition, bool isLastChild, View convertView, ViewGroup parent);
+        public abstract bool IsChildSelectable(int groupPosition, int childPosition);
+
+        public void RegisterDataSetObserver(DataSetObserver observer) { observers.Add(observer); }
+        public void UnregisterDataSetObserver(DataSetObserver observer) { observers.Remove(observer); }
+        public virtual void NotifyDataSetChanged() { foreach (var o in observers.ToList()) o.OnChanged(); }
+    }
+
+    public abstract class AdapterView : ViewGroup
+    {
+        public const int InvalidPosition = -1;
+
+        public class ItemClickEventArgs : EventArgs
+        {
+            public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
+            public AdapterView Parent { get; }
+            public View View { get; }
+            public int Position { get; }
+            public long Id { get; }
+        }
+
+        public class ItemLongClickEventArgs : EventArgs
+        {
+            public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id) { Handled = handled; Parent = parent; View = view; Position = position; Id = id; }
+            public bool Handled { get; set; }
+            public AdapterView Parent { get; }
+            public View View { get; }
+            public int Position { get; }
+            public long Id { get; }
+        }
+
+        public class ItemSelectedEventArgs : EventArgs
+        {
+            public ItemSelectedEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
+            public AdapterView Parent { get; }
+            public View View { get; }
+            public int Position { get; }
+            public long Id { get; }
+        }
+
+        public class NothingSelectedEventArgs : EventArgs
+        {
+            public NothingSelectedEventArgs(AdapterView parent) { Parent = parent; }
+            public AdapterView Parent { get; }
+        }
+
+        public interface IOnItemClickListener { void OnItemClick(AdapterView parent, View view, int position, long id); }
+        public interface IOnItemSelectedListener { void OnItemSelected(AdapterView parent, View view, int position, long id); void OnNothingSelected(AdapterView parent); }
+
+        protected AdapterView(Context context) : base(context) { }
+        protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected AdapterView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
+
+        internal IAdapter RawAdapter { get; set; }
+        IOnItemClickListener itemClickListener;
+        IOnItemSelectedListener itemSelectedListener;
+
+        public event EventHandler<ItemClickEventArgs> ItemClick;
+        public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
+        public event EventHandler<ItemSelectedEventArgs> ItemSelected;
+        public event EventHandler<NothingSelectedEventArgs> NothingSelected;
+
+        public View EmptyView { get; set; }
+        public int Count => RawAdapter?.Count ?? 0;
+        public int SelectedItemPosition { get; protected set; } = InvalidPosition;
+        public long SelectedItemId => SelectedItemPosition;
+        public Java.Lang.Object SelectedItem => SelectedItemPosition >= 0 && SelectedItemPosition < Count ? RawAdapter.GetItem(SelectedItemPosition) : null;
+        public View SelectedView => GetChildAt(SelectedItemPosition);
+        public Java.Lang.Object GetItemAtPosition(int position) { return RawAdapter?.GetItem(position); }
+        public long GetItemIdAtPosition(int position) { return RawAdapter?.GetItemId(position) ?? -1; }
+        public int GetPositionForView(View view) { for (int i = 0; i < ChildCount; i++) if (GetChildAt(i).Walk().Contains(view)) return i; return InvalidPosition; }
+        public int FirstVisiblePosition => 0;
+        public int LastVisiblePosition => ChildCount - 1;
+
+        public void SetOnItemClickListener(IOnItemClickListener listener) { itemClickListener = listener; }
+        public void SetOnItemSelectedListener(IOnItemSelectedListener listener) { itemSelectedListener = listener; }
+
+        // A tap on item <position> from the Device.
+        public virtual bool PerformItemClick(View view, int position, long id)
+        {
+            itemClickListener?.OnItemClick(this, view, position, id);
+            ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id));
+            return itemClickListener != null || ItemClick != null;
+        }
+
+        // The choice of item <position> (a spinner's pick).
+        public virtual void SetSelection(int position)
+        {
+            SelectedItemPosition = position;
+            if (position >= 0 && position < Count)
+            {
+                var view = GetChildAt(position);
+                itemSelectedListener?.OnItemSelected(this, view, position, RawAdapter.GetItemId(position));
+                ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, RawAdapter.GetItemId(position)));
+            }
+            else
+            {
+                itemSelectedListener?.OnNothingSelected(this);
+                NothingSelected?.Invoke(this, new NothingSelectedEventArgs(this));
+            }
+        }
+
+        internal void FillFrom(IAdapter adapter)
+        {
+            RemoveAllViews();
+            if (adapter == null) return;
+            for (int i = 0; i < adapter.Count; i++)
+            {
+                var item = ItemView(adapter, i);
+                if (item != null) AddView(item);
+            }
+            if (EmptyView != null) EmptyView.Visibility = adapter.Count == 0 ? ViewStates.Visible : ViewStates.Gone;
+        }
+
+        protected virtual View ItemView(IAdapter adapter, int position) { return adapter.GetView(position, null, this); }
+
+        internal sealed class Observer : DataSetObserver
+        {
+            readonly AdapterView view;
+            public Observer(AdapterView view) { this.view = view; }
+            public override void OnChanged() { view.FillFrom(view.RawAdapter); }
+        }
+    }
+
+    public abstract class AdapterView<T> : AdapterView where T : class, IAdapter
+    {
+        DataSetObserver observer;
+
+        protected AdapterView(Context context) : base(context) { }
+        protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected AdapterView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
+
+        public virtual T Adapter
+        {
+            get { return RawAdapter as T; }
+            set
+            {
+                if (RawAdapter != null && observer != null) RawAdapter.UnregisterDataSetObserver(observer);
+                RawAdapter = value;
+                if (value != null) value.RegisterDataSetObserver(observer = new Observer(this));
+                FillFrom(value);
+                OnAdapterSet();
+            }
+        }
+
+        protected virtual void OnAdapterSet() { }
+    }
+
+    public abstract class AbsListView : AdapterView<IListAdapter>
+    {
+        public class ScrollEventArgs : EventArgs { public int FirstVisibleItem { get; set; } public int VisibleItemCount { get; set; } public int TotalItemCount { get; set; } }
+        public class ScrollStateChangedEventArgs : EventArgs { public ScrollState ScrollState { get; set; } }
+        public interface IOnScrollListener { void OnScroll(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount); void OnScrollStateChanged(AbsListView view, ScrollState scrollState); }
+
+        protected AbsListView(Context context) : base(context) { }
+        protected AbsListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected AbsListView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
+
+        public event EventHandler<ScrollEventArgs> Scroll;
+        public event EventHandler<ScrollStateChangedEventArgs> ScrollStateChanged;
+        public ChoiceMode ChoiceMode { get; set; }
+        public bool FastScrollEnabled { get; set; }
+        public bool SmoothScrollbarEnabled { get; set; }
+        public bool ScrollingCacheEnabled { get; set; }
+        public Android.Graphics.Drawables.Drawable Selector { get; set; }
+        public void SetOnScrollListener(IOnScrollListener listener) { }
+        public void SmoothScrollToPosition(int position) { }
+        public void SetItemChecked(int position, bool value) { }
+        public bool CanScrollVertically(int direction) { return false; }
+    }
+
+    public class ListView : AbsListView
+    {
+        readonly List<View> headers = new List<View>();
+        readonly List<View> footers = new List<View>();
+
+        public ListView(Context context) : base(context) { }
+        public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public ListView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
+
+        public int DividerHeight { get; set; }
+        public Android.Graphics.Drawables.Drawable Divider { get; set; }
+        public int HeaderViewsCount => headers.Count;
+        public int FooterViewsCount => footers.Count;
+        public void AddHeaderView(View v) { headers.Add(v); }
+        public void AddHeaderView(View v, Java.Lang.Object data, bool isSelectable) { headers.Add(v); }
+        public void AddFooterView(View v) { footers.Add(v); }
+        public bool RemoveFooterView(View v) { return footers.Remove(v); }
+        public bool RemoveHeaderView(View v) { return headers.Remove(v); }
+        public override void SetSelection(int position) { SelectedItemPosition = position; }
+        public void SetSelectionFromTop(int position, int y) { SelectedItemPosition = position; }
+    }
+
+    public class GridView : AbsListView
+    {
+        public GridView(Context context) : base(context) { }
+        public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public int NumColumns { get; set; }
+        public int VerticalSpacing { get; set; }
+        public int HorizontalSpacing { get; set; }
+        public void SetNumColumns(int columns) { NumColumns = columns; }
+    }
+
+    public abstract class AbsSpinner : AdapterView<ISpinnerAdapter>
+    {
+        protected AbsSpinner(Context context) : base(context) { }
+        protected AbsSpinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        protected AbsSpinner(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
+    }
+
+    public class Spinner : AbsSpinner
+    {
+        public Spinner(Context context) : base(context) { }
+        public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
+        public Spinner(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
+
+        public string Prompt { get; set; }
+        public int DropDownWidth { get; set; }
+        public int DropDownVerticalOffset { get; set; }
+        public void SetPopupBackgroundResource(int resId) { }
+        public void SetSelection(int position, bool animate) { SetSelection(position); }
+        public bool PerformClick() { return true; }
+
+        // The drop-down items are on the screen; the first is selected once the adapter is set, as on a phone.
+        protected override View ItemView(IAdapter adapter, int position)
+        {
+            return (adapter as ISpinnerAdapter)?.GetDropDownView(position, null, this) ?? adapter.GetView(position, null, this);
+        }
+
+        protected override void OnAdapterSet()
+        {
+            if (Count > 0)
+            {
+                int position = SelectedItemPosition >= 0 && SelectedItemPosition < Count ? SelectedItemPosition : 0;
+                SelectedItemPosition = position;
+                Android.OS.Looper.MainLooper.Post(() => { if (SelectedItemPosition == position) SetSelection(position); });
+            }
+        }
+    }
+
+    public class ExpandableListView : ListView
+    {
+        public class GroupClickEventArgs : EventArgs
+        {
+            public GroupClickEventArgs(bool handled, ExpandableListView parent, View clickedView, int groupPosition, long id) { Handled = handled; Parent = parent; ClickedView = clickedView; GroupPosition = groupPosition; Id = id; }
+            public bool Handled { get; set; }
+            public ExpandableListView Parent { get; }
+            public View ClickedView { get; }
+            public int GroupPosition { get; }
+            public long Id { get; }
+        }
+
+        public class ChildClickEventArgs : EventArgs
+        {
+            public ChildClickEventArgs(bool handled, ExpandableListView parent, View clickedView, int groupPosition, int childPosition, long id) { Handled = handled; Parent = parent; ClickedView = clickedView; GroupPosition = groupPosition; ChildPosition = childPosition; Id = id; }
+            public bool Handled { get; set; }
+            public ExpandableListView Parent { get; }
+            public View ClickedView { get; }
+            public int GroupPosition { get; }
+            public int ChildPosition { get; }
+            public long Id { get; }
+        }
+
+        public class GroupExpandEventArgs : EventArgs { public GroupExpandEventArgs(int groupPosition) { GroupPosition = groupPosition; } public int GroupPosition { get; } }
+        public class GroupCollapseEventArgs : EventArgs { public GroupCollapseEventArgs(int groupPosition) { GroupPosition = groupPosition; } public int GroupPosition { get; } }
+
+        BaseExpandableListAdapter expandable;
+        readonly HashSet<int> expanded = new HashSet<int>();
+
+        public ExpandableListView(Context context) : base(context) { }
+        public ExpandableListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public event EventHandler<GroupClickEventArgs> GroupClick;
+        public event EventHandler<ChildClickEventArgs> ChildClick;
+        public event EventHandler<GroupExpandEventArgs> GroupExpand;
+        public event EventHandler<GroupCollapseEventArgs> GroupCollapse;
+
+        public void SetAdapter(IExpandableListAdapter adapter)
+        {
+            expandable = adapter as BaseExpandableListAdapter;
+            expandable?.RegisterDataSetObserver(new ExpandableObserver(this));
+            Refill();
+        }
+
+        public IExpandableListAdapter ExpandableListAdapter => expandable;
+        public void SetGroupIndicator(Android.Graphics.Drawables.Drawable drawable) { }
+        public bool IsGroupExpanded(int group) { return expanded.Contains(group); }
+        public bool ExpandGroup(int group) { expanded.Add(group); Refill(); GroupExpand?.Invoke(this, new GroupExpandEventArgs(group)); return true; }
+        public bool CollapseGroup(int group) { expanded.Remove(group); Refill(); GroupCollapse?.Invoke(this, new GroupCollapseEventArgs(group)); return true; }
+
+        // Groups, and the children of expanded groups, are on the screen.
+        void Refill()
+        {
+            RemoveAllViews();
+            if (expandable == null) return;
+            for (int g = 0; g < expandable.GroupCount; g++)
+            {
+                AddView(expandable.GetGroupView(g, expanded.Contains(g), null, this));
+                if (!expanded.Contains(g)) continue;
+                int n = expandable.GetChildrenCount(g);
+                for (int c = 0; c < n; c++) AddView(expandable.GetChildView(g, c, c == n - 1, null, this));
+            }
+        }
+
+        // A tap on group <g> from the Device: the handlers, else the group expands or collapses.
+        public bool PerformGroupClick(int group)
+        {
+            var args = new GroupClickEventArgs(false, this, null, group, group);
+            GroupClick?.Invoke(this, args);
+            if (args.Handled && GroupClick != null) return true;
+            return IsGroupExpanded(group) ? CollapseGroup(group) : ExpandGroup(group);
+        }
+
+        public bool PerformChildClick(int group, int child)
+        {
+            var args = new ChildClickEventArgs(true, this, null, group, child, child);
+            ChildClick?.Invoke(this, args);
+            return ChildClick != null;
+        }
+
+        sealed class ExpandableObserver : DataSetObserver
+        {
+            readonly ExpandableListView view;
+            public ExpandableObserver(ExpandableListView view) { this.view = view; }
+            public override void OnChanged() { view.Refill(); }
+        }
+    }
+}
+
+namespace Android.Database
+{
+    public abstract class DataSetObserver : Java.Lang.Object
+    {
+        public virtual void OnChanged() { }
+        public virtual void OnInvalidated() { }
+    }
+}
