@@ -1,81 +1,6 @@
+// TEMPORARY until the layouts land
 namespace BrateFen.Droid {
 public partial class Resource {
-public static class Color {
-public const int Blue = 2130706433;
-public const int Grey = 2130706434;
-public const int bkgnd2 = 2130706435;
-public const int bkgnd3 = 2130706436;
-public const int black = 2130706437;
-public const int blueStatusBarC = 2130706438;
-public const int blueTabSelectedC = 2130706439;
-public const int blue_lines = 2130706440;
-public const int blue_nav = 2130706441;
-public const int colorAccent = 2130706442;
-public const int custom_color_3 = 2130706443;
-public const int custom_color_4 = 2130706444;
-public const int dark_grey = 2130706445;
-public const int lab_red = 2130706446;
-public const int maincolor = 2130706447;
-public const int seaBlue = 2130706448;
-public const int second_level_menu_line_color = 2130706449;
-public const int shops_terminal_btn_disabled = 2130706450;
-public const int shops_terminal_btn_enabled = 2130706451;
-public const int third_level_menu_bkgd = 2130706452;
-public const int third_level_menu_lines_color = 2130706453;
-}
-public static class Dimension {
-public const int descriptionTextSize = 2130706454;
-}
-public static class Drawable {
-public const int DownArrowFaqPrm = 2130706455;
-public const int DownArrowGeneral = 2130706456;
-public const int FlIGHTS_ADVANCEDSEARCH_SPINNER_ITEM_BG = 2130706457;
-public const int GeneralDropDownArrow = 2130706458;
-public const int On_Click_Drawables = 2130706459;
-public const int assets_background = 2130706460;
-public const int blue_rounded = 2130706461;
-public const int button_infoimg = 2130706462;
-public const int centro_istruzioni_pulsante = 2130706463;
-public const int circle_button_bg_blue_dark = 2130706464;
-public const int custom_divider = 2130706465;
-public const int default_user_mediumbig = 2130706466;
-public const int down_arrow_black = 2130706467;
-public const int horizontalitemdivider = 2130706468;
-public const int icSmallReadMore = 2130706469;
-public const int ic_barcode = 2130706470;
-public const int ic_magnifierforound = 2130706471;
-public const int ic_stat_new_airports_notification_icon = 2130706472;
-public const int ico_notification_icon = 2130706473;
-public const int iconArrayDown = 2130706474;
-public const int iconArrowUp = 2130706475;
-public const int icon_indoor_star_off = 2130706476;
-public const int icon_indoor_star_on = 2130706477;
-public const int icon_minivam = 2130706478;
-public const int ilmap_parkings_lin = 2130706479;
-public const int ilmap_parkings_mxp = 2130706480;
-public const int knob_images_linate_cn = 2130706481;
-public const int knob_images_linate_eng = 2130706482;
-public const int knob_images_malpensa_cn = 2130706483;
-public const int knob_images_malpensa_eng = 2130706484;
-public const int light_blue_rounded = 2130706485;
-public const int main_btn_selector = 2130706486;
-public const int min_plus_ic = 2130706487;
-public const int minus_design = 2130706488;
-public const int no_propic = 2130706489;
-public const int notification_icon = 2130706490;
-public const int orange_rounded = 2130706491;
-public const int plus_design = 2130706492;
-public const int plus_min_ic = 2130706493;
-public const int qm_arr_icon = 2130706494;
-public const int qm_dep_icon = 2130706495;
-public const int quickmenu_btn_transition = 2130706496;
-public const int search_bar_divider = 2130706497;
-public const int search_button = 2130706498;
-public const int shape_button_grey_100 = 2130706499;
-public const int shape_button_red_100 = 2130706500;
-public const int tab_shape_border = 2130706501;
-public const int verticalitemdivider = 2130706502;
-}
 public static class Id {
 public const int ArrowExpand = 2130706503;
 public const int CallToActionButton = 2130706504;
@@ -835,9 +760,6 @@ public const int vmp_account_balance_activity_layout = 2130707255;
 public const int vmp_account_balance_row_layout = 2130707256;
 public const int weather_activity = 2130707257;
 public const int weather_widget = 2130707258;
-}
-public static class String {
-public const int labsfollow_sdkversionid = 2130707259;
 }
 }
 }

@@ -1,8 +1,1013 @@
-// Stand-in for Mono.Android's Android.App: the application (a plain Context).
+// Stand-in for Mono.Android's Android.App: activities with their lifecycle and back stack, fragments and their managers, dialogs, services, notifications and alarms, run by ActivityThread on the UI thread.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Android.Content;
+using Android.Content.PM;
+using Android.OS;
+using Android.Views;
+using Android.Widget;
+
 namespace Android.App
 {
-    public class Application : Android.Content.Context
+    public class Application : Context
     {
-        public static Android.Content.Context Context { get; set; } = new Application();
+        public static Context Context { get; set; } = new Application();
+
+        public virtual void OnCreate() { }
+    }
+
+    public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ActivityAttribute : Attribute
+    {
+        public bool MainLauncher { get; set; }
+        public string Label { get; set; }
+        public string Theme { get; set; }
+        public bool NoHistory { get; set; }
+        public ScreenOrientation ScreenOrientation { get; set; }
+        public SoftInput WindowSoftInputMode { get; set; }
+        public LaunchMode LaunchMode { get; set; }
+        public Type ParentActivity { get; set; }
+        public bool Exported { get; set; }
+        public string Icon { get; set; }
+        public ConfigChanges ConfigurationChanges { get; set; }
+        public string Name { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ServiceAttribute : Attribute
+    {
+        public bool Exported { get; set; }
+        public string Permission { get; set; }
+        public string Name { get; set; }
+        public bool Enabled { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ApplicationAttribute : Attribute { }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class MetaDataAttribute : Attribute
+    {
+        public MetaDataAttribute(string name) { }
+        public string Value { get; set; }
+        public string Resource { get; set; }
+    }
+
+    public class Activity : ContextThemeWrapper
+    {
+        internal ViewGroup content;
+        internal Intent intent;
+        internal bool finishing;
+        internal Result resultCode = Result.Canceled;
+        internal Intent resultData;
+        internal Activity caller;
+        internal int requestCode = -1;
+        FragmentManager fragmentManager;
+        Window window;
+
+        public Activity() { }
+
+        public virtual Intent Intent { get { return intent; } set { intent = value; } }
+        public bool IsFinishing => finishing;
+        public bool IsDestroyed { get; internal set; }
+        public virtual FragmentManager FragmentManager => fragmentManager ?? (fragmentManager = new FragmentManager(this));
+        public Window Window => window ?? (window = new Window(this) { DecorView = content });
+        public IWindowManager WindowManager => DeviceWindowManager.Instance;
+        public LayoutInflater LayoutInflater => LayoutInflater.From(this);
+        public Application Application => (Application)Android.App.Application.Context;
+        public Context ApplicationContext => Android.App.Application.Context;
+        public Context BaseContext => this;
+        public string Title { get; set; }
+        public Activity Parent => null;
+        public View CurrentFocus => content?.Walk().FirstOrDefault(v => v.HasFocus);
+        public ActionBar ActionBar => null;
+        public ScreenOrientation RequestedOrientation { get; set; }
+        public Android.Content.Res.Resources.Theme Theme { get; } = new Android.Content.Res.Resources.Theme();
+        public Activity CallingActivity => caller;
+
+        // The root of the screen: the content view.
+        public View ContentView => content;
+
+        protected virtual void OnCreate(Bundle savedInstanceState) { }
+        protected virtual void OnStart() { }
+        protected virtual void OnRestart() { }
+        protected virtual void OnResume() { }
+        protected virtual void OnPostResume() { }
+        protected virtual void OnPause() { }
+        protected virtual void OnStop() { }
+        protected virtual void OnDestroy() { }
+        protected virtual void OnNewIntent(Intent intent) { }
+        protected virtual void OnSaveInstanceState(Bundle outState) { }
+        protected virtual void OnActivityResult(int requestCode, [Android.Runtime.GeneratedEnum] Result resultCode, Intent data) { }
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [Android.Runtime.GeneratedEnum] Permission[] grantResults) { }
+        public virtual void OnBackPressed() { Finish(); }
+        public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e) { if (keyCode == Keycode.Back) { OnBackPressed(); return true; } return false; }
+        public virtual void OnWindowFocusChanged(bool hasFocus) { }
+        public virtual void OnAttachedToWindow() { }
+        public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
+        public virtual void OnLowMemory() { }
+        public virtual bool OnCreateOptionsMenu(IMenu menu) { return false; }
+        public virtual bool OnOptionsItemSelected(IMenuItem item) { return false; }
+        public virtual void OnUserInteraction() { }
+
+        internal void Create(Bundle state) { OnCreate(state); }
+        internal void Start() { OnStart(); }
+        internal void Restart() { OnRestart(); }
+        internal void Resume() { OnResume(); OnPostResume(); }
+        internal void Pause() { OnPause(); }
+        internal void Stop() { OnStop(); }
+        internal void Destroy() { IsDestroyed = true; OnDestroy(); }
+        internal void NewIntent(Intent i) { OnNewIntent(i); }
+        internal void ActivityResult(int code, Result result, Intent data) { OnActivityResult(code, result, data); }
+        internal void PermissionsResult(int code, string[] permissions) { OnRequestPermissionsResult(code, permissions, permissions.Select(p => Permission.Granted).ToArray()); }
+
+        public virtual void SetContentView(int layoutResID)
+        {
+            var root = new FrameLayout(this) { LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent) };
+            LayoutInflater.Inflate(layoutResID, root, true);
+            SetRoot(root);
+        }
+
+        public virtual void SetContentView(View view)
+        {
+            var root = new FrameLayout(this) { LayoutParameters = new ViewGroup.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent) };
+            root.AddView(view);
+            SetRoot(root);
+        }
+
+        public virtual void SetContentView(View view, ViewGroup.LayoutParams lp) { view.LayoutParameters = lp; SetContentView(view); }
+
+        public void AddContentView(View view, ViewGroup.LayoutParams lp)
+        {
+            if (content == null) SetContentView(view, lp); else content.AddView(view, lp);
+        }
+
+        void SetRoot(ViewGroup root)
+        {
+            content = root;
+            if (window != null) window.DecorView = root;
+        }
+
+        public virtual View FindViewById(int id) { return content?.FindViewById(id); }
+        public T FindViewById<T>(int id) where T : View { return FindViewById(id) as T; }
+
+        public void RunOnUiThread(Action action) { if (Looper.MyLooper() == Looper.MainLooper) action(); else Looper.MainLooper.Post(action); }
+        public void RunOnUiThread(Java.Lang.IRunnable action) { RunOnUiThread(action.Run); }
+
+        public override void StartActivity(Intent intent) { ActivityThread.StartActivity(this, intent, -1); }
+        public void StartActivity(Type type) { StartActivity(new Intent(this, type)); }
+        public virtual void StartActivityForResult(Intent intent, int requestCode) { ActivityThread.StartActivity(this, intent, requestCode); }
+        public void StartActivityForResult(Type type, int requestCode) { StartActivityForResult(new Intent(this, type), requestCode); }
+        public void SetResult(Result resultCode) { this.resultCode = resultCode; }
+        public void SetResult(Result resultCode, Intent data) { this.resultCode = resultCode; resultData = data; }
+        public virtual void Finish() { ActivityThread.Finish(this); }
+        public void FinishAffinity() { ActivityThread.FinishAll(); }
+        public void FinishAndRemoveTask() { Finish(); }
+        public bool MoveTaskToBack(bool nonRoot) { return true; }
+        public void Recreate() { ActivityThread.Recreate(this); }
+        public void OverridePendingTransition(int enterAnim, int exitAnim) { }
+        public void RequestWindowFeature(WindowFeatures feature) { }
+        public void SetTheme(int resId) { }
+        public void SetFinishOnTouchOutside(bool finish) { }
+        public void InvalidateOptionsMenu() { }
+        public void SetTitle(int resId) { }
+
+        // Permissions are granted: the answer comes on the UI thread.
+        public void RequestPermissions(string[] permissions, int requestCode) { Looper.MainLooper.Post(() => PermissionsResult(requestCode, permissions)); }
+        public Permission CheckSelfPermission(string permission) { return Permission.Granted; }
+        public bool ShouldShowRequestPermissionRationale(string permission) { return false; }
+
+        public override string ToString() { return GetType().Name; }
+    }
+
+    public class ActionBar : Java.Lang.Object
+    {
+        public void Hide() { }
+        public void Show() { }
+        public void SetDisplayHomeAsUpEnabled(bool value) { }
+    }
+
+    public class DeviceWindowManager : Java.Lang.Object, IWindowManager
+    {
+        public static readonly DeviceWindowManager Instance = new DeviceWindowManager();
+        public Display DefaultDisplay { get; } = new Display();
+    }
+
+    // The phone's activity and service machinery: the back stack, lifecycles, results, services and broadcasts, all on the UI thread.
+    public static class ActivityThread
+    {
+        static readonly List<Activity> stack = new List<Activity>();
+
+        // Intents for other apps (browser, maps, phone, calendar, store, Messenger), as the screen shows them.
+        public static readonly List<Intent> OutsideIntents = new List<Intent>();
+
+        public static event Action Changed;
+
+        public static IReadOnlyList<Activity> Stack { get { lock (stack) return stack.ToList(); } }
+        public static Activity Top { get { lock (stack) return stack.LastOrDefault(); } }
+
+        static void OnUi(Action action)
+        {
+            if (Looper.MyLooper() == Looper.MainLooper) action(); else Looper.MainLooper.Post(action);
+        }
+
+        // The launcher's start: the [Activity(MainLauncher = true)] class of the app's assembly.
+        public static void Launch(Assembly app)
+        {
+            var main = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            StartActivity(Application.Context, new Intent(Application.Context, main) { Action = Intent.ActionMain }, -1);
+        }
+
+        public static void StartActivity(Context from, Intent intent, int requestCode)
+        {
+            var type = intent.Component;
+            if (type == null || !typeof(Activity).IsAssignableFrom(type))
+            {
+                if (type != null && typeof(Service).IsAssignableFrom(type)) { StartService(intent); return; }
+                lock (OutsideIntents) OutsideIntents.Add(intent);
+                Changed?.Invoke();
+                return;
+            }
+            OnUi(() =>
+            {
+                var previous = Top;
+                var attr = type.GetCustomAttribute<ActivityAttribute>();
+                bool singleTask = attr != null && (attr.LaunchMode == LaunchMode.SingleTask || attr.LaunchMode == LaunchMode.SingleInstance);
+                Activity existing;
+                lock (stack) existing = stack.LastOrDefault(a => a.GetType() == type);
+                if (existing != null && (singleTask || (intent.Flags & ActivityFlags.ClearTop) != 0 || ((intent.Flags & ActivityFlags.SingleTop) != 0 && existing == previous)))
+                {
+                    List<Activity> above;
+                    lock (stack) above = stack.Skip(stack.IndexOf(existing) + 1).ToList();
+                    if (previous != existing) previous.Pause();
+                    foreach (var a in above.AsEnumerable().Reverse()) Remove(a);
+                    existing.intent = intent;
+                    existing.NewIntent(intent);
+                    if (previous != existing) { existing.Restart(); existing.Start(); }
+                    existing.Resume();
+                    Changed?.Invoke();
+                    return;
+                }
+                if ((intent.Flags & ActivityFlags.ClearTask) != 0)
+                {
+                    foreach (var a in Stack.Reverse()) Remove(a);
+                    previous = null;
+                }
+                var activity = (Activity)Activator.CreateInstance(type);
+                activity.intent = intent;
+                activity.requestCode = requestCode;
+                activity.caller = from as Activity;
+                previous?.Pause();
+                lock (stack) stack.Add(activity);
+                activity.Create(null);
+                if (activity.finishing) { Changed?.Invoke(); return; }
+                activity.Start();
+                activity.Resume();
+                if (previous != null && !previous.finishing)
+                {
+                    previous.Stop();
+                    if (previous.GetType().GetCustomAttribute<ActivityAttribute>()?.NoHistory == true) Remove(previous);
+                }
+                Changed?.Invoke();
+            });
+        }
+
+        static void Remove(Activity a)
+        {
+            lock (stack) { if (!stack.Remove(a)) return; }
+            a.finishing = true;
+            a.Destroy();
+        }
+
+        public static void Finish(Activity activity)
+        {
+            if (activity.finishing) return;
+            activity.finishing = true;
+            OnUi(() =>
+            {
+                bool wasTop = Top == activity;
+                if (wasTop && !activity.IsDestroyed) { activity.Pause(); }
+                lock (stack) stack.Remove(activity);
+                if (!activity.IsDestroyed) { activity.Stop(); activity.Destroy(); }
+                var next = Top;
+                if (activity.requestCode >= 0 && activity.caller != null)
+                    activity.caller.ActivityResult(activity.requestCode, activity.resultCode, activity.resultData);
+                if (wasTop && next != null) { next.Restart(); next.Start(); next.Resume(); }
+                Changed?.Invoke();
+            });
+        }
+
+        public static void FinishAll()
+        {
+            foreach (var a in Stack.Reverse()) Finish(a);
+        }
+
+        public static void Recreate(Activity activity)
+        {
+            OnUi(() =>
+            {
+                int index;
+                lock (stack) index = stack.IndexOf(activity);
+                if (index < 0) return;
+                activity.Pause(); activity.Stop(); activity.Destroy();
+                var fresh = (Activity)Activator.CreateInstance(activity.GetType());
+                fresh.intent = activity.intent;
+                lock (stack) stack[index] = fresh;
+                fresh.Create(null); fresh.Start(); fresh.Resume();
+                Changed?.Invoke();
+            });
+        }
+
+        // The back key: the top dialog, else the top activity.
+        public static void Back()
+        {
+            OnUi(() =>
+            {
+                var dialog = Dialog.Shown.LastOrDefault();
+                if (dialog != null) { if (dialog.Cancelable) dialog.Cancel(); return; }
+                Top?.OnBackPressed();
+                Changed?.Invoke();
+            });
+        }
+
+        public static void StartService(Intent intent)
+        {
+            var type = intent.Component;
+            if (type == null) return;
+            OnUi(() =>
+            {
+                var service = (Service)Activator.CreateInstance(type);
+                service.OnCreate();
+                service.OnStartCommand(intent, 0, 1);
+            });
+        }
+
+        static readonly List<KeyValuePair<BroadcastReceiver, IntentFilter>> registered = new List<KeyValuePair<BroadcastReceiver, IntentFilter>>();
+
+        // A broadcast reaches the [BroadcastReceiver] classes whose [IntentFilter] names its action (or the class it names), and the registered receivers.
+        public static void SendBroadcast(Context context, Intent intent)
+        {
+            OnUi(() =>
+            {
+                var receivers = new List<BroadcastReceiver>();
+                if (intent.Component != null && typeof(BroadcastReceiver).IsAssignableFrom(intent.Component))
+                    receivers.Add((BroadcastReceiver)Activator.CreateInstance(intent.Component));
+                else if (intent.Action != null)
+                {
+                    foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+                    {
+                        Type[] types;
+                        try { types = assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                        foreach (var t in types.Where(t => typeof(BroadcastReceiver).IsAssignableFrom(t) && !t.IsAbstract && t.GetCustomAttribute<BroadcastReceiverAttribute>() != null))
+                            if (t.GetCustomAttributes<IntentFilterAttribute>().Any(f => f.Actions.Contains(intent.Action)))
+                                receivers.Add((BroadcastReceiver)Activator.CreateInstance(t));
+                    }
+                    lock (registered) receivers.AddRange(registered.Where(r => r.Value.HasAction(intent.Action)).Select(r => r.Key));
+                }
+                foreach (var r in receivers) r.OnReceive(context, intent);
+            });
+        }
+
+        public static void Register(BroadcastReceiver receiver, IntentFilter filter) { lock (registered) registered.Add(new KeyValuePair<BroadcastReceiver, IntentFilter>(receiver, filter)); }
+        public static void Unregister(BroadcastReceiver receiver) { lock (registered) registered.RemoveAll(r => r.Key == receiver); }
+
+        public static void Clear()
+        {
+            lock (stack) stack.Clear();
+            lock (OutsideIntents) OutsideIntents.Clear();
+            lock (registered) registered.Clear();
+        }
+    }
+
+    public abstract class Service : ContextWrapper
+    {
+        public virtual void OnCreate() { }
+        public virtual StartCommandResult OnStartCommand(Intent intent, [Android.Runtime.GeneratedEnum] StartCommandFlags flags, int startId) { return StartCommandResult.Sticky; }
+        public abstract IBinder OnBind(Intent intent);
+        public virtual void OnDestroy() { }
+        public void StopSelf() { OnDestroy(); }
+        public void StopSelf(int startId) { OnDestroy(); }
+        public void StartForeground(int id, Notification notification) { }
+        public void StopForeground(bool removeNotification) { }
+    }
+
+    // OnHandleIntent runs on a worker thread, one intent after another.
+    public abstract class IntentService : Service
+    {
+        protected IntentService() { }
+        protected IntentService(string name) { }
+        protected abstract void OnHandleIntent(Intent intent);
+        public override IBinder OnBind(Intent intent) { return null; }
+
+        public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
+        {
+            System.Threading.Tasks.Task.Run(() =>
+            {
+                try { OnHandleIntent(intent); }
+                catch (Exception e) { Console.Error.WriteLine(e); }
+                finally { Looper.MainLooper.Post(OnDestroy); }
+            });
+            return StartCommandResult.NotSticky;
+        }
+    }
+
+    public enum StartCommandResult { StickyCompatibility = 0, Sticky = 1, NotSticky = 2, RedeliverIntent = 3 }
+
+    [Flags]
+    public enum StartCommandFlags { Redelivery = 1, Retry = 2 }
+
+    public class Fragment : Java.Lang.Object
+    {
+        internal Activity activity;
+        internal FragmentManager manager;
+        View view;
+        FragmentManager child;
+
+        public Fragment() { }
+
+        public Activity Activity => activity;
+        public Context Context => activity;
+        public View View => view;
+        public Bundle Arguments { get; set; }
+        public FragmentManager FragmentManager => manager;
+        public FragmentManager ChildFragmentManager => child ?? (child = new FragmentManager(activity));
+        public Fragment ParentFragment { get; internal set; }
+        public int Id { get; internal set; }
+        public string Tag { get; internal set; }
+        public bool IsAdded => activity != null;
+        public bool IsVisible => view != null && view.IsShown;
+        public bool IsDetached { get; private set; }
+        public bool IsRemoving { get; internal set; }
+        public bool RetainInstance { get; set; }
+        public bool UserVisibleHint { get; set; } = true;
+        public Android.Content.Res.Resources Resources => activity.Resources;
+        public LayoutInflater LayoutInflater => LayoutInflater.From(activity);
+        public bool HasOptionsMenu { get; private set; }
+        public void SetHasOptionsMenu(bool value) { HasOptionsMenu = value; }
+        public string GetString(int id) { return activity.Resources.GetString(id); }
+
+        public virtual void OnAttach(Context context) { }
+        public virtual void OnAttach(Activity activity) { }
+        public virtual void OnCreate(Bundle savedInstanceState) { }
+        public virtual View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState) { return null; }
+        public virtual void OnViewCreated(View view, Bundle savedInstanceState) { }
+        public virtual void OnActivityCreated(Bundle savedInstanceState) { }
+        public virtual void OnStart() { }
+        public virtual void OnResume() { }
+        public virtual void OnPause() { }
+        public virtual void OnStop() { }
+        public virtual void OnDestroyView() { }
+        public virtual void OnDestroy() { }
+        public virtual void OnDetach() { }
+        public virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
+        public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
+        public virtual void OnHiddenChanged(bool hidden) { }
+        public virtual void SetMenuVisibility(bool visible) { }
+
+        public void StartActivity(Intent intent) { activity.StartActivity(intent); }
+        public void StartActivityForResult(Intent intent, int requestCode) { activity.StartActivityForResult(intent, requestCode); }
+        public void RequestPermissions(string[] permissions, int requestCode) { Looper.MainLooper.Post(() => OnRequestPermissionsResult(requestCode, permissions, permissions.Select(p => Permission.Granted).ToArray())); }
+
+        // Attach, create its view (into the container when given), start and resume.
+        internal View Attach(Activity host, FragmentManager fm, ViewGroup container)
+        {
+            activity = host;
+            manager = fm;
+            OnAttach((Context)host);
+            OnAttach(host);
+            OnCreate(Arguments);
+            view = OnCreateView(LayoutInflater.From(host), container, null);
+            if (view != null) OnViewCreated(view, null);
+            OnActivityCreated(null);
+            OnStart();
+            OnResume();
+            return view;
+        }
+
+        internal void Detach()
+        {
+            OnPause();
+            OnStop();
+            OnDestroyView();
+            if (view?.Parent is ViewGroup parent) parent.RemoveView(view);
+            view = null;
+            OnDestroy();
+            OnDetach();
+            activity = null;
+        }
+    }
+
+    public class FragmentManager : Java.Lang.Object
+    {
+        readonly Activity host;
+        internal readonly List<Fragment> fragments = new List<Fragment>();
+        readonly Stack<List<Action>> backStack = new Stack<List<Action>>();
+
+        static FragmentManager()
+        {
+            LayoutXml.FragmentHosts.Add((context, type, id, parent) =>
+            {
+                if (!typeof(Fragment).IsAssignableFrom(type) || !(context is Activity activity)) return null;
+                var fragment = (Fragment)Activator.CreateInstance(type);
+                fragment.Id = id;
+                activity.FragmentManager.fragments.Add(fragment);
+                var view = fragment.Attach(activity, activity.FragmentManager, parent) ?? new FrameLayout(activity);
+                return view;
+            });
+        }
+
+        public FragmentManager(Activity host) { this.host = host; }
+
+        internal static void EnsureHost() { }
+
+        public IList<Fragment> Fragments => fragments.ToList();
+        public int BackStackEntryCount => backStack.Count;
+
+        public FragmentTransaction BeginTransaction() { return new FragmentTransaction(this); }
+        public Fragment FindFragmentById(int id) { return fragments.LastOrDefault(f => f.Id == id); }
+        public Fragment FindFragmentByTag(string tag) { return fragments.LastOrDefault(f => f.Tag == tag); }
+        public bool ExecutePendingTransactions() { return true; }
+
+        public void PopBackStack()
+        {
+            if (backStack.Count == 0) return;
+            foreach (var undo in backStack.Pop().AsEnumerable().Reverse()) undo();
+        }
+
+        public bool PopBackStackImmediate() { bool any = backStack.Count > 0; PopBackStack(); return any; }
+
+        internal void Commit(List<Func<Action>> ops, bool addToBackStack)
+        {
+            var undos = ops.Select(op => op()).ToList();
+            if (addToBackStack) backStack.Push(undos);
+        }
+
+        internal ViewGroup Container(int id) { return host.FindViewById(id) as ViewGroup; }
+
+        internal Func<Action> AddOp(int containerId, Fragment fragment, string tag)
+        {
+            return () =>
+            {
+                fragment.Id = containerId;
+                fragment.Tag = tag;
+                fragments.Add(fragment);
+                var container = Container(containerId);
+                var view = fragment.Attach(host, this, container);
+                if (view != null && container != null && view.Parent == null) container.AddView(view);
+                return () => { fragments.Remove(fragment); fragment.Detach(); };
+            };
+        }
+
+        internal Func<Action> RemoveOp(Fragment fragment)
+        {
+            return () =>
+            {
+                fragments.Remove(fragment);
+                fragment.IsRemoving = true;
+                fragment.Detach();
+                return () => { };
+            };
+        }
+
+        internal Func<Action> ReplaceOp(int containerId, Fragment fragment, string tag)
+        {
+            return () =>
+            {
+                var old = fragments.Where(f => f.Id == containerId).ToList();
+                foreach (var f in old) { fragments.Remove(f); f.Detach(); }
+                var undo = AddOp(containerId, fragment, tag)();
+                return () =>
+                {
+                    undo();
+                    foreach (var f in old) AddOp(containerId, f, f.Tag)();
+                };
+            };
+        }
+
+        internal Func<Action> ShowOp(Fragment fragment, bool show)
+        {
+            return () =>
+            {
+                if (fragment.View != null) fragment.View.Visibility = show ? ViewStates.Visible : ViewStates.Gone;
+                fragment.OnHiddenChanged(!show);
+                return () => { if (fragment.View != null) fragment.View.Visibility = show ? ViewStates.Gone : ViewStates.Visible; };
+            };
+        }
+    }
+
+    public class FragmentTransaction : Java.Lang.Object
+    {
+        readonly FragmentManager manager;
+        readonly List<Func<Action>> ops = new List<Func<Action>>();
+        bool addToBackStack;
+
+        internal FragmentTransaction(FragmentManager manager) { this.manager = manager; }
+
+        public FragmentTransaction Add(int containerViewId, Fragment fragment) { ops.Add(manager.AddOp(containerViewId, fragment, null)); return this; }
+        public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) { ops.Add(manager.AddOp(containerViewId, fragment, tag)); return this; }
+        public FragmentTransaction Add(Fragment fragment, string tag) { ops.Add(manager.AddOp(0, fragment, tag)); return this; }
+        public FragmentTransaction Replace(int containerViewId, Fragment fragment) { ops.Add(manager.ReplaceOp(containerViewId, fragment, null)); return this; }
+        public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag) { ops.Add(manager.ReplaceOp(containerViewId, fragment, tag)); return this; }
+        public FragmentTransaction Remove(Fragment fragment) { ops.Add(manager.RemoveOp(fragment)); return this; }
+        public FragmentTransaction Show(Fragment fragment) { ops.Add(manager.ShowOp(fragment, true)); return this; }
+        public FragmentTransaction Hide(Fragment fragment) { ops.Add(manager.ShowOp(fragment, false)); return this; }
+        public FragmentTransaction Detach(Fragment fragment) { return Remove(fragment); }
+        public FragmentTransaction Attach(Fragment fragment) { return this; }
+        public FragmentTransaction AddToBackStack(string name) { addToBackStack = true; return this; }
+        public FragmentTransaction SetCustomAnimations(int enter, int exit) { return this; }
+        public FragmentTransaction SetCustomAnimations(int enter, int exit, int popEnter, int popExit) { return this; }
+        public FragmentTransaction SetTransition(FragmentTransit transit) { return this; }
+        public FragmentTransaction DisallowAddToBackStack() { return this; }
+
+        // Committed transactions run on the next turn of the UI thread, as on a phone.
+        public int Commit() { var todo = ops.ToList(); var back = addToBackStack; Looper.MainLooper.Post(() => manager.Commit(todo, back)); return 0; }
+        public int CommitAllowingStateLoss() { return Commit(); }
+        public void CommitNow() { manager.Commit(ops.ToList(), addToBackStack); }
+        public void CommitNowAllowingStateLoss() { CommitNow(); }
+    }
+
+    public enum FragmentTransit { None = 0, FragmentOpen = 4097, FragmentClose = 8194, FragmentFade = 4099 }
+
+    public interface IDialogInterface
+    {
+        void Dismiss();
+        void Cancel();
+    }
+
+    public class DialogClickEventArgs : EventArgs
+    {
+        public DialogClickEventArgs(int which) { Which = which; }
+        public int Which { get; }
+    }
+
+    public class Dialog : Java.Lang.Object, IDialogInterface
+    {
+        // Dialogs on the screen until dismissed.
+        public static readonly List<Dialog> Shown = new List<Dialog>();
+
+        readonly Context context;
+        ViewGroup content;
+
+        public Dialog(Context context) { this.context = context; }
+        public Dialog(Context context, int themeResId) { this.context = context; }
+
+        public Context Context => context;
+        public bool IsShowing { get; private set; }
+        public bool Cancelable { get; private set; } = true;
+        public Window Window => new Window(context) { DecorView = content };
+        public LayoutInflater LayoutInflater => LayoutInflater.From(context);
+        public View ContentView => content;
+
+        public event EventHandler DismissEvent;
+        public event EventHandler CancelEvent;
+        public event EventHandler ShowEvent;
+
+        public void SetContentView(int layoutResID)
+        {
+            content = new FrameLayout(context);
+            LayoutInflater.From(context).Inflate(layoutResID, content, true);
+        }
+
+        public void SetContentView(View view) { content = new FrameLayout(context); content.AddView(view); }
+        public void SetCancelable(bool value) { Cancelable = value; }
+        public void SetCanceledOnTouchOutside(bool value) { }
+        public void SetTitle(string title) { Title = title; }
+        public string Title { get; protected set; }
+        public bool RequestWindowFeature(int feature) { return true; }
+        public View FindViewById(int id) { return content?.FindViewById(id); }
+        public T FindViewById<T>(int id) where T : View { return FindViewById(id) as T; }
+        public void SetOnDismissListener(IDialogInterfaceOnDismissListener listener) { dismissListener = listener; }
+        IDialogInterfaceOnDismissListener dismissListener;
+
+        protected virtual void OnCreate(Bundle savedInstanceState) { }
+        bool created;
+
+        public virtual void Show()
+        {
+            if (!created) { created = true; OnCreate(null); }
+            IsShowing = true;
+            lock (Shown) if (!Shown.Contains(this)) Shown.Add(this);
+            ShowEvent?.Invoke(this, EventArgs.Empty);
+        }
+
+        public virtual void Dismiss()
+        {
+            if (!IsShowing) return;
+            IsShowing = false;
+            lock (Shown) Shown.Remove(this);
+            dismissListener?.OnDismiss(this);
+            DismissEvent?.Invoke(this, EventArgs.Empty);
+        }
+
+        public void Hide() { Dismiss(); }
+
+        public virtual void Cancel()
+        {
+            CancelEvent?.Invoke(this, EventArgs.Empty);
+            Dismiss();
+        }
+    }
+
+    public interface IDialogInterfaceOnDismissListener { void OnDismiss(IDialogInterface dialog); }
+    public interface IDialogInterfaceOnClickListener { void OnClick(IDialogInterface dialog, int which); }
+
+    // The buttons of an alert: the Device presses one by its text.
+    public class AlertDialog : Dialog
+    {
+        public class Builder : Java.Lang.Object
+        {
+            readonly AlertDialog dialog;
+
+            public Builder(Context context) { dialog = new AlertDialog(context); }
+            public Builder(Context context, int theme) : this(context) { }
+
+            public Builder SetTitle(string title) { dialog.Title = title; return this; }
+            public Builder SetTitle(int resId) { dialog.Title = dialog.Context.Resources.GetString(resId); return this; }
+            public Builder SetMessage(string message) { dialog.Message = message; return this; }
+            public Builder SetMessage(Java.Lang.ICharSequence message) { dialog.Message = message?.ToString(); return this; }
+            public Builder SetMessage(int resId) { dialog.Message = dialog.Context.Resources.GetString(resId); return this; }
+            public Builder SetCancelable(bool value) { dialog.SetCancelable(value); return this; }
+            public Builder SetView(View view) { dialog.SetContentView(view); return this; }
+            public Builder SetView(int layoutResId) { dialog.SetContentView(layoutResId); return this; }
+            public Builder SetIcon(int resId) { return this; }
+            public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(-1, text, handler); return this; }
+            public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(-2, text, handler); return this; }
+            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(-3, text, handler); return this; }
+            public Builder SetPositiveButton(int resId, EventHandler<DialogClickEventArgs> handler) { return SetPositiveButton(dialog.Context.Resources.GetString(resId), handler); }
+            public Builder SetNegativeButton(int resId, EventHandler<DialogClickEventArgs> handler) { return SetNegativeButton(dialog.Context.Resources.GetString(resId), handler); }
+            public Builder SetPositiveButton(string text, IDialogInterfaceOnClickListener listener) { dialog.SetButton(-1, text, (s, e) => listener?.OnClick(dialog, -1)); return this; }
+            public Builder SetNegativeButton(string text, IDialogInterfaceOnClickListener listener) { dialog.SetButton(-2, text, (s, e) => listener?.OnClick(dialog, -2)); return this; }
+            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { dialog.Items = items; dialog.itemHandler = handler; return this; }
+            public Builder SetOnDismissListener(IDialogInterfaceOnDismissListener listener) { dialog.SetOnDismissListener(listener); return this; }
+            public AlertDialog Create() { return dialog; }
+            public AlertDialog Show() { dialog.Show(); return dialog; }
+        }
+
+        readonly List<KeyValuePair<int, KeyValuePair<string, EventHandler<DialogClickEventArgs>>>> buttons = new List<KeyValuePair<int, KeyValuePair<string, EventHandler<DialogClickEventArgs>>>>();
+        EventHandler<DialogClickEventArgs> itemHandler;
+
+        public AlertDialog(Context context) : base(context) { }
+
+        public string Message { get; private set; }
+        public string[] Items { get; private set; }
+        public IEnumerable<string> ButtonTexts => buttons.Select(b => b.Value.Key);
+
+        public void SetMessage(string message) { Message = message; }
+        public void SetButton(int which, string text, EventHandler<DialogClickEventArgs> handler) { buttons.RemoveAll(b => b.Key == which); buttons.Add(new KeyValuePair<int, KeyValuePair<string, EventHandler<DialogClickEventArgs>>>(which, new KeyValuePair<string, EventHandler<DialogClickEventArgs>>(text, handler))); }
+        public void SetView(View view) { SetContentView(view); }
+        public Button GetButton(int which) { return new Button(Context) { Text = buttons.FirstOrDefault(b => b.Key == which).Value.Key }; }
+
+        // Pressing a button runs its handler, then the dialog goes.
+        public bool Press(string text)
+        {
+            var button = buttons.FirstOrDefault(b => string.Equals(b.Value.Key, text, StringComparison.OrdinalIgnoreCase));
+            if (button.Value.Key == null)
+            {
+                int item = Items == null ? -1 : Array.FindIndex(Items, i => string.Equals(i, text, StringComparison.OrdinalIgnoreCase));
+                if (item < 0) return false;
+                itemHandler?.Invoke(this, new DialogClickEventArgs(item));
+                Dismiss();
+                return true;
+            }
+            button.Value.Value?.Invoke(this, new DialogClickEventArgs(button.Key));
+            Dismiss();
+            return true;
+        }
+    }
+
+    public class ProgressDialog : AlertDialog
+    {
+        public ProgressDialog(Context context) : base(context) { }
+        public bool Indeterminate { get; set; }
+        public static ProgressDialog Show(Context context, string title, string message) { var d = new ProgressDialog(context); d.SetTitle(title); d.SetMessage(message); d.Show(); return d; }
+        public static ProgressDialog Show(Context context, string title, string message, bool indeterminate) { return Show(context, title, message); }
+    }
+
+    public class DatePickerDialog : AlertDialog
+    {
+        public class DateSetEventArgs : EventArgs
+        {
+            public DateSetEventArgs(int year, int month, int day) { Date = new DateTime(year, month + 1, day); Year = year; MonthOfYear = month; DayOfMonth = day; }
+            public DateTime Date { get; }
+            public int Year { get; }
+            public int MonthOfYear { get; }
+            public int DayOfMonth { get; }
+        }
+
+        public interface IOnDateSetListener { void OnDateSet(DatePicker view, int year, int month, int dayOfMonth); }
+
+        readonly EventHandler<DateSetEventArgs> handler;
+        readonly IOnDateSetListener listener;
+
+        public DatePickerDialog(Context context, EventHandler<DateSetEventArgs> callBack, int year, int monthOfYear, int dayOfMonth) : base(context) { handler = callBack; DatePicker = new DatePicker(context); DatePicker.UpdateDate(year, monthOfYear, dayOfMonth); AddOk(); }
+        public DatePickerDialog(Context context, IOnDateSetListener listener, int year, int monthOfYear, int dayOfMonth) : base(context) { this.listener = listener; DatePicker = new DatePicker(context); DatePicker.UpdateDate(year, monthOfYear, dayOfMonth); AddOk(); }
+        public DatePickerDialog(Context context, int theme, IOnDateSetListener listener, int year, int monthOfYear, int dayOfMonth) : this(context, listener, year, monthOfYear, dayOfMonth) { }
+
+        public DatePicker DatePicker { get; }
+
+        void AddOk()
+        {
+            SetButton(-1, "OK", (s, e) =>
+            {
+                handler?.Invoke(this, new DateSetEventArgs(DatePicker.Year, DatePicker.Month, DatePicker.DayOfMonth));
+                listener?.OnDateSet(DatePicker, DatePicker.Year, DatePicker.Month, DatePicker.DayOfMonth);
+            });
+        }
+    }
+
+    public class TimePickerDialog : AlertDialog
+    {
+        public class TimeSetEventArgs : EventArgs
+        {
+            public TimeSetEventArgs(int hour, int minute) { HourOfDay = hour; Minute = minute; }
+            public int HourOfDay { get; }
+            public int Minute { get; }
+        }
+
+        public interface IOnTimeSetListener { void OnTimeSet(TimePicker view, int hourOfDay, int minute); }
+
+        readonly EventHandler<TimeSetEventArgs> handler;
+        readonly IOnTimeSetListener listener;
+        readonly TimePicker picker;
+
+        public TimePickerDialog(Context context, EventHandler<TimeSetEventArgs> callBack, int hourOfDay, int minute, bool is24HourView) : base(context) { handler = callBack; picker = new TimePicker(context) { Hour = hourOfDay, Minute = minute }; AddOk(); }
+        public TimePickerDialog(Context context, IOnTimeSetListener listener, int hourOfDay, int minute, bool is24HourView) : base(context) { this.listener = listener; picker = new TimePicker(context) { Hour = hourOfDay, Minute = minute }; AddOk(); }
+
+        public void UpdateTime(int hour, int minute) { picker.Hour = hour; picker.Minute = minute; }
+
+        void AddOk()
+        {
+            SetButton(-1, "OK", (s, e) =>
+            {
+                handler?.Invoke(this, new TimeSetEventArgs(picker.Hour, picker.Minute));
+                listener?.OnTimeSet(picker, picker.Hour, picker.Minute);
+            });
+        }
+    }
+
+    public class DialogFragment : Fragment, IDialogInterface
+    {
+        public Dialog Dialog { get; private set; }
+        public bool Cancelable { get; set; } = true;
+        public bool ShowsDialog { get; set; } = true;
+
+        public virtual Dialog OnCreateDialog(Bundle savedInstanceState) { return new Dialog(activity); }
+
+        public virtual void Show(FragmentManager manager, string tag)
+        {
+            Tag = tag;
+            Looper.MainLooper.Post(() =>
+            {
+                manager.fragments.Add(this);
+                var host = ActivityThread.Top ?? (Activity)typeof(FragmentManager).GetField("host", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
+                var view = Attach(host, manager, null);
+                Dialog = OnCreateDialog(null);
+                if (view != null) Dialog.SetContentView(view);
+                Dialog.SetCancelable(Cancelable);
+                Dialog.DismissEvent += (s, e) => { manager.fragments.Remove(this); OnDismiss(Dialog); };
+                Dialog.Show();
+            });
+        }
+
+        public void SetStyle(DialogFragmentStyle style, int theme) { }
+        public virtual void OnDismiss(IDialogInterface dialog) { }
+        public virtual void OnCancel(IDialogInterface dialog) { }
+        public virtual void Dismiss() { Dialog?.Dismiss(); }
+        public void DismissAllowingStateLoss() { Dismiss(); }
+        public void Cancel() { Dialog?.Cancel(); }
+    }
+
+    public enum DialogFragmentStyle { Normal = 0, NoTitle = 1, NoFrame = 2, NoInput = 3 }
+
+    [Flags]
+    public enum PendingIntentFlags { OneShot = 1073741824, NoCreate = 536870912, CancelCurrent = 268435456, UpdateCurrent = 134217728, Immutable = 67108864 }
+
+    // Runs its intent when fired: starts the activity or service, or sends the broadcast.
+    public class PendingIntent : Java.Lang.Object
+    {
+        enum Kind { Activity, Service, Broadcast }
+
+        readonly Context context;
+        readonly Intent intent;
+        readonly Kind kind;
+
+        PendingIntent(Context context, Intent intent, Kind kind) { this.context = context; this.intent = intent; this.kind = kind; }
+
+        public Intent Intent => intent;
+
+        public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return new PendingIntent(context, intent, Kind.Activity); }
+        public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return new PendingIntent(context, intent, Kind.Service); }
+        public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return new PendingIntent(context, intent, Kind.Broadcast); }
+
+        public void Send()
+        {
+            switch (kind)
+            {
+                case Kind.Activity: ActivityThread.StartActivity(context, intent, -1); break;
+                case Kind.Service: ActivityThread.StartService(intent); break;
+                default: ActivityThread.SendBroadcast(context, intent); break;
+            }
+        }
+
+        public void Cancel() { }
+    }
+
+    [Flags]
+    public enum NotificationDefaults { Sound = 1, Vibrate = 2, Lights = 4, All = -1 }
+
+    [Flags]
+    public enum NotificationFlags { AutoCancel = 16, OngoingEvent = 2, NoClear = 32 }
+
+    public enum NotificationImportance { None = 0, Min = 1, Low = 2, Default = 3, High = 4, Max = 5 }
+
+    public enum NotificationPriority { Min = -2, Low = -1, Default = 0, High = 1, Max = 2 }
+
+    public class Notification : Java.Lang.Object
+    {
+        public string Title { get; set; }
+        public string Text { get; set; }
+        public PendingIntent ContentIntent { get; set; }
+        public NotificationDefaults Defaults { get; set; }
+        public NotificationFlags Flags { get; set; }
+        public string ChannelId { get; set; }
+
+        public class BigTextStyle : Java.Lang.Object
+        {
+            public BigTextStyle BigText(string text) { Text = text; return this; }
+            public BigTextStyle SetBigContentTitle(string title) { return this; }
+            public string Text { get; private set; }
+        }
+
+        public class Builder : Java.Lang.Object
+        {
+            readonly Notification n = new Notification();
+            public Builder(Context context) { }
+            public Builder(Context context, string channelId) { n.ChannelId = channelId; }
+            public Builder SetContentTitle(string title) { n.Title = title; return this; }
+            public Builder SetContentText(string text) { n.Text = text; return this; }
+            public Builder SetSmallIcon(int icon) { return this; }
+            public Builder SetContentIntent(PendingIntent intent) { n.ContentIntent = intent; return this; }
+            public Builder SetAutoCancel(bool value) { if (value) n.Flags |= NotificationFlags.AutoCancel; return this; }
+            public Builder SetDefaults(NotificationDefaults defaults) { n.Defaults = defaults; return this; }
+            public Builder SetStyle(BigTextStyle style) { return this; }
+            public Builder SetWhen(long when) { return this; }
+            public Builder SetPriority(int priority) { return this; }
+            public Notification Build() { return n; }
+        }
+    }
+
+    public class NotificationChannel : Java.Lang.Object
+    {
+        public NotificationChannel(string id, string name, NotificationImportance importance) { Id = id; Name = name; }
+        public string Id { get; }
+        public string Name { get; }
+        public string Description { get; set; }
+        public void EnableLights(bool value) { }
+        public void EnableVibration(bool value) { }
+        public void SetShowBadge(bool value) { }
+    }
+
+    // The status bar's notifications, listed until cancelled; the Device taps one (its content intent runs).
+    public class NotificationManager : Java.Lang.Object
+    {
+        public static readonly NotificationManager Instance = new NotificationManager();
+        public static readonly SortedDictionary<int, Notification> Posted = new SortedDictionary<int, Notification>();
+
+        public static NotificationManager FromContext(Context context) { return Instance; }
+
+        public void Notify(int id, Notification notification) { lock (Posted) Posted[id] = notification; }
+        public void Notify(string tag, int id, Notification notification) { Notify(id, notification); }
+        public void Cancel(int id) { lock (Posted) Posted.Remove(id); }
+        public void CancelAll() { lock (Posted) Posted.Clear(); }
+        public void CreateNotificationChannel(NotificationChannel channel) { }
+    }
+
+    public enum AlarmType { RtcWakeup = 0, Rtc = 1, ElapsedRealtimeWakeup = 2, ElapsedRealtime = 3 }
+
+    // Fires the pending intent at its time (wall clock in ms since 1970).
+    public class AlarmManager : Java.Lang.Object
+    {
+        public static readonly AlarmManager Instance = new AlarmManager();
+        public static readonly List<KeyValuePair<long, PendingIntent>> Scheduled = new List<KeyValuePair<long, PendingIntent>>();
+
+        public void Set(AlarmType type, long triggerAtMillis, PendingIntent operation)
+        {
+            lock (Scheduled) Scheduled.Add(new KeyValuePair<long, PendingIntent>(triggerAtMillis, operation));
+            long delay = Math.Max(0, triggerAtMillis - DateTimeOffset.UtcNow.ToUnixTimeMilliseconds());
+            if (type == AlarmType.ElapsedRealtime || type == AlarmType.ElapsedRealtimeWakeup) delay = Math.Max(0, triggerAtMillis - SystemClock.ElapsedRealtime());
+            Looper.MainLooper.PostDelayed(() =>
+            {
+                lock (Scheduled) if (!Scheduled.Remove(Scheduled.FirstOrDefault(s => s.Value == operation))) return;
+                operation.Send();
+            }, Math.Min(delay, int.MaxValue));
+        }
+
+        public void SetExact(AlarmType type, long triggerAtMillis, PendingIntent operation) { Set(type, triggerAtMillis, operation); }
+        public void SetExactAndAllowWhileIdle(AlarmType type, long triggerAtMillis, PendingIntent operation) { Set(type, triggerAtMillis, operation); }
+        public void Cancel(PendingIntent operation) { lock (Scheduled) Scheduled.RemoveAll(s => s.Value == operation); }
     }
 }

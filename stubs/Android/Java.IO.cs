@@ -150,4 +150,9 @@ namespace Java.IO
     }
 
     public interface ISerializable { }
+
+    public class FileNotFoundException : IOException
+    {
+        public FileNotFoundException(string message) : base(message) { }
+    }
 }

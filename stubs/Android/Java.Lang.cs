@@ -84,4 +84,78 @@ namespace Java.Lang
             return System.Math.Max(a, b);
         }
     }
+
+    public interface ICharSequence : System.Collections.Generic.IEnumerable<char>
+    {
+        int Length();
+    }
+
+    public interface IRunnable { void Run(); }
+
+    public class Runnable : Object, IRunnable
+    {
+        readonly System.Action action;
+        public Runnable(System.Action action) { this.action = action; }
+        public void Run() { action(); }
+    }
+
+    // A Java string: a .NET string that is also an object and a char sequence.
+    public class String : Object, ICharSequence
+    {
+        readonly string value;
+        public String(string value) { this.value = value ?? ""; }
+        public int Length() { return value.Length; }
+        public System.Collections.Generic.IEnumerator<char> GetEnumerator() { return value.GetEnumerator(); }
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return value.GetEnumerator(); }
+        public override string ToString() { return value; }
+        public override bool Equals(object obj) { return obj != null && obj.ToString() == value; }
+        public override int GetHashCode() { return value.GetHashCode(); }
+        public static implicit operator String(string s) { return s == null ? null : new String(s); }
+    }
+
+    public class Integer : Number
+    {
+        readonly int value;
+        public Integer(int value) { this.value = value; }
+        public int IntValue() { return value; }
+        public override long LongValue() { return value; }
+        public static Integer ValueOf(int value) { return new Integer(value); }
+        public override string ToString() { return value.ToString(); }
+        public static implicit operator int(Integer i) { return i.value; }
+    }
+
+    public class Float : Number
+    {
+        readonly float value;
+        public Float(float value) { this.value = value; }
+        public float FloatValue() { return value; }
+        public override long LongValue() { return (long)value; }
+        public override string ToString() { return value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
+        public static explicit operator float(Float f) { return f.value; }
+    }
+
+    public class Boolean : Object
+    {
+        public static readonly Boolean True = new Boolean(true);
+        public static readonly Boolean False = new Boolean(false);
+        readonly bool value;
+        public Boolean(bool value) { this.value = value; }
+        public bool BooleanValue() { return value; }
+        public static implicit operator Boolean(bool b) { return new Boolean(b); }
+    }
+
+    public static class JavaSystem
+    {
+        public static long CurrentTimeMillis() { return System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
+        public static void Gc() { }
+    }
+
+    public class Thread : Object
+    {
+        readonly System.Action action;
+        public Thread(System.Action action) { this.action = action; }
+        public Thread(IRunnable runnable) { action = runnable.Run; }
+        public void Start() { System.Threading.Tasks.Task.Run(action); }
+        public static void Sleep(long millis) { System.Threading.Thread.Sleep((int)millis); }
+    }
 }

@@ -146,7 +146,7 @@ namespace LabsFollowXamarin
             this.appkey = appkey;
             this.clientid = GetSetClientKey();
 
-            this.sdkversionid = context.Resources.GetString(BrateFen.Droid.Resource.String.labsfollow_sdkversionid);
+            this.sdkversionid = context.Resources.GetString(Resource.String.labsfollow_sdkversionid);
 
             this.connector = new LocatorConnector(this.serviceurl, this.appkey, this.clientid, sdkversionid);
             this.locfactory = LocModFactory.getInstance();
