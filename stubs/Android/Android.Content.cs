@@ -21,6 +21,17 @@ namespace Android.Content
         public const string LocationService = "location";
         public const string BluetoothService = "bluetooth";
         public const string SensorService = "sensor";
+        public const string WindowService = "window";
+        public const string InputMethodService = "input_method";
+        public const string NotificationService = "notification";
+        public const string AlarmService = "alarm";
+        public const string ConnectivityService = "connectivity";
+        public const string WifiService = "wifi";
+        public const string VibratorService = "vibrator";
+        public const string LayoutInflaterService = "layout_inflater";
+        public const string ClipboardService = "clipboard";
+        public const string PowerService = "power";
+        public const string TelephonyService = "phone";
 
         // The phone's data folder, under which files, cache and shared preferences are kept (the Device sets it).
         public static string DataFolder
@@ -59,6 +70,13 @@ namespace Android.Content
                         case LocationService: service = new Android.Locations.LocationManager(); break;
                         case BluetoothService: service = new Android.Bluetooth.BluetoothManager(); break;
                         case SensorService: service = new Android.Hardware.SensorManager(); break;
+                        case WindowService: return Android.App.DeviceWindowManager.Instance;
+                        case InputMethodService: service = new Android.Views.InputMethods.InputMethodManager(); break;
+                        case NotificationService: return Android.App.NotificationManager.Instance;
+                        case AlarmService: return Android.App.AlarmManager.Instance;
+                        case ConnectivityService: service = new Android.Net.ConnectivityManager(); break;
+                        case WifiService: service = new Android.Net.Wifi.WifiManager(); break;
+                        case LayoutInflaterService: return Android.Views.LayoutInflater.From(this);
                         default: return null;
                     }
                     services.Add(name, service);
@@ -78,6 +96,7 @@ namespace Android.Content
             {
                 receivers.Add(new KeyValuePair<BroadcastReceiver, IntentFilter>(receiver, filter));
             }
+            Android.App.ActivityThread.Register(receiver, filter);
             return null;
         }
 
@@ -88,7 +107,30 @@ namespace Android.Content
                 if (receivers.RemoveAll(r => r.Key == receiver) == 0)
                     throw new Java.Lang.IllegalArgumentException("Receiver not registered: " + receiver);
             }
+            Android.App.ActivityThread.Unregister(receiver);
         }
+
+        public virtual Android.Content.Res.AssetManager Assets { get; } = new Android.Content.Res.AssetManager();
+        public virtual Context ApplicationContext => Android.App.Application.Context;
+        public virtual void StartActivity(Intent intent) { Android.App.ActivityThread.StartActivity(this, intent, -1); }
+        public virtual ComponentName StartService(Intent intent) { Android.App.ActivityThread.StartService(intent); return null; }
+        public virtual bool StopService(Intent intent) { return true; }
+        public virtual void SendBroadcast(Intent intent) { Android.App.ActivityThread.SendBroadcast(this, intent); }
+        public string GetString(int resId) { return Resources.GetString(resId); }
+        public string GetString(int resId, params Java.Lang.Object[] args) { return string.Format(Resources.GetString(resId), args); }
+        public Android.Content.PM.Permission CheckSelfPermission(string permission) { return Android.Content.PM.Permission.Granted; }
+        public Java.IO.File GetExternalFilesDir(string type) { return new Java.IO.File(Path.Combine(DataFolder, "external", type ?? "")); }
+        public Java.IO.File ExternalCacheDir => new Java.IO.File(Path.Combine(DataFolder, "external-cache"));
+        public Java.IO.File GetDir(string name, FileCreationMode mode) { return new Java.IO.File(Path.Combine(DataFolder, "app_" + name)); }
+        public Android.Content.Res.Resources.Theme Theme => new Android.Content.Res.Resources.Theme();
+        public virtual Java.Lang.Object GetSystemService(Java.Lang.Class serviceClass) { return null; }
+    }
+
+    public class ContextWrapper : Context
+    {
+        public ContextWrapper() { }
+        public ContextWrapper(Context baseContext) { }
+        public Context BaseContext => this;
     }
 
     [Flags]
@@ -218,9 +260,21 @@ namespace Android.Content
     {
         readonly List<string> actions = new List<string>();
 
+        public IntentFilter() { }
+
+        public IntentFilter(string action)
+        {
+            actions.Add(action);
+        }
+
         public void AddAction(string action)
         {
             actions.Add(action);
+        }
+
+        public bool HasAction(string action)
+        {
+            return actions.Contains(action);
         }
     }
 
@@ -316,5 +370,25 @@ namespace Android.Content
                 changes.Clear();
             }
         }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class BroadcastReceiverAttribute : Attribute
+    {
+        public bool Enabled { get; set; }
+        public bool Exported { get; set; }
+        public string Permission { get; set; }
+        public string Name { get; set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class IntentFilterAttribute : Attribute
+    {
+        public IntentFilterAttribute(string[] actions) { Actions = actions; }
+        public string[] Actions { get; }
+        public string[] Categories { get; set; }
+        public string DataScheme { get; set; }
+        public string DataHost { get; set; }
+        public int Priority { get; set; }
     }
 }

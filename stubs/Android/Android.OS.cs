@@ -26,6 +26,8 @@ namespace Android.OS
 
     public static class SystemClock
     {
+        public static long UptimeMillis() { return ElapsedRealtime(); }
+
         public static long ElapsedRealtime()
         {
             return Environment.TickCount64;

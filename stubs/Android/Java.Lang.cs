@@ -158,4 +158,13 @@ namespace Java.Lang
         public void Start() { System.Threading.Tasks.Task.Run(action); }
         public static void Sleep(long millis) { System.Threading.Thread.Sleep((int)millis); }
     }
+
+    public class Class : Object
+    {
+        public Class(System.Type type) { Type = type; }
+        public System.Type Type { get; }
+        public string Name => Type.FullName;
+        public string SimpleName => Type.Name;
+        public static Class FromType(System.Type type) { return new Class(type); }
+    }
 }
