@@ -1,4 +1,4 @@
-// Stand-in for the AltBeacon Android library binding (AltBeaconOrg.BoundBeacon): Beacon, Identifier, and BeaconParser decoding a scan record by its beacon layout.
+// Stand-in for the AltBeacon Android library binding (AltBeaconOrg.BoundBeacon): Beacon (and AltBeacon's builder), Identifier, and BeaconParser decoding a scan record by its beacon layout.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -22,6 +22,46 @@ namespace AltBeaconOrg.BoundBeacon
         {
             return "0x" + string.Concat(value.Select(b => b.ToString("x2")));
         }
+
+        public override bool Equals(object obj)
+        {
+            Identifier other = obj as Identifier;
+            return other != null && value.SequenceEqual(other.value);
+        }
+
+        public override int GetHashCode()
+        {
+            return value.Aggregate(17, (h, b) => h * 31 + b);
+        }
+
+        // A 16-bit value, as major and minor are sent.
+        public static Identifier FromInt(int intValue)
+        {
+            if (intValue < 0 || intValue > 0xFFFF)
+                throw new ArgumentException("Identifiers can only be constructed from integers between 0 and 65535 (inclusive).");
+            return new Identifier(new[] { (byte)(intValue >> 8), (byte)intValue });
+        }
+
+        // "0x" and hex digits, a UUID (with its dashes), or a decimal number from 0 to 65535.
+        public static Identifier Parse(string stringValue)
+        {
+            if (stringValue == null)
+                throw new ArgumentNullException(nameof(stringValue), "Identifiers cannot be constructed from null pointers but \"stringValue\" is null.");
+            string text = stringValue.Trim();
+            if (Regex.IsMatch(text, "^0x[0-9A-Fa-f]*$") && text.Length % 2 == 0)
+                return new Identifier(Hex(text.Substring(2)));
+            if (Regex.IsMatch(text, "^[0-9A-Fa-f]{8}-[0-9A-Fa-f]{4}-[0-9A-Fa-f]{4}-[0-9A-Fa-f]{4}-[0-9A-Fa-f]{12}$"))
+                return new Identifier(Hex(text.Replace("-", "")));
+            int number;
+            if (Regex.IsMatch(text, "^[0-9]{1,5}$") && int.TryParse(text, NumberStyles.None, CultureInfo.InvariantCulture, out number) && number <= 0xFFFF)
+                return FromInt(number);
+            throw new ArgumentException("Unable to parse Identifier: " + stringValue);
+        }
+
+        static byte[] Hex(string digits)
+        {
+            return Enumerable.Range(0, digits.Length / 2).Select(i => Convert.ToByte(digits.Substring(i * 2, 2), 16)).ToArray();
+        }
     }
 
     public class Beacon : Java.Lang.Object
@@ -33,6 +73,56 @@ namespace AltBeaconOrg.BoundBeacon
         public int TxPower { get; internal set; }
         public IList<Identifier> Identifiers { get; internal set; } = new List<Identifier>();
         public IList<Java.Lang.Long> DataFields { get; internal set; } = new List<Java.Lang.Long>();
+
+        public Identifier Id1 { get { return IdentifierAt(0); } }
+        public Identifier Id2 { get { return IdentifierAt(1); } }
+        public Identifier Id3 { get { return IdentifierAt(2); } }
+
+        Identifier IdentifierAt(int index)
+        {
+            return index < Identifiers.Count ? Identifiers[index] : null;
+        }
+
+        public override string ToString()
+        {
+            return string.Join(" ", Identifiers.Select((id, i) => "id" + (i + 1) + ": " + id));
+        }
+    }
+
+    public class AltBeacon : Beacon
+    {
+        internal AltBeacon() { }
+
+        public class Builder : Java.Lang.Object
+        {
+            readonly Identifier[] ids = new Identifier[3];
+
+            public Builder SetId1(string id1)
+            {
+                ids[0] = Identifier.Parse(id1);
+                return this;
+            }
+
+            public Builder SetId2(string id2)
+            {
+                ids[1] = Identifier.Parse(id2);
+                return this;
+            }
+
+            public Builder SetId3(string id3)
+            {
+                ids[2] = Identifier.Parse(id3);
+                return this;
+            }
+
+            public Beacon Build()
+            {
+                AltBeacon beacon = new AltBeacon();
+                foreach (Identifier id in ids.TakeWhile(i => i != null))
+                    beacon.Identifiers.Add(id);
+                return beacon;
+            }
+        }
     }
 
     /// <summary>

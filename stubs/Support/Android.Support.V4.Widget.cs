@@ -1,0 +1,39 @@
+// Stand-in for the Android Support Library v4 (Android.Support.V4.Widget): SwipeRefreshLayout, a container whose pull-down gesture raises Refresh.
+using System;
+using Android.Content;
+using Android.Util;
+using Android.Widget;
+
+namespace Android.Support.V4.Widget
+{
+    public class SwipeRefreshLayout : FrameLayout
+    {
+        int[] colorScheme = new int[0];
+
+        public SwipeRefreshLayout(Context context) : base(context) { }
+
+        public SwipeRefreshLayout(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        public event EventHandler Refresh;
+
+        // Whether the refresh spinner shows.
+        public bool Refreshing { get; set; }
+
+        public void SetColorSchemeColors(params int[] colors)
+        {
+            colorScheme = colors ?? new int[0];
+        }
+
+        // Stand-in only: the person's pull-down gesture (the Device's), which shows the spinner and raises Refresh on the UI thread.
+        public void PullToRefresh()
+        {
+            Post(() =>
+            {
+                if (Refreshing)
+                    return;
+                Refreshing = true;
+                Refresh?.Invoke(this, EventArgs.Empty);
+            });
+        }
+    }
+}
