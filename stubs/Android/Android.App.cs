@@ -422,6 +422,8 @@ namespace Android.App
 
     public class Fragment : Java.Lang.Object
     {
+        public class SavedState : Java.Lang.Object { }
+
         internal Activity activity;
         internal FragmentManager manager;
         View view;
@@ -467,6 +469,7 @@ namespace Android.App
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
         public virtual void OnHiddenChanged(bool hidden) { }
         public virtual void SetMenuVisibility(bool visible) { }
+        public void SetInitialSavedState(SavedState state) { }
 
         public void StartActivity(Intent intent) { activity.StartActivity(intent); }
         public void StartActivityForResult(Intent intent, int requestCode) { activity.StartActivityForResult(intent, requestCode); }
@@ -531,6 +534,7 @@ namespace Android.App
         public Fragment FindFragmentById(int id) { return fragments.LastOrDefault(f => f.Id == id); }
         public Fragment FindFragmentByTag(string tag) { return fragments.LastOrDefault(f => f.Tag == tag); }
         public bool ExecutePendingTransactions() { return true; }
+        public Fragment.SavedState SaveFragmentInstanceState(Fragment fragment) { return new Fragment.SavedState(); }
 
         public void PopBackStack()
         {

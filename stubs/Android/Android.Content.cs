@@ -286,13 +286,23 @@ namespace Android.Content
     public interface ISharedPreferences
     {
         string GetString(string key, string defValue);
+        int GetInt(string key, int defValue);
+        long GetLong(string key, long defValue);
+        bool GetBoolean(string key, bool defValue);
+        bool Contains(string key);
         ISharedPreferencesEditor Edit();
     }
 
     public interface ISharedPreferencesEditor
     {
         ISharedPreferencesEditor PutString(string key, string value);
+        ISharedPreferencesEditor PutInt(string key, int value);
+        ISharedPreferencesEditor PutLong(string key, long value);
+        ISharedPreferencesEditor PutBoolean(string key, bool value);
+        ISharedPreferencesEditor Remove(string key);
+        ISharedPreferencesEditor Clear();
         void Apply();
+        bool Commit();
     }
 
     // Shared preferences kept as a JSON object in a file; one instance per file.
@@ -332,6 +342,20 @@ namespace Android.Content
             }
         }
 
+        T Get<T>(string key, T defValue, JTokenType type)
+        {
+            lock (values)
+            {
+                JToken token = values[key];
+                return token != null && token.Type == type ? token.ToObject<T>() : defValue;
+            }
+        }
+
+        public int GetInt(string key, int defValue) { return Get(key, defValue, JTokenType.Integer); }
+        public long GetLong(string key, long defValue) { return Get(key, defValue, JTokenType.Integer); }
+        public bool GetBoolean(string key, bool defValue) { return Get(key, defValue, JTokenType.Boolean); }
+        public bool Contains(string key) { lock (values) return values[key] != null; }
+
         public ISharedPreferencesEditor Edit()
         {
             return new Editor(this);
@@ -363,6 +387,13 @@ namespace Android.Content
                 changes.Add(v => v[key] = value);
                 return this;
             }
+
+            public ISharedPreferencesEditor PutInt(string key, int value) { changes.Add(v => v[key] = value); return this; }
+            public ISharedPreferencesEditor PutLong(string key, long value) { changes.Add(v => v[key] = value); return this; }
+            public ISharedPreferencesEditor PutBoolean(string key, bool value) { changes.Add(v => v[key] = value); return this; }
+            public ISharedPreferencesEditor Remove(string key) { changes.Add(v => v.Remove(key)); return this; }
+            public ISharedPreferencesEditor Clear() { changes.Add(v => v.RemoveAll()); return this; }
+            public bool Commit() { Apply(); return true; }
 
             public void Apply()
             {

@@ -74,6 +74,8 @@ namespace Java.Lang
 
     public static class Math
     {
+        public const double Pi = System.Math.PI;
+
         public static int Max(int a, int b)
         {
             return System.Math.Max(a, b);
