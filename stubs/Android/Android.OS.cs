@@ -9,7 +9,8 @@ namespace Android.OS
 {
     public enum BuildVersionCodes
     {
-        P = 28
+        Base = 1, IceCreamSandwich = 14, JellyBean = 16, JellyBeanMr1 = 17, JellyBeanMr2 = 18, Kitkat = 19, Lollipop = 21, LollipopMr1 = 22,
+        M = 23, N = 24, NMr1 = 25, O = 26, OMr1 = 27, P = 28, Q = 29
     }
 
     public static class Build

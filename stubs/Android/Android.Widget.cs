@@ -470,17 +470,35 @@ namespace Android.Widget
         public long MinDate { get; set; }
         public long MaxDate { get; set; }
         public DateTime DateTime => new DateTime(Year, Month + 1, DayOfMonth);
-        public void UpdateDate(int year, int month, int day) { Year = year; Month = month; DayOfMonth = day; }
+        public event EventHandler<DateChangedEventArgs> DateChanged;
+        public class DateChangedEventArgs : EventArgs
+        {
+            public DateChangedEventArgs(int year, int month, int day) { Year = year; MonthOfYear = month; DayOfMonth = day; }
+            public int Year { get; }
+            public int MonthOfYear { get; }
+            public int DayOfMonth { get; }
+        }
+        public void UpdateDate(int year, int month, int day) { Year = year; Month = month; DayOfMonth = day; DateChanged?.Invoke(this, new DateChangedEventArgs(year, month, day)); }
         public void Init(int year, int month, int day, IOnDateChangedListener listener) { UpdateDate(year, month, day); }
         public interface IOnDateChangedListener { }
     }
 
     public class TimePicker : FrameLayout
     {
+        public class TimeChangedEventArgs : EventArgs
+        {
+            public TimeChangedEventArgs(int hourOfDay, int minute) { HourOfDay = hourOfDay; Minute = minute; }
+            public int HourOfDay { get; }
+            public int Minute { get; }
+        }
+
+        int hour = DateTime.Now.Hour, minute = DateTime.Now.Minute;
+
         public TimePicker(Context context) : base(context) { }
         public TimePicker(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public int Hour { get; set; } = DateTime.Now.Hour;
-        public int Minute { get; set; } = DateTime.Now.Minute;
+        public event EventHandler<TimeChangedEventArgs> TimeChanged;
+        public int Hour { get { return hour; } set { hour = value; TimeChanged?.Invoke(this, new TimeChangedEventArgs(hour, minute)); } }
+        public int Minute { get { return minute; } set { minute = value; TimeChanged?.Invoke(this, new TimeChangedEventArgs(hour, minute)); } }
         public Java.Lang.Integer CurrentHour { get { return new Java.Lang.Integer(Hour); } set { Hour = value.IntValue(); } }
         public Java.Lang.Integer CurrentMinute { get { return new Java.Lang.Integer(Minute); } set { Minute = value.IntValue(); } }
         public void SetIs24HourView(Java.Lang.Boolean is24) { }
