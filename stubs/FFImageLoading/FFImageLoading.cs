@@ -160,6 +160,7 @@ namespace FFImageLoading.Work
 
 namespace FFImageLoading.Views
 {
+    [Android.Runtime.Register("ffimageloading/views/ImageViewAsync")]
     public class ImageViewAsync : Android.Widget.ImageView
     {
         public ImageViewAsync(Context context) : base(context) { }

@@ -203,6 +203,7 @@ namespace Android.Gms.Maps
     }
 
     // The map's view: it holds the map (whose contents the screen lists).
+    [Android.Runtime.Register("com/google/android/gms/maps/MapView")]
     public class MapView : FrameLayout
     {
         public MapView(Context context) : this(context, (GoogleMapOptions)null) { }
@@ -224,6 +225,7 @@ namespace Android.Gms.Maps
     }
 
     // The map is ready once the fragment's view exists; callbacks asked before then wait for it, and all run on the UI thread.
+    [Android.Runtime.Register("com/google/android/gms/maps/MapFragment")]
     public class MapFragment : Android.App.Fragment
     {
         readonly List<IOnMapReadyCallback> waiting = new List<IOnMapReadyCallback>();

@@ -5,6 +5,7 @@ using Android.Widget;
 
 namespace Android.Support.Constraints
 {
+    [Android.Runtime.Register("android/support/constraint/ConstraintLayout")]
     public class ConstraintLayout : FrameLayout
     {
         public ConstraintLayout(Context context) : base(context) { }

@@ -8,6 +8,7 @@ using Android.Widget;
 
 namespace Android.Support.Design.Widget
 {
+    [Android.Runtime.Register("android/support/design/widget/TabLayout")]
     public class TabLayout : HorizontalScrollView
     {
         readonly List<Tab> tabs = new List<Tab>();

@@ -6,6 +6,7 @@ using Android.Widget;
 
 namespace Android.Support.V4.Widget
 {
+    [Android.Runtime.Register("android/support/v4/widget/SwipeRefreshLayout")]
     public class SwipeRefreshLayout : FrameLayout
     {
         int[] colorScheme = new int[0];

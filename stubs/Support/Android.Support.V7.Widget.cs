@@ -8,6 +8,7 @@ using Android.Widget;
 
 namespace Android.Support.V7.Widget
 {
+    [Android.Runtime.Register("android/support/v7/widget/RecyclerView")]
     public class RecyclerView : FrameLayout
     {
         Adapter adapter;
