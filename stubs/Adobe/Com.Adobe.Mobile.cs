@@ -34,6 +34,12 @@ namespace Com.Adobe.Mobile
         const int MaxKept = 1000;
         static readonly List<TrackedCall> calls = new List<TrackedCall>();
 
+        // A new phone (data folder) starts with no calls recorded.
+        static Analytics()
+        {
+            Stubs.DeviceStorage.Reset += () => { lock (calls) calls.Clear(); };
+        }
+
         // Stand-in only: the calls so far (the last thousand), oldest first.
         public static IList<TrackedCall> Calls
         {

@@ -82,6 +82,12 @@ namespace AltBeaconOrg.BoundBeacon
         {
         }
 
+        // A new phone (data folder) has a new app, so a new manager.
+        static BeaconManager()
+        {
+            Stubs.DeviceStorage.Reset += () => { lock (sync) instance = null; };
+        }
+
         // One manager for the app.
         public static BeaconManager GetInstanceForApplication(Context context)
         {

@@ -18,7 +18,11 @@ namespace FFImageLoading
 
         readonly Dictionary<string, KeyValuePair<byte[], DateTime>> cache = new Dictionary<string, KeyValuePair<byte[], DateTime>>();
 
-        ImageService() { }
+        ImageService()
+        {
+            // A new phone (data folder) has an empty cache.
+            Stubs.DeviceStorage.Reset += () => { lock (cache) cache.Clear(); };
+        }
 
         public static ImageService Instance
         {

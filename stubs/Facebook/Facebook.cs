@@ -62,6 +62,16 @@ namespace Xamarin.Facebook
             Permissions = permissions;
         }
 
+        // A new phone (data folder) has nobody signed in to the app.
+        static AccessToken()
+        {
+            Stubs.DeviceStorage.Reset += () =>
+            {
+                CurrentAccessToken = null;
+                Profile.CurrentProfile = null;
+            };
+        }
+
         public static AccessToken CurrentAccessToken { get; set; }
 
         public string Token { get; set; }
@@ -213,17 +223,16 @@ namespace Xamarin.Facebook.Login
     {
         internal const int RequestCode = 64206;
 
-        readonly List<IFacebookCallback> callbacks = new List<IFacebookCallback>();
+        readonly object sync = new object();
+        IFacebookCallback callback;
 
         public static LoginManager Instance { get; } = new LoginManager();
 
+        // The login screen showing now registers the callback that hears of the next sign-in (a later registration takes over).
         public void RegisterCallback(ICallbackManager callbackManager, IFacebookCallback callback)
         {
-            lock (callbacks)
-            {
-                if (!callbacks.Contains(callback))
-                    callbacks.Add(callback);
-            }
+            lock (sync)
+                this.callback = callback;
         }
 
         public void LogInWithReadPermissions(Activity activity, ICollection<string> permissions)
@@ -236,27 +245,27 @@ namespace Xamarin.Facebook.Login
             LogIn(permissions);
         }
 
-        // As the account set on the Device, which grants what is asked; with none, the person cancels. The callbacks hear of it on the UI thread.
+        // As the account set on the Device, which grants what is asked; with none, the person cancels. The callback hears of it on the UI thread.
         void LogIn(ICollection<string> permissions)
         {
             new Android.OS.Handler(Android.OS.Looper.MainLooper).Post(() =>
             {
-                IFacebookCallback[] told;
-                lock (callbacks)
-                    told = callbacks.ToArray();
+                IFacebookCallback told;
+                lock (sync)
+                    told = callback;
                 FacebookAccount account = FacebookAccount.SignedIn;
                 if (account == null)
                 {
-                    foreach (IFacebookCallback callback in told)
-                        callback.OnCancel();
+                    if (told != null)
+                        told.OnCancel();
                     return;
                 }
                 List<string> granted = (permissions ?? new string[0]).Union(new[] { "public_profile" }).ToList();
                 AccessToken token = new AccessToken(Guid.NewGuid().ToString("N"), account.Id, granted);
                 AccessToken.CurrentAccessToken = token;
                 Profile.CurrentProfile = new Profile(account.Id, account.Name);
-                foreach (IFacebookCallback callback in told)
-                    callback.OnSuccess(new LoginResult(token, granted));
+                if (told != null)
+                    told.OnSuccess(new LoginResult(token, granted));
             });
         }
 
@@ -274,6 +283,12 @@ namespace Xamarin.Facebook.AppEvents
     public class AppEventsLogger : Java.Lang.Object
     {
         static readonly List<string> logged = new List<string>();
+
+        // A new phone (data folder) starts with no events logged.
+        static AppEventsLogger()
+        {
+            Stubs.DeviceStorage.Reset += () => { lock (logged) logged.Clear(); };
+        }
 
         AppEventsLogger() { }
 
