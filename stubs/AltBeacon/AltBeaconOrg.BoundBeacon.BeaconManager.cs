@@ -43,7 +43,7 @@ namespace AltBeaconOrg.BoundBeacon
         public Identifier Id2 { get; }
         public Identifier Id3 { get; }
 
-        public bool MatchesBeacon(Beacon beacon)
+        internal bool MatchesBeacon(Beacon beacon)
         {
             return (Id1 == null || Id1.Equals(beacon.Id1))
                 && (Id2 == null || Id2.Equals(beacon.Id2))
@@ -101,19 +101,12 @@ namespace AltBeaconOrg.BoundBeacon
 
         public IList<BeaconParser> BeaconParsers { get; } = new List<BeaconParser>();
 
-        public long ForegroundScanPeriod { get; set; } = 1100L;
         public long ForegroundBetweenScanPeriod { get; set; } = 0L;
-        public long BackgroundScanPeriod { get; set; } = 10000L;
         public long BackgroundBetweenScanPeriod { get; set; } = 300000L;
 
         public bool IsAnyConsumerBound
         {
             get { lock (sync) return consumers.Count > 0; }
-        }
-
-        public ICollection<Region> RangedRegions
-        {
-            get { lock (sync) return rangedRegions.ToList(); }
         }
 
         // The scanning service connects at once: the consumer hears of it on the UI thread.
@@ -172,12 +165,6 @@ namespace AltBeaconOrg.BoundBeacon
                 rangedRegions.Remove(region);
                 rangedRegions.Add(region);
             }
-        }
-
-        public void StopRangingBeaconsInRegion(Region region)
-        {
-            lock (sync)
-                rangedRegions.Remove(region);
         }
 
         // Stand-in only: the Device hands the beacons now in range. Like a scan cycle's end, every ranged region is told, on a

@@ -36,11 +36,8 @@ namespace Xamarin.Facebook
     {
         public static bool IsInitialized { get; private set; }
 
-        public static Context ApplicationContext { get; private set; }
-
         public static void SdkInitialize(Context applicationContext)
         {
-            ApplicationContext = applicationContext;
             IsInitialized = true;
         }
     }

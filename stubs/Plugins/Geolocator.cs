@@ -13,12 +13,10 @@ namespace Plugin.Geolocator.Abstractions
         {
             Latitude = latitude;
             Longitude = longitude;
-            Timestamp = DateTimeOffset.Now;
         }
 
         public double Latitude { get; set; }
         public double Longitude { get; set; }
-        public DateTimeOffset Timestamp { get; set; }
     }
 
     public class PositionEventArgs : EventArgs
@@ -37,7 +35,6 @@ namespace Plugin.Geolocator.Abstractions
     {
         bool IsGeolocationEnabled { get; }
         double DesiredAccuracy { get; set; }
-        bool IsListening { get; }
         event EventHandler<PositionEventArgs> PositionChanged;
         Task<Position> GetPositionAsync(TimeSpan? timeout = null);
         Task<bool> StopListeningAsync();
@@ -55,8 +52,6 @@ namespace Plugin.Geolocator
             public bool IsGeolocationEnabled { get { return GeolocationEnabled; } }
 
             public double DesiredAccuracy { get; set; } = 100;
-
-            public bool IsListening { get; private set; }
 
             public event EventHandler<PositionEventArgs> PositionChanged;
 
@@ -94,7 +89,6 @@ namespace Plugin.Geolocator
 
             public Task<bool> StopListeningAsync()
             {
-                IsListening = false;
                 return Task.FromResult(true);
             }
         }
@@ -139,7 +133,7 @@ namespace Plugin.Geolocator
 
         static Position Copy(Position p)
         {
-            return new Position { Latitude = p.Latitude, Longitude = p.Longitude, Timestamp = p.Timestamp == default(DateTimeOffset) ? DateTimeOffset.Now : p.Timestamp };
+            return new Position(p.Latitude, p.Longitude);
         }
     }
 }

@@ -33,16 +33,6 @@ namespace Android.Support.Design.Widget
             AddView(strip);
         }
 
-        public int TabCount
-        {
-            get { return tabs.Count; }
-        }
-
-        public int SelectedTabPosition
-        {
-            get { return selected == null ? -1 : selected.Position; }
-        }
-
         public Tab NewTab()
         {
             return new Tab(this);
@@ -68,11 +58,6 @@ namespace Android.Support.Design.Widget
         {
             if (!listeners.Contains(listener))
                 listeners.Add(listener);
-        }
-
-        public void RemoveOnTabSelectedListener(IOnTabSelectedListener listener)
-        {
-            listeners.Remove(listener);
         }
 
         void SelectTab(Tab tab)
@@ -123,18 +108,11 @@ namespace Android.Support.Design.Widget
 
             public Java.Lang.Object Tag { get; private set; }
 
-            public string Text { get; private set; }
-
             public View CustomView { get; private set; }
 
             public int Position
             {
                 get { return Parent.tabs.IndexOf(this); }
-            }
-
-            public bool IsSelected
-            {
-                get { return Parent.selected == this; }
             }
 
             public Tab SetTag(Java.Lang.Object tag)
@@ -145,7 +123,6 @@ namespace Android.Support.Design.Widget
 
             public Tab SetText(string text)
             {
-                Text = text;
                 label.Text = text;
                 return this;
             }

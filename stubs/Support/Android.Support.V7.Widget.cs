@@ -24,11 +24,6 @@ namespace Android.Support.V7.Widget
             Rebind();
         }
 
-        public LayoutManager GetLayoutManager()
-        {
-            return layout;
-        }
-
         public void SetAdapter(Adapter adapter)
         {
             if (this.adapter != null)
@@ -37,11 +32,6 @@ namespace Android.Support.V7.Widget
             if (adapter != null)
                 adapter.Attach(this);
             Rebind();
-        }
-
-        public Adapter GetAdapter()
-        {
-            return adapter;
         }
 
         // A view holder for every item, created and bound by the adapter, in order (a layout manager is needed to lay them out, as on a phone).
@@ -81,11 +71,6 @@ namespace Android.Support.V7.Widget
                     view.Rebind();
             }
 
-            public void NotifyItemChanged(int position)
-            {
-                NotifyDataSetChanged();
-            }
-
             internal void Attach(RecyclerView view)
             {
                 attached.Add(view);
@@ -121,8 +106,6 @@ namespace Android.Support.V7.Widget
     {
         public const int Horizontal = 0;
         public const int Vertical = 1;
-
-        public LinearLayoutManager(Context context) : this(context, Vertical, false) { }
 
         public LinearLayoutManager(Context context, int orientation, bool reverseLayout)
         {
