@@ -117,7 +117,7 @@ namespace Android.App
         internal void Create(Bundle state) { OnCreate(state); }
         internal void Start() { OnStart(); }
         internal void Restart() { OnRestart(); }
-        internal void Resume() { OnResume(); OnPostResume(); }
+        internal void Resume() { Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this; OnResume(); OnPostResume(); }
         internal void Pause() { OnPause(); }
         internal void Stop() { OnStop(); }
         internal void Destroy() { IsDestroyed = true; OnDestroy(); }
@@ -220,6 +220,7 @@ namespace Android.App
         {
             var main = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             StartActivity(Application.Context, new Intent(Application.Context, main) { Action = Intent.ActionMain }, -1);
+            Firebase.Iid.FirebaseInstanceId.AppStarted(Application.Context);
         }
 
         public static void StartActivity(Context from, Intent intent, int requestCode)
@@ -960,6 +961,7 @@ namespace Android.App
             public Builder SetStyle(BigTextStyle style) { return this; }
             public Builder SetWhen(long when) { return this; }
             public Builder SetPriority(int priority) { return this; }
+            public Builder SetColor(int color) { return this; }
             public Notification Build() { return n; }
         }
     }

@@ -210,6 +210,7 @@ namespace Android.Content
         public Intent AddCategory(string category) { Categories.Add(category); return this; }
         public Intent SetPackage(string package) { Package = package; return this; }
         public Intent SetClass(Context context, Type type) { Component = type; return this; }
+        public Intent SetClass(Context context, Java.Lang.Class type) { Component = type.Type; return this; }
 
         public Intent PutExtra(string name, int value) { extras.Put(name, value); return this; }
         public Intent PutExtra(string name, long value) { extras.Put(name, value); return this; }

@@ -18,7 +18,9 @@ namespace Android.Runtime
     [AttributeUsage(AttributeTargets.All)]
     public sealed class RegisterAttribute : Attribute
     {
-        public RegisterAttribute(string name) { }
+        public RegisterAttribute(string name) { Name = name; }
+
+        public string Name { get; }
     }
 
     public enum JniHandleOwnership { DoNotTransfer, TransferLocalRef }

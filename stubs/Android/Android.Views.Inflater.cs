@@ -123,6 +123,16 @@ namespace Android.Views
                     if (type != null) return type;
                 }
             }
+            // A library class by its Java name ([Register("android/support/...")]).
+            var javaName = name.Replace('.', '/');
+            foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+            {
+                if (assembly.IsDynamic) continue;
+                Type[] types;
+                try { types = assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                var type = types.FirstOrDefault(t => t.GetCustomAttribute<Android.Runtime.RegisterAttribute>()?.Name == javaName);
+                if (type != null) return type;
+            }
             return null;
         }
 

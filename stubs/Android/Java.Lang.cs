@@ -4,6 +4,8 @@ namespace Java.Lang
     public class Object : System.IDisposable
     {
         public void Dispose() { }
+
+        public static implicit operator Object(string value) { return value == null ? null : new String(value); }
     }
 
     public class Throwable : System.Exception
