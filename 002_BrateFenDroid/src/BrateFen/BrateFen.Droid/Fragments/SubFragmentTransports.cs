@@ -47,6 +47,13 @@ namespace BrateFen.Droid
         private SavedState mapFragState;
 
 
+        private string travelMode = "";
+        // The trip planner's car ("CAR") or public transport ("TRANSPORT") route.
+        public void TransportType(string type)
+        {
+            travelMode = "TRANSPORT".Equals(type) ? "&mode=transit" : "&mode=driving";
+        }
+
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
@@ -240,7 +247,7 @@ namespace BrateFen.Droid
                 destCoord.Longitude.ToString(CultureInfo.InvariantCulture),
                 infoHeader.Language
                 );
-            await GetDirections("https://maps.googleapis.com/maps/api/directions" + urlFormatted);
+            await GetDirections("https://maps.googleapis.com/maps/api/directions" + urlFormatted + travelMode);
         }
 
         private async System.Threading.Tasks.Task GetDirections(string url)
@@ -385,7 +392,7 @@ namespace BrateFen.Droid
 
                 list.ItemsCanFocus = false;
                 list.ChoiceMode = ChoiceMode.None;
-                list.Adapter = new DirectionAdapter(ctx, Resource.Layout.item_direction, htmlDirectionsList);
+                list.Adapter = new DirectionAdapterTransport(ctx, Resource.Layout.item_direction, htmlDirectionsList);
 
                 myAlertDia.Show();
             }

@@ -11,7 +11,6 @@ using Android.Widget;
 using Android.Graphics;
 using BrateFen.Models;
 using System.Collections.Generic;
-using BrateFen.Controls;
 using System.Threading.Tasks;
 using System.Globalization;
 using BrateFen.Utils;
@@ -407,7 +406,7 @@ namespace BrateFen.Droid
 			linearListView.ItemsCanFocus = false;
 			linearListView.ChoiceMode = ChoiceMode.None;
 
-			linearListView.Adapter = new DirectionAdapter(Activity, Resource.Layout.directionslistdetail, htmlDirectionsList);
+			linearListView.Adapter = new DirectionAdapterTransport(Activity, Resource.Layout.directionslistdetail, htmlDirectionsList);
 
 			myAlertDia.Show();
 		}

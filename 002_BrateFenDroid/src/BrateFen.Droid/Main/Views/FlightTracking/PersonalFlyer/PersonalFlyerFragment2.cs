@@ -26,7 +26,7 @@ namespace BrateFen.Droid
 
         private Android.App.Fragment currentSubFragment;
 
-        private SubFragmentMaps sfa = new SubFragmentMaps();
+        private SubFragmentTransports sfa = new SubFragmentTransports();
         private SubFragmentMxp sfb = new SubFragmentMxp();
         private SubFragmentTaxi sft = new SubFragmentTaxi();
 
