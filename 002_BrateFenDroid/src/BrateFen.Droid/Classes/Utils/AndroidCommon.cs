@@ -18,6 +18,7 @@ namespace BrateFen.Droid.Classes.Utils
     // Helpers of the Android screens: connectivity, keyboard, bitmaps, assets, store, location, routes.
     public class AndroidCommon
     {
+        const string IMAGES_FOLDER = "images/";
         const int THUMBNAIL_SIZE = 512;
         const int BLUR_FACTOR = 8;
         const int LOCATION_TIMEOUT_MS = 10000;
@@ -158,7 +159,7 @@ namespace BrateFen.Droid.Classes.Utils
 
         public static Drawable loadImageFromAsset(Context context, string fileName)
         {
-            return loadImageFromAsset(context, fileName, "");
+            return loadImageFromAsset(context, fileName, IMAGES_FOLDER);
         }
 
         public static Drawable loadImageFromAsset(Context context, string fileName, string folder)
