@@ -6,6 +6,7 @@ using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
 using BrateFen.Droid.Classes.Utils;
+using BrateFen.Models;
 
 namespace BrateFen.Droid.Classes.Adapters
 {
