@@ -8,7 +8,6 @@ using Android.Support.V4.App;
 using Android.Views;
 using Android.Widget;
 using Plugin.CurrentActivity;
-using BrateFen.Droid.Commons;
 
 namespace BrateFen.Droid
 {

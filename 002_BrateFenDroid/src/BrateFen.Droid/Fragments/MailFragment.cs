@@ -11,6 +11,7 @@ using Android.Support.V4.Content;
 using BrateFen.Droid.Classes.Utils;
 using BrateFen.Models;
 using BrateFen.Services;
+using BrateFen.Utils;
 using System.Linq;
 
 namespace BrateFen.Droid

@@ -5,6 +5,7 @@ using Android.Graphics;
 using Android.Widget;
 using BrateFen.Droid.Classes.Utils;
 using BrateFen.Utils;
+using BrateFen.Models;
 using FFImageLoading;
 using FFImageLoading.Views;
 using Newtonsoft.Json;

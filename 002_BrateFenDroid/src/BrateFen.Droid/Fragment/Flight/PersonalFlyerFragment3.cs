@@ -6,7 +6,6 @@ using Android.Support.V4.App;
 using Android.Content;
 using AppResources;
 using BrateFen.Droid.Classes.Utils;
-using BrateFen.Core.AppMilano.RestResources.Object;
 
 using Android.Provider;
 using Android.App;
@@ -17,9 +16,6 @@ using Android.Graphics.Drawables;
 using Android.Graphics;
 using Android.Util;
 using Plugin.Geolocator.Abstractions;
-using BrateFen.Core.AppMilano.RestServices;
-using BrateFen.Droid.Fragment.Modali;
-using BrateFen.Droid.Fragments;
 using Fragment = Android.Support.V4.App.Fragment;
 
 namespace BrateFen.Droid

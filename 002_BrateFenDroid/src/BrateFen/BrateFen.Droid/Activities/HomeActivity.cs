@@ -16,7 +16,6 @@ using Android.Widget;
 using BrateFen.Droid.Classes;
 using BrateFen.Droid.Classes.Adapters;
 using BrateFen.Droid.Classes.CustomComponents;
-using BrateFen.Droid.Classes.CustomComponents.Dialogs;
 using BrateFen.Droid.Classes.CustomComponents.Home;
 using BrateFen.Droid.Classes.CustomComponents.Knob;
 using BrateFen.Droid.Classes.Utils;

@@ -27,7 +27,7 @@ namespace BrateFen.Droid{
 
 			if (IntentArgs.Instance.VMPCreditMovementsResponse != null) {
 
-				SetView(Resource.Layout.vmp_account_balance_activity_layout, showBackBtn: false, showTitle: true, searchEnabled: false, filterEnabled: false, logoutEnabled: true, backEnabled: false);
+				SetView(Resource.Layout.vmp_account_balance_activity_layout, showTopBarWithBack: false, showTopBarWithAirports: true, showTopBarWithSettings: false, showQuickMenu: false, hideTopBarUser: false, showHomeButton: false);
 				list = IntentArgs.Instance.VMPCreditMovementsResponse.VMPCreditMovements.Movements;
 
 				TextView tv_account_balance_label = FindViewById<TextView>(Resource.Id.tv_account_balance_label);

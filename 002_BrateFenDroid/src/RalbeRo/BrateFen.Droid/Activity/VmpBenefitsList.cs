@@ -2,7 +2,6 @@ using Android.App;
 using Android.OS;
 using BrateFen.Services;
 using BrateFen.Utils;
-using BrateFen.Services.Responses;
 using System.Collections.Generic;
 using Android.Widget;
 using Android.Support.V4.Widget;

@@ -15,7 +15,6 @@ using Android.Views.Animations;
 using Android.Animation;
 using Android.Renderscripts;
 
-using RenderScriptWrapper;
 using BrateFen.Droid.Classes.Utils;
 
 namespace BrateFen.Droid.Classes.CustomComponents.Knob

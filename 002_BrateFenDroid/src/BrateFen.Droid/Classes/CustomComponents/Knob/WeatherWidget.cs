@@ -7,14 +7,10 @@ using Android.Util;
 using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
-using BrateFen.Droid.Adapter.Homepage;
-using BrateFen.Droid.Adapter.MultipleItemsRecyclerViewAdapter;
-using BrateFen.Droid.Adapter.Transports;
 using BrateFen.Droid.Classes.CustomComponents.ContactUs;
 using BrateFen.Droid.Classes.Utils;
 using BrateFen.Models;
 using FFImageLoading;
-using ImageService;
 using FFImageLoading.Views;
 
 namespace BrateFen.Droid.Classes.CustomComponents.Knob

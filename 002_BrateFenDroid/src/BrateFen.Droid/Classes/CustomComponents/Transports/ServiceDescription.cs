@@ -4,7 +4,6 @@ using Android.Content.Res;
 using Android.Gms.Maps;
 using Android.OS;
 using Android.Widget;
-using BrateFen.Droid.Adapter.Homepage;
 using BrateFen.Droid.Classes.Utils;
 using Android.Gms.Maps.Model;
 using Android.Graphics;

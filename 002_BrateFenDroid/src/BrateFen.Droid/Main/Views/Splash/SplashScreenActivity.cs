@@ -74,7 +74,7 @@ namespace BrateFen.Droid
             protected override void OnPostExecute(Java.Lang.Object result)
             {
                 base.OnPostExecute(result);
-                var intent = new Intent(this.Ctx, typeof(MainActivity));
+                var intent = new Intent(this.Ctx, typeof(HomeActivity));
                 intent.AddFlags(ActivityFlags.NewTask);
                 this.Ctx.StartActivity(intent);  
             }

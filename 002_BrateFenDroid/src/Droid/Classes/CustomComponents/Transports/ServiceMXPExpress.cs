@@ -12,7 +12,6 @@ using Android.Graphics.Drawables.Shapes;
 using BrateFen.Models;
 using BrateFen.Utils;
 using BrateFen.Droid.Classes.Utils;
-using BrateFen.Droid.Classes.Components;
 using Android.Util;
 using Android.Graphics;
 using BrateFen.Droid.Classes.CustomComponents;

@@ -13,7 +13,6 @@ using Android.Widget;
 using BrateFen.Droid.Classes.Adapters;
 using BrateFen.Droid.Classes.CustomComponents;
 using BrateFen.Droid.Classes.CustomComponents.Home;
-using BrateFen.Droid.Classes.CustomComponents.ProgressView;
 using BrateFen.Models;
 using BrateFen.Services.FlightServices;
 using BrateFen.Utils;
@@ -102,8 +101,8 @@ namespace BrateFen.Droid
 			blue_dark = new Android.Graphics.Color(ContextCompat.GetColor(this, Resource.Color.blueStatusBarC));
 			blue_light = new Android.Graphics.Color(ContextCompat.GetColor(this, Resource.Color.blueTabSelectedC));
 
-			SetView(Resource.Layout.FlightsListLayout, needDrawer: false, toolbarHomeUp: true, defaultDarkStatusBar: false,
-				navBarBlue: true, withFooter: false, hasCollapsingToolbar: false);
+			SetView(Resource.Layout.FlightsListLayout, showTopBarWithAirports: false, showTopBarWithBack: true, showTopBarWithSettings: false,
+				showHomeButton: false, hideTopBarUser: false, showQuickMenu: false);
 			base.TrackPage(AnalyticsCodes.FLIGHTS_LIST.ToString());
 
 			refresher = FindViewById<SwipeRefreshLayout>(Resource.Id.swipeRefreshLayout);

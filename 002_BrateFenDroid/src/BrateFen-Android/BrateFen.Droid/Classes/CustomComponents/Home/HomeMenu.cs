@@ -8,7 +8,6 @@ using Android.Support.V4.Content;
 
 using Android.Support.V4.Content.Res;
 using BrateFen.Droid.Classes.Utils;
-using BrateFen.Droid.Generic;
 using BrateFen.Models;
 using Newtonsoft.Json;
 using System;

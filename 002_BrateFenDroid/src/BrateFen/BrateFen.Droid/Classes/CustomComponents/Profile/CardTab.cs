@@ -255,7 +255,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
 
 		private void onCardClicked(object sender, EventArgs args)
 		{
-            var nextScreen = new Intent(Activity, typeof(VmpFullScreenCardActivity));
+            var nextScreen = new Intent(Activity, typeof(FullScreenCardActivity));
 			nextScreen.PutExtra(FullScreenCardActivity.BARCODE_URL, cardData.Barcode);
 			StartActivity(nextScreen);
 			Activity.OverridePendingTransition(2130771974, 2130771975);

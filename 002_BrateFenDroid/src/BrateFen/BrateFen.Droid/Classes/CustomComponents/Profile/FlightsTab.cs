@@ -10,7 +10,6 @@ using BrateFen.Models;
 using BrateFen.Services.MyFlightsService;
 using BrateFen.Services.FlightServices;
 using BrateFen.Utils;
-using SearchFlight;
 
 using Android.Graphics;
 using BrateFen.Droid.Classes.Utils;

@@ -11,11 +11,9 @@ using Android.Support.V4.Content.Res;
 using Android.Util;
 using Android.Views;
 using Android.Widget;
-using BrateFen.Droid.Classes.CustomComponents.Flights;
 using BrateFen.Droid.Classes.Utils;
 using BrateFen.Models;
 using BrateFen.Services;
-using BrateFen.Services.FlightsServices;
 using BrateFen.Utils;
 
 namespace BrateFen.Droid.Classes.CustomComponents.Shops

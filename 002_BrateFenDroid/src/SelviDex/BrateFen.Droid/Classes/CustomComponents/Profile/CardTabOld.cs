@@ -5,7 +5,6 @@ using Android.OS;
 using Android.Support.V7.Widget;
 using Android.Views;
 using Android.Widget;
-using BrateFen.Droid.Classes.CustomComponents.Common;
 using BrateFen.Droid.Classes.Utils;
 using BrateFen.Models;
 using BrateFen.Services.MyVMPService;

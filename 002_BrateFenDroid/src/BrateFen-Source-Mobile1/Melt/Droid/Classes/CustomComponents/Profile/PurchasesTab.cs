@@ -15,8 +15,6 @@ using Android.Widget;
 using BrateFen.Droid.Classes.Utils;
 using BrateFen.Models;
 using BrateFen.Services.MyPurchasesService;
-using BrateFen.Services.SSOService;
-using BrateFen.Services.UserService;
 using BrateFen.Utils;
 
 namespace BrateFen.Droid.Classes.CustomComponents.Profile
