@@ -139,3 +139,11 @@ namespace Android.Text.Style
     public class AbsoluteSizeSpan : Java.Lang.Object { public AbsoluteSizeSpan(int size, bool dip) { } }
     public abstract class ClickableSpan : Java.Lang.Object { public abstract void OnClick(Android.Views.View widget); }
 }
+
+namespace Android.Text.Format
+{
+    public static class DateFormat
+    {
+        public static bool Is24HourFormat(Android.Content.Context context) { return true; }
+    }
+}

@@ -41,8 +41,9 @@ namespace Android.Widget
         public virtual bool IsEnabled(int position) { return true; }
         public bool IsEmpty => Count == 0;
 
-        public void RegisterDataSetObserver(DataSetObserver observer) { observers.Add(observer); }
-        public void UnregisterDataSetObserver(DataSetObserver observer) { observers.Remove(observer); }
+        public virtual bool AreAllItemsEnabled() { return true; }
+        public virtual void RegisterDataSetObserver(DataSetObserver observer) { observers.Add(observer); }
+        public virtual void UnregisterDataSetObserver(DataSetObserver observer) { observers.Remove(observer); }
         public virtual void NotifyDataSetChanged() { foreach (var o in observers.ToList()) o.OnChanged(); }
         public void NotifyDataSetInvalidated() { NotifyDataSetChanged(); }
     }

@@ -9,7 +9,6 @@ using BrateFen.Services;
 using BrateFen.Services.FlightServices;
 using static Android.Gms.Maps.GoogleMap;
 using Android.Support.V4.App;
-using Android.OS.Storage;
 using AppResources;
 
 namespace BrateFen.Droid

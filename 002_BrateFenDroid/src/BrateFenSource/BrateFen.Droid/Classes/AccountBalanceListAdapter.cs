@@ -3,7 +3,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.OS;
 
-using Android.Transitions;
 using Android.Views;
 using Android.Widget;
 using Newtonsoft.Json;

@@ -4,7 +4,6 @@ using Android.Content;
 using Android.Runtime;
 using Android.Util;
 using Android.Views;
-using Android.Views.Accessibility;
 using Android.Views.InputMethods;
 using Android.Widget;
 

@@ -13,7 +13,6 @@ using Android.Util;
 using Android.Views;
 using Android.Views.Animations;
 using Android.Animation;
-using Android.Renderscripts;
 
 using BrateFen.Droid.Classes.Utils;
 

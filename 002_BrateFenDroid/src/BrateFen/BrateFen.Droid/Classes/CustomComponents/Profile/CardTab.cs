@@ -17,7 +17,6 @@ using BrateFen.Utils;
 using FFImageLoading;
 using Plugin.CurrentActivity;
 using FFImageLoading.Views;
-using Java.Lang.Reflect;
 using AppResources;
 
 namespace BrateFen.Droid.Classes.CustomComponents.Profile
