@@ -59,6 +59,7 @@ namespace Android.App
 
     public class Activity : ContextThemeWrapper
     {
+        public const string ActivityService = "activity";
         internal ViewGroup content;
         internal Intent intent;
         internal bool finishing;
@@ -184,6 +185,51 @@ namespace Android.App
         public override string ToString() { return GetType().Name; }
     }
 
+    public class ActivityManager : Java.Lang.Object
+    {
+        public class RunningTaskInfo : Java.Lang.Object
+        {
+            public ComponentName TopActivity { get; set; }
+            public ComponentName BaseActivity { get; set; }
+            public int NumActivities { get; set; }
+        }
+
+        // The app's one task: its back stack.
+        public IList<RunningTaskInfo> GetRunningTasks(int maxNum)
+        {
+            var stack = ActivityThread.Stack;
+            if (stack.Count == 0) return new List<RunningTaskInfo>();
+            return new List<RunningTaskInfo> { new RunningTaskInfo { TopActivity = new ComponentName(Application.Context.PackageName, stack.Last().GetType().FullName), BaseActivity = new ComponentName(Application.Context.PackageName, stack.First().GetType().FullName), NumActivities = stack.Count } };
+        }
+    }
+
+    // Starts its last intent over the given parent stack: the parents are opened first.
+    public class TaskStackBuilder : Java.Lang.Object
+    {
+        readonly Context context;
+        readonly List<Intent> intents = new List<Intent>();
+
+        TaskStackBuilder(Context context) { this.context = context; }
+
+        public static TaskStackBuilder Create(Context context) { return new TaskStackBuilder(context); }
+
+        public TaskStackBuilder AddParentStack(Java.Lang.Class sourceActivity)
+        {
+            var parent = sourceActivity.Type.GetCustomAttribute<ActivityAttribute>()?.ParentActivity;
+            if (parent != null) intents.Insert(0, new Intent(context, parent));
+            return this;
+        }
+
+        public TaskStackBuilder AddNextIntent(Intent intent) { intents.Add(intent); return this; }
+
+        public PendingIntent GetPendingIntent(int requestCode, PendingIntentFlags flags)
+        {
+            return PendingIntent.GetActivities(context, requestCode, intents.ToArray(), flags);
+        }
+
+        public void StartActivities() { foreach (var i in intents) ActivityThread.StartActivity(context, i, -1); }
+    }
+
     public class ActionBar : Java.Lang.Object
     {
         public void Hide() { }
@@ -208,6 +254,9 @@ namespace Android.App
         public static event Action Changed;
 
         public static IReadOnlyList<Activity> Stack { get { lock (stack) return stack.ToList(); } }
+
+        // The app's [Activity(MainLauncher = true)] class.
+        public static Type MainActivityType { get; private set; }
         public static Activity Top { get { lock (stack) return stack.LastOrDefault(); } }
 
         static void OnUi(Action action)
@@ -218,7 +267,7 @@ namespace Android.App
         // The launcher's start: the [Activity(MainLauncher = true)] class of the app's assembly.
         public static void Launch(Assembly app)
         {
-            var main = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            var main = MainActivityType = app.GetTypes().First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             StartActivity(Application.Context, new Intent(Application.Context, main) { Action = Intent.ActionMain }, -1);
             Firebase.Iid.FirebaseInstanceId.AppStarted(Application.Context);
         }
@@ -612,6 +661,8 @@ namespace Android.App
 
         internal FragmentTransaction(FragmentManager manager) { this.manager = manager; }
 
+        internal FragmentManager Manager => manager;
+
         public FragmentTransaction Add(int containerViewId, Fragment fragment) { ops.Add(manager.AddOp(containerViewId, fragment, null)); return this; }
         public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) { ops.Add(manager.AddOp(containerViewId, fragment, tag)); return this; }
         public FragmentTransaction Add(Fragment fragment, string tag) { ops.Add(manager.AddOp(0, fragment, tag)); return this; }
@@ -862,6 +913,8 @@ namespace Android.App
 
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) { return new Dialog(activity); }
 
+        public int Show(FragmentTransaction transaction, string tag) { Show(transaction.Manager, tag); return 0; }
+
         public virtual void Show(FragmentManager manager, string tag)
         {
             Tag = tag;
@@ -905,6 +958,8 @@ namespace Android.App
         public Intent Intent => intent;
 
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return new PendingIntent(context, intent, Kind.Activity); }
+        public static PendingIntent GetActivities(Context context, int requestCode, Intent[] intents, PendingIntentFlags flags) { return new PendingIntent(context, intents.Last(), Kind.Activity) { before = intents.Take(intents.Length - 1).ToArray() }; }
+        Intent[] before = new Intent[0];
         public static PendingIntent GetService(Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return new PendingIntent(context, intent, Kind.Service); }
         public static PendingIntent GetBroadcast(Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return new PendingIntent(context, intent, Kind.Broadcast); }
 
@@ -912,7 +967,7 @@ namespace Android.App
         {
             switch (kind)
             {
-                case Kind.Activity: ActivityThread.StartActivity(context, intent, -1); break;
+                case Kind.Activity: foreach (var i in before) ActivityThread.StartActivity(context, i, -1); ActivityThread.StartActivity(context, intent, -1); break;
                 case Kind.Service: ActivityThread.StartService(intent); break;
                 default: ActivityThread.SendBroadcast(context, intent); break;
             }
@@ -972,6 +1027,7 @@ namespace Android.App
         public string Id { get; }
         public string Name { get; }
         public string Description { get; set; }
+        public int LightColor { get; set; }
         public void EnableLights(bool value) { }
         public void EnableVibration(bool value) { }
         public void SetShowBadge(bool value) { }

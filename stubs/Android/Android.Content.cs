@@ -12,8 +12,20 @@ namespace Android.Content
         Private = 0
     }
 
+    public class ActivityNotFoundException : Java.Lang.RuntimeException
+    {
+        public ActivityNotFoundException(string message) : base(message) { }
+    }
+
     public class ContentResolver : Java.Lang.Object
     {
+        // A content or file URI opened as a file of the phone.
+        public System.IO.Stream OpenInputStream(Android.Net.Uri uri)
+        {
+            var path = uri.ToString().StartsWith("file://") ? uri.ToString().Substring(7) : uri.ToString();
+            if (!File.Exists(path)) throw new Java.IO.FileNotFoundException(uri.ToString());
+            return File.OpenRead(path);
+        }
     }
 
     public class Context : Java.Lang.Object
@@ -47,7 +59,21 @@ namespace Android.Content
 
         public virtual Android.Content.Res.Resources Resources => resources;
 
-        public virtual string PackageName => "com.bratefen.droid";
+        static string packageName;
+
+        // The package of the app's AndroidManifest.xml (beside its Resources folder).
+        public virtual string PackageName
+        {
+            get
+            {
+                if (packageName == null)
+                {
+                    var manifest = Path.Combine(Path.GetDirectoryName(Android.Content.Res.Resources.Folder.TrimEnd('/', '\\')), "AndroidManifest.xml");
+                    packageName = File.Exists(manifest) ? (string)System.Xml.Linq.XDocument.Load(manifest).Root.Attribute("package") : "com.example.app";
+                }
+                return packageName;
+            }
+        }
 
         public virtual Android.Content.PM.PackageManager PackageManager { get; } = new Android.Content.PM.PackageManager();
 
@@ -77,6 +103,7 @@ namespace Android.Content
                         case ConnectivityService: service = new Android.Net.ConnectivityManager(); break;
                         case WifiService: service = new Android.Net.Wifi.WifiManager(); break;
                         case LayoutInflaterService: return Android.Views.LayoutInflater.From(this);
+                        case Android.App.Activity.ActivityService: service = new Android.App.ActivityManager(); break;
                         default: return null;
                     }
                     services.Add(name, service);
@@ -111,6 +138,8 @@ namespace Android.Content
         }
 
         public virtual Android.Content.Res.AssetManager Assets { get; } = new Android.Content.Res.AssetManager();
+        public Android.Content.PM.ApplicationInfo ApplicationInfo { get; } = new Android.Content.PM.ApplicationInfo();
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id) { return Resources.GetDrawable(id); }
         public virtual Context ApplicationContext => Android.App.Application.Context;
         public virtual void StartActivity(Intent intent) { Android.App.ActivityThread.StartActivity(this, intent, -1); }
         public virtual ComponentName StartService(Intent intent) { Android.App.ActivityThread.StartService(intent); return null; }
@@ -211,6 +240,10 @@ namespace Android.Content
         public Intent SetPackage(string package) { Package = package; return this; }
         public Intent SetClass(Context context, Type type) { Component = type; return this; }
         public Intent SetClass(Context context, Java.Lang.Class type) { Component = type.Type; return this; }
+        public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
+        public Intent SetComponent(ComponentName component) { ComponentName = component; return this; }
+        public ComponentName ComponentName { get; set; }
+        public const string ActionGetContent = "android.intent.action.GET_CONTENT";
 
         public Intent PutExtra(string name, int value) { extras.Put(name, value); return this; }
         public Intent PutExtra(string name, long value) { extras.Put(name, value); return this; }

@@ -4,8 +4,17 @@ using Android.Content.Res;
 
 namespace Android.Graphics.Drawables
 {
+    public interface IAnimatable
+    {
+        void Start();
+        void Stop();
+        bool IsRunning { get; }
+    }
+
     public abstract class Drawable : Java.Lang.Object
     {
+        public T JavaCast<T>() where T : class { return this as T; }
+
         public Rect Bounds { get; set; } = new Rect();
         public virtual int IntrinsicWidth => -1;
         public virtual int IntrinsicHeight => -1;
@@ -45,8 +54,12 @@ namespace Android.Graphics.Drawables
     }
 
     // A drawable of the app's resources (Resource.Drawable.*).
-    public class ResourceDrawable : Drawable
+    public class ResourceDrawable : Drawable, IAnimatable
     {
+        public bool IsRunning { get; private set; }
+        public void Start() { IsRunning = true; }
+        public void Stop() { IsRunning = false; }
+
         public ResourceDrawable(int id) { Id = id; }
         public int Id { get; }
     }
@@ -93,7 +106,7 @@ namespace Android.Graphics.Drawables
         public void AddState(int[] stateSet, Drawable drawable) { }
     }
 
-    public class AnimationDrawable : Drawable
+    public class AnimationDrawable : Drawable, IAnimatable
     {
         public bool IsRunning { get; private set; }
         public bool OneShot { get; set; }
@@ -105,6 +118,7 @@ namespace Android.Graphics.Drawables
     public class TransitionDrawable : LayerDrawable
     {
         public TransitionDrawable(Drawable[] layers) : base(layers) { }
+        public bool CrossFadeEnabled { get; set; }
         public void StartTransition(int duration) { }
         public void ReverseTransition(int duration) { }
     }

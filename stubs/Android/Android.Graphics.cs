@@ -32,6 +32,7 @@ namespace Android.Graphics
         public static readonly Color Blue = new Color(unchecked((int)0xFF0000FF));
         public static readonly Color Yellow = new Color(unchecked((int)0xFFFFFF00));
         public static readonly Color Orange = new Color(unchecked((int)0xFFFFA500));
+        public static readonly Color CadetBlue = new Color(unchecked((int)0xFF5F9EA0));
 
         public static Color ParseColor(string text)
         {
@@ -304,6 +305,9 @@ namespace Android.Graphics
         public void PostRotate(float degrees) { }
         public void PostRotate(float degrees, float px, float py) { }
         public void PostScale(float sx, float sy) { }
+        public void PostScale(float sx, float sy, float px, float py) { }
+        public void SetTranslate(float dx, float dy) { }
+        public void SetScale(float sx, float sy) { }
         public void PostTranslate(float dx, float dy) { }
         public void SetRotate(float degrees) { }
         public void Reset() { }
@@ -323,6 +327,7 @@ namespace Android.Graphics
     public class BitmapShader : Shader
     {
         public BitmapShader(Bitmap bitmap, TileMode x, TileMode y) { }
+        public void SetLocalMatrix(Matrix matrix) { }
     }
 
     public class LinearGradient : Shader

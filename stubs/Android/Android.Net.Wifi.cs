@@ -22,5 +22,6 @@ namespace Android.Net.Wifi
         public bool IsWifiEnabled => Enabled;
         public WifiInfo ConnectionInfo => new WifiInfo { SSID = ConnectedSsid == null ? "<unknown ssid>" : "\"" + ConnectedSsid + "\"" };
         public bool SetWifiEnabled(bool enabled) { Enabled = enabled; return true; }
+        public bool StartScan() { return true; }
     }
 }

@@ -133,6 +133,10 @@ namespace Android.OS
             return true;
         }
 
+        public bool Post(Java.Lang.IRunnable r) { return Post(r.Run); }
+        public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis) { return PostDelayed(r.Run, delayMillis); }
+        public void RemoveCallbacks(Java.Lang.IRunnable r) { }
+
         public void RemoveCallbacksAndMessages(Java.Lang.Object token)
         {
             looper.CancelDelayed();

@@ -62,7 +62,7 @@ namespace Android.Views
         public Keycode KeyCode { get; }
     }
 
-    public interface IViewParent { }
+    public interface IViewParent { IViewParent Parent { get; } }
 
     public interface IMenuItem { int ItemId { get; } }
 
@@ -190,7 +190,7 @@ namespace Android.Views
         public int Left { get; set; }
         public int Top { get; set; }
         public int Right => Left + Width;
-        public int Bottom => Top + Height;
+        public int Bottom { get { return Top + Height; } set { } }
 
         public virtual ViewGroup.LayoutParams LayoutParameters
         {
@@ -282,6 +282,7 @@ namespace Android.Views
         public void Measure(int widthSpec, int heightSpec) { }
         public void Layout(int l, int t, int r, int b) { Left = l; Top = t; }
         public void BuildDrawingCache() { }
+        public void BuildDrawingCache(bool autoScale) { }
         public void DestroyDrawingCache() { }
         public Bitmap GetDrawingCache(bool autoScale) { return Bitmap.CreateBitmap(Math.Max(1, Width), Math.Max(1, Height), Bitmap.Config.Argb8888); }
         public Bitmap DrawingCache => GetDrawingCache(false);
@@ -307,6 +308,20 @@ namespace Android.Views
         public bool Post(Action action) { Looper.MainLooper.Post(action); return true; }
         public bool PostDelayed(Action action, long delayMillis) { Looper.MainLooper.PostDelayed(action, delayMillis); return true; }
         public bool RemoveCallbacks(Action action) { return true; }
+        public bool Post(Java.Lang.IRunnable action) { return Post(action.Run); }
+        public bool PostDelayed(Java.Lang.IRunnable action, long delayMillis) { return PostDelayed(action.Run, delayMillis); }
+
+        static int nextId = 1;
+        public static int GenerateViewId() { return System.Threading.Interlocked.Increment(ref nextId); }
+        public IBinder WindowToken => new Binder();
+        public Display Display => new Display();
+        public int MeasuredWidthAndState => MeasuredWidth;
+        public int MeasuredHeightAndState => MeasuredHeight;
+        public bool VerticalScrollBarEnabled { get; set; }
+        public bool HorizontalScrollBarEnabled { get; set; }
+        public bool ScrollbarFadingEnabled { get; set; }
+        public int ScrollBarFadeDuration { get; set; }
+        public void SetClipChildren(bool clip) { }
 
         public ViewPropertyAnimator Animate() { return animator ?? (animator = new ViewPropertyAnimator(this)); }
         public void StartAnimation(Animations.Animation animation) { Animation = animation; animation?.RunOn(this); }
@@ -406,6 +421,7 @@ namespace Android.Views
         public ViewPropertyAnimator SetInterpolator(Android.Animation.ITimeInterpolator interpolator) { return this; }
         public ViewPropertyAnimator SetListener(Android.Animation.Animator.IAnimatorListener listener) { this.listener = listener; ScheduleStart(); return this; }
         public ViewPropertyAnimator WithEndAction(Action action) { endAction = action; ScheduleStart(); return this; }
+        public ViewPropertyAnimator WithEndAction(Java.Lang.IRunnable action) { return WithEndAction(action.Run); }
         public ViewPropertyAnimator WithStartAction(Action action) { startAction = action; ScheduleStart(); return this; }
         public ViewPropertyAnimator WithLayer() { return this; }
         public void Cancel() { changes.Clear(); }
@@ -513,6 +529,9 @@ namespace Android.Views
     public class WindowManagerLayoutParams : ViewGroup.LayoutParams
     {
         public WindowManagerLayoutParams() : base(MatchParent, MatchParent) { }
+        public int CopyFrom(WindowManagerLayoutParams other) { ScreenBrightness = other.ScreenBrightness; Flags = other.Flags; DimAmount = other.DimAmount; Gravity = other.Gravity; Width = other.Width; Height = other.Height; return 0; }
+        public int X { get; set; }
+        public int Y { get; set; }
         public float ScreenBrightness { get; set; }
         public WindowManagerFlags Flags { get; set; }
         public float DimAmount { get; set; }

@@ -317,6 +317,7 @@ namespace Android.Widget
         public ListView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
 
         public int DividerHeight { get; set; }
+        public bool ItemsCanFocus { get; set; }
         public Android.Graphics.Drawables.Drawable Divider { get; set; }
         public int HeaderViewsCount => headers.Count;
         public int FooterViewsCount => footers.Count;

@@ -14,6 +14,9 @@ namespace Android.Widget
 {
     public enum Orientation { Horizontal = 0, Vertical = 1 }
 
+    [Flags]
+    public enum ShowDividers { None = 0, Beginning = 1, Middle = 2, End = 4 }
+
     public enum ToastLength { Short = 0, Long = 1 }
 
     public enum ChoiceMode { None = 0, Single = 1, Multiple = 2 }
@@ -120,6 +123,8 @@ namespace Android.Widget
         public void SetSingleLine() { }
         public void SetLines(int lines) { }
         public void SetMaxLines(int lines) { MaxLines = lines; }
+        public void SetMinLines(int lines) { }
+        public bool MoveCursorToVisibleOffset() { return true; }
         public void SetAllCaps(bool allCaps) { }
         public void SetTextIsSelectable(bool selectable) { }
         public void SetLineSpacing(float add, float mult) { }
@@ -250,6 +255,9 @@ namespace Android.Widget
         public Bitmap ImageBitmap { get; private set; }
         public ScaleType ScaleTypeValue { get; private set; }
         public bool AdjustViewBounds { get; set; }
+        public bool CropToPadding { get; set; }
+        public bool BaselineAlignBottom { get; set; }
+        public void SetAdjustViewBounds(bool value) { AdjustViewBounds = value; }
         public Android.Content.Res.ColorStateList ImageTintList { get; set; }
         public Matrix ImageMatrix { get; set; } = new Matrix();
 
@@ -332,6 +340,8 @@ namespace Android.Widget
 
         public Orientation Orientation { get; set; }
         public float WeightSum { get; set; }
+        public ShowDividers ShowDividers { get; set; }
+        public void SetDividerDrawable(Drawable divider) { }
         public void SetGravity(GravityFlags gravity) { Gravity = gravity; }
         public GravityFlags Gravity { get; private set; }
         public void SetHorizontalGravity(GravityFlags gravity) { }

@@ -9,6 +9,14 @@ namespace Android
             public const string AccessFineLocation = "android.permission.ACCESS_FINE_LOCATION";
             public const string AccessNetworkState = "android.permission.ACCESS_NETWORK_STATE";
             public const string BluetoothAdmin = "android.permission.BLUETOOTH_ADMIN";
+            public const string Bluetooth = "android.permission.BLUETOOTH";
+            public const string AccessCoarseLocation = "android.permission.ACCESS_COARSE_LOCATION";
+            public const string CallPhone = "android.permission.CALL_PHONE";
+            public const string WriteCalendar = "android.permission.WRITE_CALENDAR";
+            public const string ReadCalendar = "android.permission.READ_CALENDAR";
+            public const string Camera = "android.permission.CAMERA";
+            public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
+            public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
         }
     }
 }

@@ -6,6 +6,8 @@ namespace Java.Lang
         public void Dispose() { }
 
         public static implicit operator Object(string value) { return value == null ? null : new String(value); }
+
+        public Class Class => new Class(GetType());
     }
 
     public class Throwable : System.Exception
@@ -77,6 +79,9 @@ namespace Java.Lang
     public static class Math
     {
         public const double Pi = System.Math.PI;
+
+        public static double ToDegrees(double radians) { return radians * 180.0 / System.Math.PI; }
+        public static double ToRadians(double degrees) { return degrees * System.Math.PI / 180.0; }
 
         public static int Max(int a, int b)
         {

@@ -21,7 +21,7 @@ namespace BrateFen
         public static class Config
         {
             public const string NotificationChannelID = "bratefen_main_channel";
-            public const string IdentifierApp = "com.bratefen.droid";
+            public const string IdentifierApp = "com.melvibex.malpensa";
             public const string Messenger = "fb-messenger://user/milanairports";
             public const string MessengerWeb = "https://m.me/milanairports";
         }

@@ -91,14 +91,14 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
                 okButton.Typeface = FontCache.Instance.HelveticaBoldCn;
                 okButton.Text = AppResources.Strings.ADESION;
 
-                view.FindViewById<TextView>(Resource.Id.title_new_vmp).Text = AppResources.Strings.REGISTRATI_TORDAREX_TITLE_LABEL_TEXT;
-                view.FindViewById<TextView>(Resource.Id.desc_new_vmp).Text = AppResources.Strings.REGISTRATI_TORDAREX_DESCRIPTION_LABEL_TEXT;
+                view.FindViewById<TextView>(Resource.Id.title_new_vmp).Text = AppResources.Strings.REGISTRATI_VIAMILANO_TITLE_LABEL_TEXT;
+                view.FindViewById<TextView>(Resource.Id.desc_new_vmp).Text = AppResources.Strings.REGISTRATI_VIAMILANO_DESCRIPTION_LABEL_TEXT;
 
-                checkBox.Text = AppResources.Strings.REGISTRATI_TORDAREX_ADERISCO_CHECKBOX_TEXT;
+                checkBox.Text = AppResources.Strings.REGISTRATI_VIAMILANO_ADERISCO_CHECKBOX_TEXT;
                 checkBox.Typeface = FontCache.Instance.HelveticaLight;
 
-                view.FindViewById<TextView>(Resource.Id.title_new_vmp).Text = AppResources.Strings.REGISTRATI_TORDAREX_TITLE_LABEL_TEXT;
-                view.FindViewById<TextView>(Resource.Id.desc_new_vmp).Text = AppResources.Strings.REGISTRATI_TORDAREX_DESCRIPTION_LABEL_TEXT;
+                view.FindViewById<TextView>(Resource.Id.title_new_vmp).Text = AppResources.Strings.REGISTRATI_VIAMILANO_TITLE_LABEL_TEXT;
+                view.FindViewById<TextView>(Resource.Id.desc_new_vmp).Text = AppResources.Strings.REGISTRATI_VIAMILANO_DESCRIPTION_LABEL_TEXT;
 
                 view.FindViewById<TextView>(Resource.Id.title_telepass_code).Text = AppResources.Strings.REGISTRATI_TELEPASS_TITLE_LABEL_TEXT1;
                 TelepassCode.Hint = AppResources.Strings.REGISTRATI_TELEPASS_TEXTBOX_NUMERO_TEXT;
@@ -112,7 +112,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
                 TordaRexCardNumber.Hint = AppResources.Strings.REGISTRATI_CARD_TEXTBOX_NUMERO_TEXT;
 
                 checkBoxRules = view.FindViewById<CheckBox>(Resource.Id.checkbox_privacy);
-                checkBoxRules.Text = AppResources.Strings.REGISTRATI_TORDAREX_PRIVACY_CHECKBOX_TEXT;
+                checkBoxRules.Text = AppResources.Strings.REGISTRATI_VIAMILANO_PRIVACY_CHECKBOX_TEXT;
                 checkBoxRules.Typeface = FontCache.Instance.HelveticaLight;
 
                 checkBox.CheckedChange += onCheckChange;
