@@ -23,6 +23,9 @@ namespace Android.Bluetooth
         public const string ActionStateChanged = "android.bluetooth.adapter.action.STATE_CHANGED";
         public const string ExtraState = "android.bluetooth.adapter.extra.STATE";
 
+        // The phone's one adapter: the Bluetooth service's.
+        public static BluetoothAdapter DefaultAdapter => ((BluetoothManager)Android.App.Application.Context.GetSystemService(Android.Content.Context.BluetoothService)).Adapter;
+
         // Settable so that the Device can switch Bluetooth off and on.
         public bool IsEnabled { get; set; } = true;
 

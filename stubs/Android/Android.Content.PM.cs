@@ -3,7 +3,8 @@ namespace Android.Content.PM
 {
     public enum Permission
     {
-        Granted = 0
+        Granted = 0,
+        Denied = -1
     }
 
     public class PackageInfo : Java.Lang.Object

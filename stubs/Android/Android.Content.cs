@@ -145,6 +145,7 @@ namespace Android.Content
         public virtual ComponentName StartService(Intent intent) { Android.App.ActivityThread.StartService(intent); return null; }
         public virtual bool StopService(Intent intent) { return true; }
         public virtual void SendBroadcast(Intent intent) { Android.App.ActivityThread.SendBroadcast(this, intent); }
+        public virtual void SendOrderedBroadcast(Intent intent, string receiverPermission) { SendBroadcast(intent); }
         public string GetString(int resId) { return Resources.GetString(resId); }
         public string GetString(int resId, params Java.Lang.Object[] args) { return string.Format(Resources.GetString(resId), args); }
         public Android.Content.PM.Permission CheckSelfPermission(string permission) { return Android.Content.PM.Permission.Granted; }

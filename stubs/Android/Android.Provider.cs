@@ -38,4 +38,12 @@ namespace Android.Provider
             public SettingNotFoundException(string name) : base(name) { }
         }
     }
+
+    public static class CalendarContract
+    {
+        public static class Events
+        {
+            public static readonly Android.Net.Uri ContentUri = Android.Net.Uri.Parse("content://com.android.calendar/events");
+        }
+    }
 }

@@ -124,6 +124,12 @@ namespace Android.Widget
         public void SetLines(int lines) { }
         public void SetMaxLines(int lines) { MaxLines = lines; }
         public void SetMinLines(int lines) { }
+        public void SetHeight(int pixels) { LayoutParameters = new ViewGroup.LayoutParams(LayoutParameters?.Width ?? ViewGroup.LayoutParams.MatchParent, pixels); }
+        public void SetWidth(int pixels) { LayoutParameters = new ViewGroup.LayoutParams(pixels, LayoutParameters?.Height ?? ViewGroup.LayoutParams.WrapContent); }
+        public void SetMaxWidth(int pixels) { }
+        public void SetMinWidth(int pixels) { }
+        public void SetMinHeight(int pixels) { }
+        public void SetIncludeFontPadding(bool include) { }
         public bool MoveCursorToVisibleOffset() { return true; }
         public void SetAllCaps(bool allCaps) { }
         public void SetTextIsSelectable(bool selectable) { }

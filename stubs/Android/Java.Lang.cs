@@ -81,6 +81,7 @@ namespace Java.Lang
         public const double Pi = System.Math.PI;
 
         public static double ToDegrees(double radians) { return radians * 180.0 / System.Math.PI; }
+        public static double Floor(double value) { return System.Math.Floor(value); }
         public static double ToRadians(double degrees) { return degrees * System.Math.PI / 180.0; }
 
         public static int Max(int a, int b)
@@ -129,6 +130,7 @@ namespace Java.Lang
         public int IntValue() { return value; }
         public override long LongValue() { return value; }
         public static Integer ValueOf(int value) { return new Integer(value); }
+        public static int HighestOneBit(int i) { if (i <= 0) return 0; int b = 1; while ((b << 1) > 0 && (b << 1) <= i) b <<= 1; return b; }
         public override string ToString() { return value.ToString(); }
         public static implicit operator int(Integer i) { return i.value; }
     }
