@@ -198,9 +198,9 @@ namespace BrateFen.Droid.Classes.CustomComponents.Home
             {
                 IntentArgs.Instance.Flights = responseFlights.Value;
 
-                Intent intent = new Intent(Context, typeof(FlightsListActivity));
+                Intent intent = new Intent(Context, typeof(Home.FlightsListActivity));
 
-                intent.PutExtra(FlightsListActivity.LOAD_AIRPORT_PARAM, selAirport.Airport.code);
+                intent.PutExtra(Home.FlightsListActivity.LOAD_AIRPORT_PARAM, selAirport.Airport.code);
 
                 if (intent != null) StartNewActivity?.Invoke(this, new Home.SearchFlightsArgs(intent));
             }
@@ -252,7 +252,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Home
                 {
                     IntentArgs.Instance.Flights = responseFlights.Value;
 
-                    Intent intent = new Intent(Context, typeof(FlightsListActivity));
+                    Intent intent = new Intent(Context, typeof(Home.FlightsListActivity));
 
                     if (intent != null) StartNewActivity?.Invoke(this, new Home.SearchFlightsArgs(intent));
                 }
