@@ -271,25 +271,27 @@ namespace BrateFen.Device
                         list.PerformItemClick(v, position, list.GetItemIdAtPosition(position));
                     return;
                 }
-                if (v.Clickable || v is EditText)
+                if (v.Clickable || v is EditText || v is AdapterView)
                     return;
             }
         }
 
         // The visible view by id name, else (when byText) by text or hint: exact, then partial; the top window first.
-        static View Find(string what, bool byText)
+        static View Find(string what, bool byText, Func<View, bool> kind = null)
         {
             List<View> views = ScreenText.Roots().SelectMany(ScreenText.Visible).ToList();
             View found = views.FirstOrDefault(v => ScreenText.IdName(v.Id) == what);
             if (found != null || !byText)
                 return found;
+            views = views.Where(kind ?? (v => true)).ToList();
             return views.FirstOrDefault(v => string.Equals(ScreenText.TextOf(v)?.Trim(), what, StringComparison.OrdinalIgnoreCase))
                 ?? views.FirstOrDefault(v => ScreenText.TextOf(v)?.IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0);
         }
 
+        // A text field by id name, else by its hint or text.
         static TextView FindText(string what, string command)
         {
-            View view = Find(what, true);
+            View view = Find(what, true, v => v is EditText);
             if (view == null)
                 throw new Refused(command + ": no text field '" + what + "' on the screen");
             var text = view as TextView;
