@@ -229,7 +229,7 @@ namespace BrateFen.Device
                 }
                 View view = Find(what, true);
                 if (view == null)
-                    throw new Refused("tap: nothing called '" + what + "' on the screen");
+                    throw new Refused("tap: nothing called '" + what + "' on the screen" + (Dialog.Shown.Count > 0 ? " (a dialog is open)" : ""));
                 Touch(view);
             });
         }

@@ -2,8 +2,10 @@
 // first screen, then reads one command a line from standard input (see Phone.Run) until `quit` or the end, printing after each
 // the screen once the app has settled. The screens go to standard output; what the app itself writes goes to standard error.
 // The data folder is BRATEFEN_DATA (default: a folder under the temp dir); the app reads BRATEFEN_SERVER itself.
+// An argument names an activity of the app (class name) to start from instead of the launcher.
 using System;
 using System.IO;
+using System.Linq;
 
 namespace BrateFen.Device
 {
@@ -15,7 +17,17 @@ namespace BrateFen.Device
             Console.SetOut(Console.Error);
             using (var phone = new Phone(Environment.GetEnvironmentVariable("BRATEFEN_DATA")))
             {
-                phone.Start();
+                Type activity = null;
+                if (args.Length > 0)
+                {
+                    activity = typeof(BrateFen.Droid.SplashScreenActivity).Assembly.GetTypes().FirstOrDefault(t => t.Name == args[0] || t.FullName == args[0]);
+                    if (activity == null || !typeof(Android.App.Activity).IsAssignableFrom(activity))
+                    {
+                        Console.Error.WriteLine("No activity " + args[0] + " in the app.");
+                        return 2;
+                    }
+                }
+                phone.Start(activity);
                 screen.Write(phone.Screen() + "\n");
                 screen.Flush();
                 string line;

@@ -44,15 +44,16 @@ namespace BrateFen.Device
             return idNames.TryGetValue(id, out name) ? name : null;
         }
 
-        // What a person can touch, the top first: popups, then dialogs, then the activity.
+        // What a person can touch, the top first: popups, then the top dialog (which keeps the touches from what is under it), else the activity.
         public static List<View> Roots()
         {
             var roots = new List<View>();
             lock (PopupWindow.Shown)
                 roots.AddRange(PopupWindow.Shown.AsEnumerable().Reverse().Select(p => p.ContentView));
+            Dialog dialog;
             lock (Dialog.Shown)
-                roots.AddRange(Dialog.Shown.AsEnumerable().Reverse().Select(d => d.ContentView));
-            roots.Add(ActivityThread.Top?.ContentView);
+                dialog = Dialog.Shown.LastOrDefault();
+            roots.Add(dialog != null ? dialog.ContentView : ActivityThread.Top?.ContentView);
             return roots.Where(r => r != null).ToList();
         }
 
