@@ -86,6 +86,7 @@ namespace BrateFen.Device
                 if (activity != null)
                     intent.Component = activity;
                 ActivityThread.StartActivity(Application.Context, intent, -1);
+                Firebase.Iid.FirebaseInstanceId.AppStarted(Application.Context);
             }
             Settle();
         }
