@@ -253,10 +253,36 @@ namespace Android.App
 
         public static event Action Changed;
 
+        static int background;
+
+        // Work running off the UI thread for the app (intent services, async tasks, job services): the Device waits for it.
+        public static int BackgroundWork => System.Threading.Volatile.Read(ref background);
+        public static void BackgroundStarted() { System.Threading.Interlocked.Increment(ref background); }
+        public static void BackgroundEnded() { System.Threading.Interlocked.Decrement(ref background); }
+
         public static IReadOnlyList<Activity> Stack { get { lock (stack) return stack.ToList(); } }
 
+        static Type mainActivityType;
+
         // The app's [Activity(MainLauncher = true)] class.
-        public static Type MainActivityType { get; private set; }
+        public static Type MainActivityType
+        {
+            get
+            {
+                if (mainActivityType == null)
+                {
+                    foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies().Where(a => !a.IsDynamic))
+                    {
+                        Type[] types;
+                        try { types = assembly.GetTypes(); } catch (ReflectionTypeLoadException e) { types = e.Types.Where(t => t != null).ToArray(); }
+                        mainActivityType = types.FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+                        if (mainActivityType != null) break;
+                    }
+                }
+                return mainActivityType;
+            }
+            private set { mainActivityType = value; }
+        }
         public static Activity Top { get { lock (stack) return stack.LastOrDefault(); } }
 
         static void OnUi(Action action)
@@ -274,6 +300,7 @@ namespace Android.App
 
         public static void StartActivity(Context from, Intent intent, int requestCode)
         {
+            if (intent == null) throw new Java.Lang.NullPointerException("Attempt to start an activity with a null intent");
             var type = intent.Component;
             if (type == null || !typeof(Activity).IsAssignableFrom(type))
             {
@@ -331,6 +358,14 @@ namespace Android.App
             lock (stack) { if (!stack.Remove(a)) return; }
             a.finishing = true;
             a.Destroy();
+            DismissDialogsOf(a);
+        }
+
+        static void DismissDialogsOf(Activity a)
+        {
+            List<Dialog> shown;
+            lock (Dialog.Shown) shown = Dialog.Shown.Where(d => d.Context == a).ToList();
+            foreach (var d in shown) d.Dismiss();
         }
 
         public static void Finish(Activity activity)
@@ -343,6 +378,7 @@ namespace Android.App
                 if (wasTop && !activity.IsDestroyed) { activity.Pause(); }
                 lock (stack) stack.Remove(activity);
                 if (!activity.IsDestroyed) { activity.Stop(); activity.Destroy(); }
+                DismissDialogsOf(activity);
                 var next = Top;
                 if (activity.requestCode >= 0 && activity.caller != null)
                     activity.caller.ActivityResult(activity.requestCode, activity.resultCode, activity.resultData);
@@ -455,11 +491,12 @@ namespace Android.App
 
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
+            ActivityThread.BackgroundStarted();
             System.Threading.Tasks.Task.Run(() =>
             {
                 try { OnHandleIntent(intent); }
                 catch (Exception e) { Console.Error.WriteLine(e); }
-                finally { Looper.MainLooper.Post(OnDestroy); }
+                finally { ActivityThread.BackgroundEnded(); Looper.MainLooper.Post(OnDestroy); }
             });
             return StartCommandResult.NotSticky;
         }

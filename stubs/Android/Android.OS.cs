@@ -155,6 +155,7 @@ namespace Android.OS
         public AsyncTask Execute(params Java.Lang.Object[] @params)
         {
             OnPreExecute();
+            Android.App.ActivityThread.BackgroundStarted();
             System.Threading.Tasks.Task.Run(() =>
             {
                 Java.Lang.Object result = null;
@@ -166,7 +167,7 @@ namespace Android.OS
                 {
                     Console.Error.WriteLine(e);
                 }
-                Looper.MainLooper.Post(() => OnPostExecute(result));
+                Looper.MainLooper.Post(() => { Android.App.ActivityThread.BackgroundEnded(); OnPostExecute(result); });
             });
             return this;
         }
@@ -188,6 +189,12 @@ namespace Android.OS
 
         // True when nothing is queued or running on this looper.
         public bool IsIdle => queue.Count == 0 && Volatile.Read(ref busy) == 0;
+
+        // An exception the app let through on this thread (the phone would show "the app has stopped").
+        public event Action<Exception> Crashed;
+
+        // Delayed posts not yet due.
+        public int DelayedCount { get { lock (delayed) return delayed.Count; } }
 
         internal void PostDelayed(Action action, long delayMillis)
         {
@@ -239,6 +246,7 @@ namespace Android.OS
                 catch (Exception e)
                 {
                     Console.Error.WriteLine(e);
+                    Crashed?.Invoke(e);
                 }
                 finally
                 {

@@ -19,6 +19,11 @@ namespace Android.Views
         // Makes a <fragment class=...> of a host (Android.App, support library) and returns its view; registered by each fragment kind.
         public static readonly List<Func<Context, Type, int, ViewGroup, View>> FragmentHosts = new List<Func<Context, Type, int, ViewGroup, View>>();
 
+        static LayoutXml()
+        {
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(Android.App.FragmentManager).TypeHandle);
+        }
+
         public static View Inflate(Context context, int resource, ViewGroup root, bool attachToRoot)
         {
             string name = Resources.NameOf("Layout", resource);

@@ -238,15 +238,21 @@ namespace Android.Widget
             }
         }
 
+        internal virtual IEnumerable<View> HeaderViews => Enumerable.Empty<View>();
+        internal virtual IEnumerable<View> FooterViews => Enumerable.Empty<View>();
+
         internal void FillFrom(IAdapter adapter)
         {
             RemoveAllViews();
+            foreach (var header in HeaderViews) AddView(header);
+            if (adapter != null)
+                for (int i = 0; i < adapter.Count; i++)
+                {
+                    var item = ItemView(adapter, i);
+                    if (item != null) AddView(item);
+                }
+            foreach (var footer in FooterViews) AddView(footer);
             if (adapter == null) return;
-            for (int i = 0; i < adapter.Count; i++)
-            {
-                var item = ItemView(adapter, i);
-                if (item != null) AddView(item);
-            }
             if (EmptyView != null) EmptyView.Visibility = adapter.Count == 0 ? ViewStates.Visible : ViewStates.Gone;
         }
 
@@ -320,12 +326,14 @@ namespace Android.Widget
         public bool ItemsCanFocus { get; set; }
         public Android.Graphics.Drawables.Drawable Divider { get; set; }
         public int HeaderViewsCount => headers.Count;
+        internal override IEnumerable<View> HeaderViews => headers;
+        internal override IEnumerable<View> FooterViews => footers;
         public int FooterViewsCount => footers.Count;
-        public void AddHeaderView(View v) { headers.Add(v); }
-        public void AddHeaderView(View v, Java.Lang.Object data, bool isSelectable) { headers.Add(v); }
-        public void AddFooterView(View v) { footers.Add(v); }
-        public bool RemoveFooterView(View v) { return footers.Remove(v); }
-        public bool RemoveHeaderView(View v) { return headers.Remove(v); }
+        public void AddHeaderView(View v) { headers.Add(v); FillFrom(RawAdapter); }
+        public void AddHeaderView(View v, Java.Lang.Object data, bool isSelectable) { AddHeaderView(v); }
+        public void AddFooterView(View v) { footers.Add(v); FillFrom(RawAdapter); }
+        public bool RemoveFooterView(View v) { var removed = footers.Remove(v); FillFrom(RawAdapter); return removed; }
+        public bool RemoveHeaderView(View v) { var removed = headers.Remove(v); FillFrom(RawAdapter); return removed; }
         public override void SetSelection(int position) { SelectedItemPosition = position; }
         public void SetSelectionFromTop(int position, int y) { SelectedItemPosition = position; }
     }

@@ -29,6 +29,11 @@ namespace Java.Lang
         public Exception(Throwable cause) : base(cause) { }
     }
 
+    public class NullPointerException : RuntimeException
+    {
+        public NullPointerException(string message) : base(message) { }
+    }
+
     public class RuntimeException : Exception
     {
         public RuntimeException() { }

@@ -37,6 +37,11 @@ namespace BrateFen.Device
         bool disposed;
 
         // The phone's data folder: the one given, else BRATEFEN_DATA, else a folder under the temp dir.
+        static Phone current;
+        Exception crash;
+
+        void Crash(Exception e) { crash = e; }
+
         public Phone(string dataFolder = null)
         {
             if (!inUse.Wait(TimeSpan.FromMinutes(5)))
@@ -51,12 +56,14 @@ namespace BrateFen.Device
                 if (!Directory.Exists(Android.Content.Res.AssetManager.Folder) && Directory.Exists(Path.Combine(here, "Assets")))
                     Android.Content.Res.AssetManager.Folder = Path.Combine(here, "Assets");
                 HttpWatch.Start();
+                current = this;
                 lock (gate)
                 {
                     if (uiThread == null)
                     {
                         uiThread = new Thread(Looper.MainLooper.Loop) { Name = "main", IsBackground = true };
                         uiThread.Start();
+                        Looper.MainLooper.Crashed += e => current?.Crash(e);
                     }
                 }
             }
@@ -100,7 +107,7 @@ namespace BrateFen.Device
             {
                 Thread.Sleep(10);
                 long now = Environment.TickCount64;
-                if (!Looper.MainLooper.IsIdle || HttpWatch.InFlight > 0)
+                if (!Looper.MainLooper.IsIdle || HttpWatch.InFlight > 0 || ActivityThread.BackgroundWork > 0)
                     quietSince = now;
                 quietSince = Math.Max(quietSince, HttpWatch.LastChange);
                 if (now - quietSince >= Quiet.TotalMilliseconds)
@@ -117,6 +124,11 @@ namespace BrateFen.Device
 
         string Screen(string note)
         {
+            if (crash != null)
+            {
+                note = (note == null ? "" : note + "\n") + "(the app stopped: " + crash.GetType().Name + ": " + crash.Message + ")";
+                crash = null;
+            }
             try
             {
                 return OnUi(() => ScreenText.Render(note));
