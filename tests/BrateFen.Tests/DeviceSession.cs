@@ -1,0 +1,84 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+
+namespace BrateFen.Tests
+{
+    // The app on the Device, in its own process (a phone of its own), driven by the Device's commands.
+    public sealed class DeviceSession : IDisposable
+    {
+        readonly Process process;
+
+        public string DataFolder { get; }
+
+        // The first screen, once the app has settled after its start.
+        public string Screen { get; private set; }
+
+        public DeviceSession(AppServer server, string dataFolder = null, string activity = null)
+        {
+            DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "bratefen-tests", Guid.NewGuid().ToString("N"));
+            var device = Path.Combine(Root(), "stubs", "Device", "bin", Configuration(), "net10.0", "BrateFen.Device.dll");
+            var info = new ProcessStartInfo("dotnet", "\"" + device + "\"" + (activity == null ? "" : " " + activity))
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+                UseShellExecute = false,
+                StandardOutputEncoding = Encoding.UTF8,
+            };
+            info.Environment["BRATEFEN_SERVER"] = server.Url;
+            info.Environment["BRATEFEN_DATA"] = DataFolder;
+            process = Process.Start(info);
+            process.ErrorDataReceived += (s, e) => { };
+            process.BeginErrorReadLine();
+            Screen = Read();
+        }
+
+        // Runs one command; answers with the screen after it.
+        public string Run(string command)
+        {
+            process.StandardInput.WriteLine(command);
+            process.StandardInput.Flush();
+            return Screen = Read();
+        }
+
+        string Read()
+        {
+            var text = new StringBuilder();
+            string line;
+            while ((line = process.StandardOutput.ReadLine()) != null && line.Length > 0)
+                text.AppendLine(line);
+            if (line == null && text.Length == 0)
+                throw new InvalidOperationException("The Device ended.");
+            return text.ToString();
+        }
+
+        static string Configuration()
+        {
+            return AppContext.BaseDirectory.Contains(Path.DirectorySeparatorChar + "Release" + Path.DirectorySeparatorChar) ? "Release" : "Debug";
+        }
+
+        static string Root()
+        {
+            var dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!File.Exists(Path.Combine(dir.FullName, "BrateFen.sln")))
+                dir = dir.Parent;
+            return dir.FullName;
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                process.StandardInput.WriteLine("quit");
+                if (!process.WaitForExit(10000)) process.Kill(true);
+            }
+            catch (Exception)
+            {
+                process.Kill(true);
+            }
+            process.Dispose();
+        }
+    }
+}
