@@ -45,7 +45,9 @@ namespace BrateFen.Server
             });
             app.UseRouting();
 
-            MapStartRoutes(app, app.MapGroup(Middleware));
+            var middleware = app.MapGroup(Middleware);
+            MapStartRoutes(app, middleware);
+            MapHomeLinkRoutes(app, middleware);
             return app;
         }
 
@@ -151,7 +153,7 @@ namespace BrateFen.Server
     }
 
     // Per-user state, kept in memory while the server runs.
-    public class ServerState
+    public partial class ServerState
     {
         // Session token (the "token" header) -> user id; filled by the login routes.
         public readonly ConcurrentDictionary<string, string> UserIdByToken = new ConcurrentDictionary<string, string>();

@@ -143,7 +143,6 @@ namespace BrateFen.Server
 
             var weather = CurrentWeather(data, req, lang, apt);
             var images = ServerBase(req) + "/img/home/" + apt.ToLowerInvariant() + "/";
-            var user = string.IsNullOrEmpty(userId) ? null : FindPurchaser(data, userId, null);
 
             return Json(new JsonObject
             {
@@ -161,13 +160,7 @@ namespace BrateFen.Server
                     ["description"] = (string)weather["description"],
                     ["icon"] = WeatherIcon(req, (string)weather["iconName"], "M"),
                 },
-                ["quickMenu"] = new JsonObject
-                {
-                    // Tracked flights and chat come with their own routes; none are kept yet.
-                    ["trackedFlights"] = new JsonArray(),
-                    ["chatMsgs"] = 0,
-                    ["purchases"] = user == null ? 0 : UserPurchases(user, apt, lang, req).active.Count,
-                },
+                ["quickMenu"] = QuickMenuOf(data, req, lang, apt, userId),
             });
         }
 
@@ -359,7 +352,7 @@ namespace BrateFen.Server
 
             var title = WebUtility.HtmlEncode(Text(content["title"], lang));
             var body = WebUtility.HtmlEncode(Text(content["body"], lang));
-            var name = apt == "MXP" ? "Milano Malpensa" : "Milano Linate";
+            var name = MilanAirportName(apt);
             return Results.Content(
                 $"<html lang=\"{lang}\"><head><meta charset=\"utf-8\"><title>{title}</title></head>" +
                 $"<body><header>{name}</header><h1>{title}</h1><p>{body}</p></body></html>",
