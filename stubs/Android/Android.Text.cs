@@ -81,7 +81,7 @@ namespace Android.Text
         static string ToText(string html)
         {
             if (html == null) return "";
-            var text = Regex.Replace(html, @"<\s*br\s*/?>|</\s*p\s*>|</\s*li\s*>", "\n", RegexOptions.IgnoreCase);
+            var text = Regex.Replace(html, @"<\s*br\s*/?>|</\s*(p|li|div|h[1-6])\s*>", "\n", RegexOptions.IgnoreCase);
             text = Regex.Replace(text, "<[^>]+>", "");
             return System.Net.WebUtility.HtmlDecode(text).Trim();
         }

@@ -18,6 +18,9 @@ namespace BrateFen.Tests
 
         public string Url { get; }
 
+        // What the server keeps (users, ratings, ...).
+        public ServerState State => (ServerState)app.Services.GetService(typeof(ServerState));
+
         public AppServer()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
