@@ -157,7 +157,7 @@ namespace BrateFen.Droid
 							if (!WifiLogged)
 							{
 								#region check URL login
-								bool _Isconnected = await wf.SendWISPrRequest("http://www.garlatec.com", wiFiUser, true);
+								bool _Isconnected = await wf.SendWISPrRequest(Constants.ServerAddress("http://www.garlatec.com"), wiFiUser, true);
 
 								if (_Isconnected)
 								{
@@ -202,7 +202,7 @@ namespace BrateFen.Droid
 		private Boolean isHostReachable()
 		{
 			// Create a WebRequest.
-			HttpWebRequest webRequest = (HttpWebRequest)HttpWebRequest.Create("https://wifi.airport-portal.example/olswifi/wifi/welcomePage");
+			HttpWebRequest webRequest = (HttpWebRequest)HttpWebRequest.Create(Constants.ServerAddress("https://wifi.airport-portal.example/olswifi/wifi/welcomePage"));
 
 			// Set the Timeout property in milliseconds (15 seconds).
 			webRequest.Timeout = 15000;
