@@ -227,7 +227,7 @@ namespace Android.Widget
             SelectedItemPosition = position;
             if (position >= 0 && position < Count)
             {
-                var view = GetChildAt(position);
+                var view = SelectedItemView(position);
                 itemSelectedListener?.OnItemSelected(this, view, position, RawAdapter.GetItemId(position));
                 ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, RawAdapter.GetItemId(position)));
             }
@@ -257,6 +257,9 @@ namespace Android.Widget
         }
 
         protected virtual View ItemView(IAdapter adapter, int position) { return adapter.GetView(position, null, this); }
+
+        // The view that shows item <position> once chosen.
+        protected virtual View SelectedItemView(int position) { return GetChildAt(position); }
 
         internal sealed class Observer : DataSetObserver
         {
@@ -373,6 +376,9 @@ namespace Android.Widget
         {
             return (adapter as ISpinnerAdapter)?.GetDropDownView(position, null, this) ?? adapter.GetView(position, null, this);
         }
+
+        // The spinner shows the chosen item with the adapter's view (its rows on the screen are the drop-down's).
+        protected override View SelectedItemView(int position) { return RawAdapter.GetView(position, null, this); }
 
         protected override void OnAdapterSet()
         {
