@@ -40,12 +40,6 @@ namespace Com.Adobe.Mobile
             Stubs.DeviceStorage.Reset += () => { lock (calls) calls.Clear(); };
         }
 
-        // Stand-in only: the calls so far (the last thousand), oldest first.
-        public static IList<TrackedCall> Calls
-        {
-            get { lock (calls) return calls.ToList(); }
-        }
-
         internal static void Record(string kind, string name, IDictionary<string, Java.Lang.Object> contextData)
         {
             Dictionary<string, string> data = new Dictionary<string, string>();

@@ -14,11 +14,9 @@ namespace Android.App
     public class Application : Context
     {
         public static Context Context { get; set; } = new Application();
-
-        public virtual void OnCreate() { }
     }
 
-    public enum Result { Canceled = 0, Ok = -1, FirstUser = 1 }
+    public enum Result { Canceled = 0, Ok = -1 }
 
     [AttributeUsage(AttributeTargets.Class)]
     public sealed class ActivityAttribute : Attribute
@@ -31,10 +29,6 @@ namespace Android.App
         public SoftInput WindowSoftInputMode { get; set; }
         public LaunchMode LaunchMode { get; set; }
         public Type ParentActivity { get; set; }
-        public bool Exported { get; set; }
-        public string Icon { get; set; }
-        public ConfigChanges ConfigurationChanges { get; set; }
-        public string Name { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class)]
@@ -42,19 +36,6 @@ namespace Android.App
     {
         public bool Exported { get; set; }
         public string Permission { get; set; }
-        public string Name { get; set; }
-        public bool Enabled { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class ApplicationAttribute : Attribute { }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class MetaDataAttribute : Attribute
-    {
-        public MetaDataAttribute(string name) { }
-        public string Value { get; set; }
-        public string Resource { get; set; }
     }
 
     public class Activity : ContextThemeWrapper
@@ -63,8 +44,6 @@ namespace Android.App
         internal ViewGroup content;
         internal Intent intent;
         internal bool finishing;
-        internal Result resultCode = Result.Canceled;
-        internal Intent resultData;
         internal Activity caller;
         internal int requestCode = -1;
         FragmentManager fragmentManager;
@@ -79,16 +58,9 @@ namespace Android.App
         public Window Window => window ?? (window = new Window(this) { DecorView = content });
         public IWindowManager WindowManager => DeviceWindowManager.Instance;
         public LayoutInflater LayoutInflater => LayoutInflater.From(this);
-        public Application Application => (Application)Android.App.Application.Context;
         public Context ApplicationContext => Android.App.Application.Context;
         public Context BaseContext => this;
-        public string Title { get; set; }
-        public Activity Parent => null;
         public View CurrentFocus => content?.Walk().FirstOrDefault(v => v.HasFocus);
-        public ActionBar ActionBar => null;
-        public ScreenOrientation RequestedOrientation { get; set; }
-        public Android.Content.Res.Resources.Theme Theme { get; } = new Android.Content.Res.Resources.Theme();
-        public Activity CallingActivity => caller;
 
         // The root of the screen: the content view.
         public View ContentView => content;
@@ -102,18 +74,10 @@ namespace Android.App
         protected virtual void OnStop() { }
         protected virtual void OnDestroy() { }
         protected virtual void OnNewIntent(Intent intent) { }
-        protected virtual void OnSaveInstanceState(Bundle outState) { }
         protected virtual void OnActivityResult(int requestCode, [Android.Runtime.GeneratedEnum] Result resultCode, Intent data) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, [Android.Runtime.GeneratedEnum] Permission[] grantResults) { }
         public virtual void OnBackPressed() { Finish(); }
         public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e) { if (keyCode == Keycode.Back) { OnBackPressed(); return true; } return false; }
-        public virtual void OnWindowFocusChanged(bool hasFocus) { }
-        public virtual void OnAttachedToWindow() { }
-        public virtual void OnConfigurationChanged(Android.Content.Res.Configuration newConfig) { }
-        public virtual void OnLowMemory() { }
-        public virtual bool OnCreateOptionsMenu(IMenu menu) { return false; }
-        public virtual bool OnOptionsItemSelected(IMenuItem item) { return false; }
-        public virtual void OnUserInteraction() { }
 
         internal void Create(Bundle state) { OnCreate(state); }
         internal void Start() { OnStart(); }
@@ -140,13 +104,6 @@ namespace Android.App
             SetRoot(root);
         }
 
-        public virtual void SetContentView(View view, ViewGroup.LayoutParams lp) { view.LayoutParameters = lp; SetContentView(view); }
-
-        public void AddContentView(View view, ViewGroup.LayoutParams lp)
-        {
-            if (content == null) SetContentView(view, lp); else content.AddView(view, lp);
-        }
-
         void SetRoot(ViewGroup root)
         {
             content = root;
@@ -157,30 +114,15 @@ namespace Android.App
         public T FindViewById<T>(int id) where T : View { return FindViewById(id) as T; }
 
         public void RunOnUiThread(Action action) { if (Looper.MyLooper() == Looper.MainLooper) action(); else Looper.MainLooper.Post(action); }
-        public void RunOnUiThread(Java.Lang.IRunnable action) { RunOnUiThread(action.Run); }
 
         public override void StartActivity(Intent intent) { ActivityThread.StartActivity(this, intent, -1); }
-        public void StartActivity(Type type) { StartActivity(new Intent(this, type)); }
         public virtual void StartActivityForResult(Intent intent, int requestCode) { ActivityThread.StartActivity(this, intent, requestCode); }
-        public void StartActivityForResult(Type type, int requestCode) { StartActivityForResult(new Intent(this, type), requestCode); }
-        public void SetResult(Result resultCode) { this.resultCode = resultCode; }
-        public void SetResult(Result resultCode, Intent data) { this.resultCode = resultCode; resultData = data; }
         public virtual void Finish() { ActivityThread.Finish(this); }
-        public void FinishAffinity() { ActivityThread.FinishAll(); }
-        public void FinishAndRemoveTask() { Finish(); }
-        public bool MoveTaskToBack(bool nonRoot) { return true; }
         public void Recreate() { ActivityThread.Recreate(this); }
         public void OverridePendingTransition(int enterAnim, int exitAnim) { }
-        public void RequestWindowFeature(WindowFeatures feature) { }
-        public void SetTheme(int resId) { }
-        public void SetFinishOnTouchOutside(bool finish) { }
-        public void InvalidateOptionsMenu() { }
-        public void SetTitle(int resId) { }
 
         // Permissions are granted: the answer comes on the UI thread.
         public void RequestPermissions(string[] permissions, int requestCode) { Looper.MainLooper.Post(() => PermissionsResult(requestCode, permissions)); }
-        public Permission CheckSelfPermission(string permission) { return Permission.Granted; }
-        public bool ShouldShowRequestPermissionRationale(string permission) { return false; }
 
         public override string ToString() { return GetType().Name; }
     }
@@ -226,15 +168,6 @@ namespace Android.App
         {
             return PendingIntent.GetActivities(context, requestCode, intents.ToArray(), flags);
         }
-
-        public void StartActivities() { foreach (var i in intents) ActivityThread.StartActivity(context, i, -1); }
-    }
-
-    public class ActionBar : Java.Lang.Object
-    {
-        public void Hide() { }
-        public void Show() { }
-        public void SetDisplayHomeAsUpEnabled(bool value) { }
     }
 
     public class DeviceWindowManager : Java.Lang.Object, IWindowManager
@@ -381,15 +314,10 @@ namespace Android.App
                 DismissDialogsOf(activity);
                 var next = Top;
                 if (activity.requestCode >= 0 && activity.caller != null)
-                    activity.caller.ActivityResult(activity.requestCode, activity.resultCode, activity.resultData);
+                    activity.caller.ActivityResult(activity.requestCode, Result.Canceled, null);
                 if (wasTop && next != null) { next.Restart(); next.Start(); next.Resume(); }
                 Changed?.Invoke();
             });
-        }
-
-        public static void FinishAll()
-        {
-            foreach (var a in Stack.Reverse()) Finish(a);
         }
 
         public static void Recreate(Activity activity)
@@ -475,17 +403,14 @@ namespace Android.App
         public virtual StartCommandResult OnStartCommand(Intent intent, [Android.Runtime.GeneratedEnum] StartCommandFlags flags, int startId) { return StartCommandResult.Sticky; }
         public abstract IBinder OnBind(Intent intent);
         public virtual void OnDestroy() { }
-        public void StopSelf() { OnDestroy(); }
         public void StopSelf(int startId) { OnDestroy(); }
         public void StartForeground(int id, Notification notification) { }
-        public void StopForeground(bool removeNotification) { }
     }
 
     // OnHandleIntent runs on a worker thread, one intent after another.
     public abstract class IntentService : Service
     {
         protected IntentService() { }
-        protected IntentService(string name) { }
         protected abstract void OnHandleIntent(Intent intent);
         public override IBinder OnBind(Intent intent) { return null; }
 
@@ -502,10 +427,10 @@ namespace Android.App
         }
     }
 
-    public enum StartCommandResult { StickyCompatibility = 0, Sticky = 1, NotSticky = 2, RedeliverIntent = 3 }
+    public enum StartCommandResult { Sticky = 1, NotSticky = 2 }
 
     [Flags]
-    public enum StartCommandFlags { Redelivery = 1, Retry = 2 }
+    public enum StartCommandFlags { }
 
     public class Fragment : Java.Lang.Object
     {
@@ -524,20 +449,10 @@ namespace Android.App
         public Bundle Arguments { get; set; }
         public FragmentManager FragmentManager => manager;
         public FragmentManager ChildFragmentManager => child ?? (child = new FragmentManager(activity));
-        public Fragment ParentFragment { get; internal set; }
         public int Id { get; internal set; }
         public string Tag { get; internal set; }
-        public bool IsAdded => activity != null;
-        public bool IsVisible => view != null && view.IsShown;
-        public bool IsDetached { get; private set; }
         public bool IsRemoving { get; internal set; }
-        public bool RetainInstance { get; set; }
-        public bool UserVisibleHint { get; set; } = true;
         public Android.Content.Res.Resources Resources => activity.Resources;
-        public LayoutInflater LayoutInflater => LayoutInflater.From(activity);
-        public bool HasOptionsMenu { get; private set; }
-        public void SetHasOptionsMenu(bool value) { HasOptionsMenu = value; }
-        public string GetString(int id) { return activity.Resources.GetString(id); }
 
         public virtual void OnAttach(Context context) { }
         public virtual void OnAttach(Activity activity) { }
@@ -552,14 +467,10 @@ namespace Android.App
         public virtual void OnDestroyView() { }
         public virtual void OnDestroy() { }
         public virtual void OnDetach() { }
-        public virtual void OnActivityResult(int requestCode, Result resultCode, Intent data) { }
         public virtual void OnRequestPermissionsResult(int requestCode, string[] permissions, Permission[] grantResults) { }
         public virtual void OnHiddenChanged(bool hidden) { }
-        public virtual void SetMenuVisibility(bool visible) { }
-        public void SetInitialSavedState(SavedState state) { }
 
         public void StartActivity(Intent intent) { activity.StartActivity(intent); }
-        public void StartActivityForResult(Intent intent, int requestCode) { activity.StartActivityForResult(intent, requestCode); }
         public void RequestPermissions(string[] permissions, int requestCode) { Looper.MainLooper.Post(() => OnRequestPermissionsResult(requestCode, permissions, permissions.Select(p => Permission.Granted).ToArray())); }
 
         // Attach, create its view (into the container when given), start and resume.
@@ -612,24 +523,9 @@ namespace Android.App
 
         public FragmentManager(Activity host) { this.host = host; }
 
-        internal static void EnsureHost() { }
-
-        public IList<Fragment> Fragments => fragments.ToList();
-        public int BackStackEntryCount => backStack.Count;
-
         public FragmentTransaction BeginTransaction() { return new FragmentTransaction(this); }
         public Fragment FindFragmentById(int id) { return fragments.LastOrDefault(f => f.Id == id); }
-        public Fragment FindFragmentByTag(string tag) { return fragments.LastOrDefault(f => f.Tag == tag); }
-        public bool ExecutePendingTransactions() { return true; }
         public Fragment.SavedState SaveFragmentInstanceState(Fragment fragment) { return new Fragment.SavedState(); }
-
-        public void PopBackStack()
-        {
-            if (backStack.Count == 0) return;
-            foreach (var undo in backStack.Pop().AsEnumerable().Reverse()) undo();
-        }
-
-        public bool PopBackStackImmediate() { bool any = backStack.Count > 0; PopBackStack(); return any; }
 
         internal void Commit(List<Func<Action>> ops, bool addToBackStack)
         {
@@ -700,35 +596,21 @@ namespace Android.App
 
         internal FragmentManager Manager => manager;
 
-        public FragmentTransaction Add(int containerViewId, Fragment fragment) { ops.Add(manager.AddOp(containerViewId, fragment, null)); return this; }
-        public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag) { ops.Add(manager.AddOp(containerViewId, fragment, tag)); return this; }
         public FragmentTransaction Add(Fragment fragment, string tag) { ops.Add(manager.AddOp(0, fragment, tag)); return this; }
         public FragmentTransaction Replace(int containerViewId, Fragment fragment) { ops.Add(manager.ReplaceOp(containerViewId, fragment, null)); return this; }
-        public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag) { ops.Add(manager.ReplaceOp(containerViewId, fragment, tag)); return this; }
         public FragmentTransaction Remove(Fragment fragment) { ops.Add(manager.RemoveOp(fragment)); return this; }
         public FragmentTransaction Show(Fragment fragment) { ops.Add(manager.ShowOp(fragment, true)); return this; }
-        public FragmentTransaction Hide(Fragment fragment) { ops.Add(manager.ShowOp(fragment, false)); return this; }
-        public FragmentTransaction Detach(Fragment fragment) { return Remove(fragment); }
-        public FragmentTransaction Attach(Fragment fragment) { return this; }
         public FragmentTransaction AddToBackStack(string name) { addToBackStack = true; return this; }
-        public FragmentTransaction SetCustomAnimations(int enter, int exit) { return this; }
-        public FragmentTransaction SetCustomAnimations(int enter, int exit, int popEnter, int popExit) { return this; }
         public FragmentTransaction SetTransition(FragmentTransit transit) { return this; }
-        public FragmentTransaction DisallowAddToBackStack() { return this; }
 
         // Committed transactions run on the next turn of the UI thread, as on a phone.
         public int Commit() { var todo = ops.ToList(); var back = addToBackStack; Looper.MainLooper.Post(() => manager.Commit(todo, back)); return 0; }
-        public int CommitAllowingStateLoss() { return Commit(); }
-        public void CommitNow() { manager.Commit(ops.ToList(), addToBackStack); }
-        public void CommitNowAllowingStateLoss() { CommitNow(); }
     }
 
-    public enum FragmentTransit { None = 0, FragmentOpen = 4097, FragmentClose = 8194, FragmentFade = 4099 }
+    public enum FragmentTransit { None = 0 }
 
     public interface IDialogInterface
     {
-        void Dismiss();
-        void Cancel();
     }
 
     public class DialogClickEventArgs : EventArgs
@@ -746,13 +628,11 @@ namespace Android.App
         ViewGroup content;
 
         public Dialog(Context context) { this.context = context; }
-        public Dialog(Context context, int themeResId) { this.context = context; }
 
         public Context Context => context;
         public bool IsShowing { get; private set; }
         public bool Cancelable { get; private set; } = true;
         public Window Window => new Window(context) { DecorView = content };
-        public LayoutInflater LayoutInflater => LayoutInflater.From(context);
         public View ContentView => content;
 
         public event EventHandler DismissEvent;
@@ -768,13 +648,9 @@ namespace Android.App
         public void SetContentView(View view) { content = new FrameLayout(context); content.AddView(view); }
         public void SetCancelable(bool value) { Cancelable = value; }
         public void SetCanceledOnTouchOutside(bool value) { }
-        public void SetTitle(string title) { Title = title; }
         public string Title { get; protected set; }
-        public bool RequestWindowFeature(int feature) { return true; }
         public View FindViewById(int id) { return content?.FindViewById(id); }
         public T FindViewById<T>(int id) where T : View { return FindViewById(id) as T; }
-        public void SetOnDismissListener(IDialogInterfaceOnDismissListener listener) { dismissListener = listener; }
-        IDialogInterfaceOnDismissListener dismissListener;
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
         bool created;
@@ -792,11 +668,8 @@ namespace Android.App
             if (!IsShowing) return;
             IsShowing = false;
             lock (Shown) Shown.Remove(this);
-            dismissListener?.OnDismiss(this);
             DismissEvent?.Invoke(this, EventArgs.Empty);
         }
-
-        public void Hide() { Dismiss(); }
 
         public virtual void Cancel()
         {
@@ -804,9 +677,6 @@ namespace Android.App
             Dismiss();
         }
     }
-
-    public interface IDialogInterfaceOnDismissListener { void OnDismiss(IDialogInterface dialog); }
-    public interface IDialogInterfaceOnClickListener { void OnClick(IDialogInterface dialog, int which); }
 
     // The buttons of an alert: the Device presses one by its text.
     public class AlertDialog : Dialog
@@ -816,32 +686,17 @@ namespace Android.App
             readonly AlertDialog dialog;
 
             public Builder(Context context) { dialog = new AlertDialog(context); }
-            public Builder(Context context, int theme) : this(context) { }
 
             public Builder SetTitle(string title) { dialog.Title = title; return this; }
-            public Builder SetTitle(int resId) { dialog.Title = dialog.Context.Resources.GetString(resId); return this; }
             public Builder SetMessage(string message) { dialog.Message = message; return this; }
-            public Builder SetMessage(Java.Lang.ICharSequence message) { dialog.Message = message?.ToString(); return this; }
-            public Builder SetMessage(int resId) { dialog.Message = dialog.Context.Resources.GetString(resId); return this; }
             public Builder SetCancelable(bool value) { dialog.SetCancelable(value); return this; }
             public Builder SetView(View view) { dialog.SetContentView(view); return this; }
-            public Builder SetView(int layoutResId) { dialog.SetContentView(layoutResId); return this; }
-            public Builder SetIcon(int resId) { return this; }
             public Builder SetPositiveButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(-1, text, handler); return this; }
             public Builder SetNegativeButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(-2, text, handler); return this; }
-            public Builder SetNeutralButton(string text, EventHandler<DialogClickEventArgs> handler) { dialog.SetButton(-3, text, handler); return this; }
-            public Builder SetPositiveButton(int resId, EventHandler<DialogClickEventArgs> handler) { return SetPositiveButton(dialog.Context.Resources.GetString(resId), handler); }
-            public Builder SetNegativeButton(int resId, EventHandler<DialogClickEventArgs> handler) { return SetNegativeButton(dialog.Context.Resources.GetString(resId), handler); }
-            public Builder SetPositiveButton(string text, IDialogInterfaceOnClickListener listener) { dialog.SetButton(-1, text, (s, e) => listener?.OnClick(dialog, -1)); return this; }
-            public Builder SetNegativeButton(string text, IDialogInterfaceOnClickListener listener) { dialog.SetButton(-2, text, (s, e) => listener?.OnClick(dialog, -2)); return this; }
-            public Builder SetItems(string[] items, EventHandler<DialogClickEventArgs> handler) { dialog.Items = items; dialog.itemHandler = handler; return this; }
-            public Builder SetOnDismissListener(IDialogInterfaceOnDismissListener listener) { dialog.SetOnDismissListener(listener); return this; }
             public AlertDialog Create() { return dialog; }
-            public AlertDialog Show() { dialog.Show(); return dialog; }
         }
 
         readonly List<KeyValuePair<int, KeyValuePair<string, EventHandler<DialogClickEventArgs>>>> buttons = new List<KeyValuePair<int, KeyValuePair<string, EventHandler<DialogClickEventArgs>>>>();
-        EventHandler<DialogClickEventArgs> itemHandler;
 
         public AlertDialog(Context context) : base(context) { }
 
@@ -849,10 +704,7 @@ namespace Android.App
         public string[] Items { get; private set; }
         public IEnumerable<string> ButtonTexts => buttons.Select(b => b.Value.Key);
 
-        public void SetMessage(string message) { Message = message; }
         public void SetButton(int which, string text, EventHandler<DialogClickEventArgs> handler) { buttons.RemoveAll(b => b.Key == which); buttons.Add(new KeyValuePair<int, KeyValuePair<string, EventHandler<DialogClickEventArgs>>>(which, new KeyValuePair<string, EventHandler<DialogClickEventArgs>>(text, handler))); }
-        public void SetView(View view) { SetContentView(view); }
-        public Button GetButton(int which) { return new Button(Context) { Text = buttons.FirstOrDefault(b => b.Key == which).Value.Key }; }
 
         // Pressing a button runs its handler, then the dialog goes.
         public bool Press(string text)
@@ -862,7 +714,6 @@ namespace Android.App
             {
                 int item = Items == null ? -1 : Array.FindIndex(Items, i => string.Equals(i, text, StringComparison.OrdinalIgnoreCase));
                 if (item < 0) return false;
-                itemHandler?.Invoke(this, new DialogClickEventArgs(item));
                 Dismiss();
                 return true;
             }
@@ -872,33 +723,13 @@ namespace Android.App
         }
     }
 
-    public class ProgressDialog : AlertDialog
-    {
-        public ProgressDialog(Context context) : base(context) { }
-        public bool Indeterminate { get; set; }
-        public static ProgressDialog Show(Context context, string title, string message) { var d = new ProgressDialog(context); d.SetTitle(title); d.SetMessage(message); d.Show(); return d; }
-        public static ProgressDialog Show(Context context, string title, string message, bool indeterminate) { return Show(context, title, message); }
-    }
-
     public class DatePickerDialog : AlertDialog
     {
-        public class DateSetEventArgs : EventArgs
-        {
-            public DateSetEventArgs(int year, int month, int day) { Date = new DateTime(year, month + 1, day); Year = year; MonthOfYear = month; DayOfMonth = day; }
-            public DateTime Date { get; }
-            public int Year { get; }
-            public int MonthOfYear { get; }
-            public int DayOfMonth { get; }
-        }
-
         public interface IOnDateSetListener { void OnDateSet(DatePicker view, int year, int month, int dayOfMonth); }
 
-        readonly EventHandler<DateSetEventArgs> handler;
         readonly IOnDateSetListener listener;
 
-        public DatePickerDialog(Context context, EventHandler<DateSetEventArgs> callBack, int year, int monthOfYear, int dayOfMonth) : base(context) { handler = callBack; DatePicker = new DatePicker(context); DatePicker.UpdateDate(year, monthOfYear, dayOfMonth); AddOk(); }
         public DatePickerDialog(Context context, IOnDateSetListener listener, int year, int monthOfYear, int dayOfMonth) : base(context) { this.listener = listener; DatePicker = new DatePicker(context); DatePicker.UpdateDate(year, monthOfYear, dayOfMonth); AddOk(); }
-        public DatePickerDialog(Context context, int theme, IOnDateSetListener listener, int year, int monthOfYear, int dayOfMonth) : this(context, listener, year, monthOfYear, dayOfMonth) { }
 
         public DatePicker DatePicker { get; }
 
@@ -906,7 +737,6 @@ namespace Android.App
         {
             SetButton(-1, "OK", (s, e) =>
             {
-                handler?.Invoke(this, new DateSetEventArgs(DatePicker.Year, DatePicker.Month, DatePicker.DayOfMonth));
                 listener?.OnDateSet(DatePicker, DatePicker.Year, DatePicker.Month, DatePicker.DayOfMonth);
             });
         }
@@ -914,29 +744,17 @@ namespace Android.App
 
     public class TimePickerDialog : AlertDialog
     {
-        public class TimeSetEventArgs : EventArgs
-        {
-            public TimeSetEventArgs(int hour, int minute) { HourOfDay = hour; Minute = minute; }
-            public int HourOfDay { get; }
-            public int Minute { get; }
-        }
-
         public interface IOnTimeSetListener { void OnTimeSet(TimePicker view, int hourOfDay, int minute); }
 
-        readonly EventHandler<TimeSetEventArgs> handler;
         readonly IOnTimeSetListener listener;
         readonly TimePicker picker;
 
-        public TimePickerDialog(Context context, EventHandler<TimeSetEventArgs> callBack, int hourOfDay, int minute, bool is24HourView) : base(context) { handler = callBack; picker = new TimePicker(context) { Hour = hourOfDay, Minute = minute }; AddOk(); }
         public TimePickerDialog(Context context, IOnTimeSetListener listener, int hourOfDay, int minute, bool is24HourView) : base(context) { this.listener = listener; picker = new TimePicker(context) { Hour = hourOfDay, Minute = minute }; AddOk(); }
-
-        public void UpdateTime(int hour, int minute) { picker.Hour = hour; picker.Minute = minute; }
 
         void AddOk()
         {
             SetButton(-1, "OK", (s, e) =>
             {
-                handler?.Invoke(this, new TimeSetEventArgs(picker.Hour, picker.Minute));
                 listener?.OnTimeSet(picker, picker.Hour, picker.Minute);
             });
         }
@@ -946,7 +764,6 @@ namespace Android.App
     {
         public Dialog Dialog { get; private set; }
         public bool Cancelable { get; set; } = true;
-        public bool ShowsDialog { get; set; } = true;
 
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) { return new Dialog(activity); }
 
@@ -968,18 +785,12 @@ namespace Android.App
             });
         }
 
-        public void SetStyle(DialogFragmentStyle style, int theme) { }
         public virtual void OnDismiss(IDialogInterface dialog) { }
-        public virtual void OnCancel(IDialogInterface dialog) { }
         public virtual void Dismiss() { Dialog?.Dismiss(); }
-        public void DismissAllowingStateLoss() { Dismiss(); }
-        public void Cancel() { Dialog?.Cancel(); }
     }
 
-    public enum DialogFragmentStyle { Normal = 0, NoTitle = 1, NoFrame = 2, NoInput = 3 }
-
     [Flags]
-    public enum PendingIntentFlags { OneShot = 1073741824, NoCreate = 536870912, CancelCurrent = 268435456, UpdateCurrent = 134217728, Immutable = 67108864 }
+    public enum PendingIntentFlags { UpdateCurrent = 134217728 }
 
     // Runs its intent when fired: starts the activity or service, or sends the broadcast.
     public class PendingIntent : Java.Lang.Object
@@ -991,8 +802,6 @@ namespace Android.App
         readonly Kind kind;
 
         PendingIntent(Context context, Intent intent, Kind kind) { this.context = context; this.intent = intent; this.kind = kind; }
-
-        public Intent Intent => intent;
 
         public static PendingIntent GetActivity(Context context, int requestCode, Intent intent, PendingIntentFlags flags) { return new PendingIntent(context, intent, Kind.Activity); }
         public static PendingIntent GetActivities(Context context, int requestCode, Intent[] intents, PendingIntentFlags flags) { return new PendingIntent(context, intents.Last(), Kind.Activity) { before = intents.Take(intents.Length - 1).ToArray() }; }
@@ -1009,19 +818,17 @@ namespace Android.App
                 default: ActivityThread.SendBroadcast(context, intent); break;
             }
         }
-
-        public void Cancel() { }
     }
 
     [Flags]
-    public enum NotificationDefaults { Sound = 1, Vibrate = 2, Lights = 4, All = -1 }
+    public enum NotificationDefaults { Sound = 1, Vibrate = 2 }
 
     [Flags]
-    public enum NotificationFlags { AutoCancel = 16, OngoingEvent = 2, NoClear = 32 }
+    public enum NotificationFlags { AutoCancel = 16 }
 
-    public enum NotificationImportance { None = 0, Min = 1, Low = 2, Default = 3, High = 4, Max = 5 }
+    public enum NotificationImportance { Low = 2, Max = 5 }
 
-    public enum NotificationPriority { Min = -2, Low = -1, Default = 0, High = 1, Max = 2 }
+    public enum NotificationPriority { Low = -1 }
 
     public class Notification : Java.Lang.Object
     {
@@ -1035,7 +842,6 @@ namespace Android.App
         public class BigTextStyle : Java.Lang.Object
         {
             public BigTextStyle BigText(string text) { Text = text; return this; }
-            public BigTextStyle SetBigContentTitle(string title) { return this; }
             public string Text { get; private set; }
         }
 
@@ -1048,12 +854,9 @@ namespace Android.App
             public Builder SetContentText(string text) { n.Text = text; return this; }
             public Builder SetSmallIcon(int icon) { return this; }
             public Builder SetContentIntent(PendingIntent intent) { n.ContentIntent = intent; return this; }
-            public Builder SetAutoCancel(bool value) { if (value) n.Flags |= NotificationFlags.AutoCancel; return this; }
-            public Builder SetDefaults(NotificationDefaults defaults) { n.Defaults = defaults; return this; }
             public Builder SetStyle(BigTextStyle style) { return this; }
             public Builder SetWhen(long when) { return this; }
             public Builder SetPriority(int priority) { return this; }
-            public Builder SetColor(int color) { return this; }
             public Notification Build() { return n; }
         }
     }
@@ -1063,11 +866,9 @@ namespace Android.App
         public NotificationChannel(string id, string name, NotificationImportance importance) { Id = id; Name = name; }
         public string Id { get; }
         public string Name { get; }
-        public string Description { get; set; }
         public int LightColor { get; set; }
         public void EnableLights(bool value) { }
         public void EnableVibration(bool value) { }
-        public void SetShowBadge(bool value) { }
     }
 
     // The status bar's notifications, listed until cancelled; the Device taps one (its content intent runs).
@@ -1079,13 +880,11 @@ namespace Android.App
         public static NotificationManager FromContext(Context context) { return Instance; }
 
         public void Notify(int id, Notification notification) { lock (Posted) Posted[id] = notification; }
-        public void Notify(string tag, int id, Notification notification) { Notify(id, notification); }
         public void Cancel(int id) { lock (Posted) Posted.Remove(id); }
-        public void CancelAll() { lock (Posted) Posted.Clear(); }
         public void CreateNotificationChannel(NotificationChannel channel) { }
     }
 
-    public enum AlarmType { RtcWakeup = 0, Rtc = 1, ElapsedRealtimeWakeup = 2, ElapsedRealtime = 3 }
+    public enum AlarmType { RtcWakeup = 0, ElapsedRealtimeWakeup = 2, ElapsedRealtime = 3 }
 
     // Fires the pending intent at its time (wall clock in ms since 1970).
     public class AlarmManager : Java.Lang.Object
@@ -1106,7 +905,5 @@ namespace Android.App
         }
 
         public void SetExact(AlarmType type, long triggerAtMillis, PendingIntent operation) { Set(type, triggerAtMillis, operation); }
-        public void SetExactAndAllowWhileIdle(AlarmType type, long triggerAtMillis, PendingIntent operation) { Set(type, triggerAtMillis, operation); }
-        public void Cancel(PendingIntent operation) { lock (Scheduled) Scheduled.RemoveAll(s => s.Value == operation); }
     }
 }

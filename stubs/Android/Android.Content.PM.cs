@@ -33,10 +33,7 @@ namespace Android.Content.PM
         }
     }
 
-    public enum ScreenOrientation { Unspecified = -1, Landscape = 0, Portrait = 1, Sensor = 4, Nosensor = 5, SensorPortrait = 7 }
+    public enum ScreenOrientation { Portrait = 1 }
 
-    public enum LaunchMode { Multiple = 0, SingleTop = 1, SingleTask = 2, SingleInstance = 3 }
-
-    [System.Flags]
-    public enum ConfigChanges { Orientation = 128, ScreenSize = 1024, Keyboard = 16, KeyboardHidden = 32, Locale = 4 }
+    public enum LaunchMode { SingleTask = 2, SingleInstance = 3 }
 }

@@ -25,17 +25,10 @@ namespace Android.Content.Res
 
         // Colours and dimensions are read from the app's values/*.xml.
         public int GetColor(int id) { return Android.Graphics.Color.ParseColor(Value("color", NameOf("Color", id)) ?? "#000000").ToArgb(); }
-        public int GetColor(int id, Theme theme) { return GetColor(id); }
-        public ColorStateList GetColorStateList(int id) { return ColorStateList.ValueOf(new Android.Graphics.Color(GetColor(id))); }
         public float GetDimension(int id) { var v = Value("dimen", NameOf("Dimension", id)); return v == null ? 0 : Android.Views.LayoutXml.Dimension(v); }
-        public int GetDimensionPixelSize(int id) { return (int)GetDimension(id); }
-        public int GetDimensionPixelOffset(int id) { return (int)GetDimension(id); }
         public Android.Graphics.Drawables.Drawable GetDrawable(int id) { return new Android.Graphics.Drawables.ResourceDrawable(id); }
         public Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) { return GetDrawable(id); }
-        public string GetString(int id, params object[] args) { return string.Format(GetString(id), args); }
-        public string[] GetStringArray(int id) { return new string[0]; }
         public int GetIdentifier(string name, string type, string package) { return IdOf(char.ToUpperInvariant(type[0]) + type.Substring(1), name); }
-        public string GetResourceName(int id) { return NameOf("Id", id); }
 
         public class Theme : Java.Lang.Object { }
 
@@ -121,13 +114,6 @@ namespace Android.Content.Res
         }
     }
 
-    public class ColorStateList : Java.Lang.Object
-    {
-        public ColorStateList(int[][] states, int[] colors) { DefaultColor = colors.Length > 0 ? colors[0] : 0; }
-        public int DefaultColor { get; private set; }
-        public static ColorStateList ValueOf(Android.Graphics.Color color) { return new ColorStateList(new int[0][], new[] { color.ToArgb() }); }
-    }
-
     // The app's Assets folder (the Device points it at the app's own).
     public class AssetManager : Java.Lang.Object
     {
@@ -138,12 +124,6 @@ namespace Android.Content.Res
             var path = Path.Combine(Folder, fileName);
             if (!File.Exists(path)) throw new Java.IO.FileNotFoundException(fileName);
             return File.OpenRead(path);
-        }
-
-        public string[] List(string path)
-        {
-            var dir = Path.Combine(Folder, path);
-            return Directory.Exists(dir) ? Directory.GetFileSystemEntries(dir).Select(Path.GetFileName).ToArray() : new string[0];
         }
     }
 }

@@ -14,7 +14,6 @@ namespace Android.Content
 
     public class ActivityNotFoundException : Java.Lang.RuntimeException
     {
-        public ActivityNotFoundException(string message) : base(message) { }
     }
 
     public class ContentResolver : Java.Lang.Object
@@ -39,11 +38,7 @@ namespace Android.Content
         public const string AlarmService = "alarm";
         public const string ConnectivityService = "connectivity";
         public const string WifiService = "wifi";
-        public const string VibratorService = "vibrator";
         public const string LayoutInflaterService = "layout_inflater";
-        public const string ClipboardService = "clipboard";
-        public const string PowerService = "power";
-        public const string TelephonyService = "phone";
 
         // The phone's data folder, under which files, cache and shared preferences are kept (the Device sets it).
         public static string DataFolder
@@ -143,24 +138,13 @@ namespace Android.Content
         public virtual Context ApplicationContext => Android.App.Application.Context;
         public virtual void StartActivity(Intent intent) { Android.App.ActivityThread.StartActivity(this, intent, -1); }
         public virtual ComponentName StartService(Intent intent) { Android.App.ActivityThread.StartService(intent); return null; }
-        public virtual bool StopService(Intent intent) { return true; }
         public virtual void SendBroadcast(Intent intent) { Android.App.ActivityThread.SendBroadcast(this, intent); }
         public virtual void SendOrderedBroadcast(Intent intent, string receiverPermission) { SendBroadcast(intent); }
-        public string GetString(int resId) { return Resources.GetString(resId); }
-        public string GetString(int resId, params Java.Lang.Object[] args) { return string.Format(Resources.GetString(resId), args); }
-        public Android.Content.PM.Permission CheckSelfPermission(string permission) { return Android.Content.PM.Permission.Granted; }
-        public Java.IO.File GetExternalFilesDir(string type) { return new Java.IO.File(Path.Combine(DataFolder, "external", type ?? "")); }
-        public Java.IO.File ExternalCacheDir => new Java.IO.File(Path.Combine(DataFolder, "external-cache"));
-        public Java.IO.File GetDir(string name, FileCreationMode mode) { return new Java.IO.File(Path.Combine(DataFolder, "app_" + name)); }
-        public Android.Content.Res.Resources.Theme Theme => new Android.Content.Res.Resources.Theme();
-        public virtual Java.Lang.Object GetSystemService(Java.Lang.Class serviceClass) { return null; }
     }
 
     public class ContextWrapper : Context
     {
         public ContextWrapper() { }
-        public ContextWrapper(Context baseContext) { }
-        public Context BaseContext => this;
     }
 
     [Flags]
@@ -169,29 +153,16 @@ namespace Android.Content
         NewTask = 0x10000000,
         ClearTop = 0x04000000,
         SingleTop = 0x20000000,
-        ClearTask = 0x00008000,
-        NoHistory = 0x40000000,
-        NoAnimation = 0x00010000,
-        ReorderToFront = 0x00020000,
-        GrantReadUriPermission = 1
+        ClearTask = 0x00008000
     }
 
     // An intent names an app class (Component) or an action for another app; extras are typed values.
     public class Intent : Java.Lang.Object
     {
         public const string ActionView = "android.intent.action.VIEW";
-        public const string ActionDial = "android.intent.action.DIAL";
         public const string ActionCall = "android.intent.action.CALL";
-        public const string ActionSend = "android.intent.action.SEND";
-        public const string ActionSendto = "android.intent.action.SENDTO";
         public const string ActionInsert = "android.intent.action.INSERT";
         public const string ActionMain = "android.intent.action.MAIN";
-        public const string ActionEdit = "android.intent.action.EDIT";
-        public const string CategoryLauncher = "android.intent.category.LAUNCHER";
-        public const string CategoryBrowsable = "android.intent.category.BROWSABLE";
-        public const string ExtraEmail = "android.intent.extra.EMAIL";
-        public const string ExtraSubject = "android.intent.extra.SUBJECT";
-        public const string ExtraText = "android.intent.extra.TEXT";
 
         Android.OS.Bundle extras = new Android.OS.Bundle();
 
@@ -213,22 +184,11 @@ namespace Android.Content
             Component = type;
         }
 
-        public Intent(Intent other)
-        {
-            Action = other.Action;
-            Component = other.Component;
-            Data = other.Data;
-            Flags = other.Flags;
-            extras = new Android.OS.Bundle(other.extras);
-        }
-
         public string Action { get; set; }
         public Type Component { get; set; }
         public Android.Net.Uri Data { get; set; }
         public string Type { get; set; }
         public ActivityFlags Flags { get; set; }
-        public List<string> Categories { get; } = new List<string>();
-        public string Package { get; set; }
 
         public Android.OS.Bundle Extras => extras.IsEmpty ? null : extras;
 
@@ -237,44 +197,27 @@ namespace Android.Content
         public Intent SetType(string type) { Type = type; return this; }
         public Intent SetFlags(ActivityFlags flags) { Flags = flags; return this; }
         public Intent AddFlags(ActivityFlags flags) { Flags |= flags; return this; }
-        public Intent AddCategory(string category) { Categories.Add(category); return this; }
-        public Intent SetPackage(string package) { Package = package; return this; }
         public Intent SetClass(Context context, Type type) { Component = type; return this; }
-        public Intent SetClass(Context context, Java.Lang.Class type) { Component = type.Type; return this; }
         public Intent SetDataAndType(Android.Net.Uri data, string type) { Data = data; Type = type; return this; }
         public Intent SetComponent(ComponentName component) { ComponentName = component; return this; }
         public ComponentName ComponentName { get; set; }
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
 
-        public Intent PutExtra(string name, int value) { extras.Put(name, value); return this; }
         public Intent PutExtra(string name, long value) { extras.Put(name, value); return this; }
         public Intent PutExtra(string name, double value) { extras.Put(name, value); return this; }
         public Intent PutExtra(string name, bool value) { extras.Put(name, value); return this; }
         public Intent PutExtra(string name, string value) { extras.Put(name, value); return this; }
-        public Intent PutExtra(string name, string[] value) { extras.Put(name, value); return this; }
-        public Intent PutExtra(string name, byte[] value) { extras.Put(name, value); return this; }
         public Intent PutExtra(string name, Android.OS.Bundle value) { extras.Put(name, value); return this; }
-        public Intent PutExtra(string name, Java.IO.ISerializable value) { extras.Put(name, value); return this; }
-        public Intent PutExtra(string name, Android.OS.IParcelable value) { extras.Put(name, value); return this; }
         public Intent PutExtras(Android.OS.Bundle bundle) { if (bundle != null) extras.PutAll(bundle); return this; }
-        public Intent PutStringArrayListExtra(string name, IList<string> value) { extras.Put(name, value); return this; }
 
         public bool HasExtra(string name) { return extras.ContainsKey(name); }
         public string GetStringExtra(string name) { return extras.GetString(name); }
         public int GetIntExtra(string name, int defaultValue) { return extras.GetInt(name, defaultValue); }
         public long GetLongExtra(string name, long defaultValue) { return extras.GetLong(name, defaultValue); }
         public double GetDoubleExtra(string name, double defaultValue) { return extras.GetDouble(name, defaultValue); }
-        public bool GetBooleanExtra(string name, bool defaultValue) { return extras.GetBoolean(name, defaultValue); }
-        public string[] GetStringArrayExtra(string name) { return extras.GetStringArray(name); }
-        public IList<string> GetStringArrayListExtra(string name) { return extras.GetStringArrayList(name); }
-        public byte[] GetByteArrayExtra(string name) { return extras.GetByteArray(name); }
         public Android.OS.Bundle GetBundleExtra(string name) { return extras.GetBundle(name); }
-        public Java.IO.ISerializable GetSerializableExtra(string name) { return extras.GetSerializable(name); }
-        public T GetParcelableExtra<T>(string name) where T : class { return extras.GetParcelable<T>(name); }
 
         public static Intent CreateChooser(Intent target, string title) { return target; }
-
-        public ComponentName ResolveActivity(Android.Content.PM.PackageManager pm) { return new ComponentName(Package ?? "", Action ?? ""); }
 
         public override string ToString()
         {
@@ -286,7 +229,6 @@ namespace Android.Content
     public class ComponentName : Java.Lang.Object
     {
         public ComponentName(string package, string className) { PackageName = package; ClassName = className; }
-        public ComponentName(Context context, Type type) { ClassName = type.FullName; }
         public string PackageName { get; }
         public string ClassName { get; }
     }
@@ -296,11 +238,6 @@ namespace Android.Content
         readonly List<string> actions = new List<string>();
 
         public IntentFilter() { }
-
-        public IntentFilter(string action)
-        {
-            actions.Add(action);
-        }
 
         public void AddAction(string action)
         {
@@ -321,23 +258,15 @@ namespace Android.Content
     public interface ISharedPreferences
     {
         string GetString(string key, string defValue);
-        int GetInt(string key, int defValue);
-        long GetLong(string key, long defValue);
         bool GetBoolean(string key, bool defValue);
-        bool Contains(string key);
         ISharedPreferencesEditor Edit();
     }
 
     public interface ISharedPreferencesEditor
     {
         ISharedPreferencesEditor PutString(string key, string value);
-        ISharedPreferencesEditor PutInt(string key, int value);
-        ISharedPreferencesEditor PutLong(string key, long value);
         ISharedPreferencesEditor PutBoolean(string key, bool value);
-        ISharedPreferencesEditor Remove(string key);
-        ISharedPreferencesEditor Clear();
         void Apply();
-        bool Commit();
     }
 
     // Shared preferences kept as a JSON object in a file; one instance per file.
@@ -386,10 +315,7 @@ namespace Android.Content
             }
         }
 
-        public int GetInt(string key, int defValue) { return Get(key, defValue, JTokenType.Integer); }
-        public long GetLong(string key, long defValue) { return Get(key, defValue, JTokenType.Integer); }
         public bool GetBoolean(string key, bool defValue) { return Get(key, defValue, JTokenType.Boolean); }
-        public bool Contains(string key) { lock (values) return values[key] != null; }
 
         public ISharedPreferencesEditor Edit()
         {
@@ -423,12 +349,7 @@ namespace Android.Content
                 return this;
             }
 
-            public ISharedPreferencesEditor PutInt(string key, int value) { changes.Add(v => v[key] = value); return this; }
-            public ISharedPreferencesEditor PutLong(string key, long value) { changes.Add(v => v[key] = value); return this; }
             public ISharedPreferencesEditor PutBoolean(string key, bool value) { changes.Add(v => v[key] = value); return this; }
-            public ISharedPreferencesEditor Remove(string key) { changes.Add(v => v.Remove(key)); return this; }
-            public ISharedPreferencesEditor Clear() { changes.Add(v => v.RemoveAll()); return this; }
-            public bool Commit() { Apply(); return true; }
 
             public void Apply()
             {
@@ -443,8 +364,6 @@ namespace Android.Content
     {
         public bool Enabled { get; set; }
         public bool Exported { get; set; }
-        public string Permission { get; set; }
-        public string Name { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
@@ -452,9 +371,5 @@ namespace Android.Content
     {
         public IntentFilterAttribute(string[] actions) { Actions = actions; }
         public string[] Actions { get; }
-        public string[] Categories { get; set; }
-        public string DataScheme { get; set; }
-        public string DataHost { get; set; }
-        public int Priority { get; set; }
     }
 }

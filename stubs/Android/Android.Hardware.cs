@@ -1,4 +1,4 @@
-// Stand-in for Mono.Android's Android.Hardware: the phone's sensors; SensorManager keeps its listeners and the Device hands it sensor readings.
+// Stand-in for Mono.Android's Android.Hardware: the phone's sensors; SensorManager keeps its listeners (no readings come).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -37,12 +37,6 @@ namespace Android.Hardware
 
     public class SensorEvent : Java.Lang.Object
     {
-        internal SensorEvent(Sensor sensor, IList<float> values)
-        {
-            Sensor = sensor;
-            Values = values;
-        }
-
         public Sensor Sensor { get; }
 
         public IList<float> Values { get; }
@@ -82,19 +76,6 @@ namespace Android.Hardware
             {
                 listeners.RemoveAll(l => l.Key == listener);
             }
-        }
-
-        // Stand-in only: the Device hands in a reading of one sensor; each listener of that sensor gets it.
-        public void Deliver(SensorType type, params float[] values)
-        {
-            Sensor sensor = GetDefaultSensor(type);
-            List<ISensorEventListener> targets;
-            lock (listeners)
-            {
-                targets = listeners.Where(l => l.Value == sensor).Select(l => l.Key).ToList();
-            }
-            foreach (ISensorEventListener listener in targets)
-                listener.OnSensorChanged(new SensorEvent(sensor, values));
         }
     }
 }

@@ -148,11 +148,6 @@ namespace Android.Locations
         public double Longitude { get; set; }
         public bool HasLatitude => true;
         public bool HasLongitude => true;
-        public string Locality { get; set; }
-        public string CountryName { get; set; }
-        public string PostalCode { get; set; }
-        public string Thoroughfare { get; set; }
-        public int MaxAddressLineIndex => lines.Count - 1;
         public void SetAddressLine(int index, string line) { lines[index] = line; }
         public string GetAddressLine(int index) { return lines.TryGetValue(index, out var line) ? line : null; }
     }

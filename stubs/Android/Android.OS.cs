@@ -9,8 +9,8 @@ namespace Android.OS
 {
     public enum BuildVersionCodes
     {
-        Base = 1, IceCreamSandwich = 14, JellyBean = 16, JellyBeanMr1 = 17, JellyBeanMr2 = 18, Kitkat = 19, Lollipop = 21, LollipopMr1 = 22,
-        M = 23, N = 24, NMr1 = 25, O = 26, OMr1 = 27, P = 28, Q = 29
+        LollipopMr1 = 22,
+        M = 23, O = 26, P = 28
     }
 
     public static class Build
@@ -27,8 +27,6 @@ namespace Android.OS
 
     public static class SystemClock
     {
-        public static long UptimeMillis() { return ElapsedRealtime(); }
-
         public static long ElapsedRealtime()
         {
             return Environment.TickCount64;
@@ -42,17 +40,10 @@ namespace Android.OS
 
         public Bundle() { }
 
-        public Bundle(Bundle other)
-        {
-            if (other != null)
-                foreach (var pair in other.values) values[pair.Key] = pair.Value;
-        }
-
         public ICollection<string> KeySet() { return values.Keys; }
         public bool ContainsKey(string key) { return values.ContainsKey(key); }
         public bool IsEmpty => values.Count == 0;
         public void PutAll(Bundle other) { foreach (var pair in other.values) values[pair.Key] = pair.Value; }
-        public void Remove(string key) { values.Remove(key); }
         public object Get(string key) { object value; return values.TryGetValue(key, out value) ? value : null; }
 
         internal void Put(string key, object value) { values[key] = value; }
@@ -67,41 +58,21 @@ namespace Android.OS
         public void PutInt(string key, int value) { Put(key, value); }
         public void PutLong(string key, long value) { Put(key, value); }
         public void PutDouble(string key, double value) { Put(key, value); }
-        public void PutFloat(string key, float value) { Put(key, value); }
-        public void PutBoolean(string key, bool value) { Put(key, value); }
-        public void PutStringArray(string key, string[] value) { Put(key, value); }
-        public void PutStringArrayList(string key, IList<string> value) { Put(key, value); }
-        public void PutByteArray(string key, byte[] value) { Put(key, value); }
-        public void PutBundle(string key, Bundle value) { Put(key, value); }
-        public void PutSerializable(string key, Java.IO.ISerializable value) { Put(key, value); }
-        public void PutParcelable(string key, IParcelable value) { Put(key, value); }
 
         public string GetString(string key) { return Get<string>(key, null); }
         public string GetString(string key, string defaultValue) { return Get(key, defaultValue); }
-        public int GetInt(string key) { return Get(key, 0); }
         public int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
-        public long GetLong(string key) { return Get(key, 0L); }
         public long GetLong(string key, long defaultValue) { return Get(key, defaultValue); }
         public double GetDouble(string key) { return Get(key, 0.0); }
         public double GetDouble(string key, double defaultValue) { return Get(key, defaultValue); }
-        public float GetFloat(string key) { return Get(key, 0f); }
-        public bool GetBoolean(string key) { return Get(key, false); }
         public bool GetBoolean(string key, bool defaultValue) { return Get(key, defaultValue); }
-        public string[] GetStringArray(string key) { return Get<string[]>(key, null); }
-        public IList<string> GetStringArrayList(string key) { return Get<IList<string>>(key, null); }
-        public byte[] GetByteArray(string key) { return Get<byte[]>(key, null); }
         public Bundle GetBundle(string key) { return Get<Bundle>(key, null); }
-        public Java.IO.ISerializable GetSerializable(string key) { return Get<Java.IO.ISerializable>(key, null); }
-        public T GetParcelable<T>(string key) where T : class { return Get<object>(key, null) as T; }
-        public Java.Lang.Object GetParcelable(string key) { return Get<object>(key, null) as Java.Lang.Object; }
 
         public override string ToString()
         {
             return "Bundle[" + string.Join(", ", values.Select(v => v.Key + "=" + v.Value)) + "]";
         }
     }
-
-    public interface IParcelable { }
 
     public interface IBinder { }
 
@@ -112,30 +83,16 @@ namespace Android.OS
     {
         readonly Looper looper;
 
-        public Handler() : this(Looper.MyLooper() ?? Looper.MainLooper) { }
-
         public Handler(Looper looper)
         {
             this.looper = looper;
         }
-
-        public Looper Looper => looper;
 
         public bool Post(Action action)
         {
             looper.Post(action);
             return true;
         }
-
-        public bool PostDelayed(Action action, long delayMillis)
-        {
-            looper.PostDelayed(action, delayMillis);
-            return true;
-        }
-
-        public bool Post(Java.Lang.IRunnable r) { return Post(r.Run); }
-        public bool PostDelayed(Java.Lang.IRunnable r, long delayMillis) { return PostDelayed(r.Run, delayMillis); }
-        public void RemoveCallbacks(Java.Lang.IRunnable r) { }
 
         public void RemoveCallbacksAndMessages(Java.Lang.Object token)
         {
@@ -192,9 +149,6 @@ namespace Android.OS
 
         // An exception the app let through on this thread (the phone would show "the app has stopped").
         public event Action<Exception> Crashed;
-
-        // Delayed posts not yet due.
-        public int DelayedCount { get { lock (delayed) return delayed.Count; } }
 
         internal void PostDelayed(Action action, long delayMillis)
         {

@@ -9,19 +9,10 @@ namespace Android.Runtime
     }
 
     [AttributeUsage(AttributeTargets.All)]
-    public sealed class PreserveAttribute : Attribute
-    {
-        public bool AllMembers;
-        public bool Conditional;
-    }
-
-    [AttributeUsage(AttributeTargets.All)]
     public sealed class RegisterAttribute : Attribute
     {
         public RegisterAttribute(string name) { Name = name; }
 
         public string Name { get; }
     }
-
-    public enum JniHandleOwnership { DoNotTransfer, TransferLocalRef }
 }

@@ -19,13 +19,6 @@ namespace Android.Util
 
     public interface IAttributeSet
     {
-        int AttributeCount { get; }
-        string GetAttributeValue(string ns, string name);
-        string GetAttributeName(int index);
-        string GetAttributeValue(int index);
-        int GetAttributeResourceValue(string ns, string name, int defaultValue);
-        bool GetAttributeBooleanValue(string ns, string name, bool defaultValue);
-        int GetAttributeIntValue(string ns, string name, int defaultValue);
     }
 
     // The stand-in's screen: 1080x1920 at density 3 (480 dpi).
@@ -46,11 +39,9 @@ namespace Android.Util
             WidthPixels = other.WidthPixels; HeightPixels = other.HeightPixels; Density = other.Density;
             ScaledDensity = other.ScaledDensity; DensityDpi = other.DensityDpi; Xdpi = other.Xdpi; Ydpi = other.Ydpi;
         }
-
-        public void SetToDefaults() { CopyFrom(Screen); }
     }
 
-    public enum DisplayMetricsDensity { Low = 120, Medium = 160, High = 240, Xhigh = 320, Xxhigh = 480, Xxxhigh = 640 }
+    public enum DisplayMetricsDensity { Xxhigh = 480 }
 
     public enum ComplexUnitType { Px = 0, Dip = 1, Sp = 2, Pt = 3, In = 4, Mm = 5 }
 

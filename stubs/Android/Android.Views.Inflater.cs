@@ -219,13 +219,6 @@ namespace Android.Views
         {
             readonly XElement element;
             public AttributeSet(XElement element) { this.element = element; }
-            public int AttributeCount => element.Attributes().Count();
-            public string GetAttributeValue(string ns, string name) { return (string)element.Attributes().FirstOrDefault(a => a.Name.LocalName == name && (ns == null || a.Name.NamespaceName == ns)); }
-            public string GetAttributeName(int index) { return element.Attributes().ElementAt(index).Name.LocalName; }
-            public string GetAttributeValue(int index) { return element.Attributes().ElementAt(index).Value; }
-            public int GetAttributeResourceValue(string ns, string name, int defaultValue) { return defaultValue; }
-            public bool GetAttributeBooleanValue(string ns, string name, bool defaultValue) { var v = GetAttributeValue(ns, name); return v == null ? defaultValue : v == "true"; }
-            public int GetAttributeIntValue(string ns, string name, int defaultValue) { var v = GetAttributeValue(ns, name); return v == null ? defaultValue : int.Parse(v); }
         }
     }
 }

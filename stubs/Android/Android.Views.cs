@@ -16,31 +16,23 @@ namespace Android.Views
     [Flags]
     public enum GravityFlags
     {
-        NoGravity = 0, Top = 48, Bottom = 80, Left = 3, Right = 5, Start = 8388611, End = 8388613,
-        CenterVertical = 16, CenterHorizontal = 1, Center = 17, FillVertical = 112, FillHorizontal = 7, Fill = 119
+        Left = 3, Right = 5,
+        CenterVertical = 16, CenterHorizontal = 1, Center = 17
     }
 
-    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3, Outside = 4, PointerDown = 5, PointerUp = 6, Mask = 255 }
+    public enum MotionEventActions { Down = 0, Up = 1, Move = 2, Cancel = 3, Mask = 255 }
 
-    public enum LayerType { None = 0, Software = 1, Hardware = 2 }
-
-    public enum Keycode { Back = 4, Enter = 66, Search = 84, Del = 67 }
+    public enum Keycode { Back = 4, Enter = 66 }
 
     public enum KeyEventActions { Down = 0, Up = 1 }
 
     [Flags]
-    public enum SystemUiFlags { Visible = 0, LightStatusBar = 8192, Fullscreen = 4, LayoutStable = 256, LayoutFullscreen = 1024 }
+    public enum WindowManagerFlags { }
 
     [Flags]
-    public enum WindowManagerFlags { Fullscreen = 1024, TranslucentStatus = 67108864, TranslucentNavigation = 134217728, DrawsSystemBarBackgrounds = -2147483648, KeepScreenOn = 128, LayoutNoLimits = 512 }
+    public enum SoftInput { StateHidden = 2, StateAlwaysHidden = 3, AdjustResize = 16, AdjustPan = 32, AdjustNothing = 48 }
 
-    [Flags]
-    public enum SoftInput { StateHidden = 2, StateAlwaysHidden = 3, StateVisible = 4, AdjustResize = 16, AdjustPan = 32, AdjustNothing = 48 }
-
-    public enum WindowFeatures { NoTitle = 1, ActionBar = 8 }
-
-    [Flags]
-    public enum DescendantFocusability { BeforeDescendants = 131072, AfterDescendants = 262144, BlockDescendants = 393216 }
+    public enum WindowFeatures { NoTitle = 1 }
 
     public class MotionEvent : Java.Lang.Object
     {
@@ -51,8 +43,6 @@ namespace Android.Views
         public float RawY { get; }
         public float GetX() { return RawX; }
         public float GetY() { return RawY; }
-        public int PointerCount => 1;
-        public static MotionEvent Obtain(long downTime, long eventTime, MotionEventActions action, float x, float y, int metaState) { return new MotionEvent(action, x, y); }
     }
 
     public class KeyEvent : Java.Lang.Object
@@ -64,10 +54,6 @@ namespace Android.Views
 
     public interface IViewParent { IViewParent Parent { get; } }
 
-    public interface IMenuItem { int ItemId { get; } }
-
-    public interface IMenu { }
-
     public class View : Java.Lang.Object
     {
         public class TouchEventArgs : EventArgs
@@ -77,57 +63,35 @@ namespace Android.Views
             public MotionEvent Event { get; }
         }
 
-        public class LongClickEventArgs : EventArgs
-        {
-            public bool Handled { get; set; } = true;
-        }
-
         public class FocusChangeEventArgs : EventArgs
         {
             public FocusChangeEventArgs(bool hasFocus) { HasFocus = hasFocus; }
             public bool HasFocus { get; }
         }
 
-        public class KeyEventArgs : EventArgs
-        {
-            public KeyEventArgs(bool handled, Keycode code, KeyEvent e) { Handled = handled; KeyCode = code; Event = e; }
-            public bool Handled { get; set; }
-            public Keycode KeyCode { get; }
-            public KeyEvent Event { get; }
-        }
-
         public class LayoutChangeEventArgs : EventArgs { }
 
-        public interface IOnClickListener { void OnClick(View v); }
         public interface IOnTouchListener { bool OnTouch(View v, MotionEvent e); }
-        public interface IOnLongClickListener { bool OnLongClick(View v); }
-        public interface IOnLayoutChangeListener { }
 
         public static class MeasureSpec
         {
-            public const int Unspecified = 0;
             public static int MakeMeasureSpec(int size, MeasureSpecMode mode) { return size; }
-            public static int GetSize(int spec) { return spec; }
         }
 
         ViewStates visibility;
         ViewGroup.LayoutParams layoutParameters;
-        IOnClickListener clickListener;
         IOnTouchListener touchListener;
         ViewPropertyAnimator animator;
 
         public View(Context context) { Context = context; }
         public View(Context context, IAttributeSet attrs) : this(context) { }
         public View(Context context, IAttributeSet attrs, int defStyle) : this(context) { }
-        public View(Context context, IAttributeSet attrs, int defStyleAttr, int defStyleRes) : this(context) { }
-        protected View(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) { }
 
         public Context Context { get; private set; }
         public virtual int Id { get; set; } = -1;
         public object Tag { get; set; }
         public IViewParent Parent { get; internal set; }
         public Resources Resources => Context?.Resources ?? new Resources();
-        public Handler Handler => new Handler(Looper.MainLooper);
 
         public virtual ViewStates Visibility
         {
@@ -135,36 +99,19 @@ namespace Android.Views
             set { visibility = value; }
         }
 
-        // Visible on the screen: itself and every parent.
-        public bool IsShown => visibility == ViewStates.Visible && (!(Parent is View) || ((View)Parent).IsShown);
-
         public float Alpha { get; set; } = 1f;
         public float TranslationX { get; set; }
         public float TranslationY { get; set; }
-        public float TranslationZ { get; set; }
         public float ScaleX { get; set; } = 1f;
         public float ScaleY { get; set; } = 1f;
         public float Rotation { get; set; }
-        public float RotationX { get; set; }
-        public float RotationY { get; set; }
         public float PivotX { get; set; }
         public float PivotY { get; set; }
-        public float Elevation { get; set; }
-        public float CameraDistance { get; set; }
         public virtual bool Enabled { get; set; } = true;
         public bool Clickable { get; set; }
-        public bool LongClickable { get; set; }
         public bool Focusable { get; set; }
-        public bool FocusableInTouchMode { get; set; }
         public bool Selected { get; set; }
-        public bool Activated { get; set; }
-        public bool Pressed { get; set; }
-        public bool HapticFeedbackEnabled { get; set; }
-        public bool SoundEffectsEnabled { get; set; }
-        public bool ClipToOutline { get; set; }
-        public bool DrawingCacheEnabled { get; set; }
         public bool HasFocus { get; private set; }
-        public bool IsFocused => HasFocus;
         public string ContentDescription { get; set; }
         public int ScrollX { get; set; }
         public int ScrollY { get; set; }
@@ -172,15 +119,10 @@ namespace Android.Views
         public int PaddingTop { get; private set; }
         public int PaddingRight { get; private set; }
         public int PaddingBottom { get; private set; }
-        public int PaddingStart => PaddingLeft;
-        public int PaddingEnd => PaddingRight;
-        public int SystemUiVisibility { get; set; }
         public Drawable Background { get; set; }
-        public Android.Content.Res.ColorStateList BackgroundTintList { get; set; }
         public int BackgroundColor { get; private set; }
         public int BackgroundResource { get; private set; }
         public Animations.Animation Animation { get; set; }
-        public ViewTreeObserver ViewTreeObserver { get; } = new ViewTreeObserver();
         public float X { get { return Left + TranslationX; } set { TranslationX = value - Left; } }
         public float Y { get { return Top + TranslationY; } set { TranslationY = value - Top; } }
         public float GetX() { return X; }
@@ -189,7 +131,6 @@ namespace Android.Views
         public void SetY(float y) { Y = y; }
         public int Left { get; set; }
         public int Top { get; set; }
-        public int Right => Left + Width;
         public int Bottom { get { return Top + Height; } set { } }
 
         public virtual ViewGroup.LayoutParams LayoutParameters
@@ -218,27 +159,17 @@ namespace Android.Views
 
         public event EventHandler Click;
         public event EventHandler<TouchEventArgs> Touch;
-        public event EventHandler<LongClickEventArgs> LongClick;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
-        public event EventHandler<KeyEventArgs> KeyPress;
         public event EventHandler<LayoutChangeEventArgs> LayoutChange;
 
-        public bool HasClickHandler => Click != null || clickListener != null;
+        public bool HasClickHandler => Click != null;
 
         public virtual bool PerformClick()
         {
             if (!Enabled) return false;
             bool handled = false;
-            if (clickListener != null) { clickListener.OnClick(this); handled = true; }
             if (Click != null) { Click(this, EventArgs.Empty); handled = true; }
             return handled;
-        }
-
-        public bool PerformLongClick()
-        {
-            var args = new LongClickEventArgs();
-            LongClick?.Invoke(this, args);
-            return LongClick != null;
         }
 
         // A touch from the Device: the touch listener and Touch handlers first, then OnTouchEvent.
@@ -256,60 +187,29 @@ namespace Android.Views
 
         public virtual bool OnTouchEvent(MotionEvent e) { return false; }
 
-        public void SetOnClickListener(IOnClickListener listener) { clickListener = listener; Clickable = true; }
         public void SetOnTouchListener(IOnTouchListener listener) { touchListener = listener; }
-        public void SetOnLongClickListener(IOnLongClickListener listener) { }
-        public void AddOnLayoutChangeListener(IOnLayoutChangeListener listener) { }
 
         public virtual void SetBackgroundColor(Color color) { BackgroundColor = color.ToArgb(); Background = new ColorDrawable(color); }
         public virtual void SetBackgroundResource(int resId) { BackgroundResource = resId; }
-        public void SetBackgroundDrawable(Drawable drawable) { Background = drawable; }
         public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
         public void SetPaddingRelative(int start, int top, int end, int bottom) { SetPadding(start, top, end, bottom); }
-        public void SetLayerType(LayerType type, Paint paint) { }
         public void SetWillNotDraw(bool willNotDraw) { }
-        public void SetMinimumHeight(int height) { }
-        public void SetMinimumWidth(int width) { }
-        public void SetOutlineProvider(ViewOutlineProvider provider) { }
 
         public bool RequestFocus() { HasFocus = true; FocusChange?.Invoke(this, new FocusChangeEventArgs(true)); return true; }
-        public void ClearFocus() { if (HasFocus) { HasFocus = false; FocusChange?.Invoke(this, new FocusChangeEventArgs(false)); } }
         public virtual void RequestLayout() { }
         public virtual void Invalidate() { }
-        public void PostInvalidate() { }
-        public void ForceLayout() { }
         public void BringToFront() { }
         public void Measure(int widthSpec, int heightSpec) { }
-        public void Layout(int l, int t, int r, int b) { Left = l; Top = t; }
-        public void BuildDrawingCache() { }
         public void BuildDrawingCache(bool autoScale) { }
-        public void DestroyDrawingCache() { }
         public Bitmap GetDrawingCache(bool autoScale) { return Bitmap.CreateBitmap(Math.Max(1, Width), Math.Max(1, Height), Bitmap.Config.Argb8888); }
-        public Bitmap DrawingCache => GetDrawingCache(false);
         public void GetLocationOnScreen(int[] location) { location[0] = (int)X; location[1] = (int)Y; }
-        public void GetLocationInWindow(int[] location) { GetLocationOnScreen(location); }
-        public bool GetGlobalVisibleRect(Rect r) { r.Set((int)X, (int)Y, (int)X + Width, (int)Y + Height); return IsShown; }
-        public void GetHitRect(Rect r) { r.Set((int)X, (int)Y, (int)X + Width, (int)Y + Height); }
-        public void PerformHapticFeedback(FeedbackConstants feedback) { }
-        public void SetTag(int key, Java.Lang.Object value) { tags[key] = value; }
-        public Java.Lang.Object GetTag(int key) { return tags.TryGetValue(key, out var v) ? v : null; }
-        readonly Dictionary<int, Java.Lang.Object> tags = new Dictionary<int, Java.Lang.Object>();
 
         protected virtual void OnDraw(Canvas canvas) { }
         public virtual void Draw(Canvas canvas) { OnDraw(canvas); }
-        protected virtual void OnMeasure(int widthMeasureSpec, int heightMeasureSpec) { }
-        protected virtual void OnLayout(bool changed, int left, int top, int right, int bottom) { }
-        protected virtual void OnSizeChanged(int w, int h, int oldw, int oldh) { }
-        protected virtual void OnAttachedToWindow() { }
-        protected virtual void OnDetachedFromWindow() { }
-        protected void SetMeasuredDimension(int w, int h) { }
 
         // Posted work runs on the UI thread.
         public bool Post(Action action) { Looper.MainLooper.Post(action); return true; }
         public bool PostDelayed(Action action, long delayMillis) { Looper.MainLooper.PostDelayed(action, delayMillis); return true; }
-        public bool RemoveCallbacks(Action action) { return true; }
-        public bool Post(Java.Lang.IRunnable action) { return Post(action.Run); }
-        public bool PostDelayed(Java.Lang.IRunnable action, long delayMillis) { return PostDelayed(action.Run, delayMillis); }
 
         static int nextId = 1;
         public static int GenerateViewId() { return System.Threading.Interlocked.Increment(ref nextId); }
@@ -325,7 +225,6 @@ namespace Android.Views
 
         public ViewPropertyAnimator Animate() { return animator ?? (animator = new ViewPropertyAnimator(this)); }
         public void StartAnimation(Animations.Animation animation) { Animation = animation; animation?.RunOn(this); }
-        public void ClearAnimation() { Animation = null; }
 
         public virtual View FindViewById(int id)
         {
@@ -333,8 +232,6 @@ namespace Android.Views
         }
 
         public T FindViewById<T>(int id) where T : View { return FindViewById(id) as T; }
-
-        public View FindViewWithTag(Java.Lang.Object tag) { return Walk().FirstOrDefault(v => Equals(v.Tag, tag)); }
 
         // This view and all under it.
         public virtual IEnumerable<View> Walk() { yield return this; }
@@ -344,42 +241,7 @@ namespace Android.Views
         public override string ToString() { return GetType().Name + (Id != -1 ? "#" + Id : ""); }
     }
 
-    public enum MeasureSpecMode { Unspecified = 0, Exactly = 1073741824, AtMost = -2147483648 }
-
-    public enum FeedbackConstants { VirtualKey = 1, LongPress = 0, KeyboardTap = 3 }
-
-    public abstract class ViewOutlineProvider : Java.Lang.Object
-    {
-        public abstract void GetOutline(View view, Outline outline);
-    }
-
-    public class ViewTreeObserver : Java.Lang.Object
-    {
-        public interface IOnGlobalLayoutListener { void OnGlobalLayout(); }
-        public interface IOnPreDrawListener { bool OnPreDraw(); }
-
-        // The layout is final as soon as a view is on the screen: listeners run on the next turn of the UI thread.
-        public event EventHandler GlobalLayout
-        {
-            add { Looper.MainLooper.Post(() => value(this, EventArgs.Empty)); }
-            remove { }
-        }
-
-        public event EventHandler<PreDrawEventArgs> PreDraw
-        {
-            add { Looper.MainLooper.Post(() => value(this, new PreDrawEventArgs())); }
-            remove { }
-        }
-
-        public class PreDrawEventArgs : EventArgs { public bool Handled { get; set; } = true; }
-
-        public void AddOnGlobalLayoutListener(IOnGlobalLayoutListener listener) { Looper.MainLooper.Post(listener.OnGlobalLayout); }
-        public void RemoveOnGlobalLayoutListener(IOnGlobalLayoutListener listener) { }
-        public void RemoveGlobalOnLayoutListener(IOnGlobalLayoutListener listener) { }
-        public void AddOnPreDrawListener(IOnPreDrawListener listener) { Looper.MainLooper.Post(() => listener.OnPreDraw()); }
-        public void RemoveOnPreDrawListener(IOnPreDrawListener listener) { }
-        public bool IsAlive => true;
-    }
+    public enum MeasureSpecMode { Unspecified = 0, AtMost = -2147483648 }
 
     // Animations end at once: the final values are set, then the end listeners and actions run on the UI thread.
     public class ViewPropertyAnimator : Java.Lang.Object
@@ -388,9 +250,6 @@ namespace Android.Views
         readonly List<Action> changes = new List<Action>();
         Android.Animation.Animator.IAnimatorListener listener;
         Action endAction, startAction;
-        ValueAnimatorUpdate update;
-
-        public delegate void ValueAnimatorUpdate();
 
         internal ViewPropertyAnimator(View view) { this.view = view; }
 
@@ -408,23 +267,15 @@ namespace Android.Views
         public ViewPropertyAnimator AlphaBy(float value) { return Change(() => view.Alpha += value); }
         public ViewPropertyAnimator TranslationX(float value) { return Change(() => view.TranslationX = value); }
         public ViewPropertyAnimator TranslationY(float value) { return Change(() => view.TranslationY = value); }
-        public ViewPropertyAnimator TranslationXBy(float value) { return Change(() => view.TranslationX += value); }
-        public ViewPropertyAnimator TranslationYBy(float value) { return Change(() => view.TranslationY += value); }
-        public ViewPropertyAnimator X(float value) { return Change(() => view.X = value); }
         public ViewPropertyAnimator Y(float value) { return Change(() => view.Y = value); }
         public ViewPropertyAnimator ScaleX(float value) { return Change(() => view.ScaleX = value); }
         public ViewPropertyAnimator ScaleY(float value) { return Change(() => view.ScaleY = value); }
         public ViewPropertyAnimator Rotation(float value) { return Change(() => view.Rotation = value); }
-        public ViewPropertyAnimator RotationBy(float value) { return Change(() => view.Rotation += value); }
         public ViewPropertyAnimator SetDuration(long duration) { ScheduleStart(); return this; }
-        public ViewPropertyAnimator SetStartDelay(long delay) { return this; }
         public ViewPropertyAnimator SetInterpolator(Android.Animation.ITimeInterpolator interpolator) { return this; }
         public ViewPropertyAnimator SetListener(Android.Animation.Animator.IAnimatorListener listener) { this.listener = listener; ScheduleStart(); return this; }
         public ViewPropertyAnimator WithEndAction(Action action) { endAction = action; ScheduleStart(); return this; }
         public ViewPropertyAnimator WithEndAction(Java.Lang.IRunnable action) { return WithEndAction(action.Run); }
-        public ViewPropertyAnimator WithStartAction(Action action) { startAction = action; ScheduleStart(); return this; }
-        public ViewPropertyAnimator WithLayer() { return this; }
-        public void Cancel() { changes.Clear(); }
 
         public void Start()
         {
@@ -447,9 +298,6 @@ namespace Android.Views
         {
             bool OnDown(MotionEvent e);
             bool OnFling(MotionEvent e1, MotionEvent e2, float velocityX, float velocityY);
-            void OnLongPress(MotionEvent e);
-            bool OnScroll(MotionEvent e1, MotionEvent e2, float distanceX, float distanceY);
-            void OnShowPress(MotionEvent e);
             bool OnSingleTapUp(MotionEvent e);
         }
 
@@ -457,18 +305,13 @@ namespace Android.Views
         {
             public virtual bool OnDown(MotionEvent e) { return false; }
             public virtual bool OnFling(MotionEvent e1, MotionEvent e2, float velocityX, float velocityY) { return false; }
-            public virtual void OnLongPress(MotionEvent e) { }
-            public virtual bool OnScroll(MotionEvent e1, MotionEvent e2, float distanceX, float distanceY) { return false; }
-            public virtual void OnShowPress(MotionEvent e) { }
             public virtual bool OnSingleTapUp(MotionEvent e) { return false; }
             public virtual bool OnSingleTapConfirmed(MotionEvent e) { return false; }
-            public virtual bool OnDoubleTap(MotionEvent e) { return false; }
         }
 
         readonly IOnGestureListener listener;
         MotionEvent down;
 
-        public GestureDetector(IOnGestureListener listener) { this.listener = listener; }
         public GestureDetector(Context context, IOnGestureListener listener) { this.listener = listener; }
 
         // A down then an up at the same place is a tap; elsewhere a fling.
@@ -491,16 +334,11 @@ namespace Android.Views
     {
         public interface IOnScaleGestureListener
         {
-            bool OnScale(ScaleGestureDetector detector);
-            bool OnScaleBegin(ScaleGestureDetector detector);
-            void OnScaleEnd(ScaleGestureDetector detector);
         }
 
         public class SimpleOnScaleGestureListener : Java.Lang.Object, IOnScaleGestureListener
         {
             public virtual bool OnScale(ScaleGestureDetector detector) { return false; }
-            public virtual bool OnScaleBegin(ScaleGestureDetector detector) { return true; }
-            public virtual void OnScaleEnd(ScaleGestureDetector detector) { }
         }
 
         public ScaleGestureDetector(Context context, IOnScaleGestureListener listener) { }
@@ -516,9 +354,6 @@ namespace Android.Views
     public class Display : Java.Lang.Object
     {
         public void GetMetrics(DisplayMetrics metrics) { metrics.CopyFrom(DisplayMetrics.Screen); }
-        public void GetSize(Point size) { size.X = DisplayMetrics.Screen.WidthPixels; size.Y = DisplayMetrics.Screen.HeightPixels; }
-        public int Width => DisplayMetrics.Screen.WidthPixels;
-        public int Height => DisplayMetrics.Screen.HeightPixels;
     }
 
     public interface IWindowManager
@@ -530,8 +365,6 @@ namespace Android.Views
     {
         public WindowManagerLayoutParams() : base(MatchParent, MatchParent) { }
         public int CopyFrom(WindowManagerLayoutParams other) { ScreenBrightness = other.ScreenBrightness; Flags = other.Flags; DimAmount = other.DimAmount; Gravity = other.Gravity; Width = other.Width; Height = other.Height; return 0; }
-        public int X { get; set; }
-        public int Y { get; set; }
         public float ScreenBrightness { get; set; }
         public WindowManagerFlags Flags { get; set; }
         public float DimAmount { get; set; }
@@ -544,21 +377,8 @@ namespace Android.Views
         public Window(Context context) { this.context = context; }
         public View DecorView { get; internal set; }
         public WindowManagerLayoutParams Attributes { get; set; } = new WindowManagerLayoutParams();
-        public void AddFlags(WindowManagerFlags flags) { Attributes.Flags |= flags; }
-        public void ClearFlags(WindowManagerFlags flags) { Attributes.Flags &= ~flags; }
-        public void SetFlags(WindowManagerFlags flags, WindowManagerFlags mask) { Attributes.Flags = (Attributes.Flags & ~mask) | flags; }
-        public void SetStatusBarColor(Color color) { StatusBarColor = color; }
-        public Color StatusBarColor { get; set; }
-        public void SetNavigationBarColor(Color color) { }
-        public void SetSoftInputMode(SoftInput mode) { }
-        public void SetBackgroundDrawable(Drawable drawable) { }
-        public void SetBackgroundDrawableResource(int resId) { }
         public void SetLayout(int width, int height) { }
-        public void SetGravity(GravityFlags gravity) { }
         public void RequestFeature(WindowFeatures feature) { }
-        public void SetDimAmount(float amount) { }
-        public View CurrentFocus => null;
-        public IWindowManager WindowManager => Android.App.DeviceWindowManager.Instance;
     }
 
     // Reads Resources/layout/<name>.xml and makes each view by its tag.
@@ -585,12 +405,9 @@ namespace Android.Views
         public class LayoutParams : Java.Lang.Object
         {
             public const int MatchParent = -1;
-            public const int FillParent = -1;
             public const int WrapContent = -2;
 
             public LayoutParams(int width, int height) { Width = width; Height = height; }
-            public LayoutParams(LayoutParams source) : this(source.Width, source.Height) { }
-            public LayoutParams(Context context, IAttributeSet attrs) : this(MatchParent, WrapContent) { }
 
             public int Width { get; set; }
             public int Height { get; set; }
@@ -599,14 +416,11 @@ namespace Android.Views
         public class MarginLayoutParams : LayoutParams
         {
             public MarginLayoutParams(int width, int height) : base(width, height) { }
-            public MarginLayoutParams(LayoutParams source) : base(source) { }
 
             public int LeftMargin { get; set; }
             public int TopMargin { get; set; }
             public int RightMargin { get; set; }
             public int BottomMargin { get; set; }
-            public int MarginStart { get { return LeftMargin; } set { LeftMargin = value; } }
-            public int MarginEnd { get { return RightMargin; } set { RightMargin = value; } }
 
             public void SetMargins(int left, int top, int right, int bottom) { LeftMargin = left; TopMargin = top; RightMargin = right; BottomMargin = bottom; }
         }
@@ -616,13 +430,8 @@ namespace Android.Views
         public ViewGroup(Context context) : base(context) { }
         public ViewGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public ViewGroup(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
-        protected ViewGroup(IntPtr handle, Android.Runtime.JniHandleOwnership transfer) : base(handle, transfer) { }
 
         public int ChildCount => children.Count;
-        public bool ClipChildren { get; set; }
-        public bool ClipToPadding { get; set; }
-        public DescendantFocusability DescendantFocusability { get; set; }
-        public Android.Animation.LayoutTransition LayoutTransition { get; set; }
 
         public View GetChildAt(int index) { return index >= 0 && index < children.Count ? children[index] : null; }
         public int IndexOfChild(View child) { return children.IndexOf(child); }
@@ -635,18 +444,13 @@ namespace Android.Views
             if (index < 0 || index > children.Count) children.Add(child); else children.Insert(index, child);
             OnChildAdded(child);
         }
-        public virtual void AddView(View child, LayoutParams lp) { child.LayoutParameters = lp; AddView(child, -1); }
-        public virtual void AddView(View child, int index, LayoutParams lp) { child.LayoutParameters = lp; AddView(child, index); }
-        public virtual void AddView(View child, int width, int height) { AddView(child, new LayoutParams(width, height)); }
 
         protected virtual void OnChildAdded(View child) { }
 
         public virtual void RemoveView(View child) { if (children.Remove(child)) child.Parent = null; }
-        public virtual void RemoveViewAt(int index) { if (index >= 0 && index < children.Count) RemoveView(children[index]); }
         public virtual void RemoveAllViews() { foreach (var c in children) c.Parent = null; children.Clear(); }
         public void RemoveAllViewsInLayout() { RemoveAllViews(); }
 
-        public virtual bool OnInterceptTouchEvent(MotionEvent e) { return false; }
         public void RequestDisallowInterceptTouchEvent(bool disallow) { }
 
         public override View FindViewById(int id)
@@ -670,4 +474,3 @@ namespace Android.Views
         public IReadOnlyList<View> Children => children;
     }
 }
-

@@ -10,11 +10,9 @@ using Android.Views;
 
 namespace Android.Webkit
 {
-    public enum ClientError { Unknown = -1, HostLookup = -2, Connect = -6, Timeout = -8, BadUrl = -12 }
+    public enum ClientError { Connect = -6, BadUrl = -12 }
 
-    public enum MixedContentHandling { AlwaysAllow = 0, NeverAllow = 1, CompatibilityMode = 2 }
-
-    public enum CacheModes { Default = -1, NoCache = 2, CacheElseNetwork = 1 }
+    public enum MixedContentHandling { AlwaysAllow = 0, NeverAllow = 1 }
 
     public class WebSettings : Java.Lang.Object
     {
@@ -22,16 +20,8 @@ namespace Android.Webkit
         public bool JavaScriptCanOpenWindowsAutomatically { get; set; }
         public bool DomStorageEnabled { get; set; }
         public bool LoadWithOverviewMode { get; set; }
-        public bool UseWideViewPort { get; set; }
-        public bool BuiltInZoomControls { get; set; }
-        public bool DisplayZoomControls { get; set; }
-        public bool AllowFileAccess { get; set; }
-        public bool SupportZoom { get; set; }
         public MixedContentHandling MixedContentMode { get; set; }
-        public CacheModes CacheMode { get; set; }
         public string UserAgentString { get; set; } = "Mozilla/5.0 (Linux; Android 9; Device stand-in)";
-        public void SetSupportZoom(bool value) { SupportZoom = value; }
-        public void SetGeolocationEnabled(bool value) { }
     }
 
     public class WebViewClient : Java.Lang.Object
@@ -40,11 +30,6 @@ namespace Android.Webkit
         public virtual void OnPageStarted(WebView view, string url, Android.Graphics.Bitmap favicon) { }
         public virtual void OnPageFinished(WebView view, string url) { }
         public virtual void OnReceivedError(WebView view, [Android.Runtime.GeneratedEnum] ClientError errorCode, string description, string failingUrl) { }
-    }
-
-    public class WebChromeClient : Java.Lang.Object
-    {
-        public virtual void OnProgressChanged(WebView view, int newProgress) { }
     }
 
     public class WebView : ViewGroup
@@ -66,18 +51,10 @@ namespace Android.Webkit
         public static void SetWebContentsDebuggingEnabled(bool enabled) { }
 
         public void SetWebViewClient(WebViewClient client) { this.client = client; }
-        public void SetWebChromeClient(WebChromeClient client) { }
-        public void AddJavascriptInterface(Java.Lang.Object obj, string name) { }
         public void EvaluateJavascript(string script, IValueCallback callback) { }
-        public void SetBackgroundColor(int color) { }
-        public void SetLayerType(LayerType type, Android.Graphics.Paint paint) { }
         public void ClearCache(bool includeDiskFiles) { }
-        public void ClearHistory() { history.Clear(); }
         public void StopLoading() { }
-        public void Reload() { if (Url != null) LoadUrl(Url); }
         public void Destroy() { client = null; }
-        public void OnPause() { }
-        public void OnResume() { }
         public bool CanGoBack() { return history.Count > 1; }
 
         public void GoBack()
@@ -91,18 +68,9 @@ namespace Android.Webkit
 
         public void LoadUrl(string url) { Load(url, null); }
 
-        public void LoadUrl(string url, IDictionary<string, string> headers) { Load(url, headers); }
-
         public void LoadData(string data, string mimeType, string encoding) { Show("about:blank", data); }
 
         public void LoadDataWithBaseURL(string baseUrl, string data, string mimeType, string encoding, string historyUrl) { Show(baseUrl ?? "about:blank", data); }
-
-        // A link on the page followed by the user (from the Device): the client may take it over, else it loads.
-        public void Navigate(string url)
-        {
-            if (client != null && client.ShouldOverrideUrlLoading(this, url)) return;
-            LoadUrl(url);
-        }
 
         void Show(string url, string html)
         {
@@ -154,28 +122,13 @@ namespace Android.Webkit
         }
     }
 
-    public interface IValueCallback { void OnReceiveValue(Java.Lang.Object value); }
-
-    public class CookieManager : Java.Lang.Object
-    {
-        public static CookieManager Instance { get; } = new CookieManager();
-        readonly Dictionary<string, string> cookies = new Dictionary<string, string>();
-        public void SetAcceptCookie(bool accept) { }
-        public void SetCookie(string url, string value) { cookies[url] = value; }
-        public string GetCookie(string url) { return cookies.TryGetValue(url, out var v) ? v : null; }
-        public void RemoveAllCookie() { cookies.Clear(); }
-        public void RemoveAllCookies(IValueCallback callback) { cookies.Clear(); }
-        public void Flush() { }
-    }
+    public interface IValueCallback { }
 }
 
+// Android.Preferences: the app imports this namespace but takes nothing from it.
 namespace Android.Preferences
 {
-    public static class PreferenceManager
+    internal static class NamespaceAnchor
     {
-        public static Android.Content.ISharedPreferences GetDefaultSharedPreferences(Android.Content.Context context)
-        {
-            return context.GetSharedPreferences(context.PackageName + "_preferences", Android.Content.FileCreationMode.Private);
-        }
     }
 }

@@ -36,16 +36,12 @@ namespace Android.Widget
         public abstract View GetView(int position, View convertView, ViewGroup parent);
         public virtual View GetDropDownView(int position, View convertView, ViewGroup parent) { return GetView(position, convertView, parent); }
         public virtual bool HasStableIds => false;
-        public virtual int ViewTypeCount => 1;
-        public virtual int GetItemViewType(int position) { return 0; }
         public virtual bool IsEnabled(int position) { return true; }
-        public bool IsEmpty => Count == 0;
 
         public virtual bool AreAllItemsEnabled() { return true; }
         public virtual void RegisterDataSetObserver(DataSetObserver observer) { observers.Add(observer); }
         public virtual void UnregisterDataSetObserver(DataSetObserver observer) { observers.Remove(observer); }
         public virtual void NotifyDataSetChanged() { foreach (var o in observers.ToList()) o.OnChanged(); }
-        public void NotifyDataSetInvalidated() { NotifyDataSetChanged(); }
     }
 
     public abstract class BaseAdapter<T> : BaseAdapter
@@ -59,7 +55,7 @@ namespace Android.Widget
         }
     }
 
-    public class ArrayAdapter<T> : BaseAdapter<T>, IFilterable
+    public class ArrayAdapter<T> : BaseAdapter<T>
     {
         readonly Context context;
         readonly int resource;
@@ -79,19 +75,11 @@ namespace Android.Widget
             dropDownResource = resource;
         }
 
-        public Context Context => context;
         public override int Count => items.Count;
         public override T this[int position] => items[position];
-        public T GetItemAt(int position) { return items[position]; }
         public override long GetItemId(int position) { return position; }
-        public int GetPosition(T item) { return items.IndexOf(item); }
-        public void Add(T item) { items.Add(item); NotifyDataSetChanged(); }
         public void AddAll(ICollection<T> more) { items.AddRange(more); NotifyDataSetChanged(); }
-        public void Insert(T item, int index) { items.Insert(index, item); NotifyDataSetChanged(); }
-        public void Remove(T item) { items.Remove(item); NotifyDataSetChanged(); }
         public void Clear() { items.Clear(); NotifyDataSetChanged(); }
-        public void SetDropDownViewResource(int resource) { dropDownResource = resource; }
-        public Filter Filter => new Filter();
 
         public override View GetView(int position, View convertView, ViewGroup parent) { return Row(resource, position, convertView, parent); }
         public override View GetDropDownView(int position, View convertView, ViewGroup parent) { return Row(dropDownResource, position, convertView, parent); }
@@ -106,20 +94,6 @@ namespace Android.Widget
             if (text != null) text.Text = items[position]?.ToString();
             return view;
         }
-    }
-
-    public class ArrayAdapter : ArrayAdapter<Java.Lang.Object>
-    {
-        public ArrayAdapter(Context context, int resource) : base(context, resource) { }
-        public ArrayAdapter(Context context, int resource, IList<Java.Lang.Object> objects) : base(context, resource, objects) { }
-        public static ArrayAdapter<Java.Lang.ICharSequence> CreateFromResource(Context context, int arrayId, int resource) { return new ArrayAdapter<Java.Lang.ICharSequence>(context, resource); }
-    }
-
-    public interface IFilterable { Filter Filter { get; } }
-
-    public class Filter : Java.Lang.Object
-    {
-        public void InvokeFilter(string constraint) { }
     }
 
     public interface IExpandableListAdapter { }
@@ -140,8 +114,6 @@ namespace Android.Widget
         public abstract bool IsChildSelectable(int groupPosition, int childPosition);
 
         public void RegisterDataSetObserver(DataSetObserver observer) { observers.Add(observer); }
-        public void UnregisterDataSetObserver(DataSetObserver observer) { observers.Remove(observer); }
-        public virtual void NotifyDataSetChanged() { foreach (var o in observers.ToList()) o.OnChanged(); }
     }
 
     public abstract class AdapterView : ViewGroup
@@ -151,16 +123,6 @@ namespace Android.Widget
         public class ItemClickEventArgs : EventArgs
         {
             public ItemClickEventArgs(AdapterView parent, View view, int position, long id) { Parent = parent; View = view; Position = position; Id = id; }
-            public AdapterView Parent { get; }
-            public View View { get; }
-            public int Position { get; }
-            public long Id { get; }
-        }
-
-        public class ItemLongClickEventArgs : EventArgs
-        {
-            public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id) { Handled = handled; Parent = parent; View = view; Position = position; Id = id; }
-            public bool Handled { get; set; }
             public AdapterView Parent { get; }
             public View View { get; }
             public int Position { get; }
@@ -182,43 +144,26 @@ namespace Android.Widget
             public AdapterView Parent { get; }
         }
 
-        public interface IOnItemClickListener { void OnItemClick(AdapterView parent, View view, int position, long id); }
-        public interface IOnItemSelectedListener { void OnItemSelected(AdapterView parent, View view, int position, long id); void OnNothingSelected(AdapterView parent); }
-
         protected AdapterView(Context context) : base(context) { }
         protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        protected AdapterView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
 
         internal IAdapter RawAdapter { get; set; }
-        IOnItemClickListener itemClickListener;
-        IOnItemSelectedListener itemSelectedListener;
 
         public event EventHandler<ItemClickEventArgs> ItemClick;
-        public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
         public event EventHandler<NothingSelectedEventArgs> NothingSelected;
 
         public View EmptyView { get; set; }
         public int Count => RawAdapter?.Count ?? 0;
         public int SelectedItemPosition { get; protected set; } = InvalidPosition;
-        public long SelectedItemId => SelectedItemPosition;
         public Java.Lang.Object SelectedItem => SelectedItemPosition >= 0 && SelectedItemPosition < Count ? RawAdapter.GetItem(SelectedItemPosition) : null;
-        public View SelectedView => GetChildAt(SelectedItemPosition);
-        public Java.Lang.Object GetItemAtPosition(int position) { return RawAdapter?.GetItem(position); }
         public long GetItemIdAtPosition(int position) { return RawAdapter?.GetItemId(position) ?? -1; }
-        public int GetPositionForView(View view) { for (int i = 0; i < ChildCount; i++) if (GetChildAt(i).Walk().Contains(view)) return i; return InvalidPosition; }
-        public int FirstVisiblePosition => 0;
-        public int LastVisiblePosition => ChildCount - 1;
-
-        public void SetOnItemClickListener(IOnItemClickListener listener) { itemClickListener = listener; }
-        public void SetOnItemSelectedListener(IOnItemSelectedListener listener) { itemSelectedListener = listener; }
 
         // A tap on item <position> from the Device.
         public virtual bool PerformItemClick(View view, int position, long id)
         {
-            itemClickListener?.OnItemClick(this, view, position, id);
             ItemClick?.Invoke(this, new ItemClickEventArgs(this, view, position, id));
-            return itemClickListener != null || ItemClick != null;
+            return ItemClick != null;
         }
 
         // The choice of item <position> (a spinner's pick).
@@ -228,23 +173,19 @@ namespace Android.Widget
             if (position >= 0 && position < Count)
             {
                 var view = GetChildAt(position);
-                itemSelectedListener?.OnItemSelected(this, view, position, RawAdapter.GetItemId(position));
                 ItemSelected?.Invoke(this, new ItemSelectedEventArgs(this, view, position, RawAdapter.GetItemId(position)));
             }
             else
             {
-                itemSelectedListener?.OnNothingSelected(this);
                 NothingSelected?.Invoke(this, new NothingSelectedEventArgs(this));
             }
         }
 
-        internal virtual IEnumerable<View> HeaderViews => Enumerable.Empty<View>();
         internal virtual IEnumerable<View> FooterViews => Enumerable.Empty<View>();
 
         internal void FillFrom(IAdapter adapter)
         {
             RemoveAllViews();
-            foreach (var header in HeaderViews) AddView(header);
             if (adapter != null)
                 for (int i = 0; i < adapter.Count; i++)
                 {
@@ -272,7 +213,6 @@ namespace Android.Widget
 
         protected AdapterView(Context context) : base(context) { }
         protected AdapterView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        protected AdapterView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
 
         public virtual T Adapter
         {
@@ -292,50 +232,27 @@ namespace Android.Widget
 
     public abstract class AbsListView : AdapterView<IListAdapter>
     {
-        public class ScrollEventArgs : EventArgs { public int FirstVisibleItem { get; set; } public int VisibleItemCount { get; set; } public int TotalItemCount { get; set; } }
-        public class ScrollStateChangedEventArgs : EventArgs { public ScrollState ScrollState { get; set; } }
         public interface IOnScrollListener { void OnScroll(AbsListView view, int firstVisibleItem, int visibleItemCount, int totalItemCount); void OnScrollStateChanged(AbsListView view, ScrollState scrollState); }
 
         protected AbsListView(Context context) : base(context) { }
         protected AbsListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        protected AbsListView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
 
-        public event EventHandler<ScrollEventArgs> Scroll;
-        public event EventHandler<ScrollStateChangedEventArgs> ScrollStateChanged;
         public ChoiceMode ChoiceMode { get; set; }
-        public bool FastScrollEnabled { get; set; }
-        public bool SmoothScrollbarEnabled { get; set; }
-        public bool ScrollingCacheEnabled { get; set; }
-        public Android.Graphics.Drawables.Drawable Selector { get; set; }
         public void SetOnScrollListener(IOnScrollListener listener) { }
-        public void SmoothScrollToPosition(int position) { }
-        public void SetItemChecked(int position, bool value) { }
-        public bool CanScrollVertically(int direction) { return false; }
     }
 
     public class ListView : AbsListView
     {
-        readonly List<View> headers = new List<View>();
         readonly List<View> footers = new List<View>();
 
         public ListView(Context context) : base(context) { }
         public ListView(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public ListView(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
 
         public int DividerHeight { get; set; }
         public bool ItemsCanFocus { get; set; }
-        public Android.Graphics.Drawables.Drawable Divider { get; set; }
-        public int HeaderViewsCount => headers.Count;
-        internal override IEnumerable<View> HeaderViews => headers;
         internal override IEnumerable<View> FooterViews => footers;
-        public int FooterViewsCount => footers.Count;
-        public void AddHeaderView(View v) { headers.Add(v); FillFrom(RawAdapter); }
-        public void AddHeaderView(View v, Java.Lang.Object data, bool isSelectable) { AddHeaderView(v); }
         public void AddFooterView(View v) { footers.Add(v); FillFrom(RawAdapter); }
-        public bool RemoveFooterView(View v) { var removed = footers.Remove(v); FillFrom(RawAdapter); return removed; }
-        public bool RemoveHeaderView(View v) { var removed = headers.Remove(v); FillFrom(RawAdapter); return removed; }
         public override void SetSelection(int position) { SelectedItemPosition = position; }
-        public void SetSelectionFromTop(int position, int y) { SelectedItemPosition = position; }
     }
 
     public class GridView : AbsListView
@@ -343,30 +260,18 @@ namespace Android.Widget
         public GridView(Context context) : base(context) { }
         public GridView(Context context, IAttributeSet attrs) : base(context, attrs) { }
         public int NumColumns { get; set; }
-        public int VerticalSpacing { get; set; }
-        public int HorizontalSpacing { get; set; }
-        public void SetNumColumns(int columns) { NumColumns = columns; }
     }
 
     public abstract class AbsSpinner : AdapterView<ISpinnerAdapter>
     {
         protected AbsSpinner(Context context) : base(context) { }
         protected AbsSpinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        protected AbsSpinner(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
     }
 
     public class Spinner : AbsSpinner
     {
         public Spinner(Context context) : base(context) { }
         public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
-        public Spinner(Context context, IAttributeSet attrs, int defStyle) : base(context, attrs, defStyle) { }
-
-        public string Prompt { get; set; }
-        public int DropDownWidth { get; set; }
-        public int DropDownVerticalOffset { get; set; }
-        public void SetPopupBackgroundResource(int resId) { }
-        public void SetSelection(int position, bool animate) { SetSelection(position); }
-        public bool PerformClick() { return true; }
 
         // The drop-down items are on the screen; the first is selected once the adapter is set, as on a phone.
         protected override View ItemView(IAdapter adapter, int position)
@@ -430,7 +335,6 @@ namespace Android.Widget
         }
 
         public IExpandableListAdapter ExpandableListAdapter => expandable;
-        public void SetGroupIndicator(Android.Graphics.Drawables.Drawable drawable) { }
         public bool IsGroupExpanded(int group) { return expanded.Contains(group); }
         public bool ExpandGroup(int group) { expanded.Add(group); Refill(); GroupExpand?.Invoke(this, new GroupExpandEventArgs(group)); return true; }
         public bool CollapseGroup(int group) { expanded.Remove(group); Refill(); GroupCollapse?.Invoke(this, new GroupCollapseEventArgs(group)); return true; }
@@ -479,6 +383,5 @@ namespace Android.Database
     public abstract class DataSetObserver : Java.Lang.Object
     {
         public virtual void OnChanged() { }
-        public virtual void OnInvalidated() { }
     }
 }

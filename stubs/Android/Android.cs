@@ -13,10 +13,6 @@ namespace Android
             public const string AccessCoarseLocation = "android.permission.ACCESS_COARSE_LOCATION";
             public const string CallPhone = "android.permission.CALL_PHONE";
             public const string WriteCalendar = "android.permission.WRITE_CALENDAR";
-            public const string ReadCalendar = "android.permission.READ_CALENDAR";
-            public const string Camera = "android.permission.CAMERA";
-            public const string ReadExternalStorage = "android.permission.READ_EXTERNAL_STORAGE";
-            public const string WriteExternalStorage = "android.permission.WRITE_EXTERNAL_STORAGE";
         }
     }
 }

@@ -149,8 +149,6 @@ namespace Java.IO
         }
     }
 
-    public interface ISerializable { }
-
     public class FileNotFoundException : IOException
     {
         public FileNotFoundException(string message) : base(message) { }

@@ -87,7 +87,6 @@ namespace Java.Lang
 
         public static double ToDegrees(double radians) { return radians * 180.0 / System.Math.PI; }
         public static double Floor(double value) { return System.Math.Floor(value); }
-        public static double ToRadians(double degrees) { return degrees * System.Math.PI / 180.0; }
 
         public static int Max(int a, int b)
         {
@@ -102,7 +101,6 @@ namespace Java.Lang
 
     public interface ICharSequence : System.Collections.Generic.IEnumerable<char>
     {
-        int Length();
     }
 
     public interface IRunnable { void Run(); }
@@ -119,13 +117,11 @@ namespace Java.Lang
     {
         readonly string value;
         public String(string value) { this.value = value ?? ""; }
-        public int Length() { return value.Length; }
         public System.Collections.Generic.IEnumerator<char> GetEnumerator() { return value.GetEnumerator(); }
         System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() { return value.GetEnumerator(); }
         public override string ToString() { return value; }
         public override bool Equals(object obj) { return obj != null && obj.ToString() == value; }
         public override int GetHashCode() { return value.GetHashCode(); }
-        public static implicit operator String(string s) { return s == null ? null : new String(s); }
     }
 
     public class Integer : Number
@@ -134,7 +130,6 @@ namespace Java.Lang
         public Integer(int value) { this.value = value; }
         public int IntValue() { return value; }
         public override long LongValue() { return value; }
-        public static Integer ValueOf(int value) { return new Integer(value); }
         public static int HighestOneBit(int i) { if (i <= 0) return 0; int b = 1; while ((b << 1) > 0 && (b << 1) <= i) b <<= 1; return b; }
         public override string ToString() { return value.ToString(); }
         public static implicit operator int(Integer i) { return i.value; }
@@ -144,35 +139,8 @@ namespace Java.Lang
     {
         readonly float value;
         public Float(float value) { this.value = value; }
-        public float FloatValue() { return value; }
         public override long LongValue() { return (long)value; }
         public override string ToString() { return value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
-        public static explicit operator float(Float f) { return f.value; }
-    }
-
-    public class Boolean : Object
-    {
-        public static readonly Boolean True = new Boolean(true);
-        public static readonly Boolean False = new Boolean(false);
-        readonly bool value;
-        public Boolean(bool value) { this.value = value; }
-        public bool BooleanValue() { return value; }
-        public static implicit operator Boolean(bool b) { return new Boolean(b); }
-    }
-
-    public static class JavaSystem
-    {
-        public static long CurrentTimeMillis() { return System.DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
-        public static void Gc() { }
-    }
-
-    public class Thread : Object
-    {
-        readonly System.Action action;
-        public Thread(System.Action action) { this.action = action; }
-        public Thread(IRunnable runnable) { action = runnable.Run; }
-        public void Start() { System.Threading.Tasks.Task.Run(action); }
-        public static void Sleep(long millis) { System.Threading.Thread.Sleep((int)millis); }
     }
 
     public class Class : Object
@@ -180,7 +148,6 @@ namespace Java.Lang
         public Class(System.Type type) { Type = type; }
         public System.Type Type { get; }
         public string Name => Type.FullName;
-        public string SimpleName => Type.Name;
         public static Class FromType(System.Type type) { return new Class(type); }
     }
 }

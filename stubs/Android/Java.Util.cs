@@ -49,7 +49,7 @@ namespace Java.Util
         }
     }
 
-    public enum CalendarField { Era = 0, Year = 1, Month = 2, DayOfMonth = 5, DayOfWeek = 7, AmPm = 9, Hour = 10, HourOfDay = 11, Minute = 12, Second = 13, Millisecond = 14 }
+    public enum CalendarField { Year = 1, Month = 2, DayOfMonth = 5, Hour = 10, HourOfDay = 11, Minute = 12, Second = 13, Millisecond = 14 }
 
     // A date and time in a time zone; fields are read and set as Java's Calendar (months from 0).
     public class Calendar : Java.Lang.Object
@@ -68,24 +68,6 @@ namespace Java.Util
             set { TimeInMillis = new DateTimeOffset(value, Zone.Info.GetUtcOffset(value)).ToUnixTimeMilliseconds(); }
         }
 
-        public int Get(CalendarField field)
-        {
-            var t = Local;
-            switch (field)
-            {
-                case CalendarField.Year: return t.Year;
-                case CalendarField.Month: return t.Month - 1;
-                case CalendarField.DayOfMonth: return t.Day;
-                case CalendarField.DayOfWeek: return (int)t.DayOfWeek + 1;
-                case CalendarField.HourOfDay: return t.Hour;
-                case CalendarField.Hour: return t.Hour % 12;
-                case CalendarField.Minute: return t.Minute;
-                case CalendarField.Second: return t.Second;
-                case CalendarField.Millisecond: return t.Millisecond;
-                default: return 0;
-            }
-        }
-
         public void Set(CalendarField field, int value)
         {
             var t = Local;
@@ -102,23 +84,10 @@ namespace Java.Util
             Local = t;
         }
 
-        public void Set(int year, int month, int day) { Local = new DateTime(year, month + 1, day, Local.Hour, Local.Minute, Local.Second); }
-        public void Set(int year, int month, int day, int hour, int minute) { Local = new DateTime(year, month + 1, day, hour, minute, 0); }
-        public void Set(int year, int month, int day, int hour, int minute, int second) { Local = new DateTime(year, month + 1, day, hour, minute, second); }
-        public void Add(CalendarField field, int amount) { Set(field, Get(field) + amount); }
-        public Date Time { get { return new Date(TimeInMillis); } set { TimeInMillis = value.Time; } }
-
         public override string ToString()
         {
             return DateTimeOffset.FromUnixTimeMilliseconds(TimeInMillis).ToLocalTime().ToString("yyyy-MM-dd HH:mm:ss.fff zzz");
         }
-    }
-
-    public class Date : Java.Lang.Object
-    {
-        public Date() : this(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds()) { }
-        public Date(long time) { Time = time; }
-        public long Time { get; set; }
     }
 
     public class TimeZone : Java.Lang.Object
@@ -126,26 +95,12 @@ namespace Java.Util
         internal TimeZoneInfo Info { get; private set; }
 
         public static TimeZone Default => new TimeZone { Info = TimeZoneInfo.Local };
-
-        public static TimeZone GetTimeZone(string id)
-        {
-            TimeZoneInfo info;
-            try { info = TimeZoneInfo.FindSystemTimeZoneById(id == "CET" ? "Europe/Rome" : id); }
-            catch (TimeZoneNotFoundException) { info = TimeZoneInfo.Utc; }
-            return new TimeZone { Info = info };
-        }
-
-        public string ID => Info.Id;
-        public int RawOffset => (int)Info.BaseUtcOffset.TotalMilliseconds;
     }
 
     public class Random : Java.Lang.Object
     {
         readonly System.Random random = new System.Random();
         public int NextInt(int bound) { return random.Next(bound); }
-        public int NextInt() { return random.Next(); }
-        public double NextDouble() { return random.NextDouble(); }
-        public bool NextBoolean() { return random.Next(2) == 1; }
     }
 
     public class Locale : Java.Lang.Object

@@ -1,39 +1,8 @@
-// Stand-in for the Fingerprint plugin 1.x (Plugin.Fingerprint, .Abstractions, .Dialog): the phone has no fingerprint hardware; the plugin's dialog fragment shows its status text and buttons.
+// Stand-in for the Fingerprint plugin 1.x (Plugin.Fingerprint.Dialog): the plugin's dialog fragment shows its status text and buttons.
 using System.Threading.Tasks;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-
-namespace Plugin.Fingerprint.Abstractions
-{
-    public interface IFingerprint
-    {
-        Task<bool> IsAvailableAsync(bool allowAlternativeAuthentication = false);
-    }
-}
-
-namespace Plugin.Fingerprint
-{
-    using Plugin.Fingerprint.Abstractions;
-
-    public static class CrossFingerprint
-    {
-        sealed class NoFingerprint : IFingerprint
-        {
-            public Task<bool> IsAvailableAsync(bool allowAlternativeAuthentication = false)
-            {
-                return Task.FromResult(false);
-            }
-        }
-
-        static readonly IFingerprint current = new NoFingerprint();
-
-        public static IFingerprint Current
-        {
-            get { return current; }
-        }
-    }
-}
 
 namespace Plugin.Fingerprint.Dialog
 {

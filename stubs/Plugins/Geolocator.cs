@@ -1,4 +1,4 @@
-// Stand-in for the Geolocator plugin (Plugin.Geolocator, .Abstractions): the phone's position is the one the Device sets (`location <lat> <lon>`); setting it raises PositionChanged.
+// Stand-in for the Geolocator plugin (Plugin.Geolocator, .Abstractions): the phone's position is the one the Device sets (`location <lat> <lon>`); setting it answers a waiting GetPositionAsync.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
@@ -21,13 +21,6 @@ namespace Plugin.Geolocator.Abstractions
 
     public class PositionEventArgs : EventArgs
     {
-        public PositionEventArgs(Position position)
-        {
-            if (position == null)
-                throw new ArgumentNullException(nameof(position));
-            Position = position;
-        }
-
         public Position Position { get; private set; }
     }
 
@@ -35,7 +28,6 @@ namespace Plugin.Geolocator.Abstractions
     {
         bool IsGeolocationEnabled { get; }
         double DesiredAccuracy { get; set; }
-        event EventHandler<PositionEventArgs> PositionChanged;
         Task<Position> GetPositionAsync(TimeSpan? timeout = null);
         Task<bool> StopListeningAsync();
     }
@@ -52,13 +44,6 @@ namespace Plugin.Geolocator
             public bool IsGeolocationEnabled { get { return GeolocationEnabled; } }
 
             public double DesiredAccuracy { get; set; } = 100;
-
-            public event EventHandler<PositionEventArgs> PositionChanged;
-
-            internal void Raise(Position position)
-            {
-                PositionChanged?.Invoke(this, new PositionEventArgs(position));
-            }
 
             // The current position at once; with none yet, the next one the Device sets, until the timeout (then TaskCanceledException).
             public Task<Position> GetPositionAsync(TimeSpan? timeout = null)
@@ -106,7 +91,7 @@ namespace Plugin.Geolocator
         // Stand-in only: whether the phone's location services are on (the Device turns them off).
         public static bool GeolocationEnabled { get; set; } = true;
 
-        // Stand-in only: the phone's position, set by the Device; setting it raises PositionChanged.
+        // Stand-in only: the phone's position, set by the Device; setting it answers a waiting GetPositionAsync.
         public static Position CurrentPosition
         {
             get
@@ -127,7 +112,6 @@ namespace Plugin.Geolocator
                     return;
                 if (told != null)
                     told(Copy(value));
-                current.Raise(Copy(value));
             }
         }
 

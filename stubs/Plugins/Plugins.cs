@@ -26,7 +26,7 @@ namespace Plugin.Connectivity
 
 namespace Plugin.DeviceInfo.Abstractions
 {
-    public enum Platform { Unknown, Android, iOS }
+    public enum Platform { Unknown, Android }
 }
 
 namespace Plugin.DeviceInfo

@@ -17,16 +17,6 @@ namespace Android.Support.V4.App
         {
             get { return base.Activity as FragmentActivity; }
         }
-
-        public new FragmentManager FragmentManager
-        {
-            get { return Android.Support.V4.App.FragmentManager.Of(base.FragmentManager); }
-        }
-
-        public new FragmentManager ChildFragmentManager
-        {
-            get { return Android.Support.V4.App.FragmentManager.Of(base.ChildFragmentManager); }
-        }
     }
 
     public class FragmentActivity : Android.App.Activity
@@ -55,16 +45,6 @@ namespace Android.Support.V4.App
         {
             return new FragmentTransaction(manager.BeginTransaction());
         }
-
-        public Fragment FindFragmentById(int id)
-        {
-            return manager.FindFragmentById(id) as Fragment;
-        }
-
-        public Fragment FindFragmentByTag(string tag)
-        {
-            return manager.FindFragmentByTag(tag) as Fragment;
-        }
     }
 
     public class FragmentTransaction : Java.Lang.Object
@@ -76,50 +56,15 @@ namespace Android.Support.V4.App
             this.transaction = transaction;
         }
 
-        public FragmentTransaction Add(int containerViewId, Fragment fragment)
-        {
-            transaction.Add(containerViewId, fragment);
-            return this;
-        }
-
-        public FragmentTransaction Add(int containerViewId, Fragment fragment, string tag)
-        {
-            transaction.Add(containerViewId, fragment, tag);
-            return this;
-        }
-
         public FragmentTransaction Replace(int containerViewId, Fragment fragment)
         {
             transaction.Replace(containerViewId, fragment);
             return this;
         }
 
-        public FragmentTransaction Replace(int containerViewId, Fragment fragment, string tag)
-        {
-            transaction.Replace(containerViewId, fragment, tag);
-            return this;
-        }
-
-        public FragmentTransaction Remove(Fragment fragment)
-        {
-            transaction.Remove(fragment);
-            return this;
-        }
-
-        public FragmentTransaction AddToBackStack(string name)
-        {
-            transaction.AddToBackStack(name);
-            return this;
-        }
-
         public int Commit()
         {
             return transaction.Commit();
-        }
-
-        public int CommitAllowingStateLoss()
-        {
-            return transaction.CommitAllowingStateLoss();
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for the Android Support Library v4 (Android.Support.V4.Widget): SwipeRefreshLayout, a container whose pull-down gesture raises Refresh.
+// Stand-in for the Android Support Library v4 (Android.Support.V4.Widget): SwipeRefreshLayout, a container with its Refresh event and Refreshing flag.
 using System;
 using Android.Content;
 using Android.Util;
@@ -23,18 +23,6 @@ namespace Android.Support.V4.Widget
         public void SetColorSchemeColors(params int[] colors)
         {
             colorScheme = colors ?? new int[0];
-        }
-
-        // Stand-in only: the person's pull-down gesture (the Device's), which shows the spinner and raises Refresh on the UI thread.
-        public void PullToRefresh()
-        {
-            Post(() =>
-            {
-                if (Refreshing)
-                    return;
-                Refreshing = true;
-                Refresh?.Invoke(this, EventArgs.Empty);
-            });
         }
     }
 }

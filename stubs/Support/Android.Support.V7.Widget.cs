@@ -105,7 +105,6 @@ namespace Android.Support.V7.Widget
     public class LinearLayoutManager : RecyclerView.LayoutManager
     {
         public const int Horizontal = 0;
-        public const int Vertical = 1;
 
         public LinearLayoutManager(Context context, int orientation, bool reverseLayout)
         {
