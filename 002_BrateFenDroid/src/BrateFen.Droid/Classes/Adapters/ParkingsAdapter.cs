@@ -1,44 +1,20 @@
 using System;
 using System.Collections.Generic;
 using Android.App;
-using Android.Views;
-using Android.Widget;
 using BrateFen.Models;
 
 namespace BrateFen.Droid.Classes.Adapters
 {
     // The airport's car parks: name, covered or not, places, distance from the terminal.
-    public class ParkingsAdapter : BaseAdapter<Parking>
+    public class ParkingsAdapter : RowsAdapter<Parking>
     {
-        readonly Activity context;
-        readonly List<Parking> items;
-
-        public ParkingsAdapter(Activity context, Parkings parkings)
+        public ParkingsAdapter(Activity context, Parkings parkings) : base(context, parkings != null ? parkings.ParkingList : null, 4)
         {
-            this.context = context;
-            items = parkings != null && parkings.ParkingList != null ? parkings.ParkingList : new List<Parking>();
         }
 
-        public override Parking this[int position]
+        protected override string[] Texts(Parking item)
         {
-            get { return items[position]; }
-        }
-
-        public override int Count
-        {
-            get { return items.Count; }
-        }
-
-        public override long GetItemId(int position)
-        {
-            return position;
-        }
-
-        public override View GetView(int position, View convertView, ViewGroup parent)
-        {
-            var parking = items[position];
-            return RowViews.Bind(convertView, context, 4, parking.Name, parking.Covered,
-                                 parking.Places > 0 ? parking.Places.ToString() : "", parking.Distance);
+            return new[] { item.Name, item.Covered, item.Places > 0 ? item.Places.ToString() : "", item.Distance };
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Android.Content;
 using Android.Graphics;
 using Android.Views;
@@ -48,5 +49,42 @@ namespace BrateFen.Droid.Classes.Adapters
             }
             return row;
         }
+    }
+
+    // A plain list: each item a row of texts.
+    public abstract class RowsAdapter<T> : BaseAdapter<T>
+    {
+        readonly Context context;
+        readonly List<T> items;
+        readonly int columns;
+
+        protected RowsAdapter(Context context, List<T> items, int columns)
+        {
+            this.context = context;
+            this.items = items ?? new List<T>();
+            this.columns = columns;
+        }
+
+        public override T this[int position]
+        {
+            get { return items[position]; }
+        }
+
+        public override int Count
+        {
+            get { return items.Count; }
+        }
+
+        public override long GetItemId(int position)
+        {
+            return position;
+        }
+
+        public override View GetView(int position, View convertView, ViewGroup parent)
+        {
+            return RowViews.Bind(convertView, context, columns, Texts(items[position]));
+        }
+
+        protected abstract string[] Texts(T item);
     }
 }

@@ -1,41 +1,19 @@
 using System;
 using System.Collections.Generic;
 using Android.App;
-using Android.Views;
-using Android.Widget;
 
 namespace BrateFen.Droid.Classes.Adapters
 {
     // The ways to reach the airport (transport codes), by their names.
-    public class ServiceGenericAdapter : BaseAdapter<string>
+    public class ServiceGenericAdapter : RowsAdapter<string>
     {
-        readonly Activity context;
-        readonly List<string> items;
-
-        public ServiceGenericAdapter(Activity context, List<string> items)
+        public ServiceGenericAdapter(Activity context, List<string> items) : base(context, items, 1)
         {
-            this.context = context;
-            this.items = items;
         }
 
-        public override string this[int position]
+        protected override string[] Texts(string item)
         {
-            get { return items[position]; }
-        }
-
-        public override int Count
-        {
-            get { return items.Count; }
-        }
-
-        public override long GetItemId(int position)
-        {
-            return position;
-        }
-
-        public override View GetView(int position, View convertView, ViewGroup parent)
-        {
-            return RowViews.Bind(convertView, context, 1, Label(items[position]));
+            return new[] { Label(item) };
         }
 
         static string Label(string code)
