@@ -47,11 +47,21 @@ namespace BrateFen.Tests
         {
             var text = new StringBuilder();
             string line;
-            while ((line = process.StandardOutput.ReadLine()) != null && line.Length > 0)
+            while ((line = ReadLine()) != null && line.Length > 0)
                 text.AppendLine(line);
             if (line == null && text.Length == 0)
                 throw new InvalidOperationException("The Device ended.");
             return text.ToString();
+        }
+
+        // A line of the Device, or an error when it stays silent past its own time limits.
+        string ReadLine()
+        {
+            var next = process.StandardOutput.ReadLineAsync();
+            if (next.Wait(TimeSpan.FromSeconds(90)))
+                return next.Result;
+            process.Kill(true);
+            throw new TimeoutException("The Device printed nothing for 90 s.");
         }
 
         static string Configuration()
