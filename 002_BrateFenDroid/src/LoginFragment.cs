@@ -1,21 +1,29 @@
 using System;
+using System.Collections.Generic;
 using Android.Content;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+using BrateFen.Models;
+using BrateFen.Services;
 using BrateFen.Services.UserServices;
 using BrateFen.Utils;
+using Newtonsoft.Json;
+using Xamarin.Facebook;
+using Xamarin.Facebook.Login;
 using Fragment = Android.Support.V4.App.Fragment;
 
 namespace BrateFen.Droid
 {
-    // Sign-in with e-mail and password (or on to the registration). Opened by LoginActivity ("fromLoginActivity"): once
+    // Sign-in with e-mail and password or Facebook (a Facebook user the middleware doesn't know goes on to the
+    // registration, with the Facebook data), or on to the registration. Opened by LoginActivity ("fromLoginActivity"): once
     // signed in, it closes and the user is back where the login was asked; elsewhere it goes on to the home.
     public class LoginFragment : Fragment
     {
         public const string FROM_LOGIN_ACTIVITY = "fromLoginActivity";
 
         EditText email, password;
+        ICallbackManager callbackManager;
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
@@ -30,6 +38,12 @@ namespace BrateFen.Droid
             var login = view.FindViewById<Button>(Resource.Id.login_button);
             login.Text = AppResources.Strings.LOGIN_ACCEDI_BUTTON_TEXT;
             login.Click += onLogin;
+
+            var facebook = view.FindViewById<Button>(Resource.Id.login_facebook);
+            facebook.Text = AppResources.Strings.LOGIN_ACCEDICONFACEBOOK_BUTTON_TEXT;
+            callbackManager = CallbackManagerFactory.Create();
+            LoginManager.Instance.RegisterCallback(callbackManager, new FacebookCallback(this));
+            facebook.Click += (sender, e) => LoginManager.Instance.LogInWithReadPermissions(this, new List<string> { "public_profile", "email" });
 
             var register = view.FindViewById<TextView>(Resource.Id.login_register);
             register.Text = AppResources.Strings.LOGIN_REGISTRATI_BUTTON_TEXT;
@@ -64,6 +78,72 @@ namespace BrateFen.Droid
                 return;
             }
             Close();
+        }
+
+        async void onFacebookUser(Org.Json.JSONObject me)
+        {
+            if (me == null)
+            {
+                ShowError(AppResources.Strings.LOGIN_ERROR_FACEBOOKID_MISS);
+                return;
+            }
+            var fbUser = new User
+            {
+                FBId = me.GetString("id"),
+                Email = me.GetString("email"),
+                FirstName = me.GetString("first_name"),
+                LastName = me.GetString("last_name")
+            };
+
+            var response = await new ControlUser(Activity).LoginFB(fbUser.Email, fbUser.FBId);
+            if (response != null && !response.Error)
+            {
+                Close();
+                return;
+            }
+            if (response != null && (response.CodeError == Error.ERR_USER_NOT_FOUND_FB || response.CodeError == Error.ERR_FACEBOOKID_NOT_FOUND))
+            {
+                var intent = new Intent(Activity, typeof(RegistrationActivity));
+                intent.PutExtra(User.BUNDLE_NAME, JsonConvert.SerializeObject(fbUser));
+                StartActivity(intent);
+                return;
+            }
+            LoginManager.Instance.LogOut();
+            ShowError(response?.MessageError ?? AppResources.Strings.LOGIN_ERROR_FACEBOOKID_MISS);
+        }
+
+        // Facebook's answers: the log-in, then the account's data ("me").
+        class FacebookCallback : Java.Lang.Object, IFacebookCallback, GraphRequest.IGraphJSONObjectCallback
+        {
+            readonly LoginFragment fragment;
+
+            public FacebookCallback(LoginFragment fragment)
+            {
+                this.fragment = fragment;
+            }
+
+            public void OnSuccess(Java.Lang.Object result)
+            {
+                var request = GraphRequest.NewMeRequest(((LoginResult)result).AccessToken, this);
+                var parameters = new Bundle();
+                parameters.PutString("fields", "id,email,first_name,last_name");
+                request.Parameters = parameters;
+                request.ExecuteAsync();
+            }
+
+            public void OnCancel()
+            {
+            }
+
+            public void OnError(FacebookException error)
+            {
+                fragment.ShowError(AppResources.Strings.LOGIN_ERROR_FACEBOOKID_MISS);
+            }
+
+            public void OnCompleted(Org.Json.JSONObject me, GraphResponse response)
+            {
+                fragment.onFacebookUser(me);
+            }
         }
 
         void Close()

@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK 4.x (Xamarin.Facebook, .Login, .AppEvents, .Messenger): SDK start-up, the current access token and profile (sign-out clears them), the account set on the Device, an app-events log, and the Messenger check.
+// Stand-in for the Facebook SDK 4.x (Xamarin.Facebook, .Login, .AppEvents, .Messenger): SDK start-up, the current access token and profile (sign-out clears them), the account set on the Device, log-in as that account (the login callback runs on the UI thread; no account: the user cancels), the Graph "me" request, an app-events log, and the Messenger check.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -55,11 +55,91 @@ namespace Xamarin.Facebook
         }
 
         public static AccessToken CurrentAccessToken { get; set; }
+
+        internal FacebookAccount Account { get; set; }
+
+        public string UserId => Account.Id;
     }
 
     public class Profile : Java.Lang.Object
     {
         public static Profile CurrentProfile { get; set; }
+    }
+
+    public class FacebookException : Exception
+    {
+    }
+
+    public interface IFacebookCallback
+    {
+        void OnSuccess(Java.Lang.Object result);
+        void OnCancel();
+        void OnError(FacebookException error);
+    }
+
+    public interface ICallbackManager
+    {
+    }
+
+    public static class CallbackManagerFactory
+    {
+        public static ICallbackManager Create()
+        {
+            return new CallbackManager();
+        }
+
+        internal class CallbackManager : Java.Lang.Object, ICallbackManager
+        {
+            internal IFacebookCallback Login;
+        }
+    }
+
+    public class GraphResponse : Java.Lang.Object
+    {
+    }
+
+    // The Graph API's "me": the signed-in account's id, e-mail and names, answered on the UI thread.
+    public class GraphRequest : Java.Lang.Object
+    {
+        public interface IGraphJSONObjectCallback
+        {
+            void OnCompleted(Org.Json.JSONObject @object, GraphResponse response);
+        }
+
+        readonly AccessToken token;
+        readonly IGraphJSONObjectCallback callback;
+
+        GraphRequest(AccessToken token, IGraphJSONObjectCallback callback)
+        {
+            this.token = token;
+            this.callback = callback;
+        }
+
+        public Bundle Parameters { get; set; }
+
+        public static GraphRequest NewMeRequest(AccessToken accessToken, IGraphJSONObjectCallback callback)
+        {
+            return new GraphRequest(accessToken, callback);
+        }
+
+        public void ExecuteAsync()
+        {
+            FacebookAccount account = token?.Account;
+            Android.OS.Looper.MainLooper.Post(() =>
+            {
+                Org.Json.JSONObject me = null;
+                if (account != null)
+                {
+                    string[] names = (account.Name ?? "").Split(new[] { ' ' }, 2);
+                    me = new Org.Json.JSONObject()
+                        .Put("id", account.Id)
+                        .Put("email", account.Email)
+                        .Put("first_name", names[0])
+                        .Put("last_name", names.Length > 1 ? names[1] : "");
+                }
+                callback.OnCompleted(me, new GraphResponse());
+            });
+        }
     }
 }
 
@@ -71,11 +151,50 @@ namespace Xamarin.Facebook.Login
     {
         public static LoginManager Instance { get; } = new LoginManager();
 
+        CallbackManagerFactory.CallbackManager callbacks;
+
+        public void RegisterCallback(ICallbackManager callbackManager, IFacebookCallback callback)
+        {
+            callbacks = (CallbackManagerFactory.CallbackManager)callbackManager;
+            callbacks.Login = callback;
+        }
+
+        // Facebook's log-in screen, answered by the account set on the Device: signed in, or cancelled when there is none.
+        public void LogInWithReadPermissions(Android.Support.V4.App.Fragment fragment, ICollection<string> permissions)
+        {
+            FacebookAccount account = FacebookAccount.SignedIn;
+            IFacebookCallback callback = callbacks?.Login;
+            Android.OS.Looper.MainLooper.Post(() =>
+            {
+                if (account == null)
+                {
+                    callback?.OnCancel();
+                    return;
+                }
+                AccessToken.CurrentAccessToken = new AccessToken { Account = account };
+                Profile.CurrentProfile = new Profile();
+                callback?.OnSuccess(new LoginResult(AccessToken.CurrentAccessToken));
+            });
+        }
+
         public void LogOut()
         {
             AccessToken.CurrentAccessToken = null;
             Profile.CurrentProfile = null;
         }
+    }
+}
+
+namespace Xamarin.Facebook.Login
+{
+    public class LoginResult : Java.Lang.Object
+    {
+        public LoginResult(AccessToken accessToken)
+        {
+            AccessToken = accessToken;
+        }
+
+        public AccessToken AccessToken { get; }
     }
 }
 

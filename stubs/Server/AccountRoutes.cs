@@ -3,12 +3,17 @@ using System.Text.Json.Nodes;
 
 namespace BrateFen.Server
 {
-    // Routes of the user's account: log in (e-mail and password), log out.
+    // Routes of the user's account: log in (e-mail and password, Facebook, fingerprint), log out, registration (its steps
+    // and the final call), the profile's update, the password's change, and the Facebook picture.
     // The app's bodies are its Tuples, serialized as {"Item1": ..., "Item2": ...}.
     public static partial class ReplacementServer
     {
         // Error codes the app maps (WebService.cs, Error).
-        const string ErrUserMissing = "1001", ErrPasswordMissing = "1002", ErrUserNotFound = "1003", ErrWrongPassword = "1006";
+        const string ErrUserMissing = "1001", ErrPasswordMissing = "1002", ErrUserNotFound = "1003", ErrWrongPassword = "1006",
+            ErrFirstName = "1007", ErrLastName = "1008", ErrEmailMissing = "1012", ErrEmailNotValid = "1013", ErrEmailsDiffer = "1016",
+            ErrTelepass = "1018", ErrCard = "1019", ErrRegistered = "1020", ErrPasswordsDiffer = "1021", ErrFacebookIdMissing = "1023",
+            ErrUserNotFoundFb = "1025", ErrTouchNotLinked = "1026", ErrPrivacy = "1027", ErrVmpRules = "1028",
+            ErrNewPwdMissing = "1037", ErrConfirmPwdMissing = "1038", ErrSamePassword = "1039";
 
         static void MapAccountRoutes(WebApplication app, RouteGroupBuilder middleware)
         {
@@ -16,6 +21,15 @@ namespace BrateFen.Server
 
             middleware.MapPost("/login", Login);
             middleware.MapPost("/logout", Logout);
+            middleware.MapPost("/facebook-login", FacebookLogin);
+            middleware.MapPost("/login-with-touch", LoginWithTouch);
+            middleware.MapPost("/touch-id/register", RegisterTouchId);
+            middleware.MapPost("/{lang}/{airport}/user-registration-v3", Registration);
+            middleware.MapPost("/user-info/update-profile", UpdateProfile);
+            middleware.MapPost("/user/check-modify-pwd/{lang}", CheckModifyPwd);
+            middleware.MapPost("/user/modify-pwd/{lang}", ModifyPwd);
+            // Facebook's Graph API: the user's picture.
+            app.MapGet("/v2.12/{facebookId}/picture", FacebookPicture);
         }
 
         // POST /login {Item1: e-mail, Item2: password, Item3: show profile} -> {token, token_eshop, user}
@@ -65,6 +79,281 @@ namespace BrateFen.Server
             state.EndSessions(userId);
             return Json(new JsonObject { ["result"] = new JsonObject { ["status"] = "OK" } });
         }
+
+        // POST /facebook-login {Item1: e-mail, Item2: Facebook id, Item3: show profile} -> {token, token_eshop, user};
+        // a Facebook id no user has -> 1025 (the app goes on to the registration).
+        static async Task<IResult> FacebookLogin(HttpRequest req, ServerState state)
+        {
+            var (body, error) = await ReadBody(req);
+            if (error != null)
+                return error;
+            var facebookId = Str(body, "Item2");
+            if (facebookId == null)
+                return Error(ErrFacebookIdMissing, "The Facebook id is missing");
+            var user = state.Users.Values.FirstOrDefault(u => u.FacebookId == facebookId);
+            if (user == null)
+                return Error(ErrUserNotFoundFb, "No user for the Facebook account of " + Str(body, "Item1"));
+            return LoggedIn(state, user);
+        }
+
+        // POST /touch-id/register {userId, deviceToken, active} -> {"status": "OK"}: the device may log the user in by fingerprint.
+        static async Task<IResult> RegisterTouchId(HttpRequest req, ServerState state)
+        {
+            var (body, error) = await ReadBody(req);
+            if (error != null)
+                return error;
+            var user = state.UserById(Str(body, "userId"));
+            if (user == null)
+                return Error(ErrUserNotFound, "No user " + Str(body, "userId"));
+            var device = Str(body, "deviceToken");
+            if (device == null)
+                return Error("ERR_DEVICE_TOKEN", "The device token is missing");
+            if (Str(body, "active") == "true")
+                user.TouchDevices[device] = true;
+            else
+                user.TouchDevices.TryRemove(device, out _);
+            return Json(new JsonObject { ["status"] = "OK" });
+        }
+
+        // POST /login-with-touch {userId, deviceToken, showProfile} -> {token, token_eshop, user} when the device is linked.
+        static async Task<IResult> LoginWithTouch(HttpRequest req, ServerState state)
+        {
+            var (body, error) = await ReadBody(req);
+            if (error != null)
+                return error;
+            var user = state.UserById(Str(body, "userId"));
+            if (user == null)
+                return Error(ErrUserNotFound, "No user " + Str(body, "userId"));
+            var device = Str(body, "deviceToken");
+            if (device == null || !user.TouchDevices.ContainsKey(device))
+                return Error(ErrTouchNotLinked, "Fingerprint log-in is not enabled on this device");
+            return LoggedIn(state, user);
+        }
+
+        // POST /{lang}/{airport}/user-registration-v3: step 1 {Item1: 1, Item2-6: first and last name, gender, country,
+        // ZIP code, Item7-8: e-mail twice, Item9-10: password twice, Item11: "app"}, step 2 {Item1: 2, Item2: ViaMilano,
+        // Item3: Telepass, Item4: has a card, Item5: card number, Item6: "app"}, and the final call {Item1-9 as step 1's
+        // Item2-10, Item10-13 as step 2's Item2-5, Item14-17: consents 1, 2, 3, 5, Item18: Facebook id, Item19: "app"}
+        // which adds the user. Each -> {"status": "OK"}.
+        static async Task<IResult> Registration(string lang, string airport, HttpRequest req, ServerState state)
+        {
+            if (Airport(airport) == null)
+                return UnknownAirport(airport);
+            var (body, error) = await ReadBody(req);
+            if (error != null)
+                return error;
+            var ok = Json(new JsonObject { ["status"] = "OK" });
+            var step = body["Item1"] as JsonValue;
+            if (step != null && step.TryGetValue<int>(out var n))
+            {
+                if (n == 1)
+                    return CheckAccount(state, body, 2, false) ?? ok;
+                if (n == 2)
+                    return CheckCard(state, body, 2) ?? ok;
+                return Error("ERR_STEP", "Unknown registration step " + n);
+            }
+
+            var problem = CheckAccount(state, body, 1, true) ?? CheckCard(state, body, 10);
+            if (problem != null)
+                return problem;
+            var viaMilano = Str(body, "Item10") == "true";
+            if (Str(body, "Item14") != "true")
+                return Error(ErrPrivacy, "The privacy consent is required");
+            if (viaMilano && Str(body, "Item17") != "true")
+                return Error(ErrVmpRules, "Joining ViaMilano requires accepting its rules");
+
+            var user = state.AddUser(new ServerUser
+            {
+                FirstName = Str(body, "Item1"),
+                LastName = Str(body, "Item2"),
+                Gender = Str(body, "Item3"),
+                Country = Str(body, "Item4"),
+                ZipCode = Str(body, "Item5"),
+                Email = Str(body, "Item6"),
+                Password = (string)body["Item8"],
+                ViaMilano = viaMilano,
+                Telepass = Str(body, "Item11"),
+                CardVmp = viaMilano ? Str(body, "Item13") : null,
+                Privacy1 = true,
+                Privacy2 = Str(body, "Item15") == "true",
+                Privacy3 = Str(body, "Item16") == "true",
+                Privacy5 = Str(body, "Item17") == "true",
+                FacebookId = Str(body, "Item18"),
+                PasswordChosen = Str(body, "Item18") == null,
+                UserType = "STANDARD",
+            });
+            if (viaMilano && user.CardVmp == null)
+                user.CardVmp = "VM" + user.UserId + "0001";
+            return ok;
+        }
+
+        // The account's fields from Item{first}: first and last name, gender, country, ZIP code, e-mail twice, password twice.
+        static IResult CheckAccount(ServerState state, JsonObject body, int first, bool final)
+        {
+            string item(int i) => Str(body, "Item" + (first + i));
+            string password(int i) => (body["Item" + (first + i)] as JsonValue)?.ToString();
+            if (item(0) == null)
+                return Error(ErrFirstName, "The first name is missing");
+            if (item(1) == null)
+                return Error(ErrLastName, "The last name is missing");
+            if (item(5) == null)
+                return Error(ErrEmailMissing, "The e-mail is missing");
+            if (!IsEmail(item(5)))
+                return Error(ErrEmailNotValid, "Not an e-mail address: " + item(5));
+            if (!string.Equals(item(5), item(6), StringComparison.OrdinalIgnoreCase))
+                return Error(ErrEmailsDiffer, "The e-mails differ");
+            if (state.UserByEmail(item(5)) != null)
+                return Error(ErrRegistered, "A user with e-mail " + item(5) + " is already registered");
+            if (final && string.IsNullOrEmpty(password(7)))
+                return Error(ErrPasswordMissing, "The password is missing");
+            if (password(7) != password(8))
+                return Error(ErrPasswordsDiffer, "The passwords differ");
+            return null;
+        }
+
+        // The card's fields from Item{first}: ViaMilano, Telepass, has a card, card number.
+        static IResult CheckCard(ServerState state, JsonObject body, int first)
+        {
+            var telepass = Str(body, "Item" + (first + 1));
+            if (telepass != null && !telepass.All(char.IsLetterOrDigit))
+                return Error(ErrTelepass, "Not a Telepass number: " + telepass);
+            var card = Str(body, "Item" + (first + 3));
+            if (Str(body, "Item" + (first + 2)) == "true" && card == null)
+                return Error(ErrCard, "The card number is missing");
+            if (card != null && state.Users.Values.Any(u => string.Equals(u.CardVmp, card, StringComparison.OrdinalIgnoreCase)))
+                return Error(ErrCard, "The card " + card + " belongs to another user");
+            return null;
+        }
+
+        // POST /user-info/update-profile {Item1: user id, Item2-7: first and last name, gender, country, ZIP code, e-mail}
+        // -> {"status": "OK"}
+        static async Task<IResult> UpdateProfile(HttpRequest req, ServerState state)
+        {
+            var (body, error) = await ReadBody(req);
+            if (error != null)
+                return error;
+            var user = state.UserById(Str(body, "Item1"));
+            if (user == null)
+                return Error(ErrUserNotFound, "No user " + Str(body, "Item1"));
+            if (Str(body, "Item2") == null)
+                return Error(ErrFirstName, "The first name is missing");
+            if (Str(body, "Item3") == null)
+                return Error(ErrLastName, "The last name is missing");
+            var email = Str(body, "Item7");
+            if (email != null && !IsEmail(email))
+                return Error(ErrEmailNotValid, "Not an e-mail address: " + email);
+            if (email != null && state.UserByEmail(email) is ServerUser other && other != user)
+                return Error(ErrRegistered, "A user with e-mail " + email + " is already registered");
+
+            user.FirstName = Str(body, "Item2");
+            user.LastName = Str(body, "Item3");
+            user.Gender = Str(body, "Item4") ?? user.Gender;
+            user.Country = Str(body, "Item5");
+            user.ZipCode = Str(body, "Item6");
+            user.Email = email ?? user.Email;
+            return Json(new JsonObject { ["status"] = "OK" });
+        }
+
+        // POST /user/check-modify-pwd/{lang} {userId} -> {"status": "OK"} when the user has a password of their own
+        // (not one made up for a Facebook registration), else "KO".
+        static async Task<IResult> CheckModifyPwd(string lang, HttpRequest req, ServerState state)
+        {
+            var (body, error) = await ReadBody(req);
+            if (error != null)
+                return error;
+            var user = state.UserById(Str(body, "userId"));
+            if (user == null)
+                return Error(ErrUserNotFound, "No user " + Str(body, "userId"));
+            return Json(new JsonObject { ["status"] = user.PasswordChosen ? "OK" : "KO" });
+        }
+
+        // POST /user/modify-pwd/{lang} {userId, currentPwd, newPwd, confirmNewPwd} -> {token, token_eshop}: a new session,
+        // the others end.
+        static async Task<IResult> ModifyPwd(string lang, HttpRequest req, ServerState state)
+        {
+            var (body, error) = await ReadBody(req);
+            if (error != null)
+                return error;
+            var user = state.UserById(Str(body, "userId"));
+            if (user == null)
+                return Error(ErrUserNotFound, "No user " + Str(body, "userId"));
+            string field(string name) => (body[name] as JsonValue)?.ToString();
+            var current = field("currentPwd");
+            var next = field("newPwd");
+            if (string.IsNullOrEmpty(current))
+                return Error(ErrPasswordMissing, "The current password is missing");
+            if (string.IsNullOrEmpty(next))
+                return Error(ErrNewPwdMissing, "The new password is missing");
+            if (string.IsNullOrEmpty(field("confirmNewPwd")))
+                return Error(ErrConfirmPwdMissing, "The new password's confirmation is missing");
+            if (current != user.Password)
+                return Error(ErrWrongPassword, "Wrong password");
+            if (next != field("confirmNewPwd"))
+                return Error(ErrPasswordsDiffer, "The new passwords differ");
+            if (next == current)
+                return Error(ErrSamePassword, "The new password is the current one");
+
+            user.Password = next;
+            user.PasswordChosen = true;
+            state.EndSessions(user.UserId);
+            var token = state.NewSession(user);
+            return Json(new JsonObject { ["token"] = token, ["token_eshop"] = "eshop-" + token });
+        }
+
+        // GET /v2.12/{facebookId}/picture?type=square&width=&height= -> a PNG of that size, in a colour of the id's own.
+        static IResult FacebookPicture(string facebookId, int? width, int? height)
+        {
+            if (string.IsNullOrEmpty(facebookId) || !facebookId.All(char.IsDigit))
+                return Results.NotFound();
+            var w = Math.Clamp(width ?? 50, 1, 1024);
+            var h = Math.Clamp(height ?? w, 1, 1024);
+            var hash = System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.ASCII.GetBytes(facebookId));
+            return Results.Bytes(SolidPng(w, h, hash[0], hash[1], hash[2]), "image/png");
+        }
+
+        static byte[] SolidPng(int width, int height, byte r, byte g, byte b)
+        {
+            var raw = new byte[height * (1 + width * 3)];
+            for (var y = 0; y < height; y++)
+                for (var x = 0; x < width; x++)
+                {
+                    var i = y * (1 + width * 3) + 1 + x * 3;
+                    raw[i] = r;
+                    raw[i + 1] = g;
+                    raw[i + 2] = b;
+                }
+            var pixels = new MemoryStream();
+            using (var z = new System.IO.Compression.ZLibStream(pixels, System.IO.Compression.CompressionLevel.Fastest, true))
+                z.Write(raw);
+
+            var png = new MemoryStream();
+            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
+            void chunk(string type, byte[] data)
+            {
+                var typed = System.Text.Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
+                png.Write(BigEndian((uint)data.Length));
+                png.Write(typed);
+                png.Write(BigEndian(Crc32(typed)));
+            }
+            chunk("IHDR", BigEndian((uint)width).Concat(BigEndian((uint)height)).Concat(new byte[] { 8, 2, 0, 0, 0 }).ToArray());
+            chunk("IDAT", pixels.ToArray());
+            chunk("IEND", new byte[0]);
+            return png.ToArray();
+        }
+
+        static byte[] BigEndian(uint v) => new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v };
+
+        static uint Crc32(byte[] data)
+        {
+            var crc = 0xFFFFFFFFu;
+            foreach (var d in data)
+            {
+                crc ^= d;
+                for (var k = 0; k < 8; k++)
+                    crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
+            }
+            return ~crc;
+        }
     }
 
     // A user of the airports' middleware: the fields of the app's User (Models/User.cs) and the password.
@@ -73,6 +362,10 @@ namespace BrateFen.Server
         public string UserId, Email, Password, FirstName, LastName, Gender, Country, ZipCode, Phone, FacebookId, UserType;
         public bool Privacy1, Privacy2, Privacy3, Privacy5, ViaMilano;
         public string Telepass, CardVmp;
+
+        // False for a password made up by the app at a Facebook registration; the devices linked for fingerprint log-in.
+        public bool PasswordChosen = true;
+        public readonly ConcurrentDictionary<string, bool> TouchDevices = new ConcurrentDictionary<string, bool>();
 
         public static ServerUser FromJson(JsonNode u) => new ServerUser
         {
@@ -134,6 +427,17 @@ namespace BrateFen.Server
                 var user = ServerUser.FromJson(u);
                 Users[user.UserId] = user;
             }
+        }
+
+        // A new user, with the next id.
+        public ServerUser AddUser(ServerUser user)
+        {
+            lock (Users)
+            {
+                user.UserId = ((Users.Keys.Select(k => int.TryParse(k, out var n) ? n : 0).DefaultIfEmpty(1000).Max()) + 1).ToString();
+                Users[user.UserId] = user;
+            }
+            return user;
         }
 
         public ServerUser UserById(string userId) =>

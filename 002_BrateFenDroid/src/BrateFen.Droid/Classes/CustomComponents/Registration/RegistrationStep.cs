@@ -27,6 +27,11 @@ namespace BrateFen.Droid.Classes.CustomComponents.Registration
             return FindViewById<EditText>(id).Text?.Trim() ?? "";
         }
 
+        protected void SetHint(int id, string hint)
+        {
+            FindViewById<EditText>(id).Hint = hint;
+        }
+
         protected void SetText(int id, string text)
         {
             FindViewById<EditText>(id).Text = text ?? "";

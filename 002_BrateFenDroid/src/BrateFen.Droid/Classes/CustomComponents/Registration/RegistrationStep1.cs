@@ -6,15 +6,25 @@ using BrateFen.Utils;
 
 namespace BrateFen.Droid.Classes.CustomComponents.Registration
 {
-    // The account: e-mail and password, each twice.
+    // The account: first and last name, e-mail and password, each twice (what ControlUser.RegistrationFirstStep checks).
     public class RegistrationStep1 : RegistrationStep, IRegistrationStep
     {
         public RegistrationStep1(Context context, IAttributeSet attrs) : base(context, attrs, Resource.Layout.registration_step1)
         {
+            SetHint(Resource.Id.reg_firstname, AppResources.Strings.REGISTRATI_NOME_TEXTBOX_TEXT);
+            SetHint(Resource.Id.reg_lastname, AppResources.Strings.REGISTRATI_COGNOME_TEXTBOX_TEXT);
+            SetHint(Resource.Id.email, AppResources.Strings.REGISTRATI_EMAIL_TEXTBOX_TEXT);
+            SetHint(Resource.Id.confermaEmail, AppResources.Strings.REGISTRATI_CONFERMAEMAIL_TEXTBOX_TEXT);
+            SetHint(Resource.Id.passwordUpd, AppResources.Strings.REGISTRATI_PASSWORD_TEXTBOX_TEXT);
+            SetHint(Resource.Id.confermaPasswordUpd, AppResources.Strings.REGISTRATI_CONFERMAPASSWORD_TEXTBOX_TEXT);
         }
 
         public bool CheckForm()
         {
+            if (String.IsNullOrEmpty(TextOf(Resource.Id.reg_firstname)))
+                return Fail(AppResources.Strings.ERR_MISSING_FIRSTNAME);
+            if (String.IsNullOrEmpty(TextOf(Resource.Id.reg_lastname)))
+                return Fail(AppResources.Strings.ERR_MISSING_LASTNAME);
             string email = TextOf(Resource.Id.email);
             if (String.IsNullOrEmpty(email))
                 return Fail(AppResources.Strings.ERR_MISSING_EMAIL);
@@ -34,6 +44,8 @@ namespace BrateFen.Droid.Classes.CustomComponents.Registration
 
         public User FillUserData(User user)
         {
+            user.FirstName = TextOf(Resource.Id.reg_firstname);
+            user.LastName = TextOf(Resource.Id.reg_lastname);
             user.Email = TextOf(Resource.Id.email);
             user.EmailConfirm = TextOf(Resource.Id.confermaEmail);
             user.Password = FindViewById<Android.Widget.EditText>(Resource.Id.passwordUpd).Text;
@@ -43,6 +55,8 @@ namespace BrateFen.Droid.Classes.CustomComponents.Registration
 
         public void SetUser(User user)
         {
+            SetText(Resource.Id.reg_firstname, user.FirstName);
+            SetText(Resource.Id.reg_lastname, user.LastName);
             SetText(Resource.Id.email, user.Email);
             SetText(Resource.Id.confermaEmail, user.EmailConfirm ?? user.Email);
             SetText(Resource.Id.passwordUpd, user.Password);

@@ -6,46 +6,42 @@ using BrateFen.Models;
 
 namespace BrateFen.Droid.Classes.CustomComponents.Registration
 {
-    // The person: name, surname, gender, ZIP code, country.
+    // The ViaMilano card (what ControlUser.RegistrationSecondStep checks): join the programme, with a card one already
+    // has (its number) or a new one; the Telepass number.
     public class RegistrationStep2 : RegistrationStep, IRegistrationStep
     {
         public RegistrationStep2(Context context, IAttributeSet attrs) : base(context, attrs, Resource.Layout.registration_step2)
         {
+            FindViewById<TextView>(Resource.Id.reg_vmp_title).Text = AppResources.Strings.REGISTRATI_VIAMILANO_TITLE_LABEL_TEXT;
+            FindViewById<CheckBox>(Resource.Id.reg_vmp_join).Text = AppResources.Strings.REGISTRATI_VIAMILANO_ADERISCO_CHECKBOX_TEXT;
+            FindViewById<CheckBox>(Resource.Id.reg_vmp_has_card).Text = AppResources.Strings.REGISTRATI_CARD_CHECKBOX_SICARD_TEXT;
+            SetHint(Resource.Id.reg_vmp_card_number, AppResources.Strings.REGISTRATI_CARD_TEXTBOX_NUMERO_TEXT);
+            SetHint(Resource.Id.reg_telepass, AppResources.Strings.REGISTRATI_TELEPASS_TEXTBOX_NUMERO_TEXT);
         }
 
         public bool CheckForm()
         {
-            if (String.IsNullOrEmpty(TextOf(Resource.Id.reg_firstname)))
-                return Fail(AppResources.Strings.ERR_MISSING_FIRSTNAME);
-            if (String.IsNullOrEmpty(TextOf(Resource.Id.reg_lastname)))
-                return Fail(AppResources.Strings.ERR_MISSING_LASTNAME);
-            if (!FindViewById<RadioButton>(Resource.Id.reg_gender_m).Checked && !FindViewById<RadioButton>(Resource.Id.reg_gender_f).Checked)
-                return Fail(AppResources.Strings.ERR_MISSING_GENDER);
-            if (String.IsNullOrEmpty(TextOf(Resource.Id.reg_zipcode)))
-                return Fail(AppResources.Strings.ERR_MISSING_ZIPCODE);
-            if (String.IsNullOrEmpty(TextOf(Resource.Id.reg_country)))
-                return Fail(AppResources.Strings.ERR_MISSING_COUNTRY);
+            bool hasCard = FindViewById<CheckBox>(Resource.Id.reg_vmp_has_card).Checked;
+            if (FindViewById<CheckBox>(Resource.Id.reg_vmp_join).Checked && hasCard && String.IsNullOrEmpty(TextOf(Resource.Id.reg_vmp_card_number)))
+                return Fail(AppResources.Strings.REGISTER_ERROR_FILL_ALL_FIELDS);
             return true;
         }
 
         public User FillUserData(User user)
         {
-            user.FirstName = TextOf(Resource.Id.reg_firstname);
-            user.LastName = TextOf(Resource.Id.reg_lastname);
-            user.Gender = FindViewById<RadioButton>(Resource.Id.reg_gender_f).Checked ? "F" : "M";
-            user.ZipCode = TextOf(Resource.Id.reg_zipcode);
-            user.Country = TextOf(Resource.Id.reg_country);
+            user.CheckVMP = FindViewById<CheckBox>(Resource.Id.reg_vmp_join).Checked;
+            user.switchCardCheck = user.CheckVMP && FindViewById<CheckBox>(Resource.Id.reg_vmp_has_card).Checked;
+            user.NumeroCardVMP = user.switchCardCheck ? TextOf(Resource.Id.reg_vmp_card_number) : null;
+            user.NumeroTelepass = TextOf(Resource.Id.reg_telepass);
             return user;
         }
 
         public void SetUser(User user)
         {
-            SetText(Resource.Id.reg_firstname, user.FirstName);
-            SetText(Resource.Id.reg_lastname, user.LastName);
-            FindViewById<RadioButton>(Resource.Id.reg_gender_m).Checked = "M".Equals(user.Gender);
-            FindViewById<RadioButton>(Resource.Id.reg_gender_f).Checked = "F".Equals(user.Gender);
-            SetText(Resource.Id.reg_zipcode, user.ZipCode);
-            SetText(Resource.Id.reg_country, user.Country);
+            FindViewById<CheckBox>(Resource.Id.reg_vmp_join).Checked = user.CheckVMP;
+            FindViewById<CheckBox>(Resource.Id.reg_vmp_has_card).Checked = user.switchCardCheck;
+            SetText(Resource.Id.reg_vmp_card_number, user.NumeroCardVMP);
+            SetText(Resource.Id.reg_telepass, user.NumeroTelepass);
         }
     }
 }

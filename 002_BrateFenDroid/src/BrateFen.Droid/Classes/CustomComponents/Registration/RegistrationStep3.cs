@@ -6,34 +6,43 @@ using BrateFen.Models;
 
 namespace BrateFen.Droid.Classes.CustomComponents.Registration
 {
-    // The ViaMilano card: join the programme, with a card one already has (its number) or a new one.
+    // The person: gender, ZIP code, country.
     public class RegistrationStep3 : RegistrationStep, IRegistrationStep
     {
         public RegistrationStep3(Context context, IAttributeSet attrs) : base(context, attrs, Resource.Layout.registration_step3)
         {
+            FindViewById<TextView>(Resource.Id.reg_gender_label).Text = AppResources.Strings.REGISTRATI_SESSO_TEXTBOX_TEXT;
+            FindViewById<RadioButton>(Resource.Id.reg_gender_m).Text = AppResources.Strings.MALE;
+            FindViewById<RadioButton>(Resource.Id.reg_gender_f).Text = AppResources.Strings.FEMALE;
+            SetHint(Resource.Id.reg_zipcode, AppResources.Strings.REGISTRATI_CAP_TEXTBOX_TEXT);
+            SetHint(Resource.Id.reg_country, AppResources.Strings.REGISTRATI_PAESE_TEXTBOX_TEXT);
         }
 
         public bool CheckForm()
         {
-            bool hasCard = FindViewById<CheckBox>(Resource.Id.reg_vmp_has_card).Checked;
-            if (FindViewById<CheckBox>(Resource.Id.reg_vmp_join).Checked && hasCard && String.IsNullOrEmpty(TextOf(Resource.Id.reg_vmp_card_number)))
-                return Fail(AppResources.Strings.REGISTER_ERROR_FILL_ALL_FIELDS);
+            if (!FindViewById<RadioButton>(Resource.Id.reg_gender_m).Checked && !FindViewById<RadioButton>(Resource.Id.reg_gender_f).Checked)
+                return Fail(AppResources.Strings.ERR_MISSING_GENDER);
+            if (String.IsNullOrEmpty(TextOf(Resource.Id.reg_zipcode)))
+                return Fail(AppResources.Strings.ERR_MISSING_ZIPCODE);
+            if (String.IsNullOrEmpty(TextOf(Resource.Id.reg_country)))
+                return Fail(AppResources.Strings.ERR_MISSING_COUNTRY);
             return true;
         }
 
         public User FillUserData(User user)
         {
-            user.CheckVMP = FindViewById<CheckBox>(Resource.Id.reg_vmp_join).Checked;
-            user.switchCardCheck = user.CheckVMP && FindViewById<CheckBox>(Resource.Id.reg_vmp_has_card).Checked;
-            user.NumeroCardVMP = user.switchCardCheck ? TextOf(Resource.Id.reg_vmp_card_number) : null;
+            user.Gender = FindViewById<RadioButton>(Resource.Id.reg_gender_f).Checked ? "F" : "M";
+            user.ZipCode = TextOf(Resource.Id.reg_zipcode);
+            user.Country = TextOf(Resource.Id.reg_country);
             return user;
         }
 
         public void SetUser(User user)
         {
-            FindViewById<CheckBox>(Resource.Id.reg_vmp_join).Checked = user.CheckVMP;
-            FindViewById<CheckBox>(Resource.Id.reg_vmp_has_card).Checked = user.switchCardCheck;
-            SetText(Resource.Id.reg_vmp_card_number, user.NumeroCardVMP);
+            FindViewById<RadioButton>(Resource.Id.reg_gender_m).Checked = "M".Equals(user.Gender);
+            FindViewById<RadioButton>(Resource.Id.reg_gender_f).Checked = "F".Equals(user.Gender);
+            SetText(Resource.Id.reg_zipcode, user.ZipCode);
+            SetText(Resource.Id.reg_country, user.Country);
         }
     }
 }

@@ -25,13 +25,20 @@ namespace BrateFen.Droid.Classes.CustomComponents.Registration
             container.RemoveAllViews();
             consents.Clear();
 
+            await AddConsents(container, false);
+            if (isVmp)
+                await AddConsents(container, true);
+        }
+
+        async Task AddConsents(LinearLayout container, bool isVmp)
+        {
             var response = await ControlProperties.SharedInstance.GetConsents(isVmp);
             if (response == null || response.Error || response.Value == null)
                 return;
             foreach (var consent in response.Value)
             {
                 var check = new CheckBox(Context);
-                check.Text = String.IsNullOrEmpty(consent.Label) ? consent.Text : consent.Label;
+                check.Text = String.IsNullOrEmpty(consent.Text) ? consent.Label : consent.Text;
                 container.AddView(check);
                 consents[consent.Id] = check;
             }

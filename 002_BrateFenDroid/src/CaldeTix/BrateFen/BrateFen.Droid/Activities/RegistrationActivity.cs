@@ -317,10 +317,22 @@ namespace BrateFen.Droid
                 
                 ShowAlert(Strings.GENERALE_TEXT_OK, Strings.REGISTRATI_TITLE_LABEL_TEXT, Strings.REGISTER_CHECK_MAIL, (res =>
                 {
-                    Intent intent = new Intent(this, typeof(HomeActivity));
-                    StartActivity(intent); 
+                    LogInRegisteredUser();
                 }));
             }
+        }
+        // The new user logs in (with Facebook when registered from it) and is welcomed; else back to the home.
+        private async void LogInRegisteredUser()
+        {
+            ControlUser ws = new ControlUser(this);
+            Response<User> login = facebookWlow ? await ws.LoginFB(user.Email, user.FBId) : await ws.LoginSEA(user.Email, user.Password);
+            if (login.Error)
+            {
+                StartActivity(new Intent(this, typeof(HomeActivity)));
+                return;
+            }
+            user = login.Value;
+            goToWelcomeActivity();
         }
         //******************** CALLS END ********************
 
