@@ -81,8 +81,10 @@ namespace Android.App
 
         internal void Create(Bundle state) { OnCreate(state); }
         internal void Start() { OnStart(); }
-        internal void Restart() { OnRestart(); }
-        internal void Resume() { Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this; OnResume(); OnPostResume(); }
+        internal void Restart() { restarted = true; OnRestart(); }
+        // Back on top after another activity: its fragments resume with it.
+        internal void Resume() { Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this; OnResume(); if (restarted && fragmentManager != null) fragmentManager.fragments.ToList().ForEach(f => f.OnResume()); restarted = false; OnPostResume(); }
+        bool restarted;
         internal void Pause() { OnPause(); }
         internal void Stop() { OnStop(); }
         internal void Destroy() { IsDestroyed = true; OnDestroy(); }

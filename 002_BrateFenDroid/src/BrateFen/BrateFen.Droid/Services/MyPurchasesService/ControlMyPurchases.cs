@@ -36,7 +36,7 @@ namespace BrateFen.Services.MyPurchasesService
 
 			Response<MyPurchases> response = new Response<MyPurchases>();
 
-			var cacheKey = $"MyPurchases_{user.UserID}_{WSHeaderInfo.SharedInstance.Language}";
+			var cacheKey = $"MyPurchases_{user.UserID}_{NewPreferences.GetPreference<string>("UserAirport", "MXP")}_{WSHeaderInfo.SharedInstance.Language}";
 			MyPurchases CachedObj;
 
 			if (useCache)

@@ -48,6 +48,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
             logout = v.FindViewById<Button>(Resource.Id.profile_pbar_logout);
 			close = v.FindViewById<ImageButton>(Resource.Id.profile_pbar_close);
 			close.Click += Close_Click;
+            v.FindViewById<ImageView>(Resource.Id.editImageProfile).Click += onEditImage;
 
             setUserImage(user, userPic);
 
@@ -68,6 +69,15 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
 
 				
             return v;
+        }
+
+        // Back from the profile's edit: the saved user's name.
+        public override void OnResume()
+        {
+            base.OnResume();
+            BrateFen.Models.User user = SharedUtils.GetLoggedUser();
+            if (user != null)
+                userName.Text = user.FirstName + " " + user.LastName;
         }
 
 		private void Close_Click(object sender, EventArgs e)
