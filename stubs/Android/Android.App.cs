@@ -79,8 +79,9 @@ namespace Android.App
         public virtual void OnBackPressed() { Finish(); }
         public virtual bool OnKeyDown(Keycode keyCode, KeyEvent e) { if (keyCode == Keycode.Back) { OnBackPressed(); return true; } return false; }
 
-        internal void Create(Bundle state) { OnCreate(state); }
-        internal void Start() { OnStart(); }
+        // The CurrentActivity plugin follows the activity created, started, resumed (its lifecycle callbacks).
+        internal void Create(Bundle state) { Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this; OnCreate(state); }
+        internal void Start() { Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this; OnStart(); }
         internal void Restart() { OnRestart(); }
         internal void Resume() { Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this; OnResume(); OnPostResume(); }
         internal void Pause() { OnPause(); }
@@ -448,7 +449,7 @@ namespace Android.App
         public View View => view;
         public Bundle Arguments { get; set; }
         public FragmentManager FragmentManager => manager;
-        public FragmentManager ChildFragmentManager => child ?? (child = new FragmentManager(activity));
+        public FragmentManager ChildFragmentManager => child ?? (child = new FragmentManager(activity, this));
         public int Id { get; internal set; }
         public string Tag { get; internal set; }
         public bool IsRemoving { get; internal set; }
@@ -481,19 +482,27 @@ namespace Android.App
             OnAttach((Context)host);
             OnAttach(host);
             OnCreate(Arguments);
+            CreatingView();
             view = OnCreateView(LayoutInflater.From(host), container, null);
             if (view != null) OnViewCreated(view, null);
             OnActivityCreated(null);
+            ViewReady(view);
             OnStart();
             OnResume();
             return view;
         }
+
+        // Steps of a dialog fragment: its dialog is made before its view, takes the view, and goes with it.
+        internal virtual void CreatingView() { }
+        internal virtual void ViewReady(View view) { }
+        internal virtual void ViewDestroyed() { }
 
         internal void Detach()
         {
             OnPause();
             OnStop();
             OnDestroyView();
+            ViewDestroyed();
             if (view?.Parent is ViewGroup parent) parent.RemoveView(view);
             view = null;
             OnDestroy();
@@ -505,6 +514,7 @@ namespace Android.App
     public class FragmentManager : Java.Lang.Object
     {
         readonly Activity host;
+        readonly Fragment parent;
         internal readonly List<Fragment> fragments = new List<Fragment>();
         readonly Stack<List<Action>> backStack = new Stack<List<Action>>();
 
@@ -523,6 +533,9 @@ namespace Android.App
 
         public FragmentManager(Activity host) { this.host = host; }
 
+        // A fragment's child manager: containers are looked for in that fragment's view first.
+        internal FragmentManager(Activity host, Fragment parent) { this.host = host; this.parent = parent; }
+
         public FragmentTransaction BeginTransaction() { return new FragmentTransaction(this); }
         public Fragment FindFragmentById(int id) { return fragments.LastOrDefault(f => f.Id == id); }
         public Fragment.SavedState SaveFragmentInstanceState(Fragment fragment) { return new Fragment.SavedState(); }
@@ -533,7 +546,7 @@ namespace Android.App
             if (addToBackStack) backStack.Push(undos);
         }
 
-        internal ViewGroup Container(int id) { return host.FindViewById(id) as ViewGroup; }
+        internal ViewGroup Container(int id) { return (parent?.View?.FindViewById(id) ?? host.FindViewById(id)) as ViewGroup; }
 
         internal Func<Action> AddOp(int containerId, Fragment fragment, string tag)
         {
@@ -542,7 +555,7 @@ namespace Android.App
                 fragment.Id = containerId;
                 fragment.Tag = tag;
                 fragments.Add(fragment);
-                var container = Container(containerId);
+                var container = containerId == 0 ? null : Container(containerId);
                 var view = fragment.Attach(host, this, container);
                 if (view != null && container != null && view.Parent == null) container.AddView(view);
                 return () => { fragments.Remove(fragment); fragment.Detach(); };
@@ -553,7 +566,7 @@ namespace Android.App
         {
             return () =>
             {
-                fragments.Remove(fragment);
+                if (!fragments.Remove(fragment)) return () => { };
                 fragment.IsRemoving = true;
                 fragment.Detach();
                 return () => { };
@@ -760,32 +773,47 @@ namespace Android.App
         }
     }
 
+    // Its dialog is made before its view (OnCreateView and OnStart use it), shows the view once the fragment starts, and is dismissed
+    // when the fragment is removed; dismissing the dialog removes the fragment.
     public class DialogFragment : Fragment, IDialogInterface
     {
+        bool cancelable = true, viewDestroyed;
+
         public Dialog Dialog { get; private set; }
-        public bool Cancelable { get; set; } = true;
+        public bool Cancelable { get { return cancelable; } set { cancelable = value; Dialog?.SetCancelable(value); } }
 
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) { return new Dialog(activity); }
 
-        public int Show(FragmentTransaction transaction, string tag) { Show(transaction.Manager, tag); return 0; }
+        public int Show(FragmentTransaction transaction, string tag) { return transaction.Add(this, tag).Commit(); }
 
-        public virtual void Show(FragmentManager manager, string tag)
+        public virtual void Show(FragmentManager manager, string tag) { manager.BeginTransaction().Add(this, tag).Commit(); }
+
+        internal override void CreatingView()
         {
-            Tag = tag;
-            Looper.MainLooper.Post(() =>
-            {
-                manager.fragments.Add(this);
-                var host = ActivityThread.Top ?? (Activity)typeof(FragmentManager).GetField("host", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
-                var view = Attach(host, manager, null);
-                Dialog = OnCreateDialog(null);
-                if (view != null) Dialog.SetContentView(view);
-                Dialog.SetCancelable(Cancelable);
-                Dialog.DismissEvent += (s, e) => { manager.fragments.Remove(this); OnDismiss(Dialog); };
-                Dialog.Show();
-            });
+            viewDestroyed = false;
+            Dialog = OnCreateDialog(null);
         }
 
-        public virtual void OnDismiss(IDialogInterface dialog) { }
+        internal override void ViewReady(View view)
+        {
+            if (view != null) Dialog.SetContentView(view);
+            Dialog.SetCancelable(cancelable);
+            Dialog.DismissEvent += (s, e) => OnDismiss((Dialog)s);
+        }
+
+        public override void OnStart() { base.OnStart(); Dialog?.Show(); }
+
+        internal override void ViewDestroyed()
+        {
+            viewDestroyed = true;
+            Dialog?.Dismiss();
+        }
+
+        public virtual void OnDismiss(IDialogInterface dialog)
+        {
+            if (!viewDestroyed && manager != null) manager.BeginTransaction().Remove(this).Commit();
+        }
+
         public virtual void Dismiss() { Dialog?.Dismiss(); }
     }
 

@@ -166,10 +166,16 @@ namespace Android.Widget
             return ItemClick != null;
         }
 
-        // The choice of item <position> (a spinner's pick).
+        // The position ItemSelected last told.
+        protected int ReportedPosition { get; set; } = InvalidPosition;
+
+        // The choice of item <position> (a spinner's pick): ItemSelected only when it changes.
         public virtual void SetSelection(int position)
         {
             SelectedItemPosition = position;
+            if (position == ReportedPosition)
+                return;
+            ReportedPosition = position;
             if (position >= 0 && position < Count)
             {
                 var view = SelectedItemView(position);
@@ -276,7 +282,8 @@ namespace Android.Widget
         public Spinner(Context context) : base(context) { }
         public Spinner(Context context, IAttributeSet attrs) : base(context, attrs) { }
 
-        // The drop-down items are on the screen; the first is selected once the adapter is set, as on a phone.
+        // The drop-down items are on the screen; a new adapter selects its first item, told by ItemSelected at the next layout pass (after
+        // the runnables posted while the spinner is set up).
         protected override View ItemView(IAdapter adapter, int position)
         {
             return (adapter as ISpinnerAdapter)?.GetDropDownView(position, null, this) ?? adapter.GetView(position, null, this);
@@ -287,12 +294,10 @@ namespace Android.Widget
 
         protected override void OnAdapterSet()
         {
+            SelectedItemPosition = Count > 0 ? 0 : InvalidPosition;
+            ReportedPosition = InvalidPosition;
             if (Count > 0)
-            {
-                int position = SelectedItemPosition >= 0 && SelectedItemPosition < Count ? SelectedItemPosition : 0;
-                SelectedItemPosition = position;
-                Android.OS.Looper.MainLooper.Post(() => { if (SelectedItemPosition == position) SetSelection(position); });
-            }
+                Android.OS.Looper.MainLooper.Post(() => Android.OS.Looper.MainLooper.Post(() => { if (ReportedPosition == InvalidPosition) SetSelection(SelectedItemPosition); }));
         }
     }
 

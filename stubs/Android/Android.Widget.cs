@@ -161,7 +161,7 @@ namespace Android.Widget
         }
 
         public event EventHandler<CheckedChangeEventArgs> CheckedChange;
-        public void Toggle() { Checked = !Checked; }
+        public virtual void Toggle() { Checked = !Checked; }
 
         // A tap toggles, then the click handlers run.
         public override bool PerformClick() { Toggle(); base.PerformClick(); return true; }
@@ -177,6 +177,26 @@ namespace Android.Widget
     {
         public RadioButton(Context context) : base(context) { }
         public RadioButton(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        // A tap checks it; only another button of its group unchecks it.
+        public override void Toggle() { if (!Checked) Checked = true; }
+    }
+
+    // Checking one of its radio buttons unchecks the others.
+    public class RadioGroup : LinearLayout
+    {
+        public RadioGroup(Context context) : base(context) { }
+        public RadioGroup(Context context, IAttributeSet attrs) : base(context, attrs) { }
+
+        protected override void OnChildAdded(View child)
+        {
+            if (child is RadioButton radio)
+                radio.CheckedChange += (sender, e) =>
+                {
+                    if (e.IsChecked)
+                        foreach (var other in Children.OfType<RadioButton>().Where(r => r != sender && r.Checked).ToList()) other.Checked = false;
+                };
+        }
     }
 
     public class Switch : CompoundButton
