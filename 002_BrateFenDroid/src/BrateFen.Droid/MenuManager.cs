@@ -206,8 +206,8 @@ namespace BrateFen.Droid
                     var info = await LoadEditorialContent("PRM_GATE_INFOS", context);
                     if (info != null)
                     {
-                        intent = new Intent(context, typeof(EditorialPageActivity));
-                        intent.PutExtra(EditorialPageActivity.PAGE_CONTENT, Newtonsoft.Json.JsonConvert.SerializeObject(info));
+                        intent = new Intent(context, typeof(WebDetailActivity));
+                        intent.PutExtra(WebDetailActivity.EXTRA_WEBVIEW_CONTENT, Newtonsoft.Json.JsonConvert.SerializeObject(info));
                     }
                     break;
                 }

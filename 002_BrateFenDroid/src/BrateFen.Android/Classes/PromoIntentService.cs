@@ -33,9 +33,9 @@ namespace BrateFen.Droid
                                 }
                                 else
                                 {
-                                    Intent newIntent = new Intent(this,typeof(EditorialPageActivity));
+                                    Intent newIntent = new Intent(this,typeof(WebDetailActivity));
 
-                                    newIntent.PutExtra(EditorialPageActivity.PAGE_CONTENT, Newtonsoft.Json.JsonConvert.SerializeObject(resPage.Value));
+                                    newIntent.PutExtra(WebDetailActivity.EXTRA_WEBVIEW_CONTENT, Newtonsoft.Json.JsonConvert.SerializeObject(resPage.Value));
                                     newIntent.SetFlags(ActivityFlags.NewTask);
                                     this.StartActivity(newIntent);
 
@@ -57,9 +57,9 @@ namespace BrateFen.Droid
                                 }
                                 else
                                 {
-                                    Intent newIntent = new Intent(this, typeof(EditorialPageActivity));
+                                    Intent newIntent = new Intent(this, typeof(WebDetailActivity));
 
-                                    newIntent.PutExtra(EditorialPageActivity.PAGE_CONTENT, Newtonsoft.Json.JsonConvert.SerializeObject(resPage.Value));
+                                    newIntent.PutExtra(WebDetailActivity.EXTRA_WEBVIEW_CONTENT, Newtonsoft.Json.JsonConvert.SerializeObject(resPage.Value));
                                     newIntent.SetFlags(ActivityFlags.NewTask);
                                     this.StartActivity(newIntent);
 

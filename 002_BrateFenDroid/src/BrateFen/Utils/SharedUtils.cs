@@ -129,7 +129,7 @@ namespace BrateFen.Utils
         // The parking page of the e-shop, in the user's language.
         public static string GetParkingEshopLink()
         {
-            return "https://www.transit-shop.example" + String.Format("/{0}/index.shtml?&what={1}", GetHeaderInfo().Language, "PARK");
+            return Constants.ServerAddress("https://www.transit-shop.example" + String.Format("/{0}/index.shtml?&what={1}", GetHeaderInfo().Language, "PARK"));
         }
 
         // The trip planner (when to leave, how to get to the airport) is for a departure that has not left yet.

@@ -270,8 +270,8 @@ namespace BrateFen.Droid.Classes.CustomComponents
                 GenericPage data = await LoadEditorialContent("FIDELITY_PRG");
                 if (data != null)
                 {
-                    var intent = new Intent(Context, typeof(EditorialPageActivity));
-                    intent.PutExtra(EditorialPageActivity.PAGE_CONTENT, JsonConvert.SerializeObject(data));
+                    var intent = new Intent(Context, typeof(WebDetailActivity));
+                    intent.PutExtra(WebDetailActivity.EXTRA_WEBVIEW_CONTENT, JsonConvert.SerializeObject(data));
                     ctx.StartActivity(intent);
                 }
                 return;

@@ -534,8 +534,8 @@ namespace BrateFen.Droid
 						if (resPage != null && !resPage.Error)
 						{
 							//OpenActivity
-							Intent intent = new Intent(this, typeof(EditorialPageActivity));
-							intent.PutExtra(EditorialPageActivity.PAGE_CONTENT, JsonConvert.SerializeObject(resPage.Value));
+							Intent intent = new Intent(this, typeof(WebDetailActivity));
+							intent.PutExtra(WebDetailActivity.EXTRA_WEBVIEW_CONTENT, JsonConvert.SerializeObject(resPage.Value));
 							intent.SetFlags(ActivityFlags.NewTask);
 							StartActivity(intent);
 						}
@@ -554,8 +554,8 @@ namespace BrateFen.Droid
 							if (!resPage.Error)
 							{
 								//OpenActivity
-								Intent intent = new Intent(this, typeof(EditorialPageActivity));
-								intent.PutExtra(EditorialPageActivity.PAGE_CONTENT, JsonConvert.SerializeObject(resPage.Value));
+								Intent intent = new Intent(this, typeof(WebDetailActivity));
+								intent.PutExtra(WebDetailActivity.EXTRA_WEBVIEW_CONTENT, JsonConvert.SerializeObject(resPage.Value));
 								intent.SetFlags(ActivityFlags.NewTask);
 								StartActivity(intent);
 							}
