@@ -25,10 +25,16 @@ namespace BrateFen
             }
         }
 
-        // The next trains from a station to the airport, from the given time.
-        public Task<Response<MalpensaConnections>> GetTrains(string from, DateTime date)
+        // The airport's station of a terminal ("T1", "T2"); Terminal 1's when the terminal is not known.
+        public static string AirportStation(string terminal)
         {
-            return GetTrains(from, MALPENSA_AIRPORT_STATION, date);
+            return "T2".Equals(terminal) ? "Malpensa Aeroporto T2" : MALPENSA_AIRPORT_STATION;
+        }
+
+        // The next trains from a station to the airport (the terminal's station), from the given time.
+        public Task<Response<MalpensaConnections>> GetTrains(string from, DateTime date, string terminal = null)
+        {
+            return GetTrains(from, AirportStation(terminal), date);
         }
 
         // The next trains between two stations, from the given time.

@@ -106,7 +106,7 @@ namespace BrateFen.Droid
 				Console.WriteLine(timeForAirport);
 				TimeToLeave = scheduleTime.AddSeconds(-timeForAirport);
 				Console.WriteLine(TimeToLeave.ToShortTimeString());
-				var resp = await ctmxp.GetTrains(departure, TimeToLeave);
+				var resp = await ctmxp.GetTrains(departure, TimeToLeave, father.SelectedFlight.Terminal);
 				if (!resp.Error)
 				{
 					connMxp = resp.Value;

@@ -64,6 +64,8 @@ namespace BrateFen.Utils
 
         public static DateTime StringToDate(this string value, string format)
         {
+            if (String.IsNullOrEmpty(value))
+                return default(DateTime);
             return DateTime.ParseExact(value, format, CultureInfo.InvariantCulture);
         }
 

@@ -331,12 +331,12 @@ namespace BrateFen.Droid
 
         private void drawMap(object sender, AdapterView.ItemSelectedEventArgs e)
         {
-            if (e.Position != 0)
+            if (e.Position < adapter.Count && myList[e.Position] != string.Empty)
             {
                 Console.WriteLine("draw map in position {0}",e.Position);
                 CreateDirectionButton();
                 Map.Clear();
-                var index = e.Position - 1;
+                var index = e.Position;
                 if (myList.Count>1)
                     GeocodeToConsoleAsync(myList.ElementAt(index));
             }

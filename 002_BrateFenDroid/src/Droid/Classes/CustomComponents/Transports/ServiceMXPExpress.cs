@@ -140,7 +140,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
 					if (item != null)
 					{
 						var result = await ControlMalpensaExpress.SharedInstance.GetDailyTrains(Constant.listMalpensaExpressStations[dep.SelectedItemPosition - 1],
-																								Constant.listMalpensaExpressStations[dest.SelectedItemPosition - 1],
+																								destination,
 																								newTime);
 						fullList.AddRange(result.Value.Connections);
 						adapter.setNewValue(fullList);
