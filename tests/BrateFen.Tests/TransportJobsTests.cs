@@ -1,0 +1,103 @@
+using Xunit;
+
+namespace BrateFen.Tests
+{
+    // Getting to the airports (J12-J14): the trip planner, the transport services and the route by car, used on the Device
+    // from the launcher as a person would, against the replacement server.
+    [Collection("app")]
+    public class TransportJobsTests
+    {
+        readonly AppServer server;
+
+        public TransportJobsTests(AppServer server)
+        {
+            this.server = server;
+        }
+
+        [Fact]
+        public void MalpensaExpressSearchListsTheTrainsThenTheRestOfTheDay()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                phone.Run("tap GETTING HERE");
+                phone.Run("tap Malpensa Express");
+                phone.Run("pick dep Milano Nord Cadorna");
+                phone.Run("pick dest Malpensa Aeroporto T2");
+                var found = phone.Run("tap Search");
+                Assert.Contains("#resultsLabel \"Available trains\"", found);
+                Assert.Matches("\\[0\\] \\d\\d:\\d7 \\| \\d\\d:\\d4 \\| 47 min", found);
+            }
+        }
+
+        [Fact]
+        public void CoachesListTheCompaniesOfTheChosenDeparturePoint()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                phone.Run("tap GETTING HERE");
+                var coaches = phone.Run("tap Coaches");
+                Assert.Contains("Milano Centrale | Milano Cadorna | Linate", coaches);
+                var companies = phone.Run("pick stationsPullman_spinner Milano Centrale");
+                Assert.Contains("[0] MALPENSA SHUTTLE | 50 min | Piazza Luigi di Savoia", companies);
+                Assert.Contains("[1] TERRAVISION | 50 min", companies);
+            }
+        }
+
+        [Fact]
+        public void TaxisListTheAirportsServices()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                phone.Run("tap GETTING HERE");
+                phone.Run("tap Car, taxi and train");
+                var taxis = phone.Run("tap Taxi");
+                Assert.Contains("[0] Fixed fare Malpensa - Milan | +39 02 4000", taxis);
+                Assert.Contains("[2] Radio taxi Malpensa | +39 0331 1234", taxis);
+            }
+        }
+
+        [Fact]
+        public void RouteByCarDrawsTheRouteFromThePhonesPosition()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                phone.Run("tap GETTING HERE");
+                phone.Run("tap Car, taxi and train");
+                phone.Run("tap By car");
+                phone.Run("location 45.4642 9.19");
+                var map = phone.Run("tap MAPS");
+                Assert.StartsWith("== RouteByCar ==", map);
+                Assert.Contains("marker at 45.4642,9.19", map);
+                Assert.Matches("polyline of [4-9] points from 45.4642,9.19 to 45.62706,8.71267", map);
+            }
+        }
+
+        [Fact]
+        public void MalpensaExpressSearchWithNoStationsAsksForThem()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                phone.Run("tap GETTING HERE");
+                phone.Run("tap Malpensa Express");
+                var asked = phone.Run("tap Search");
+                Assert.Contains("#dlg_message \"Select departure station Select arrival station\"", asked);
+                Assert.DoesNotContain("#resultsLabel", asked);
+            }
+        }
+
+        [Fact]
+        public void RouteByCarWithNoPositionSaysSo()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                phone.Run("tap GETTING HERE");
+                phone.Run("tap Car, taxi and train");
+                phone.Run("tap By car");
+                phone.Run("tap MAPS");
+                var told = phone.Run("wait 11");
+                Assert.StartsWith("== TransportActivity ==", told);
+                Assert.Contains("toast \"Unable to find your position. Please turn on location services.\"", told);
+            }
+        }
+    }
+}
