@@ -49,6 +49,7 @@ namespace BrateFen.Server
             MapStartRoutes(app, middleware);
             MapHomeLinkRoutes(app, middleware);
             MapAccountRoutes(app, middleware);
+            MapTransportRoutes(app, middleware);
             return app;
         }
 
