@@ -121,7 +121,7 @@ namespace BrateFen.Droid
             var ContoVoliTracciati = 0;
             if(SharedUtils.User_IsLoggedIn())
             {
-                var res = await ControlMyFlights.SharedInstance.RetrieveFlights(LoggedUser, false);
+                var res = await ControlMyFlights.SharedInstance.RetrieveFlights(SharedUtils.GetLoggedUser(), false);
                 if(res.Error)
                 {
                     Console.WriteLine(res.CodeError + " " + res.MessageError);

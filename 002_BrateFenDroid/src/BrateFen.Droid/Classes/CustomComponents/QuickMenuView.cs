@@ -345,6 +345,14 @@ namespace BrateFen.Droid.Classes.CustomComponents
         async void QmTop_PRMClick(object sender, EventArgs e)
         {
             father.showLoading();
+            var response = await PRMGateAppointmentManager.GetGateAppointmentResponse();
+            var recall_request = await PRMGateAppointmentManager.GetRecallRequest();
+
+            if (response != null) {
+                IntentArgs.Instance.PRMRecallRequest = recall_request;
+            }
+            IntentArgs.Instance.PRMGateAppointmentResponse = response;
+
             Response<List<Models.Properties>> prefixesResp = await Services.PropertiesServices.ControlProperties.SharedInstance.GetPrefixes();
             father.hideLoading();
             Intent intent = new Intent(Context, typeof(PrmGateActivity));

@@ -1,0 +1,347 @@
+using System.Globalization;
+using System.Text.Json.Nodes;
+
+namespace BrateFen.Server
+{
+    // Routes of the ViaMilano loyalty card (VMP, WSVMP.cs): balance, joining, points movements, rewards catalogue and
+    // request, the rewards obtained, leaving. The cards are kept per user in the server's state, seeded from data/vmp.json.
+    public static partial class ReplacementServer
+    {
+        static void MapVmpRoutes(WebApplication app, RouteGroupBuilder middleware)
+        {
+            middleware.MapGet("/{lang}/{airport}/user-info/vmp/balance", VmpBalance);
+            middleware.MapGet("/user-info/vmp/credit-movements/{lang}/{airport}", VmpMovements);
+            middleware.MapPost("/user-info/vmp/registration-v2/{lang}/{airport}", VmpRegistration);
+            middleware.MapGet("/{lang}/{airport}/user-info/vmp/benefits", VmpBenefits);
+            middleware.MapPost("/{lang}/{airport}/user-info/vmp/benefit-request", VmpBenefitRequest);
+            middleware.MapGet("/{lang}/{airport}/user-info/vmp/prizes", VmpPrizes);
+            middleware.MapGet("/user-info/vmp/unsubscribe", VmpUnsubscribe);
+        }
+
+        static IResult VmpUserMissing() => Error("ERR_USER_MISSING", "userId is missing");
+
+        static IResult VmpNotMember(string userId) => Error("ERR_VMP_NOT_MEMBER", "User " + userId + " has no ViaMilano card");
+
+        // VMPBalanceResponse {userId, checkVMP, cardVMP, points, telepass, barcode}; a user without a card: checkVMP false.
+        static JsonObject VmpBalanceOf(VmpCard card, string userId, HttpRequest req) => new JsonObject
+        {
+            ["userId"] = userId,
+            ["checkVMP"] = card != null,
+            ["cardVMP"] = card?.Number,
+            ["points"] = card?.Points ?? 0,
+            ["telepass"] = card?.Telepass,
+            ["barcode"] = card == null ? null : ServerBase(req) + "/img/barcode/vmp-" + card.Number + ".png",
+        };
+
+        // GET /{lang}/{airport}/user-info/vmp/balance?userId= -> VMPBalanceResponse
+        static IResult VmpBalance(string userId, HttpRequest req, ServerData data, ServerState state)
+        {
+            userId = userId ?? state.UserIdOf(req);
+            if (string.IsNullOrWhiteSpace(userId))
+                return VmpUserMissing();
+            lock (state.VmpLock)
+                return Json(VmpBalanceOf(state.VmpCardOf(data, userId), userId, req));
+        }
+
+        // GET /user-info/vmp/credit-movements/{lang}/{airport}/?userId=&movementNum=N (the last N) or &from=yyyy-MM-dd&to=yyyy-MM-dd
+        // (both days in) -> {"VmpPurchases": {date, elements, movements: [{name, date, total, points}]}}, the newest first.
+        static IResult VmpMovements(string lang, string userId, string movementNum, string from, string to, HttpRequest req, ServerData data, ServerState state)
+        {
+            lang = Lang(lang);
+            userId = userId ?? state.UserIdOf(req);
+            if (string.IsNullOrWhiteSpace(userId))
+                return VmpUserMissing();
+            DateTime fromDay = DateTime.MinValue, toDay = DateTime.MaxValue;
+            if (from != null || to != null)
+            {
+                if (!DateTime.TryParseExact(from ?? "", "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out fromDay)
+                    || !DateTime.TryParseExact(to ?? "", "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out toDay))
+                    return Error("ERR_VMP_RANGE", "from and to must both be days (yyyy-MM-dd)");
+                if (fromDay > toDay)
+                    return Error("ERR_VMP_RANGE", "from is after to");
+            }
+            var count = int.MaxValue;
+            if (movementNum != null && (!int.TryParse(movementNum, out count) || count < 1))
+                return Error("ERR_VMP_MOVEMENT_NUM", "movementNum must be a positive number");
+
+            lock (state.VmpLock)
+            {
+                var card = state.VmpCardOf(data, userId);
+                if (card == null)
+                    return VmpNotMember(userId);
+                var list = new JsonArray();
+                foreach (var m in card.Movements.Where(m => m.Day >= fromDay && m.Day <= toDay).OrderByDescending(m => m.Day).Take(count))
+                    list.Add(new JsonObject
+                    {
+                        ["name"] = Text(m.Name, lang),
+                        ["date"] = m.Day.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),
+                        ["total"] = m.Total,
+                        ["points"] = m.Points,
+                    });
+                return Json(new JsonObject
+                {
+                    ["VmpPurchases"] = new JsonObject
+                    {
+                        ["date"] = RomeNow().ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),
+                        ["elements"] = list.Count,
+                        ["movements"] = list,
+                    },
+                });
+            }
+        }
+
+        // POST /user-info/vmp/registration-v2/{lang}/{airport} VMPRegistrationRequest {userId, checkVMP, telepass, checkCardVMP,
+        // cardVMP, consentVMP, consent02} -> VMPBalanceResponse. Joining with a card takes its number, else the server issues one;
+        // either way the card starts with the welcome points. Errors carry the codes the app maps (data/vmp.json "errors").
+        static async Task<IResult> VmpRegistration(string lang, HttpRequest req, ServerData data, ServerState state)
+        {
+            var (body, error) = await ReadBody(req);
+            if (error != null)
+                return error;
+            var userId = Str(body, "userId") ?? state.UserIdOf(req);
+            if (userId == null)
+                return VmpUserMissing();
+            var vmp = data.Read("vmp.json");
+            var codes = vmp["errors"];
+            if (!Flag(body, "checkVMP"))
+                return Error("ERR_REQUEST", "checkVMP is not set: nothing to join");
+            if (!Flag(body, "consentVMP"))
+                return Error((string)codes["rulesNotAccepted"], "The rules of the ViaMilano Program are not accepted");
+            var withCard = Flag(body, "checkCardVMP");
+            var number = Str(body, "cardVMP");
+            if (withCard && (number == null || number.Length != 13 || !number.All(char.IsDigit)))
+                return Error((string)codes["cardNotValid"], "Not a ViaMilano card number: " + number);
+
+            lock (state.VmpLock)
+            {
+                if (state.VmpCardOf(data, userId) != null)
+                    return Error((string)codes["alreadyMember"], "User " + userId + " already has a ViaMilano card");
+                if (withCard && state.VmpCardByNumber(data, number) != null)
+                    return Error((string)codes["cardInUse"], "The card " + number + " belongs to another user");
+                if (!withCard)
+                {
+                    var prefix = (string)vmp["cardPrefix"];
+                    var n = 1;
+                    while (state.VmpCardByNumber(data, number = prefix + n.ToString("00000", CultureInfo.InvariantCulture)) != null)
+                        n++;
+                }
+                var card = new VmpCard { UserId = userId, Number = number, Telepass = Str(body, "telepass") };
+                card.Movements.Add(new VmpMovement
+                {
+                    Day = RomeNow().Date,
+                    Name = vmp["welcome"]["name"].DeepClone(),
+                    Points = (int)vmp["welcome"]["points"],
+                });
+                state.VmpCards[userId] = card;
+                return Json(VmpBalanceOf(card, userId, req));
+            }
+        }
+
+        static bool Flag(JsonNode body, string name) => string.Equals(Str(body, name), "true", StringComparison.OrdinalIgnoreCase);
+
+        // GET /{lang}/{airport}/user-info/vmp/benefits?userId= -> VmpBenefitsResponse {VmpCatalogueItems: [{title, subtitle,
+        // VmpCatalogueItemDescriptions: [{description}]}], VmpBenefits: [{name, userCanRequestBenefit, points, loyaltyBouquetCode,
+        // loyaltyPolicyCode, remainingPoints}]}: a reward can be requested when the card's points reach it; remainingPoints are
+        // the points still missing.
+        static IResult VmpBenefits(string lang, string userId, HttpRequest req, ServerData data, ServerState state)
+        {
+            lang = Lang(lang);
+            userId = userId ?? state.UserIdOf(req);
+            if (string.IsNullOrWhiteSpace(userId))
+                return VmpUserMissing();
+            int points;
+            lock (state.VmpLock)
+            {
+                var card = state.VmpCardOf(data, userId);
+                if (card == null)
+                    return VmpNotMember(userId);
+                points = card.Points;
+            }
+            var vmp = data.Read("vmp.json");
+            var catalogue = new JsonArray();
+            foreach (var c in vmp["catalogue"].AsArray())
+                catalogue.Add(new JsonObject
+                {
+                    ["title"] = Text(c["title"], lang),
+                    ["subtitle"] = Text(c["subtitle"], lang),
+                    ["VmpCatalogueItemDescriptions"] = new JsonArray(c["descriptions"].AsArray()
+                        .Select(d => (JsonNode)new JsonObject { ["description"] = Text(d, lang) }).ToArray()),
+                });
+            var benefits = new JsonArray();
+            foreach (var b in vmp["benefits"].AsArray())
+                benefits.Add(new JsonObject
+                {
+                    ["name"] = Text(b["name"], lang),
+                    ["userCanRequestBenefit"] = points >= (int)b["points"],
+                    ["points"] = (int)b["points"],
+                    ["loyaltyBouquetCode"] = (int)b["bouquet"],
+                    ["loyaltyPolicyCode"] = (int)b["policy"],
+                    ["remainingPoints"] = Math.Max(0, (int)b["points"] - points),
+                });
+            return Json(new JsonObject { ["VmpCatalogueItems"] = catalogue, ["VmpBenefits"] = benefits });
+        }
+
+        // POST /{lang}/{airport}/user-info/vmp/benefit-request VmpRequestBenefitsRequest {userId, accessChannelId, rewardBouquetId,
+        // rewardPolicyId} -> {"status": "OK"}: the reward's points are taken from the card (a movement) and it joins the prizes.
+        static async Task<IResult> VmpBenefitRequest(HttpRequest req, ServerData data, ServerState state)
+        {
+            var (body, error) = await ReadBody(req);
+            if (error != null)
+                return error;
+            var userId = Str(body, "userId") ?? state.UserIdOf(req);
+            if (userId == null)
+                return VmpUserMissing();
+            var benefit = VmpBenefit(data, Str(body, "rewardBouquetId"), Str(body, "rewardPolicyId"));
+            if (benefit == null)
+                return Error("ERR_VMP_BENEFIT", "Unknown reward " + Str(body, "rewardBouquetId") + "/" + Str(body, "rewardPolicyId"));
+            lock (state.VmpLock)
+            {
+                var card = state.VmpCardOf(data, userId);
+                if (card == null)
+                    return VmpNotMember(userId);
+                var cost = (int)benefit["points"];
+                if (card.Points < cost)
+                    return Error("ERR_VMP_POINTS", "The reward needs " + cost + " points, the card has " + card.Points);
+                var today = RomeNow().Date;
+                card.Movements.Add(new VmpMovement { Day = today, Name = benefit["name"].DeepClone(), Points = -cost });
+                card.Prizes.Add(new VmpPrizeRow { Day = today, Benefit = benefit });
+                return Json(new JsonObject { ["status"] = "OK" });
+            }
+        }
+
+        static JsonNode VmpBenefit(ServerData data, string bouquet, string policy) =>
+            data.Read("vmp.json")["benefits"].AsArray()
+                .FirstOrDefault(b => ((int)b["bouquet"]).ToString(CultureInfo.InvariantCulture) == bouquet
+                    && ((int)b["policy"]).ToString(CultureInfo.InvariantCulture) == policy);
+
+        // GET /{lang}/{airport}/user-info/vmp/prizes?userId= -> VmpPrizesResponse {VmpAccesses {fastTrack, vipLounge, voucher}
+        // (the prizes of each kind), VmpPrizes: [{code, date, description, points, isAGift, category}]}, the newest first.
+        static IResult VmpPrizes(string lang, string userId, HttpRequest req, ServerData data, ServerState state)
+        {
+            lang = Lang(lang);
+            userId = userId ?? state.UserIdOf(req);
+            if (string.IsNullOrWhiteSpace(userId))
+                return VmpUserMissing();
+            lock (state.VmpLock)
+            {
+                var card = state.VmpCardOf(data, userId);
+                if (card == null)
+                    return VmpNotMember(userId);
+                var list = new JsonArray();
+                for (var i = card.Prizes.Count - 1; i >= 0; i--)
+                {
+                    var p = card.Prizes[i];
+                    list.Add(new JsonObject
+                    {
+                        ["code"] = card.Number.Substring(card.Number.Length - 5) + "-" + (i + 1).ToString("000", CultureInfo.InvariantCulture),
+                        ["date"] = p.Day.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),
+                        ["description"] = Text(p.Benefit["name"], lang),
+                        ["points"] = (int)p.Benefit["points"],
+                        ["isAGift"] = p.Gift,
+                        ["category"] = (string)p.Benefit["category"],
+                    });
+                }
+                int kind(string category) => card.Prizes.Count(p => (string)p.Benefit["category"] == category);
+                return Json(new JsonObject
+                {
+                    ["VmpAccesses"] = new JsonObject
+                    {
+                        ["fastTrack"] = kind("FAST_TRACK"),
+                        ["vipLounge"] = kind("VIP_LOUNGE"),
+                        ["voucher"] = kind("VOUCHER"),
+                    },
+                    ["VmpPrizes"] = list,
+                });
+            }
+        }
+
+        // GET /user-info/vmp/unsubscribe?userId= -> {"status": "OK"}: the user's card and points are gone; joining is offered again.
+        static IResult VmpUnsubscribe(string userId, HttpRequest req, ServerData data, ServerState state)
+        {
+            userId = userId ?? state.UserIdOf(req);
+            if (string.IsNullOrWhiteSpace(userId))
+                return VmpUserMissing();
+            lock (state.VmpLock)
+            {
+                if (state.VmpCardOf(data, userId) == null)
+                    return VmpNotMember(userId);
+                state.VmpCards.Remove(userId);
+                return Json(new JsonObject { ["status"] = "OK" });
+            }
+        }
+    }
+
+    public partial class ServerState
+    {
+        // ViaMilano cards by user id; seeded from data/vmp.json at the first VMP call. Used under VmpLock.
+        public readonly Dictionary<string, VmpCard> VmpCards = new Dictionary<string, VmpCard>();
+        public readonly object VmpLock = new object();
+        bool vmpSeeded;
+
+        public VmpCard VmpCardOf(ServerData data, string userId)
+        {
+            SeedVmp(data);
+            return VmpCards.TryGetValue(userId, out var card) ? card : null;
+        }
+
+        public VmpCard VmpCardByNumber(ServerData data, string number)
+        {
+            SeedVmp(data);
+            return VmpCards.Values.FirstOrDefault(c => c.Number == number);
+        }
+
+        void SeedVmp(ServerData data)
+        {
+            if (vmpSeeded)
+                return;
+            vmpSeeded = true;
+            var vmp = data.Read("vmp.json");
+            var today = ReplacementServer.RomeNow().Date;
+            foreach (var c in vmp["cards"].AsArray())
+            {
+                var card = new VmpCard { UserId = (string)c["userId"], Number = (string)c["card"], Telepass = (string)c["telepass"] };
+                foreach (var m in c["movements"].AsArray())
+                    card.Movements.Add(new VmpMovement
+                    {
+                        Day = today.AddDays((int)m["day"]),
+                        Name = m["name"].DeepClone(),
+                        Total = (double)m["total"],
+                        Points = (int)m["points"],
+                    });
+                foreach (var p in c["prizes"].AsArray())
+                    card.Prizes.Add(new VmpPrizeRow
+                    {
+                        Day = today.AddDays((int)p["day"]),
+                        Gift = (bool)p["gift"],
+                        Benefit = vmp["benefits"].AsArray().First(b => (int)b["bouquet"] == (int)p["bouquet"] && (int)b["policy"] == (int)p["policy"]).DeepClone(),
+                    });
+                VmpCards[card.UserId] = card;
+            }
+        }
+    }
+
+    public class VmpCard
+    {
+        public string UserId, Number, Telepass;
+        public readonly List<VmpMovement> Movements = new List<VmpMovement>();
+        public readonly List<VmpPrizeRow> Prizes = new List<VmpPrizeRow>();
+
+        // The balance: the sum of the movements' points.
+        public int Points => Movements.Sum(m => m.Points);
+    }
+
+    public class VmpMovement
+    {
+        public DateTime Day;
+        public JsonNode Name;
+        public double Total;
+        public int Points;
+    }
+
+    public class VmpPrizeRow
+    {
+        public DateTime Day;
+        public JsonNode Benefit;
+        public bool Gift;
+    }
+}
