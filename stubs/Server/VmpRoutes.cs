@@ -91,8 +91,8 @@ namespace BrateFen.Server
         }
 
         // POST /user-info/vmp/registration-v2/{lang}/{airport} VMPRegistrationRequest {userId, checkVMP, telepass, checkCardVMP,
-        // cardVMP, consentVMP, consent02} -> VMPBalanceResponse. Joining with a card takes its number, else the server issues one;
-        // either way the card starts with the welcome points. Errors carry the codes the app maps (data/vmp.json "errors").
+        // cardVMP (VM and 8 digits), consentVMP, consent02} -> VMPBalanceResponse. Joining with a card takes its number, else the
+        // server issues one; either way the card starts with the welcome points. Errors carry the codes the app maps (data/vmp.json "errors").
         static async Task<IResult> VmpRegistration(string lang, HttpRequest req, ServerData data, ServerState state)
         {
             var (body, error) = await ReadBody(req);
@@ -108,8 +108,8 @@ namespace BrateFen.Server
             if (!Flag(body, "consentVMP"))
                 return Error((string)codes["rulesNotAccepted"], "The rules of the ViaMilano Program are not accepted");
             var withCard = Flag(body, "checkCardVMP");
-            var number = Str(body, "cardVMP");
-            if (withCard && (number == null || number.Length != 13 || !number.All(char.IsDigit)))
+            var number = Str(body, "cardVMP")?.ToUpperInvariant();
+            if (withCard && (number == null || number.Length != 10 || !number.StartsWith("VM", StringComparison.OrdinalIgnoreCase) || !number.Skip(2).All(char.IsDigit)))
                 return Error((string)codes["cardNotValid"], "Not a ViaMilano card number: " + number);
 
             lock (state.VmpLock)
@@ -122,7 +122,7 @@ namespace BrateFen.Server
                 {
                     var prefix = (string)vmp["cardPrefix"];
                     var n = 1;
-                    while (state.VmpCardByNumber(data, number = prefix + n.ToString("00000", CultureInfo.InvariantCulture)) != null)
+                    while (state.VmpCardByNumber(data, number = prefix + n.ToString("0000", CultureInfo.InvariantCulture)) != null)
                         n++;
                 }
                 var card = new VmpCard { UserId = userId, Number = number, Telepass = Str(body, "telepass") };
@@ -233,7 +233,7 @@ namespace BrateFen.Server
                     var p = card.Prizes[i];
                     list.Add(new JsonObject
                     {
-                        ["code"] = card.Number.Substring(card.Number.Length - 5) + "-" + (i + 1).ToString("000", CultureInfo.InvariantCulture),
+                        ["code"] = card.Number.Substring(2) + "-" + (i + 1).ToString("000", CultureInfo.InvariantCulture),
                         ["date"] = p.Day.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),
                         ["description"] = Text(p.Benefit["name"], lang),
                         ["points"] = (int)p.Benefit["points"],
