@@ -50,6 +50,7 @@ namespace BrateFen.Server
             MapHomeLinkRoutes(app, middleware);
             MapAccountRoutes(app, middleware);
             MapTransportRoutes(app, middleware);
+            MapVmpRoutes(app, middleware);
             return app;
         }
 
