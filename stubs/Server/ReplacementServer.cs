@@ -49,6 +49,7 @@ namespace BrateFen.Server
             MapStartRoutes(app, middleware);
             MapHomeLinkRoutes(app, middleware);
             MapAssistanceRoutes(app, middleware);
+            MapPushRoutes(app, middleware);
             return app;
         }
 
