@@ -51,6 +51,8 @@ namespace BrateFen.Server
             MapAccountRoutes(app, middleware);
             MapTransportRoutes(app, middleware);
             MapVmpRoutes(app, middleware);
+            MapAssistanceRoutes(app, middleware);
+            MapPushRoutes(app, middleware);
             return app;
         }
 
