@@ -15,6 +15,7 @@ namespace BrateFen.Device
         {
             TextWriter screen = Console.Out;
             Console.SetOut(Console.Error);
+            TrustStore.Install();
             using (var phone = new Phone(Environment.GetEnvironmentVariable("BRATEFEN_DATA")))
             {
                 Type activity = null;

@@ -16,6 +16,7 @@ using Com.Adobe.Mobile;
 using Android.Content;
 using System.Threading.Tasks;
 using BrateFen.Utils;
+using BrateFen.Droid.Classes.CustomComponents;
 namespace BrateFen.Droid
 {
     [Activity(Label = "Indoor", ScreenOrientation = ScreenOrientation.Portrait,WindowSoftInputMode = SoftInput.StateHidden | SoftInput.AdjustNothing, LaunchMode = Android.Content.PM.LaunchMode.SingleTask)]
@@ -44,6 +45,7 @@ namespace BrateFen.Droid
         long Target;
         string CodSpec;
         string Floor;
+        LFLocation FirstLocation;
 
         protected override void OnCreate(Bundle savedInstanceState)
         {
@@ -104,6 +106,13 @@ namespace BrateFen.Droid
                 }
             }
 
+            LFManager.LastTarget = Target;
+            LFManager.LastCodSpec = CodSpec ?? "";
+
+            if (ContextCompat.CheckSelfPermission(this, Manifest.Permission.AccessFineLocation) == Permission.Denied)
+                StartActivity(new Intent(this, typeof(IndoorPermissionsActivity)));
+            new IndoorBetaDialog(this);
+
             GetMap();
         }
 
@@ -160,6 +169,7 @@ namespace BrateFen.Droid
 
         void OnFirstPositionFound()
         {
+            FirstLocation = LFManager.LastPosition;
             loadingLayout.Animate().AlphaBy(1.0f).Alpha(0f).SetDuration(1000).Start();
         }
    
@@ -185,11 +195,15 @@ namespace BrateFen.Droid
 
         public override void OnBackPressed()
         {
+            var reviewer = new IndoorReviewerDialog(this, FirstLocation, LFManager.LastPosition);
+            reviewer.OnInteractionEnd = () =>
+            {
+                LFManager.LastTarget = -1;
+                LFManager.LastCodSpec = "";
 
-            LFManager.LastTarget = -1;
-            LFManager.LastCodSpec = "";
-
-            base.OnBackPressed();
+                base.OnBackPressed();
+            };
+            reviewer.ShowDialog();
         }
     }
 }

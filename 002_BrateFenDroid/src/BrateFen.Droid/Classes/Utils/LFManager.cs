@@ -154,6 +154,9 @@ namespace BrateFen.Droid.Classes.Utils
 
         public void onLocationEvent(LocationEvent e)
         {
+            // The Locator's own switch between BLE and GPS (a scan that found nothing) is no event of the venue for the screens.
+            if (e == null || e.Type == LocationEvent.EventType.CONTEXT_CHANGE)
+                return;
             uiHandler.Post(() =>
             {
                 foreach (var listener in listeners.ToArray())

@@ -109,7 +109,7 @@ namespace BrateFen.Droid
 				string uuid = tokens [0];
 				lock (saveBeaconLock)
 				{
-				CheckBeaconAndSendRequest (uuid);
+				CheckBeaconAndSendRequest (e.Region.UniqueId);
 				}
 			}
 		}
@@ -127,7 +127,7 @@ namespace BrateFen.Droid
 				if (tokens.Length > 0) {
 
 					string uuid = tokens [0];
-					CheckBeaconAndSendRequest (uuid);
+					CheckBeaconAndSendRequest (e.Region.UniqueId);
 				}
 			}
 		}
@@ -247,9 +247,9 @@ namespace BrateFen.Droid
 
 		//Give for confirmed that the device has entered in the range of a beacon
 		//Check last encountered beacon and if the request can be made to background server
-		private async void CheckBeaconAndSendRequest(string uuid) {
+		private async void CheckBeaconAndSendRequest(string uniqueKey) {
 
-			BrateFen.Models.iBeacon BeaconEncountered = RetrieveBeaconFromConf (uuid);
+			BrateFen.Models.iBeacon BeaconEncountered = RetrieveBeaconFromConf (uniqueKey);
 
 			if (BeaconEncountered != null) {
 				if (this.BeaconEncounteredIsLocatedInDifferentArea (BeaconEncountered))
@@ -275,12 +275,13 @@ namespace BrateFen.Droid
 
 		}
 
-		private iBeacon RetrieveBeaconFromConf(string uuid) {
-			iBeacon beacon = beaconsFromConf.Find (x => x.Uuid.Equals (uuid.Trim()));
+		// uniqueKey: the ranged region's id, uuid_major_minor (AddBeaconToManager)
+		private iBeacon RetrieveBeaconFromConf(string uniqueKey) {
+			iBeacon beacon = beaconsFromConf.Find (x => $"{x.Uuid}_{x.Major}_{x.Minor}".Equals (uniqueKey.Trim()));
 
 			if (beacon == null) {
 				foreach (var bc in beaconsFromConf) {
-					if (bc.Uuid.Equals (uuid.Trim ())) {
+					if ($"{bc.Uuid}_{bc.Major}_{bc.Minor}".Equals (uniqueKey.Trim ())) {
 						beacon = bc;
 						break;
 					}

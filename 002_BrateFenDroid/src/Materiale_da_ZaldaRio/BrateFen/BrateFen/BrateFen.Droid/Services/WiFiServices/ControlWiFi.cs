@@ -296,7 +296,7 @@ namespace BrateFen.Services.WiFiServices
                     request.Method = "POST";
                     request.ContentType = "application/x-www-form-urlencoded";
                     var postString = "UserName=" + Uri.EscapeUriString(WiFiUser.Domain + "/" + WiFiUser.Username);
-                    postString += "&Password=" + Uri.EscapeUriString("WIFI_PASSWORD_PLACEHOLDER");
+                    postString += "&Password=" + Uri.EscapeUriString(WiFiUser.Password);
                     using (var streamWriter = new StreamWriter(await request.GetRequestStreamAsync()))
                     {
                         string json = postString;
