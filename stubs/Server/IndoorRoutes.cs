@@ -99,7 +99,7 @@ namespace BrateFen.Server
                 ["domain"] = (string)wifi["domain"],
                 ["username"] = account.Username,
                 ["password"] = account.Password,
-                ["logout_url"] = state.PortalLogin + "/wispr/logoff",
+                ["logout_url"] = state.PortalLogin + "/wispr/logoff?user=" + Uri.EscapeDataString(account.Username),
                 ["ip"] = req.HttpContext.Connection.RemoteIpAddress?.ToString(),
                 ["GW_Id"] = (string)wifi["gateway"],
                 ["GW_Address"] = state.PortalLogin,
