@@ -53,6 +53,7 @@ namespace BrateFen.Server
             MapVmpRoutes(app, middleware);
             MapAssistanceRoutes(app, middleware);
             MapPushRoutes(app, middleware);
+            MapIndoorRoutes(app, middleware);
             return app;
         }
 
