@@ -49,6 +49,11 @@ namespace BrateFen.Server
             MapStartRoutes(app, middleware);
             MapHomeLinkRoutes(app, middleware);
             MapAccountRoutes(app, middleware);
+            MapTransportRoutes(app, middleware);
+            MapVmpRoutes(app, middleware);
+            MapAssistanceRoutes(app, middleware);
+            MapPushRoutes(app, middleware);
+            MapIndoorRoutes(app, middleware);
             return app;
         }
 
