@@ -18,6 +18,8 @@ namespace BrateFen.Droid
 		{
 			base.OnCreate(savedInstanceState);
 			SetContentView(Resource.Layout.BaseUILayout);
+			CrossFingerprint.SetCurrentActivityResolver(() => CrossCurrentActivity.Current.Activity);
+			CrossFingerprint.SetDialogFragmentType<MyFingerprintDialog>();
 			Android.Support.V4.App.FragmentManager fm = SupportFragmentManager;
 			Android.Support.V4.App.FragmentTransaction ft = fm.BeginTransaction();
 			var fragment = new LoginFragment();

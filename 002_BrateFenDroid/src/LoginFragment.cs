@@ -9,6 +9,7 @@ using BrateFen.Services;
 using BrateFen.Services.UserServices;
 using BrateFen.Utils;
 using Newtonsoft.Json;
+using Plugin.Fingerprint;
 using Xamarin.Facebook;
 using Xamarin.Facebook.Login;
 using Fragment = Android.Support.V4.App.Fragment;
@@ -16,7 +17,8 @@ using Fragment = Android.Support.V4.App.Fragment;
 namespace BrateFen.Droid
 {
     // Sign-in with e-mail and password or Facebook (a Facebook user the middleware doesn't know goes on to the
-    // registration, with the Facebook data), or on to the registration. Opened by LoginActivity ("fromLoginActivity"): once
+    // registration, with the Facebook data), or with the fingerprint once linked (offered after an e-mail log-in),
+    // or on to the registration. Opened by LoginActivity ("fromLoginActivity"): once
     // signed in, it closes and the user is back where the login was asked; elsewhere it goes on to the home.
     public class LoginFragment : Fragment
     {
@@ -44,6 +46,11 @@ namespace BrateFen.Droid
             callbackManager = CallbackManagerFactory.Create();
             LoginManager.Instance.RegisterCallback(callbackManager, new FacebookCallback(this));
             facebook.Click += (sender, e) => LoginManager.Instance.LogInWithReadPermissions(this, new List<string> { "public_profile", "email" });
+
+            var fingerprint = view.FindViewById<Button>(Resource.Id.login_fingerprint);
+            fingerprint.Text = AppResources.Strings.FINGERPRINT_LOGIN;
+            fingerprint.Visibility = String.IsNullOrEmpty(NewPreferences.GetPreference<string>("TOUCH_ID_USER", null)) ? ViewStates.Gone : ViewStates.Visible;
+            fingerprint.Click += onFingerprintLogin;
 
             var register = view.FindViewById<TextView>(Resource.Id.login_register);
             register.Text = AppResources.Strings.LOGIN_REGISTRATI_BUTTON_TEXT;
@@ -75,6 +82,57 @@ namespace BrateFen.Droid
             if (response == null || response.Error)
             {
                 ShowError(response?.MessageError ?? AppResources.Strings.ERR_GENERIC);
+                return;
+            }
+            offerFingerprint(response.Value.UserID);
+        }
+
+        // After a log-in, a user not yet linked to the fingerprint may link it (their finger on the sensor).
+        async void offerFingerprint(string userId)
+        {
+            if (userId == NewPreferences.GetPreference<string>("TOUCH_ID_USER", null) || !await CrossFingerprint.Current.IsAvailableAsync())
+            {
+                Close();
+                return;
+            }
+            new MyAlert().Alert2B(Activity, AppResources.Strings.GENERALE_TEXT_OK, AppResources.Strings.GENERALE_TEXT_CANCEL, AppResources.Strings.FINGERPRINT_LINK, AppResources.Strings.FINGERPRINT_LINK_MSG, async result =>
+            {
+                if (result != Android.App.Result.Ok)
+                {
+                    Close();
+                    return;
+                }
+                var finger = await CrossFingerprint.Current.AuthenticateAsync(AppResources.Strings.FINGERPRINT_MSG);
+                if (!finger.Authenticated)
+                {
+                    Close();
+                    return;
+                }
+                var linked = await new ControlUser(Activity).RegisterTouchId(userId, true);
+                if (linked.Error)
+                {
+                    new MyAlert().Alert1B(Activity, AppResources.Strings.GENERALE_TEXT_OK, AppResources.Strings.GENERALE_TEXT_ERROR, linked.MessageError, r => Close());
+                    return;
+                }
+                NewPreferences.SetPreference("TOUCH_ID_USER", userId);
+                new MyAlert().Alert1B(Activity, AppResources.Strings.GENERALE_TEXT_OK, AppResources.Strings.FINGERPRINT_LINK, AppResources.Strings.FINGERPRINT_LINK_MSG_ALERT, r => Close());
+            });
+        }
+
+        async void onFingerprintLogin(object sender, EventArgs e)
+        {
+            var finger = await CrossFingerprint.Current.AuthenticateAsync(AppResources.Strings.FINGERPRINT_LOGIN_MSG);
+            if (finger.Status == Plugin.Fingerprint.Abstractions.FingerprintAuthenticationResultStatus.Canceled)
+                return;
+            if (!finger.Authenticated)
+            {
+                ShowError(AppResources.Strings.FINGERPRINT_ERROR);
+                return;
+            }
+            var response = await new ControlUser(Activity).LoginWithTouch();
+            if (response == null || response.Error)
+            {
+                ShowError(response?.MessageError ?? AppResources.Strings.FINGERPRINT_ERROR);
                 return;
             }
             Close();

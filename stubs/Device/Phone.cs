@@ -206,6 +206,12 @@ namespace BrateFen.Device
                 case "account":
                     Account(rest);
                     break;
+                case "finger":
+                    // finger ok|fail: a finger on the sensor, answering the fingerprint prompt; with none open, "ok" sets one up on the phone.
+                    if (rest != "ok" && rest != "fail")
+                        throw new Refused("finger: ok or fail");
+                    Plugin.Fingerprint.CrossFingerprint.Touch(rest == "ok");
+                    break;
                 case "wait":
                     double seconds;
                     if (!double.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0)
@@ -218,7 +224,7 @@ namespace BrateFen.Device
                     OnUi(() => ActivityThread.SendBroadcast(Application.Context, new Intent(Android.Net.ConnectivityManager.ConnectivityAction)));
                     break;
                 default:
-                    throw new Refused("unknown command '" + verb + "' (screen, tap, type, enter, pick, back, dialog, notification, push, location, beacon, account, wait, offline, online, quit)");
+                    throw new Refused("unknown command '" + verb + "' (screen, tap, type, enter, pick, back, dialog, notification, push, location, beacon, account, finger, wait, offline, online, quit)");
             }
         }
 

@@ -45,6 +45,28 @@ namespace BrateFen.Tests
         }
 
         [Fact]
+        public void TheFingerprintLinkedAfterALogInLogsInAgain()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                phone.Run("finger ok");
+                var offer = LogIn(phone, "mario.rossi@example.com", "Malpensa2026");
+                Assert.Contains("#dlg_title \"Enable fingerprint login\"", offer);
+                Assert.Contains("#fingerprint_status \"Place your finger on the sensor\"", phone.Run("tap OK"));
+                Assert.Contains("Fingerprint login is now enabled.", phone.Run("finger ok"));
+                phone.Run("tap OK");
+                phone.Run("tap Mario");
+                phone.Run("tap profile_pbar_logout");
+
+                phone.Run("tap Log in");
+                phone.Run("tap login_fingerprint");
+                var home = phone.Run("finger ok");
+                Assert.StartsWith("== HomeActivity ==", home);
+                Assert.Contains("TextView \"Mario\"", home);
+            }
+        }
+
+        [Fact]
         public void AWrongPasswordIsRefused()
         {
             using (var phone = new DeviceSession(server))
