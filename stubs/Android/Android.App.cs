@@ -185,6 +185,9 @@ namespace Android.App
         // Intents for other apps (browser, maps, phone, calendar, store, Messenger), as the screen shows them.
         public static readonly List<Intent> OutsideIntents = new List<Intent>();
 
+        // Intents for other apps started for a result (a chooser), with the activity and request code the result goes back to.
+        static readonly List<Tuple<Intent, Activity, int>> awaitingResult = new List<Tuple<Intent, Activity, int>>();
+
         public static event Action Changed;
 
         static int background;
@@ -240,6 +243,7 @@ namespace Android.App
             {
                 if (type != null && typeof(Service).IsAssignableFrom(type)) { StartService(intent); return; }
                 lock (OutsideIntents) OutsideIntents.Add(intent);
+                if (requestCode >= 0 && from is Activity caller) lock (awaitingResult) awaitingResult.Add(Tuple.Create(intent, caller, requestCode));
                 Changed?.Invoke();
                 return;
             }
@@ -321,6 +325,20 @@ namespace Android.App
             });
         }
 
+        // The other app's answer to the latest intent started for a result that matches: to its activity's OnActivityResult.
+        public static bool AnswerOutside(Func<Intent, bool> matches, Result result, Intent data)
+        {
+            Tuple<Intent, Activity, int> request;
+            lock (awaitingResult)
+            {
+                request = awaitingResult.LastOrDefault(r => matches(r.Item1) && !r.Item2.IsDestroyed);
+                if (request == null) return false;
+                awaitingResult.Remove(request);
+            }
+            OnUi(() => { request.Item2.ActivityResult(request.Item3, result, data); Changed?.Invoke(); });
+            return true;
+        }
+
         public static void Recreate(Activity activity)
         {
             OnUi(() =>
@@ -394,6 +412,7 @@ namespace Android.App
         {
             lock (stack) stack.Clear();
             lock (OutsideIntents) OutsideIntents.Clear();
+            lock (awaitingResult) awaitingResult.Clear();
             lock (registered) registered.Clear();
         }
     }
@@ -761,6 +780,8 @@ namespace Android.App
 
         readonly IOnTimeSetListener listener;
         readonly TimePicker picker;
+
+        public TimePicker TimePicker => picker;
 
         public TimePickerDialog(Context context, IOnTimeSetListener listener, int hourOfDay, int minute, bool is24HourView) : base(context) { this.listener = listener; picker = new TimePicker(context) { Hour = hourOfDay, Minute = minute }; AddOk(); }
 

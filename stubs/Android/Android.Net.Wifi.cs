@@ -12,6 +12,9 @@ namespace Android.Net.Wifi
         public static string ConnectedSsid { get; set; }
         public static bool Enabled { get; set; } = true;
 
+        // The broadcast a phone sends when it joins or leaves a network.
+        public const string NetworkStateChangedAction = "android.net.wifi.STATE_CHANGE";
+
         public bool IsWifiEnabled => Enabled;
         public WifiInfo ConnectionInfo => new WifiInfo { SSID = ConnectedSsid == null ? "<unknown ssid>" : "\"" + ConnectedSsid + "\"" };
         public bool StartScan() { return true; }

@@ -163,6 +163,7 @@ namespace Android.Views
         public event EventHandler<LayoutChangeEventArgs> LayoutChange;
 
         public bool HasClickHandler => Click != null;
+        public bool HasTouchHandler => Touch != null || touchListener != null;
 
         public virtual bool PerformClick()
         {

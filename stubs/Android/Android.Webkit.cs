@@ -51,7 +51,15 @@ namespace Android.Webkit
         public static void SetWebContentsDebuggingEnabled(bool enabled) { }
 
         public void SetWebViewClient(WebViewClient client) { this.client = client; }
-        public void EvaluateJavascript(string script, IValueCallback callback) { }
+        // The scripts run in the page, the last one shown on the screen.
+        public List<string> Scripts { get; } = new List<string>();
+        public void EvaluateJavascript(string script, IValueCallback callback) { Scripts.Add(script); }
+
+        // A link the person follows in the page: the client may take it, else the page loads.
+        public void FollowLink(string url)
+        {
+            if (client == null || !client.ShouldOverrideUrlLoading(this, url)) LoadUrl(url);
+        }
         public void ClearCache(bool includeDiskFiles) { }
         public void StopLoading() { }
         public void Destroy() { client = null; }

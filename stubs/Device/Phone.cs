@@ -206,6 +206,33 @@ namespace BrateFen.Device
                 case "account":
                     Account(rest);
                     break;
+                case "date":
+                    OnUi(() => SetDate(rest));
+                    break;
+                case "time":
+                    OnUi(() => SetTime(rest));
+                    break;
+                case "refresh":
+                    OnUi(() => Refresh(Unquote(rest)));
+                    break;
+                case "swipe":
+                    OnUi(() => Swipe(rest));
+                    break;
+                case "link":
+                    OnUi(() => Link(Unquote(rest)));
+                    break;
+                case "wifi":
+                    Wifi(Unquote(rest));
+                    break;
+                case "finger":
+                    if (rest != "ok" && rest != "fail")
+                        throw new Refused("finger: give ok (the enrolled finger) or fail");
+                    if (!Plugin.Fingerprint.FingerprintSensor.Touch(rest == "ok"))
+                        throw new Refused("finger: no fingerprint prompt is waiting");
+                    break;
+                case "image":
+                    Image(Unquote(rest));
+                    break;
                 case "wait":
                     double seconds;
                     if (!double.TryParse(rest, NumberStyles.Float, CultureInfo.InvariantCulture, out seconds) || seconds < 0)
@@ -218,12 +245,12 @@ namespace BrateFen.Device
                     OnUi(() => ActivityThread.SendBroadcast(Application.Context, new Intent(Android.Net.ConnectivityManager.ConnectivityAction)));
                     break;
                 default:
-                    throw new Refused("unknown command '" + verb + "' (screen, tap, type, enter, pick, back, dialog, notification, push, location, beacon, account, wait, offline, online, quit)");
+                    throw new Refused("unknown command '" + verb + "' (screen, tap, type, enter, pick, back, dialog, notification, push, location, beacon, account, date, time, refresh, swipe, link, wifi, finger, image, wait, offline, online, quit)");
             }
         }
 
         // tap <id name or text>: a dialog's button or item, else the visible view by id name, else by its text (exact, then partial);
-        // tap <list id> <n>: the list's item n.
+        // tap <list id> <n>: the list's item n; tap @<n>: the touchable view with no id and no text that the screen shows as @n.
         void Tap(string rest)
         {
             string what = Unquote(rest);
@@ -240,7 +267,8 @@ namespace BrateFen.Device
                     Touch(list.GetChildAt(index));
                     return;
                 }
-                View view = Find(what, true);
+                int handle;
+                View view = what.StartsWith("@") && int.TryParse(what.Substring(1), out handle) ? ScreenText.Unnamed().ElementAtOrDefault(handle) : Find(what, true);
                 if (view == null)
                     throw new Refused("tap: nothing called '" + what + "' on the screen" + (Dialog.Shown.Count > 0 ? " (a dialog is open)" : ""));
                 Touch(view);
@@ -377,14 +405,120 @@ namespace BrateFen.Device
                 ActivityThread.Top.OnKeyDown(Keycode.Back, new KeyEvent(KeyEventActions.Down, Keycode.Back));
         }
 
+        // dialog <button>: an alert's button or item, else a button of the app's own dialog, by its text or id name.
         static void PressDialog(string text)
         {
             Dialog top = Dialog.Shown.LastOrDefault();
             if (top == null)
                 throw new Refused("dialog: no dialog is open");
             var alert = top as AlertDialog;
-            if (alert == null || !alert.Press(text))
-                throw new Refused("dialog: no button '" + text + "'" + (alert == null ? "" : " (" + string.Join(", ", alert.ButtonTexts.Concat(alert.Items ?? new string[0])) + ")"));
+            if (alert != null && alert.Press(text))
+                return;
+            List<Button> buttons = ScreenText.Visible(top.ContentView).OfType<Button>().ToList();
+            Button button = buttons.FirstOrDefault(b => ScreenText.IdName(b.Id) == text || string.Equals(b.Text?.Trim(), text, StringComparison.OrdinalIgnoreCase))
+                ?? buttons.FirstOrDefault(b => b.Text?.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+            if (button == null)
+                throw new Refused("dialog: no button '" + text + "' (" + string.Join(", ", (alert == null ? new string[0] : alert.ButtonTexts.Concat(alert.Items ?? new string[0])).Concat(buttons.Select(b => b.Text))) + ")");
+            Touch(button);
+        }
+
+        // The open date or time picker: the top dialog's, else one on the screen.
+        static T OpenPicker<T>(Func<Dialog, T> ofDialog, string command) where T : View
+        {
+            Dialog top = Dialog.Shown.LastOrDefault();
+            T picker = (top == null ? null : ofDialog(top)) ?? ScreenText.Roots().SelectMany(ScreenText.Visible).OfType<T>().FirstOrDefault();
+            if (picker == null)
+                throw new Refused(command + ": no " + typeof(T).Name + " is open");
+            return picker;
+        }
+
+        // date <yyyy-mm-dd>: the day turned to on the open date picker, within its first and last day.
+        static void SetDate(string rest)
+        {
+            DateTime date;
+            if (!DateTime.TryParseExact(rest, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+                throw new Refused("date: give the day as yyyy-mm-dd, e.g. date 2026-12-24");
+            DatePicker picker = OpenPicker(d => (d as DatePickerDialog)?.DatePicker, "date");
+            long millis = new DateTimeOffset(date).ToUnixTimeMilliseconds();
+            if ((picker.MinDate != 0 && millis < picker.MinDate) || (picker.MaxDate != 0 && millis > picker.MaxDate))
+                throw new Refused("date: " + rest + " is outside the picker's days");
+            picker.UpdateDate(date.Year, date.Month - 1, date.Day);
+        }
+
+        // time <HH:mm>: the hour and minute turned to on the open time picker.
+        static void SetTime(string rest)
+        {
+            DateTime time;
+            if (!DateTime.TryParseExact(rest, "H:mm", CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
+                throw new Refused("time: give the time as HH:mm, e.g. time 07:30");
+            TimePicker picker = OpenPicker(d => (d as TimePickerDialog)?.TimePicker, "time");
+            picker.Hour = time.Hour;
+            picker.Minute = time.Minute;
+        }
+
+        // refresh <id>: the person pulls the list down.
+        static void Refresh(string what)
+        {
+            var layout = Find(what, false) as Android.Support.V4.Widget.SwipeRefreshLayout;
+            if (layout == null)
+                throw new Refused("refresh: no pull-to-refresh layout '" + what + "' on the screen");
+            layout.Pull();
+        }
+
+        // swipe <list id> <n> left|right: the finger moves across row n, 300 pixels: to the first of the row's views and its parents that takes touches.
+        static void Swipe(string rest)
+        {
+            List<string> parts = Split(rest, 3);
+            int index;
+            if (parts.Count < 3 || !int.TryParse(parts[1], out index) || (parts[2] != "left" && parts[2] != "right"))
+                throw new Refused("swipe: give the list's id name, the row and left or right, e.g. swipe flightsList 0 left");
+            var list = Find(parts[0], false) as AdapterView;
+            if (list == null || index < 0 || index >= list.ChildCount)
+                throw new Refused("swipe: no row " + parts[1] + " in a list '" + parts[0] + "' on the screen");
+            float from = 600, to = parts[2] == "left" ? 300 : 900;
+            for (View v = list.GetChildAt(index); v != null && v != list; v = v.Parent as View)
+            {
+                if (v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, from, 100)))
+                {
+                    v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, (from + to) / 2, 100));
+                    v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, to, 100));
+                    return;
+                }
+            }
+        }
+
+        // link <url>: the person follows a link in the page shown.
+        static void Link(string url)
+        {
+            var web = ScreenText.Roots().SelectMany(ScreenText.Visible).OfType<Android.Webkit.WebView>().FirstOrDefault();
+            if (web == null)
+                throw new Refused("link: no page on the screen");
+            if (url.Length == 0)
+                throw new Refused("link: give the link's address");
+            web.FollowLink(url);
+        }
+
+        // wifi <ssid>: the phone joins the network (`wifi` alone: leaves it), and sends the broadcasts of the change.
+        void Wifi(string ssid)
+        {
+            Android.Net.Wifi.WifiManager.ConnectedSsid = ssid.Length == 0 ? null : ssid;
+            OnUi(() =>
+            {
+                ActivityThread.SendBroadcast(Application.Context, new Intent(Android.Net.Wifi.WifiManager.NetworkStateChangedAction));
+                ActivityThread.SendBroadcast(Application.Context, new Intent(Android.Net.ConnectivityManager.ConnectivityAction));
+            });
+        }
+
+        // image <file>: the picture chosen in the chooser the app opened, handed back as its result.
+        void Image(string file)
+        {
+            string path = file.Length == 0 ? null : Path.GetFullPath(file);
+            if (path == null || !File.Exists(path))
+                throw new Refused("image: give a picture file that exists");
+            var data = new Intent();
+            data.SetData(Android.Net.Uri.Parse("file://" + path));
+            if (!ActivityThread.AnswerOutside(i => i.Action == Intent.ActionGetContent, Android.App.Result.Ok, data))
+                throw new Refused("image: no picture chooser is open");
         }
 
         // notification <n>: the person taps the n-th notification: its content intent runs and it goes.
@@ -584,6 +718,8 @@ namespace BrateFen.Device
                     AlarmManager.Scheduled.Clear();
                 ActivityThread.Clear();
                 CrossConnectivity.Connected = true;
+                Android.Net.Wifi.WifiManager.ConnectedSsid = null;
+                Plugin.Fingerprint.FingerprintSensor.Stop();
                 CrossGeolocator.CurrentPosition = null;
                 FacebookAccount.SignedIn = null;
                 inUse.Release();

@@ -1,7 +1,7 @@
 // The Device (the stand-in of the phone): what its screen shows, as text. The top activity, then every visible view of its
 // content (and of open dialogs and popups) with its id name, type and text, indented under the views that are printed;
-// a view with no id and no text is left out and its children take its place. Then toasts, intents for other apps and
-// notifications. Runs on the UI thread.
+// a view with no id and no text is left out and its children take its place, unless it takes taps or touches: then it shows a
+// handle @n that `tap @n` takes. Then toasts, intents for other apps and notifications. Runs on the UI thread.
 
 namespace BrateFen.Device
 {
@@ -21,6 +21,14 @@ namespace BrateFen.Device
     static class ScreenText
     {
         static Dictionary<int, string> idNames;
+        static List<View> unnamed = new List<View>();
+
+        // The views a person can touch that have no id name and no text in them, in the order of their handles @0, @1...
+        public static List<View> Unnamed()
+        {
+            return Roots().SelectMany(Visible).Where(v => IdName(v.Id) == null && (v.HasClickHandler || v.HasTouchHandler) && !(v.Parent is AdapterView)
+                && Visible(v).All(c => TextOf(c) == null)).ToList();
+        }
 
         // The name of an id in the app's Resource.Id (else the framework's), or null.
         public static string IdName(int id)
@@ -121,6 +129,7 @@ namespace BrateFen.Device
         public static string Render(string note)
         {
             var text = new StringBuilder();
+            unnamed = Unnamed();
             if (note != null)
                 text.Append(note).Append('\n');
             Activity top = ActivityThread.Top;
@@ -145,6 +154,8 @@ namespace BrateFen.Device
                 }
                 if (dialog is DatePickerDialog date)
                     text.Append("  date ").Append(date.DatePicker.DateTime.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture)).Append('\n');
+                if (dialog is TimePickerDialog time)
+                    text.Append("  time ").Append(time.TimePicker.Hour.ToString("00")).Append(':').Append(time.TimePicker.Minute.ToString("00")).Append('\n');
                 Append(text, dialog.ContentView, 1);
             }
 
@@ -243,7 +254,10 @@ namespace BrateFen.Device
             var line = new StringBuilder(view.GetType().Name);
             if (id != null)
                 line.Append(" #").Append(id);
-            int length = line.Length;
+            int handle = unnamed.IndexOf(view);
+            if (handle >= 0)
+                line.Append(" @").Append(handle);
+            int length = handle >= 0 ? 0 : line.Length;
             if (view is CompoundButton box)
                 line.Append(box.Checked ? " [x]" : " [ ]");
             if (view is TextView text)
@@ -278,10 +292,16 @@ namespace BrateFen.Device
                     line.Append(" title ").Append(Quote(web.Title));
                 if (!string.IsNullOrWhiteSpace(web.PageText))
                     line.Append(" text ").Append(Quote(Shorten(web.PageText, 300)));
+                if (web.Scripts.Count > 0)
+                    line.Append(" script ").Append(Quote(Shorten(web.Scripts[web.Scripts.Count - 1], 200)));
             }
             else if (view is DatePicker date)
             {
                 line.Append(' ').Append(date.DateTime.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
+            }
+            else if (view is TimePicker time)
+            {
+                line.Append(' ').Append(time.Hour.ToString("00")).Append(':').Append(time.Minute.ToString("00"));
             }
             else if (!string.IsNullOrEmpty(view.ContentDescription))
             {

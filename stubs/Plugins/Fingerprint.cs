@@ -1,8 +1,39 @@
-// Stand-in for the Fingerprint plugin 1.x (Plugin.Fingerprint.Dialog): the plugin's dialog fragment shows its status text and buttons.
+// Stand-in for the Fingerprint plugin 1.x (Plugin.Fingerprint.Dialog): the plugin's dialog fragment shows its status text and buttons;
+// the phone's sensor, which the Device holds (`finger ok|fail`).
+using System.Threading;
 using System.Threading.Tasks;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
+
+namespace Plugin.Fingerprint
+{
+    // The phone's fingerprint sensor: a prompt waits for a finger; the Device lays one on it, recognized or not; the prompt's end stops the wait.
+    public static class FingerprintSensor
+    {
+        static TaskCompletionSource<bool> waiting;
+
+        // True when the finger laid on the sensor is the enrolled one.
+        public static Task<bool> WaitForFinger()
+        {
+            var next = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            Interlocked.Exchange(ref waiting, next)?.TrySetCanceled();
+            return next.Task;
+        }
+
+        // A finger on the sensor: false when nothing waits for it.
+        public static bool Touch(bool recognized)
+        {
+            var prompt = Interlocked.Exchange(ref waiting, null);
+            return prompt != null && prompt.TrySetResult(recognized);
+        }
+
+        public static void Stop()
+        {
+            Interlocked.Exchange(ref waiting, null)?.TrySetCanceled();
+        }
+    }
+}
 
 namespace Plugin.Fingerprint.Dialog
 {
@@ -27,6 +58,13 @@ namespace Plugin.Fingerprint.Dialog
             skip.Click += (sender, e) => Dismiss();
             root.AddView(skip);
             return root;
+        }
+
+        // The prompt gone, the sensor stops waiting.
+        public override void OnDismiss(Android.App.IDialogInterface dialog)
+        {
+            FingerprintSensor.Stop();
+            base.OnDismiss(dialog);
         }
 
         static int IdOf(LayoutInflater inflater, string name)

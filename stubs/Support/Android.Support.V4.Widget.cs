@@ -20,6 +20,13 @@ namespace Android.Support.V4.Widget
         // Whether the refresh spinner shows.
         public bool Refreshing { get; set; }
 
+        // The person's pull, from the Device: the spinner shows and Refresh is raised.
+        public void Pull()
+        {
+            Refreshing = true;
+            Refresh?.Invoke(this, EventArgs.Empty);
+        }
+
         public void SetColorSchemeColors(params int[] colors)
         {
             colorScheme = colors ?? new int[0];
