@@ -59,6 +59,7 @@ namespace Android.App
         public IWindowManager WindowManager => DeviceWindowManager.Instance;
         public LayoutInflater LayoutInflater => LayoutInflater.From(this);
         public Context ApplicationContext => Android.App.Application.Context;
+        public Application Application => (Application)Android.App.Application.Context;
         public Context BaseContext => this;
         public View CurrentFocus => content?.Walk().FirstOrDefault(v => v.HasFocus);
 
@@ -473,6 +474,9 @@ namespace Android.App
         public void StartActivity(Intent intent) { activity.StartActivity(intent); }
         public void RequestPermissions(string[] permissions, int requestCode) { Looper.MainLooper.Post(() => OnRequestPermissionsResult(requestCode, permissions, permissions.Select(p => Permission.Granted).ToArray())); }
 
+        // What comes between OnCreate and OnCreateView (a dialog fragment's dialog).
+        internal virtual void BeforeView() { }
+
         // Attach, create its view (into the container when given), start and resume.
         internal View Attach(Activity host, FragmentManager fm, ViewGroup container)
         {
@@ -481,6 +485,7 @@ namespace Android.App
             OnAttach((Context)host);
             OnAttach(host);
             OnCreate(Arguments);
+            BeforeView();
             view = OnCreateView(LayoutInflater.From(host), container, null);
             if (view != null) OnViewCreated(view, null);
             OnActivityCreated(null);
@@ -767,6 +772,9 @@ namespace Android.App
 
         public virtual Dialog OnCreateDialog(Bundle savedInstanceState) { return new Dialog(activity); }
 
+        // As on a phone, the dialog is there before the view is created.
+        internal override void BeforeView() { Dialog = OnCreateDialog(null); }
+
         public int Show(FragmentTransaction transaction, string tag) { Show(transaction.Manager, tag); return 0; }
 
         public virtual void Show(FragmentManager manager, string tag)
@@ -777,7 +785,6 @@ namespace Android.App
                 manager.fragments.Add(this);
                 var host = ActivityThread.Top ?? (Activity)typeof(FragmentManager).GetField("host", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(manager);
                 var view = Attach(host, manager, null);
-                Dialog = OnCreateDialog(null);
                 if (view != null) Dialog.SetContentView(view);
                 Dialog.SetCancelable(Cancelable);
                 Dialog.DismissEvent += (s, e) => { manager.fragments.Remove(this); OnDismiss(Dialog); };

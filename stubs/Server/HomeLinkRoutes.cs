@@ -151,12 +151,12 @@ namespace BrateFen.Server
             var (body, error) = await ReadBody(req);
             if (error != null)
                 return error;
-            return Json(QuickMenuOf(data, req, Lang(lang), apt, Str(body, "userId") ?? state.UserIdOf(req)));
+            return Json(QuickMenuOf(data, state, req, Lang(lang), apt, Str(body, "userId") ?? state.UserIdOf(req)));
         }
 
         // The user's tracked flights (both airports, by time), unread chat messages and active purchases at the airport.
         // An unknown user (the app sends the device's push token when nobody is logged in) has none.
-        static JsonObject QuickMenuOf(ServerData data, HttpRequest req, string lang, string airport, string userId)
+        static JsonObject QuickMenuOf(ServerData data, ServerState state, HttpRequest req, string lang, string airport, string userId)
         {
             var now = RomeNow();
             var schedule = data.Read("schedule.json");
@@ -164,7 +164,7 @@ namespace BrateFen.Server
             var user = userId == null ? null : data.Read("tracking.json").AsArray().FirstOrDefault(u => (string)u["userId"] == userId);
 
             var flights = new JsonArray();
-            foreach (var f in TrackedFlights(schedule, user, now).OrderBy(f => f.Sched))
+            foreach (var f in TrackedFlights(state, schedule, userId, now).OrderBy(f => f.Sched))
                 flights.Add(new JsonObject
                 {
                     ["userId"] = userId,
@@ -187,28 +187,6 @@ namespace BrateFen.Server
                 ["chatMsgs"] = user?["chatMsgs"] == null ? 0 : (int)user["chatMsgs"],
                 ["purchases"] = purchaser == null ? 0 : UserPurchases(purchaser, airport, lang, req).active.Count,
             };
-        }
-
-        // A user's tracked flights (data/tracking.json: airport, type, code and the day from today) on their days.
-        static List<FlightRow> TrackedFlights(JsonNode schedule, JsonNode user, DateTime now)
-        {
-            var list = new List<FlightRow>();
-            if (user?["flights"] is not JsonArray tracked)
-                return list;
-            foreach (var t in tracked)
-            {
-                var f = FlightsOfDay(schedule, (string)t["airport"], now.Date.AddDays((int)t["day"]), now)
-                    .FirstOrDefault(r => r.Type == (string)t["type"] && r.Code == (string)t["code"]);
-                if (f != null)
-                    list.Add(f);
-            }
-            return list;
-        }
-
-        static HashSet<int> TrackedIds(ServerData data, JsonNode schedule, string userId, DateTime now)
-        {
-            var user = userId == null ? null : data.Read("tracking.json").AsArray().FirstOrDefault(u => (string)u["userId"] == userId);
-            return new HashSet<int>(TrackedFlights(schedule, user, now).Select(f => f.Id));
         }
 
         // ---- flights ----
@@ -363,7 +341,7 @@ namespace BrateFen.Server
         // GET /flights/{lang}/{airport}?from=&to=[&code=][&handler=][&airline=][&userId=]
         static IResult FlightsGet(string lang, string airport, string from, string to, string code, string handler, string airline, string userId,
             HttpRequest req, ServerData data, ServerState state) =>
-            FlightList(lang, airport, from, to, code, handler, airline, userId ?? state.UserIdOf(req), data);
+            FlightList(lang, airport, from, to, code, handler, airline, userId ?? state.UserIdOf(req), data, state);
 
         // POST /flights/{lang}/{airport} FlightsPostRequest {from, to, code, handler, airline, userId}
         static async Task<IResult> FlightsPost(string lang, string airport, HttpRequest req, ServerData data, ServerState state)
@@ -372,14 +350,14 @@ namespace BrateFen.Server
             if (error != null)
                 return error;
             return FlightList(lang, airport, Str(body, "from"), Str(body, "to"), Str(body, "code"), Str(body, "handler"), Str(body, "airline"),
-                Str(body, "userId") ?? state.UserIdOf(req), data);
+                Str(body, "userId") ?? state.UserIdOf(req), data, state);
         }
 
         // -> {"flights": [{date: yyyy-MM-dd, arrivals: [Flight], departures: [Flight]}]}: one entry per day of the range
         // that has flights. A flight is in when its scheduled or estimated time is in the range (times "yyyy-MM-ddTHH:mm",
         // Europe/Rome; from defaults to now, to to the end of from's day), its code contains code (spaces and case aside),
         // the other airport or the stop is handler, and its airline's code is airline or its name contains it.
-        static IResult FlightList(string lang, string airport, string from, string to, string code, string handler, string airline, string userId, ServerData data)
+        static IResult FlightList(string lang, string airport, string from, string to, string code, string handler, string airline, string userId, ServerData data, ServerState state)
         {
             var apt = Airport(airport);
             if (apt == null)
@@ -402,7 +380,7 @@ namespace BrateFen.Server
             var schedule = data.Read("schedule.json");
             var airports = data.Read("airports.json");
             var airlines = data.Read("airlines.json").AsArray();
-            var tracked = TrackedIds(data, schedule, userId, now);
+            var tracked = TrackedIds(state, userId);
             string plain(string s) => s?.Replace(" ", "").ToUpperInvariant();
             bool matches(FlightRow f)
             {
@@ -538,7 +516,7 @@ namespace BrateFen.Server
                     ["statusCode"] = f.StatusCode,
                     ["status"] = Text(schedule["statuses"][f.StatusCode], lang),
                     ["traceable"] = !f.Cancelled && !f.Happened(now),
-                    ["isTracked"] = TrackedIds(data, schedule, userId ?? state.UserIdOf(req), now).Contains(f.Id),
+                    ["isTracked"] = TrackedIds(state, userId ?? state.UserIdOf(req)).Contains(f.Id),
                     ["weatherDetails"] = new JsonArray(new JsonObject
                     {
                         ["temp"] = (int)weather["temp"],

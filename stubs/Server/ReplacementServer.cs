@@ -48,6 +48,7 @@ namespace BrateFen.Server
             var middleware = app.MapGroup(Middleware);
             MapStartRoutes(app, middleware);
             MapHomeLinkRoutes(app, middleware);
+            MapFlightRoutes(app, middleware);
             return app;
         }
 

@@ -160,7 +160,7 @@ namespace BrateFen.Server
                     ["description"] = (string)weather["description"],
                     ["icon"] = WeatherIcon(req, (string)weather["iconName"], "M"),
                 },
-                ["quickMenu"] = QuickMenuOf(data, req, lang, apt, userId),
+                ["quickMenu"] = QuickMenuOf(data, state, req, lang, apt, userId),
             });
         }
 

@@ -16,7 +16,7 @@ namespace BrateFen.Droid.Classes.Adapters
         protected override string[] Texts(Flight item)
         {
             string airport = String.IsNullOrEmpty(item.Via) ? item.Airport : item.Airport + " - " + item.Via;
-            return new[] { airport, Time(item.ScheduleDate), item.FlightNumber, item.Status };
+            return new[] { airport, Time(item.ScheduleDate), item.Code, item.Status };
         }
 
         static string Time(string schedule)

@@ -63,6 +63,7 @@ namespace BrateFen.Droid
 		List<HomeMenuItem> MenuInfo;
 		HomeMenu menu;
 		HomeIcon selectedIcon;
+		SearchFlightsBar searchBar;
 
 		FFImageLoading.Views.ImageViewAsync background;
 
@@ -197,6 +198,12 @@ namespace BrateFen.Droid
 			layout.AddView(menu);
 			layout.AddView(popupLayer);
 
+			searchBar = new SearchFlightsBar(Application, this);
+			searchBar.Loading += onLoading;
+			searchBar.Loaded += onLoaded;
+			searchBar.StartNewActivity += onSearchStartNewActivity;
+			layout.AddView(searchBar);
+
 			data = new List<HomePromotion>();
 			promoView.SetLayoutManager(promoViewManager);
 
@@ -216,6 +223,7 @@ namespace BrateFen.Droid
 			myPurchasesItem.Click += MyPurchasesItem_Click;
 
 			getWelcome();
+			ShowTrackError(Intent);
 
 			homeAlertStopButton.Click += (sender, s) =>
 			{
@@ -247,6 +255,19 @@ namespace BrateFen.Droid
                 popupLayer.Visibility = ViewStates.Gone;
             };
 
+		}
+
+		protected override void OnNewIntent(Intent intent)
+		{
+			base.OnNewIntent(intent);
+			ShowTrackError(intent);
+		}
+
+		// A tracked flight's notification whose flight could not be loaded (FlightDetailIntent) comes back here with the error.
+		void ShowTrackError(Intent intent)
+		{
+			if (intent != null && intent.HasExtra("track_err"))
+				ShowAlert(AppResources.Strings.GENERALE_TEXT_OK, AppResources.Strings.GENERALE_TEXT_ERROR, intent.GetStringExtra("track_err"), (result) => { });
 		}
 
 		private void EnableTimer()
@@ -794,6 +815,12 @@ namespace BrateFen.Droid
 				StartActivity(args.Intent);
 		}
 
+		void onSearchStartNewActivity(object sender, SearchFlightsArgs args)
+		{
+			searchBar.closeWidget();
+			StartActivity(args.Intent);
+		}
+
 		void CreateAlertList(Alert alert, List<Alert> list)
 		{
 
@@ -1068,6 +1095,10 @@ namespace BrateFen.Droid
 				else if (knob.isOpen)
 				{
 					menu.closeWidget();
+				}
+				else if (searchBar.IsOpen)
+				{
+					searchBar.closeWidget();
 				}
 				else
 				{

@@ -9,7 +9,7 @@ namespace BrateFen.Services.FlightServices
 	public class ControlFlightTrack
 	{
 		private readonly WSFlightTrack wsft = new WSFlightTrack();
-		private readonly string CACHE_KEY = string.Format("ControlMyFlights_{0}", WSHeaderInfo.SharedInstance.Language);
+		private const string CACHE_KEY = "ControlMyFlights_{0}_{1}";
 		private const string ERROR_CODE_MAX_FLIGHTS = "4000";
 		private const string ERROR_CODE_ALREADY_SUBSCRIBED = "4005";
 
@@ -89,7 +89,7 @@ namespace BrateFen.Services.FlightServices
 				response.Error = false;
 				response.Value = wsRes.Value;
 				// Delete inactive flights list since it has changed
-				CacheManager.SharedInstance.Delete<MyFlights>(CACHE_KEY);
+				CacheManager.SharedInstance.Delete<MyFlights>(string.Format(CACHE_KEY, WSHeaderInfo.SharedInstance.Language, userId));
 				SharedUtils.DeleteHomeCache();
 			}
 			catch (Exception)
@@ -168,7 +168,7 @@ namespace BrateFen.Services.FlightServices
 				response.Error = false;
 				response.Value = wsRes.Value;
 				// Delete inactive flights list since it has changed
-				CacheManager.SharedInstance.Delete<MyFlights>(CACHE_KEY);
+				CacheManager.SharedInstance.Delete<MyFlights>(string.Format(CACHE_KEY, WSHeaderInfo.SharedInstance.Language, userId));
 				SharedUtils.DeleteHomeCache();
 			}
 			catch (Exception e)
@@ -248,7 +248,7 @@ namespace BrateFen.Services.FlightServices
 				response.Error = false;
 				response.Value = wsRes.Value;
 				// Delete inactive flights list since it has changed
-				CacheManager.SharedInstance.Delete<MyFlights>(CACHE_KEY);
+				CacheManager.SharedInstance.Delete<MyFlights>(string.Format(CACHE_KEY, WSHeaderInfo.SharedInstance.Language, userId));
 				SharedUtils.DeleteHomeCache();
 			}
 			catch (Exception e)

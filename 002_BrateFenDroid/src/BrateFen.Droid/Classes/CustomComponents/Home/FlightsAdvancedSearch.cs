@@ -129,9 +129,8 @@ namespace BrateFen.Droid.Classes.CustomComponents.Home
 				try
 				{
 					string[] split = selectedAirport.Split('-');
-					selectedAirport = split[0];
-					selectedAirport = selectedAirport.Remove(selectedAirport.Length - 1);
-					selectedAirport = selectedAirport.ToLower();
+					selectedAirport = split[split.Length - 1];
+					selectedAirport = selectedAirport.Trim();
 				}
 				catch (Exception)
 				{

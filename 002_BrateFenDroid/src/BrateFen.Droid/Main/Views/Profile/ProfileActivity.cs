@@ -64,6 +64,9 @@ namespace BrateFen.Droid
                     case "purchaseSection":
                         tabsBar.selectTab("purchaseSection");
                         break;
+                    case "flightsSection":
+                        tabsBar.selectTab("flightsSection");
+                        break;
                     default:
                         tabsBar.selectTab("purchaseSection");
                         break;
@@ -100,6 +103,11 @@ namespace BrateFen.Droid
                 case "cardSection":
                     loadCardTabData();
                     visibleFrag = null;
+                    break;
+                case "flightsSection":
+                    flightsFrag = new FlightsTab();
+                    visibleFrag = flightsFrag;
+                    flightsFrag.StartNewActivity += onStartNewActivity;
                     break;
             }
 

@@ -580,7 +580,8 @@ namespace BrateFen.Droid
 			AirportCode = args.Airport;
 			AirLine = args.AirLine;
 			FlightCode = args.FlightNum;
-			currentFlightsDate = DateTime.Parse(args.Flights.First().date);
+			if (args.Flights.Count > 0)
+				currentFlightsDate = DateTime.Parse(args.Flights.First().date);
 			disableArrow(dateBack);
 			disableArrow(dateForward);
 			showData(args.Flights);

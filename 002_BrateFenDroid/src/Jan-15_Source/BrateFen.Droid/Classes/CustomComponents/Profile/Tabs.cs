@@ -13,10 +13,12 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
         public event EventHandler<ProfileTabArgs> TabSelected;
         public const string PURCHASE_SECTION = "purchaseSection";
         public const string CARD_SECTION = "cardSection";
+        public const string FLIGHTS_SECTION = "flightsSection";
 
         TabLayout tabContainer;
         TabLayout.Tab vmp;
         TabLayout.Tab shop;
+        TabLayout.Tab flights;
 
         ITabCLick listener;
       
@@ -41,8 +43,15 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
             shop.SetText(AppResources.Strings.MY_PURCHASES);
             shop.SetCustomView(Resource.Layout.custom_tab);
             shop.CustomView.FindViewById<TextView>(Resource.Id.custom_label).Text = AppResources.Strings.MY_PURCHASES;
+
+            flights = tabContainer.NewTab();
+            flights.SetTag(FLIGHTS_SECTION);
+            flights.SetText(AppResources.Strings.MY_FLIGHTS);
+            flights.SetCustomView(Resource.Layout.custom_tab);
+            flights.CustomView.FindViewById<TextView>(Resource.Id.custom_label).Text = AppResources.Strings.MY_FLIGHTS;
             tabContainer.AddTab(shop);
             tabContainer.AddTab(vmp);
+            tabContainer.AddTab(flights);
 
             listener = new ITabCLick();
             tabContainer.AddOnTabSelectedListener(listener);
@@ -60,6 +69,9 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
                     break;
                 case CARD_SECTION:
                     tab = CARD_SECTION;
+                    break;
+                case FLIGHTS_SECTION:
+                    tab = FLIGHTS_SECTION;
                     break;
                 default:
                     break;
@@ -85,6 +97,9 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
                     break;
                 case CARD_SECTION:
                     tabContainer.GetTabAt(1).Select();
+                    break;
+                case FLIGHTS_SECTION:
+                    tabContainer.GetTabAt(2).Select();
                     break;
 
                 default:
