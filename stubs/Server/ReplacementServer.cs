@@ -49,6 +49,12 @@ namespace BrateFen.Server
             MapStartRoutes(app, middleware);
             MapHomeLinkRoutes(app, middleware);
             MapFlightRoutes(app, middleware);
+            MapAccountRoutes(app, middleware);
+            MapTransportRoutes(app, middleware);
+            MapVmpRoutes(app, middleware);
+            MapAssistanceRoutes(app, middleware);
+            MapPushRoutes(app, middleware);
+            MapIndoorRoutes(app, middleware);
             return app;
         }
 

@@ -270,8 +270,8 @@ namespace BrateFen.Droid.Classes.CustomComponents
                 GenericPage data = await LoadEditorialContent("FIDELITY_PRG");
                 if (data != null)
                 {
-                    var intent = new Intent(Context, typeof(EditorialPageActivity));
-                    intent.PutExtra(EditorialPageActivity.PAGE_CONTENT, JsonConvert.SerializeObject(data));
+                    var intent = new Intent(Context, typeof(WebDetailActivity));
+                    intent.PutExtra(WebDetailActivity.EXTRA_WEBVIEW_CONTENT, JsonConvert.SerializeObject(data));
                     ctx.StartActivity(intent);
                 }
                 return;
@@ -345,6 +345,14 @@ namespace BrateFen.Droid.Classes.CustomComponents
         async void QmTop_PRMClick(object sender, EventArgs e)
         {
             father.showLoading();
+            var response = await PRMGateAppointmentManager.GetGateAppointmentResponse();
+            var recall_request = await PRMGateAppointmentManager.GetRecallRequest();
+
+            if (response != null) {
+                IntentArgs.Instance.PRMRecallRequest = recall_request;
+            }
+            IntentArgs.Instance.PRMGateAppointmentResponse = response;
+
             Response<List<Models.Properties>> prefixesResp = await Services.PropertiesServices.ControlProperties.SharedInstance.GetPrefixes();
             father.hideLoading();
             Intent intent = new Intent(Context, typeof(PrmGateActivity));
