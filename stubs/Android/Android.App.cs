@@ -59,6 +59,7 @@ namespace Android.App
         public IWindowManager WindowManager => DeviceWindowManager.Instance;
         public LayoutInflater LayoutInflater => LayoutInflater.From(this);
         public Context ApplicationContext => Android.App.Application.Context;
+        public Application Application => (Application)Android.App.Application.Context;
         public Context BaseContext => this;
         public View CurrentFocus => content?.Walk().FirstOrDefault(v => v.HasFocus);
 
