@@ -283,6 +283,11 @@ namespace BrateFen.Device
             {
                 line.Append(' ').Append(date.DateTime.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             }
+            else if (view is ImageView image && image.ImageBitmap != null && image.ImageBitmap.Bytes != null)
+            {
+                // a picture loaded from its bytes (an address, a file): its size
+                line.Append(" image ").Append(image.ImageBitmap.Width).Append('x').Append(image.ImageBitmap.Height);
+            }
             else if (!string.IsNullOrEmpty(view.ContentDescription))
             {
                 line.Append(' ').Append(Quote(view.ContentDescription));

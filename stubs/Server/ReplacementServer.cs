@@ -48,6 +48,7 @@ namespace BrateFen.Server
             var middleware = app.MapGroup(Middleware);
             MapStartRoutes(app, middleware);
             MapHomeLinkRoutes(app, middleware);
+            MapPlacesRoutes(app, middleware);
             return app;
         }
 

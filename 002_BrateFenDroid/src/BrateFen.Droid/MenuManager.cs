@@ -75,10 +75,11 @@ namespace BrateFen.Droid
                 case "PARKINGS":
                     Response<Parkings> pdata = await ControlParkings.SharedInstance.RetrieveParkings();
 
-                    if (pdata != null) {
+                    if (!pdata.Error) {
                         intent = new Intent (context, typeof (ParkingsActivity));
                         intent.PutExtra (ParkingsActivity.PARKINGS_DATA, Newtonsoft.Json.JsonConvert.SerializeObject (pdata.Value));
-                    }
+                    } else
+                        showError (pdata.MessageError, context);
                     break;
                 case "SHOPS_NZ":
                     var data0 = await CreateShopsIntent (context, "shop");
