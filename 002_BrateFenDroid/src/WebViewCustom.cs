@@ -59,6 +59,7 @@ namespace BrateFen.Droid
 				wvclient = new WVClient(ShouldAvoidIndoorTrip);
 				wvclient.PageLoaded += onPageLoaded;
 				wvclient.PageStarted += onPageStarted;
+				wvclient.PageShop += onPageShop;
 
 				webView.Settings.JavaScriptEnabled = true;
 				webView.Settings.DomStorageEnabled = true;

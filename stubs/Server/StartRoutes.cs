@@ -340,8 +340,8 @@ namespace BrateFen.Server
             return (a, h);
         }
 
-        // GET /sites/{airport}/{lang}/{page} -> a plain HTML page of the airport's site.
-        static IResult SitePage(string airport, string lang, string page, ServerData data)
+        // GET /sites/{airport}/{lang}/{page} -> a plain HTML page of the airport's site, with its links (log-in, e-shop).
+        static IResult SitePage(string airport, string lang, string page, HttpRequest req, ServerData data)
         {
             var apt = Airport(airport);
             lang = Lang(lang);
@@ -353,9 +353,13 @@ namespace BrateFen.Server
             var title = WebUtility.HtmlEncode(Text(content["title"], lang));
             var body = WebUtility.HtmlEncode(Text(content["body"], lang));
             var name = MilanAirportName(apt);
+            var links = content["links"] is JsonArray list
+                ? "<ul>" + string.Concat(list.Select(l => "<li><a href=\"" + WebUtility.HtmlEncode(Address((string)l["url"], req, lang, apt)) + "\">" +
+                                                          WebUtility.HtmlEncode(Text(l["text"], lang)) + "</a></li>")) + "</ul>"
+                : "";
             return Results.Content(
                 $"<html lang=\"{lang}\"><head><meta charset=\"utf-8\"><title>{title}</title></head>" +
-                $"<body><header>{name}</header><h1>{title}</h1><p>{body}</p></body></html>",
+                $"<body><header>{name}</header><h1>{title}</h1><p>{body}</p>{links}</body></html>",
                 "text/html; charset=utf-8");
         }
 

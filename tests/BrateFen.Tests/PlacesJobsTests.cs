@@ -95,5 +95,34 @@ namespace BrateFen.Tests
                 Assert.Contains("\"" + AppResources.Strings.ERR_REQUEST + "\"", failed);
             }
         }
+
+        [Fact]
+        public void APagePromoShowsItsPageWhoseCallToActionOpensTheSite()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                var page = phone.Run("tap VIP lounges");
+                Assert.StartsWith("== WebDetailActivity ==", page);
+                Assert.Contains("#webDetailTitle \"VIP lounges at Malpensa\"", page);
+                Assert.Contains("Sala Montale and Sala Pergolesi", page);
+                var site = phone.Run("tap Buy lounge access");
+                Assert.StartsWith("== WebViewCustom ==", site);
+                Assert.Contains("url " + server.Url + "/sites/MXP/en/eshop title \"ViaMilano eShop\"", site);
+                Assert.Contains("Log in with your ViaMilano account", site);
+            }
+        }
+
+        [Fact]
+        public void APushForAPageTheServerLacksLeavesTheHome()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                var pushed = phone.Run("push {\"url\":\"sea://page/en/NO_SUCH_PAGE\",\"aps\":{\"category\":\"promo\",\"alert\":{\"title\":\"Gone\",\"body\":\"A page removed\"}}}");
+                Assert.Contains("notification 0 \"Gone\" \"A page removed\"", pushed);
+                var after = phone.Run("notification 0");
+                Assert.StartsWith("== HomeActivity ==", after);
+                Assert.DoesNotContain("notification 0", after);
+            }
+        }
     }
 }
