@@ -49,6 +49,7 @@ namespace BrateFen.Server
             MapStartRoutes(app, middleware);
             MapHomeLinkRoutes(app, middleware);
             MapFlightRoutes(app, middleware);
+            MapPlacesRoutes(app, middleware);
             MapAccountRoutes(app, middleware);
             MapTransportRoutes(app, middleware);
             MapVmpRoutes(app, middleware);
