@@ -4,7 +4,8 @@ using System.Text.Json.Nodes;
 namespace BrateFen.Server
 {
     // Routes of the ViaMilano loyalty card (VMP, WSVMP.cs): balance, joining, points movements, rewards catalogue and
-    // request, the rewards obtained, leaving. The cards are kept per user in the server's state, seeded from data/vmp.json.
+    // request, the rewards obtained, leaving. Membership and card number are the user's (viaMilano, cardvmp); the card's
+    // movements and prizes are kept per user in the server's state, seeded from data/vmp.json.
     public static partial class ReplacementServer
     {
         static void MapVmpRoutes(WebApplication app, RouteGroupBuilder middleware)
@@ -18,29 +19,39 @@ namespace BrateFen.Server
             middleware.MapGet("/user-info/vmp/unsubscribe", VmpUnsubscribe);
         }
 
-        static IResult VmpUserMissing() => Error("ERR_USER_MISSING", "userId is missing");
-
-        static IResult VmpNotMember(string userId) => Error("ERR_VMP_NOT_MEMBER", "User " + userId + " has no ViaMilano card");
+        // The user of a VMP call and the user's card (null: not a member), or the error to answer. Called under VmpLock.
+        static (ServerUser user, VmpCard card, IResult error) VmpUser(ServerState state, ServerData data, string userId, bool member = true)
+        {
+            if (string.IsNullOrWhiteSpace(userId))
+                return (null, null, Error("ERR_USER_MISSING", "userId is missing"));
+            var user = state.UserById(userId);
+            if (user == null)
+                return (null, null, Error("ERR_USER_NOT_FOUND", "No user " + userId));
+            var card = state.VmpCardOf(data, user);
+            if (member && card == null)
+                return (user, null, Error("ERR_VMP_NOT_MEMBER", "User " + userId + " has no ViaMilano card"));
+            return (user, card, null);
+        }
 
         // VMPBalanceResponse {userId, checkVMP, cardVMP, points, telepass, barcode}; a user without a card: checkVMP false.
-        static JsonObject VmpBalanceOf(VmpCard card, string userId, HttpRequest req) => new JsonObject
+        static JsonObject VmpBalanceOf(VmpCard card, ServerUser user, HttpRequest req) => new JsonObject
         {
-            ["userId"] = userId,
+            ["userId"] = user.UserId,
             ["checkVMP"] = card != null,
-            ["cardVMP"] = card?.Number,
+            ["cardVMP"] = card == null ? null : user.CardVmp,
             ["points"] = card?.Points ?? 0,
-            ["telepass"] = card?.Telepass,
-            ["barcode"] = card == null ? null : ServerBase(req) + "/img/barcode/vmp-" + card.Number + ".png",
+            ["telepass"] = user.Telepass,
+            ["barcode"] = card == null ? null : ServerBase(req) + "/img/barcode/vmp-" + user.CardVmp + ".png",
         };
 
         // GET /{lang}/{airport}/user-info/vmp/balance?userId= -> VMPBalanceResponse
         static IResult VmpBalance(string userId, HttpRequest req, ServerData data, ServerState state)
         {
-            userId = userId ?? state.UserIdOf(req);
-            if (string.IsNullOrWhiteSpace(userId))
-                return VmpUserMissing();
             lock (state.VmpLock)
-                return Json(VmpBalanceOf(state.VmpCardOf(data, userId), userId, req));
+            {
+                var (user, card, error) = VmpUser(state, data, userId ?? state.UserIdOf(req), false);
+                return error ?? Json(VmpBalanceOf(card, user, req));
+            }
         }
 
         // GET /user-info/vmp/credit-movements/{lang}/{airport}/?userId=&movementNum=N (the last N) or &from=yyyy-MM-dd&to=yyyy-MM-dd
@@ -48,9 +59,6 @@ namespace BrateFen.Server
         static IResult VmpMovements(string lang, string userId, string movementNum, string from, string to, HttpRequest req, ServerData data, ServerState state)
         {
             lang = Lang(lang);
-            userId = userId ?? state.UserIdOf(req);
-            if (string.IsNullOrWhiteSpace(userId))
-                return VmpUserMissing();
             DateTime fromDay = DateTime.MinValue, toDay = DateTime.MaxValue;
             if (from != null || to != null)
             {
@@ -66,11 +74,12 @@ namespace BrateFen.Server
 
             lock (state.VmpLock)
             {
-                var card = state.VmpCardOf(data, userId);
-                if (card == null)
-                    return VmpNotMember(userId);
+                var (user, card, error) = VmpUser(state, data, userId ?? state.UserIdOf(req));
+                if (error != null)
+                    return error;
                 var list = new JsonArray();
-                foreach (var m in card.Movements.Where(m => m.Day >= fromDay && m.Day <= toDay).OrderByDescending(m => m.Day).Take(count))
+                var shown = card.Movements.AsEnumerable().Reverse().Where(m => m.Day >= fromDay && m.Day <= toDay);
+                foreach (var m in shown.OrderByDescending(m => m.Day).Take(count))
                     list.Add(new JsonObject
                     {
                         ["name"] = Text(m.Name, lang),
@@ -98,9 +107,6 @@ namespace BrateFen.Server
             var (body, error) = await ReadBody(req);
             if (error != null)
                 return error;
-            var userId = Str(body, "userId") ?? state.UserIdOf(req);
-            if (userId == null)
-                return VmpUserMissing();
             var vmp = data.Read("vmp.json");
             var codes = vmp["errors"];
             if (!Flag(body, "checkVMP"))
@@ -114,26 +120,25 @@ namespace BrateFen.Server
 
             lock (state.VmpLock)
             {
-                if (state.VmpCardOf(data, userId) != null)
-                    return Error((string)codes["alreadyMember"], "User " + userId + " already has a ViaMilano card");
-                if (withCard && state.VmpCardByNumber(data, number) != null)
+                var (user, card, problem) = VmpUser(state, data, Str(body, "userId") ?? state.UserIdOf(req), false);
+                if (problem != null)
+                    return problem;
+                if (card != null)
+                    return Error((string)codes["alreadyMember"], "User " + user.UserId + " already has a ViaMilano card");
+                bool used(string n) => state.Users.Values.Any(u => string.Equals(u.CardVmp, n, StringComparison.OrdinalIgnoreCase));
+                if (withCard && used(number))
                     return Error((string)codes["cardInUse"], "The card " + number + " belongs to another user");
                 if (!withCard)
                 {
                     var prefix = (string)vmp["cardPrefix"];
                     var n = 1;
-                    while (state.VmpCardByNumber(data, number = prefix + n.ToString("0000", CultureInfo.InvariantCulture)) != null)
+                    while (used(number = prefix + n.ToString("0000", CultureInfo.InvariantCulture)))
                         n++;
                 }
-                var card = new VmpCard { UserId = userId, Number = number, Telepass = Str(body, "telepass") };
-                card.Movements.Add(new VmpMovement
-                {
-                    Day = RomeNow().Date,
-                    Name = vmp["welcome"]["name"].DeepClone(),
-                    Points = (int)vmp["welcome"]["points"],
-                });
-                state.VmpCards[userId] = card;
-                return Json(VmpBalanceOf(card, userId, req));
+                user.ViaMilano = true;
+                user.CardVmp = number;
+                user.Telepass = Str(body, "telepass") ?? user.Telepass;
+                return Json(VmpBalanceOf(state.VmpCardOf(data, user), user, req));
             }
         }
 
@@ -146,15 +151,12 @@ namespace BrateFen.Server
         static IResult VmpBenefits(string lang, string userId, HttpRequest req, ServerData data, ServerState state)
         {
             lang = Lang(lang);
-            userId = userId ?? state.UserIdOf(req);
-            if (string.IsNullOrWhiteSpace(userId))
-                return VmpUserMissing();
             int points;
             lock (state.VmpLock)
             {
-                var card = state.VmpCardOf(data, userId);
-                if (card == null)
-                    return VmpNotMember(userId);
+                var (user, card, error) = VmpUser(state, data, userId ?? state.UserIdOf(req));
+                if (error != null)
+                    return error;
                 points = card.Points;
             }
             var vmp = data.Read("vmp.json");
@@ -188,17 +190,14 @@ namespace BrateFen.Server
             var (body, error) = await ReadBody(req);
             if (error != null)
                 return error;
-            var userId = Str(body, "userId") ?? state.UserIdOf(req);
-            if (userId == null)
-                return VmpUserMissing();
             var benefit = VmpBenefit(data, Str(body, "rewardBouquetId"), Str(body, "rewardPolicyId"));
             if (benefit == null)
                 return Error("ERR_VMP_BENEFIT", "Unknown reward " + Str(body, "rewardBouquetId") + "/" + Str(body, "rewardPolicyId"));
             lock (state.VmpLock)
             {
-                var card = state.VmpCardOf(data, userId);
-                if (card == null)
-                    return VmpNotMember(userId);
+                var (user, card, problem) = VmpUser(state, data, Str(body, "userId") ?? state.UserIdOf(req));
+                if (problem != null)
+                    return problem;
                 var cost = (int)benefit["points"];
                 if (card.Points < cost)
                     return Error("ERR_VMP_POINTS", "The reward needs " + cost + " points, the card has " + card.Points);
@@ -219,21 +218,18 @@ namespace BrateFen.Server
         static IResult VmpPrizes(string lang, string userId, HttpRequest req, ServerData data, ServerState state)
         {
             lang = Lang(lang);
-            userId = userId ?? state.UserIdOf(req);
-            if (string.IsNullOrWhiteSpace(userId))
-                return VmpUserMissing();
             lock (state.VmpLock)
             {
-                var card = state.VmpCardOf(data, userId);
-                if (card == null)
-                    return VmpNotMember(userId);
+                var (user, card, error) = VmpUser(state, data, userId ?? state.UserIdOf(req));
+                if (error != null)
+                    return error;
                 var list = new JsonArray();
                 for (var i = card.Prizes.Count - 1; i >= 0; i--)
                 {
                     var p = card.Prizes[i];
                     list.Add(new JsonObject
                     {
-                        ["code"] = card.Number.Substring(2) + "-" + (i + 1).ToString("000", CultureInfo.InvariantCulture),
+                        ["code"] = user.CardVmp.Substring(2) + "-" + (i + 1).ToString("000", CultureInfo.InvariantCulture),
                         ["date"] = p.Day.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture),
                         ["description"] = Text(p.Benefit["name"], lang),
                         ["points"] = (int)p.Benefit["points"],
@@ -258,14 +254,14 @@ namespace BrateFen.Server
         // GET /user-info/vmp/unsubscribe?userId= -> {"status": "OK"}: the user's card and points are gone; joining is offered again.
         static IResult VmpUnsubscribe(string userId, HttpRequest req, ServerData data, ServerState state)
         {
-            userId = userId ?? state.UserIdOf(req);
-            if (string.IsNullOrWhiteSpace(userId))
-                return VmpUserMissing();
             lock (state.VmpLock)
             {
-                if (state.VmpCardOf(data, userId) == null)
-                    return VmpNotMember(userId);
-                state.VmpCards.Remove(userId);
+                var (user, card, error) = VmpUser(state, data, userId ?? state.UserIdOf(req));
+                if (error != null)
+                    return error;
+                state.VmpCards.Remove(user.UserId);
+                user.ViaMilano = false;
+                user.CardVmp = null;
                 return Json(new JsonObject { ["status"] = "OK" });
             }
         }
@@ -273,56 +269,56 @@ namespace BrateFen.Server
 
     public partial class ServerState
     {
-        // ViaMilano cards by user id; seeded from data/vmp.json at the first VMP call. Used under VmpLock.
+        // The cards' movements and prizes by user id; seeded from data/vmp.json at the first VMP call. Used under VmpLock.
         public readonly Dictionary<string, VmpCard> VmpCards = new Dictionary<string, VmpCard>();
         public readonly object VmpLock = new object();
         bool vmpSeeded;
 
-        public VmpCard VmpCardOf(ServerData data, string userId)
+        // The user's card, null when the user is not a member; a new member's card starts with the welcome points.
+        public VmpCard VmpCardOf(ServerData data, ServerUser user)
         {
-            SeedVmp(data);
-            return VmpCards.TryGetValue(userId, out var card) ? card : null;
-        }
-
-        public VmpCard VmpCardByNumber(ServerData data, string number)
-        {
-            SeedVmp(data);
-            return VmpCards.Values.FirstOrDefault(c => c.Number == number);
-        }
-
-        void SeedVmp(ServerData data)
-        {
-            if (vmpSeeded)
-                return;
-            vmpSeeded = true;
             var vmp = data.Read("vmp.json");
             var today = ReplacementServer.RomeNow().Date;
-            foreach (var c in vmp["cards"].AsArray())
+            if (!vmpSeeded)
             {
-                var card = new VmpCard { UserId = (string)c["userId"], Number = (string)c["card"], Telepass = (string)c["telepass"] };
-                foreach (var m in c["movements"].AsArray())
-                    card.Movements.Add(new VmpMovement
-                    {
-                        Day = today.AddDays((int)m["day"]),
-                        Name = m["name"].DeepClone(),
-                        Total = (double)m["total"],
-                        Points = (int)m["points"],
-                    });
-                foreach (var p in c["prizes"].AsArray())
-                    card.Prizes.Add(new VmpPrizeRow
-                    {
-                        Day = today.AddDays((int)p["day"]),
-                        Gift = (bool)p["gift"],
-                        Benefit = vmp["benefits"].AsArray().First(b => (int)b["bouquet"] == (int)p["bouquet"] && (int)b["policy"] == (int)p["policy"]).DeepClone(),
-                    });
-                VmpCards[card.UserId] = card;
+                vmpSeeded = true;
+                foreach (var c in vmp["cards"].AsArray())
+                    VmpCards[(string)c["userId"]] = SeededCard(vmp, c, today);
             }
+            if (!user.ViaMilano || string.IsNullOrEmpty(user.CardVmp))
+                return null;
+            if (!VmpCards.TryGetValue(user.UserId, out var card))
+            {
+                VmpCards[user.UserId] = card = new VmpCard();
+                card.Movements.Add(new VmpMovement { Day = today, Name = vmp["welcome"]["name"].DeepClone(), Points = (int)vmp["welcome"]["points"] });
+            }
+            return card;
+        }
+
+        static VmpCard SeededCard(JsonNode vmp, JsonNode c, DateTime today)
+        {
+            var card = new VmpCard();
+            foreach (var m in c["movements"].AsArray())
+                card.Movements.Add(new VmpMovement
+                {
+                    Day = today.AddDays((int)m["day"]),
+                    Name = m["name"].DeepClone(),
+                    Total = (double)m["total"],
+                    Points = (int)m["points"],
+                });
+            foreach (var p in c["prizes"].AsArray())
+                card.Prizes.Add(new VmpPrizeRow
+                {
+                    Day = today.AddDays((int)p["day"]),
+                    Gift = (bool)p["gift"],
+                    Benefit = vmp["benefits"].AsArray().First(b => (int)b["bouquet"] == (int)p["bouquet"] && (int)b["policy"] == (int)p["policy"]).DeepClone(),
+                });
+            return card;
         }
     }
 
     public class VmpCard
     {
-        public string UserId, Number, Telepass;
         public readonly List<VmpMovement> Movements = new List<VmpMovement>();
         public readonly List<VmpPrizeRow> Prizes = new List<VmpPrizeRow>();
 
