@@ -26,7 +26,17 @@ namespace Android.Content.Res
         // Colours and dimensions are read from the app's values/*.xml.
         public int GetColor(int id) { return Android.Graphics.Color.ParseColor(Value("color", NameOf("Color", id)) ?? "#000000").ToArgb(); }
         public float GetDimension(int id) { var v = Value("dimen", NameOf("Dimension", id)); return v == null ? 0 : Android.Views.LayoutXml.Dimension(v); }
-        public Android.Graphics.Drawables.Drawable GetDrawable(int id) { return new Android.Graphics.Drawables.ResourceDrawable(id); }
+        // A <transition> of drawable/<name>.xml is a TransitionDrawable of its items' drawables.
+        public Android.Graphics.Drawables.Drawable GetDrawable(int id)
+        {
+            string name = NameOf("Drawable", id);
+            string file = name == null ? null : Path.Combine(Folder, "drawable", name + ".xml");
+            XElement root = file != null && File.Exists(file) ? XDocument.Load(file).Root : null;
+            if (root?.Name.LocalName == "transition")
+                return new Android.Graphics.Drawables.TransitionDrawable(root.Elements("item")
+                    .Select(i => GetDrawable(IdOf("Drawable", ((string)i.Attribute((XNamespace)"http://schemas.android.com/apk/res/android" + "drawable")).Substring("@drawable/".Length)))).ToArray());
+            return new Android.Graphics.Drawables.ResourceDrawable(id);
+        }
         public Android.Graphics.Drawables.Drawable GetDrawable(int id, Theme theme) { return GetDrawable(id); }
         public int GetIdentifier(string name, string type, string package) { return IdOf(char.ToUpperInvariant(type[0]) + type.Substring(1), name); }
 

@@ -52,10 +52,13 @@ namespace Android.Graphics.Drawables
 
     public class LayerDrawable : Drawable
     {
+        public LayerDrawable(Drawable[] layers) { Layers = layers; }
+        public Drawable[] Layers { get; }
     }
 
     public class TransitionDrawable : LayerDrawable
     {
+        public TransitionDrawable(Drawable[] layers) : base(layers) { }
         public bool CrossFadeEnabled { get; set; }
         public void StartTransition(int duration) { }
         public void ReverseTransition(int duration) { }

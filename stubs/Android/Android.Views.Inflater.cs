@@ -197,6 +197,14 @@ namespace Android.Views
                     case "contentDescription":
                         view.ContentDescription = Text(view.Context, value);
                         break;
+                    case "background":
+                        if (value.StartsWith("@drawable/"))
+                            view.SetBackgroundResource(Resources.IdOf("Drawable", value.Substring("@drawable/".Length)));
+                        else if (value.StartsWith("@color/"))
+                            view.SetBackgroundColor(new Android.Graphics.Color(view.Resources.GetColor(Resources.IdOf("Color", value.Substring("@color/".Length)))));
+                        else if (value.StartsWith("#"))
+                            view.SetBackgroundColor(Android.Graphics.Color.ParseColor(value));
+                        break;
                     case "alpha":
                         view.Alpha = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
                         break;

@@ -191,7 +191,7 @@ namespace Android.Views
         public void SetOnTouchListener(IOnTouchListener listener) { touchListener = listener; }
 
         public virtual void SetBackgroundColor(Color color) { BackgroundColor = color.ToArgb(); Background = new ColorDrawable(color); }
-        public virtual void SetBackgroundResource(int resId) { BackgroundResource = resId; }
+        public virtual void SetBackgroundResource(int resId) { BackgroundResource = resId; Background = Resources.GetDrawable(resId); }
         public void SetPadding(int left, int top, int right, int bottom) { PaddingLeft = left; PaddingTop = top; PaddingRight = right; PaddingBottom = bottom; }
         public void SetPaddingRelative(int start, int top, int end, int bottom) { SetPadding(start, top, end, bottom); }
         public void SetWillNotDraw(bool willNotDraw) { }

@@ -225,7 +225,7 @@ namespace Android.Widget
         public void SetAdjustViewBounds(bool value) { AdjustViewBounds = value; }
         public Matrix ImageMatrix { get; set; } = new Matrix();
 
-        public virtual void SetImageResource(int resId) { ImageResource = resId; Drawable = new BitmapDrawable(Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888)); }
+        public virtual void SetImageResource(int resId) { ImageResource = resId; Drawable = Resources.GetDrawable(resId) as TransitionDrawable ?? (Drawable)new BitmapDrawable(Bitmap.CreateBitmap(1, 1, Bitmap.Config.Argb8888)); }
         public virtual void SetImageBitmap(Bitmap bitmap) { ImageBitmap = bitmap; Drawable = bitmap == null ? null : new BitmapDrawable(bitmap); }
         public virtual void SetImageDrawable(Drawable drawable) { Drawable = drawable; ImageBitmap = (drawable as BitmapDrawable)?.Bitmap; }
         public void SetScaleType(ScaleType type) { ScaleTypeValue = type; }

@@ -48,6 +48,9 @@ namespace BrateFen.Device
                 throw new InvalidOperationException("Another Phone is still in use in this process: dispose it first.");
             try
             {
+                // The phone is in Milan: its clock shows the airports' time zone.
+                Environment.SetEnvironmentVariable("TZ", "Europe/Rome");
+                TimeZoneInfo.ClearCachedData();
                 DataFolder = dataFolder ?? Environment.GetEnvironmentVariable("BRATEFEN_DATA") ?? Path.Combine(Path.GetTempPath(), "bratefen-device");
                 Stubs.DeviceStorage.Folder = DataFolder;
                 string here = Path.GetDirectoryName(typeof(Phone).Assembly.Location);
@@ -581,7 +584,7 @@ namespace BrateFen.Device
 
         // beacon <uuid> <major> <minor> [rssi]: a beacon in range. To the AltBeacon manager (ranging) as a beacon of those three
         // identifiers, and to the started BLE scanners as an Eddystone-UID advertisement: namespace the UUID elided (its first 4
-        // and last 6 bytes, as Eddystone's spec converts an iBeacon UUID), instance 0000 then major and minor (2 bytes each).
+        // and last 6 bytes, as Eddystone's spec converts an iBeacon UUID), instance major, 0000, minor (2 bytes each).
         void Beacon(string rest)
         {
             List<string> parts = Split(rest, 4);
@@ -602,7 +605,7 @@ namespace BrateFen.Device
             Array.Reverse(big, 4, 2);
             Array.Reverse(big, 6, 2);
             byte[] ns = big.Take(4).Concat(big.Skip(10)).ToArray();
-            byte[] instanceId = { 0, 0, (byte)(major >> 8), (byte)major, (byte)(minor >> 8), (byte)minor };
+            byte[] instanceId = { (byte)(major >> 8), (byte)major, 0, 0, (byte)(minor >> 8), (byte)minor };
             var frame = new List<byte> { 0xAA, 0xFE, 0x00, unchecked((byte)(sbyte)-18) };
             frame.AddRange(ns);
             frame.AddRange(instanceId);
