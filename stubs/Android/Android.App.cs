@@ -59,6 +59,7 @@ namespace Android.App
         public IWindowManager WindowManager => DeviceWindowManager.Instance;
         public LayoutInflater LayoutInflater => LayoutInflater.From(this);
         public Context ApplicationContext => Android.App.Application.Context;
+        public Application Application => (Application)Android.App.Application.Context;
         public Context BaseContext => this;
         public View CurrentFocus => content?.Walk().FirstOrDefault(v => v.HasFocus);
 
@@ -82,8 +83,10 @@ namespace Android.App
         // The CurrentActivity plugin follows the activity created, started, resumed (its lifecycle callbacks).
         internal void Create(Bundle state) { Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this; OnCreate(state); }
         internal void Start() { Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this; OnStart(); }
-        internal void Restart() { OnRestart(); }
-        internal void Resume() { Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this; OnResume(); OnPostResume(); }
+        internal void Restart() { restarted = true; OnRestart(); }
+        // Back on top after another activity: its fragments resume with it.
+        internal void Resume() { Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity = this; OnResume(); if (restarted && fragmentManager != null) fragmentManager.fragments.ToList().ForEach(f => f.OnResume()); restarted = false; OnPostResume(); }
+        bool restarted;
         internal void Pause() { OnPause(); }
         internal void Stop() { OnStop(); }
         internal void Destroy() { IsDestroyed = true; OnDestroy(); }

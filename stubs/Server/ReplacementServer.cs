@@ -48,6 +48,16 @@ namespace BrateFen.Server
             var middleware = app.MapGroup(Middleware);
             MapStartRoutes(app, middleware);
             MapHomeLinkRoutes(app, middleware);
+            MapFlightRoutes(app, middleware);
+            MapPlacesRoutes(app, middleware);
+            MapAccountRoutes(app, middleware);
+            MapTransportRoutes(app, middleware);
+            MapVmpRoutes(app, middleware);
+            MapAssistanceRoutes(app, middleware);
+            MapPushRoutes(app, middleware);
+            MapIndoorRoutes(app, middleware);
+            MapAccountRoutes(app, middleware);
+            MapTransportRoutes(app, middleware);
             return app;
         }
 

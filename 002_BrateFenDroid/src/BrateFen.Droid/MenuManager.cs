@@ -75,10 +75,11 @@ namespace BrateFen.Droid
                 case "PARKINGS":
                     Response<Parkings> pdata = await ControlParkings.SharedInstance.RetrieveParkings();
 
-                    if (pdata != null) {
+                    if (!pdata.Error) {
                         intent = new Intent (context, typeof (ParkingsActivity));
                         intent.PutExtra (ParkingsActivity.PARKINGS_DATA, Newtonsoft.Json.JsonConvert.SerializeObject (pdata.Value));
-                    }
+                    } else
+                        showError (pdata.MessageError, context);
                     break;
                 case "SHOPS_NZ":
                     var data0 = await CreateShopsIntent (context, "shop");
@@ -206,8 +207,8 @@ namespace BrateFen.Droid
                     var info = await LoadEditorialContent("PRM_GATE_INFOS", context);
                     if (info != null)
                     {
-                        intent = new Intent(context, typeof(EditorialPageActivity));
-                        intent.PutExtra(EditorialPageActivity.PAGE_CONTENT, Newtonsoft.Json.JsonConvert.SerializeObject(info));
+                        intent = new Intent(context, typeof(WebDetailActivity));
+                        intent.PutExtra(WebDetailActivity.EXTRA_WEBVIEW_CONTENT, Newtonsoft.Json.JsonConvert.SerializeObject(info));
                     }
                     break;
                 }
