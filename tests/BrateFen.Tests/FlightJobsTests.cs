@@ -1,0 +1,215 @@
+using System;
+using System.Linq;
+using System.Threading.Tasks;
+using BrateFen.Services.GateNorvaLinService;
+using Xunit;
+
+namespace BrateFen.Tests
+{
+    // Flights (J7-J11): search, list, detail, tracking and my flights, used on the Device as a person would.
+    [Collection("app")]
+    public class FlightJobsTests
+    {
+        readonly AppServer server;
+
+        public FlightJobsTests(AppServer server)
+        {
+            this.server = server;
+        }
+
+        // The home's search bar: the person taps it and types.
+        static string Search(DeviceSession phone, string text)
+        {
+            phone.Run("tap SEARCH FLIGHT");
+            return phone.Run("type SEARCH " + text);
+        }
+
+        static string LogIn(DeviceSession phone, string email, string password)
+        {
+            phone.Run("tap Log in");
+            phone.Run("type login_email " + email);
+            phone.Run("type login_password " + password);
+            return phone.Run("tap login_button");
+        }
+
+        // Tomorrow at the airports, where the phone is.
+        static DateTime Tomorrow()
+        {
+            return TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, "Europe/Rome").Date.AddDays(1);
+        }
+
+        static string[] Rows(string screen)
+        {
+            return screen.Split('\n').Where(l => l.TrimStart().StartsWith("[")).ToArray();
+        }
+
+        [Fact]
+        public void TheHomeSearchFindsACitysAirportsAndAFlightCode()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                var offered = Search(phone, "lond");
+                Assert.Contains("AirportListItem \"LONDON HEATHROW\"", offered);
+                Assert.Contains("AirportListItem \"LONDON GATWICK\"", offered);
+                var heathrow = phone.Run("tap LONDON HEATHROW");
+                Assert.StartsWith("== FlightsListActivity ==", heathrow);
+                Assert.NotEmpty(Rows(heathrow));
+                Assert.All(Rows(heathrow), r => Assert.Contains("London Heathrow |", r));
+
+                phone.Run("back");
+                Search(phone, "QR128");
+                var flight = phone.Run("enter QR128");
+                Assert.StartsWith("== FlightsListActivity ==", flight);
+                Assert.Contains("| QR128 |", Rows(flight).Single());
+            }
+        }
+
+        [Fact]
+        public void TheListShowsCodesPagesTheDaysAndSearchesByAirport()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                phone.Run("tap FLIGHTS");
+                phone.Run("tap Departures");
+                var tomorrow = phone.Run("tap imageViewDateForward");
+                Assert.Contains("#textViewData \"" + Tomorrow().Day + " ", tomorrow);
+                Assert.Contains("Doha | 19:00 | QR128 |", tomorrow);
+
+                phone.Run("tap Advanced search");
+                phone.Run("type cityAuto LONDON HEATHROW - LHR");
+                phone.Run("pick dateSpinner " + Tomorrow().ToString("dd/MM/yy"));
+                var found = phone.Run("tap submitBtn");
+                Assert.Contains("London Heathrow | 11:20 | BA583 |", Rows(found).Single());
+            }
+        }
+
+        [Fact]
+        public void TheDetailShowsTheFlightAndTheTrackingDialogLinksToTransport()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                Search(phone, "W64212");
+                phone.Run("enter W64212");
+                var detail = phone.Run("tap flightsList 0");
+                Assert.StartsWith("== FlightDetailActivity ==", detail);
+                Assert.Contains("#flightDetailFlightCode \"W64212\"", detail);
+                Assert.Contains("#leftIataCode \"BRI\"", detail);
+
+                var dialog = phone.Run("tap Track this flight");
+                Assert.Contains("#title \"Flight tracking\"", dialog);
+                var transport = phone.Run("tap mainButton");
+                Assert.StartsWith("== TransportActivity ==", transport);
+                Assert.Contains("Malpensa Express", transport);
+            }
+        }
+
+        [Fact]
+        public async Task TheGateListGivesAGateItsIndoorTarget()
+        {
+            server.FreshDevice();
+            Assert.True(await GateNorvaLinControl.Shared.GetNorvaLinId("MXP", "B35") > 0);
+            Assert.Equal(-1, await GateNorvaLinControl.Shared.GetNorvaLinId("MXP", "Z99"));
+        }
+
+        [Fact]
+        public void ATrackedFlightIsKeptAndTheHomeShowsIt()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                Search(phone, "QR128");
+                phone.Run("enter QR128");
+                phone.Run("tap flightsList 0");
+                var since = DateTime.UtcNow;
+                Assert.Contains("#title \"Flight tracking\"", phone.Run("tap Track this flight"));
+                Assert.Contains("#trackOutAiportText \"Stop tracking this flight\"", phone.Run("tap closeButton"));
+                Assert.Contains(server.State.Trackings, t => t.Code == "QR128" && t.Since >= since && t.Recipients.Any(r => r.Type == "gcm" && r.Receiver == t.Owner));
+
+                phone.Run("back");
+                var home = phone.Run("back");
+                Assert.StartsWith("== HomeActivity ==", home);
+                Assert.Contains("#tv_home_flight_next \"Your next flight\"", home);
+            }
+        }
+
+        [Fact]
+        public void MyFlightsShowsATrackedFlight()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                LogIn(phone, "mario.rossi@example.com", "Malpensa2026");
+                phone.Run("tap Mario");
+                Assert.Contains("| AZ7040 |", phone.Run("tap My flights"));
+                phone.Run("back");
+
+                Search(phone, "W64212");
+                phone.Run("enter W64212");
+                phone.Run("tap flightsList 0");
+                phone.Run("tap Track this flight");
+                phone.Run("tap closeButton");
+                phone.Run("back");
+                phone.Run("back");
+                phone.Run("tap Mario");
+                var mine = phone.Run("tap My flights");
+                Assert.Contains("| BARI | W64212 |", mine);
+                Assert.Contains("| AZ7040 |", mine);
+            }
+        }
+
+        [Fact]
+        public void ACodeThatMatchesNoFlightFindsNone()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                Search(phone, "XX999");
+                var none = phone.Run("enter XX999");
+                Assert.StartsWith("== FlightsListActivity ==", none);
+                Assert.Contains("#emptyListText \"No results found.\"", none);
+                Assert.Empty(Rows(none));
+            }
+        }
+
+        [Fact]
+        public void AnAdvancedSearchWithNoResultShowsNoResultsFound()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                phone.Run("tap FLIGHTS");
+                phone.Run("tap Departures");
+                phone.Run("tap Advanced search");
+                phone.Run("type cityAuto LONDON HEATHROW - LHR");
+                phone.Run("type flightNumberEd AZ1");
+                var none = phone.Run("tap submitBtn");
+                Assert.StartsWith("== FlightsListActivity ==", none);
+                Assert.DoesNotContain("the app stopped", none);
+                Assert.Contains("#emptyListText \"No results found.\"", none);
+                Assert.Empty(Rows(none));
+            }
+        }
+
+        [Fact]
+        public void AFlightPushForAnUnknownFlightBringsTheHomeWithTheError()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                phone.Run("push {\"aps\":{\"alert\":\"Gate changed\",\"flightId\":\"991299001\"}}");
+                var home = phone.Run("notification 0");
+                Assert.StartsWith("== HomeActivity ==", home);
+                Assert.Contains("#dlg_message \"Unable to load the flight details. Please try again later.\"", home);
+            }
+        }
+
+        [Fact]
+        public void TrackingAFlightAlreadyTrackedIsRefused()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                LogIn(phone, "mario.rossi@example.com", "Malpensa2026");
+                phone.Run("tap Mario");
+                phone.Run("tap My flights");
+                Assert.Contains("#flightDetailFlightCode \"AZ7040\"", phone.Run("tap AZ7040"));
+                var refused = phone.Run("tap Track this flight");
+                Assert.Contains("You are already tracking this flight.", refused);
+            }
+        }
+    }
+}
