@@ -49,12 +49,15 @@ namespace BrateFen.Server
             MapStartRoutes(app, middleware);
             MapHomeLinkRoutes(app, middleware);
             MapFlightRoutes(app, middleware);
+            MapPlacesRoutes(app, middleware);
             MapAccountRoutes(app, middleware);
             MapTransportRoutes(app, middleware);
             MapVmpRoutes(app, middleware);
             MapAssistanceRoutes(app, middleware);
             MapPushRoutes(app, middleware);
             MapIndoorRoutes(app, middleware);
+            MapAccountRoutes(app, middleware);
+            MapTransportRoutes(app, middleware);
             return app;
         }
 
