@@ -188,7 +188,7 @@ namespace BrateFen.Server
             return Json(new JsonObject { ["status"] = "OK", ["routes"] = new JsonArray(route) });
         }
 
-        // GET /maps/api/geocode/json?address= (the known places whose name or address holds it, or that it names)
+        // GET /maps/api/geocode/json?address= (the known place it names)
         // or ?latlng=lat,lng (the nearest known place, the point's own coordinates) -> {status, results: [{formatted_address, geometry {location}}]}
         static IResult Geocode(HttpRequest req, ServerData data)
         {
@@ -205,8 +205,9 @@ namespace BrateFen.Server
             }
             else if (!string.IsNullOrWhiteSpace(address))
             {
-                foreach (var p in known.Where(p => Names(p, address)))
-                    results.Add(GeocodeResult(p.address, p));
+                var found = Locate(address, known);
+                if (found != null)
+                    results.Add(GeocodeResult(found.Value.address, found.Value));
             }
             else
                 return Json(new JsonObject { ["status"] = "INVALID_REQUEST", ["results"] = results });
@@ -223,19 +224,16 @@ namespace BrateFen.Server
             .Select(p => new Place { name = (string)p["name"], address = (string)p["address"], lat = (double)p["lat"], lng = (double)p["lng"] })
             .ToList();
 
-        static bool Names(Place p, string text)
-        {
-            text = text.Trim();
-            return p.name.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0 || p.address.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0
-                || text.IndexOf(p.name, StringComparison.OrdinalIgnoreCase) >= 0;
-        }
+        static bool Holds(string whole, string part) => whole.IndexOf(part.Trim(), StringComparison.OrdinalIgnoreCase) >= 0;
 
-        // "lat,lng", else the first known place the text names; a point takes the name of a known place within 2 km.
+        // "lat,lng", else the first known place the text names (by its name, else by its address); a point takes the
+        // name of a known place within 2 km.
         static Place? Locate(string text, List<Place> known)
         {
             var point = Coordinates(text);
             if (point == null)
-                return known.Where(p => Names(p, text)).Cast<Place?>().FirstOrDefault();
+                return known.Where(p => Holds(p.name, text) || Holds(text, p.name)).Concat(known.Where(p => Holds(p.address, text)))
+                    .Cast<Place?>().FirstOrDefault();
             var p0 = point.Value;
             var near = known.OrderBy(p => Km(p, p0)).First();
             if (Km(near, p0) < 2)

@@ -15,6 +15,33 @@ namespace BrateFen.Tests
         }
 
         [Fact]
+        public void TripPlannerByCarGivesTheTimeToLeaveAndItsAlarm()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                phone.Run("location 45.4642 9.19");
+                phone.Run("tap FLIGHTS");
+                phone.Run("tap Departures");
+                phone.Run("tap flightsList 0");
+                phone.Run("tap planFlyerButton");
+                phone.Run("tap Online");
+                phone.Run("tap No, hand luggage only");
+                var step2 = phone.Run("tap save");
+                Assert.Contains("#step_title \"Step 2: your journey\"", step2);
+                Assert.Contains("marker at 45.4642,9.19", step2);
+                Assert.Matches("polyline of [3-9] points from 45.4642,9.19 to 45.62706,8.71267", step2);
+                var step3 = phone.Run("tap save2");
+                Assert.Matches("#textView3 \"Car: leave at \\d\\d:\\d\\d on \\d\\d/\\d\\d\"", step3);
+                phone.Run("tap button");
+                phone.Run("tap okBttn");
+                var alarm = phone.Run("wait 1");
+                Assert.Matches("notification 0 \"Flight \\w+\" \"Your flight \\w+\\\\nFrom Milano Malpensa to ", alarm);
+                Assert.Contains("#PERSONALFLYER_FINALSTEP_LABEL \"All set!\"", phone.Run("tap homeButton"));
+                Assert.StartsWith("== HomeActivity ==", phone.Run("tap PERSONALFLYER_SALVATO_MODAL_BUTTON_HOME"));
+            }
+        }
+
+        [Fact]
         public void MalpensaExpressSearchListsTheTrainsThenTheRestOfTheDay()
         {
             using (var phone = new DeviceSession(server))
