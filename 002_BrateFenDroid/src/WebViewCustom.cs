@@ -86,7 +86,7 @@ namespace BrateFen.Droid
 				timer.Stop();
 			}
 
-			var eShopIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(urlEnrich));
+			var eShopIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(EshopTokenManager.getEshopUrl(webView.Url)));
 			this.StartActivity(eShopIntent);
 			this.Finish();
 		}

@@ -109,6 +109,10 @@ namespace BrateFen.Tests
                 Assert.StartsWith("== WebViewCustom ==", site);
                 Assert.Contains("url " + server.Url + "/sites/MXP/en/eshop title \"ViaMilano eShop\"", site);
                 Assert.Contains("Log in with your ViaMilano account", site);
+                Assert.StartsWith("== LoginActivity ==", phone.Run("link https://secure.airport-operator.example/idp/login-app"));
+                phone.Run("back");
+                var shop = phone.Run("link " + server.Url + "/en/index.shtml?&what=VL");
+                Assert.Contains("outside Intent { act=android.intent.action.VIEW dat=" + server.Url + "/en/index.shtml?&what=VL }", shop);
             }
         }
 
