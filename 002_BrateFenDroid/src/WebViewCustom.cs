@@ -59,6 +59,7 @@ namespace BrateFen.Droid
 				wvclient = new WVClient(ShouldAvoidIndoorTrip);
 				wvclient.PageLoaded += onPageLoaded;
 				wvclient.PageStarted += onPageStarted;
+				wvclient.PageShop += onPageShop;
 
 				webView.Settings.JavaScriptEnabled = true;
 				webView.Settings.DomStorageEnabled = true;
@@ -85,7 +86,7 @@ namespace BrateFen.Droid
 				timer.Stop();
 			}
 
-			var eShopIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(urlEnrich));
+			var eShopIntent = new Intent(Intent.ActionView, Android.Net.Uri.Parse(EshopTokenManager.getEshopUrl(webView.Url)));
 			this.StartActivity(eShopIntent);
 			this.Finish();
 		}

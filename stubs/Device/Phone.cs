@@ -48,6 +48,9 @@ namespace BrateFen.Device
                 throw new InvalidOperationException("Another Phone is still in use in this process: dispose it first.");
             try
             {
+                // The phone is in Milan: its clock shows the airports' time zone.
+                Environment.SetEnvironmentVariable("TZ", "Europe/Rome");
+                TimeZoneInfo.ClearCachedData();
                 DataFolder = dataFolder ?? Environment.GetEnvironmentVariable("BRATEFEN_DATA") ?? Path.Combine(Path.GetTempPath(), "bratefen-device");
                 Stubs.DeviceStorage.Folder = DataFolder;
                 string here = Path.GetDirectoryName(typeof(Phone).Assembly.Location);
@@ -206,11 +209,37 @@ namespace BrateFen.Device
                 case "account":
                     Account(rest);
                     break;
+                case "date":
+                    OnUi(() => SetDate(rest));
+                    break;
+                case "time":
+                    OnUi(() => SetTime(rest));
+                    break;
+                case "refresh":
+                    OnUi(() => Refresh(Unquote(rest)));
+                    break;
+                case "swipe":
+                    OnUi(() => Swipe(rest));
+                    break;
+                case "link":
+                    OnUi(() => Link(Unquote(rest)));
+                    break;
+                case "wifi":
+                    Wifi(Unquote(rest));
+                    break;
                 case "finger":
-                    // finger ok|fail: a finger on the sensor, answering the fingerprint prompt; with none open, "ok" sets one up on the phone.
+                    if (rest == "enrol")
+                    {
+                        Plugin.Fingerprint.FingerprintSensor.Enrolled = true;
+                        break;
+                    }
                     if (rest != "ok" && rest != "fail")
-                        throw new Refused("finger: ok or fail");
-                    Plugin.Fingerprint.CrossFingerprint.Touch(rest == "ok");
+                        throw new Refused("finger: give ok (the enrolled finger), fail, or enrol (set a finger up on the phone)");
+                    if (!Plugin.Fingerprint.FingerprintSensor.Touch(rest == "ok"))
+                        throw new Refused("finger: no fingerprint prompt is waiting");
+                    break;
+                case "image":
+                    Image(Unquote(rest));
                     break;
                 case "wait":
                     double seconds;
@@ -224,12 +253,12 @@ namespace BrateFen.Device
                     OnUi(() => ActivityThread.SendBroadcast(Application.Context, new Intent(Android.Net.ConnectivityManager.ConnectivityAction)));
                     break;
                 default:
-                    throw new Refused("unknown command '" + verb + "' (screen, tap, type, enter, pick, back, dialog, notification, push, location, beacon, account, finger, wait, offline, online, quit)");
+                    throw new Refused("unknown command '" + verb + "' (screen, tap, type, enter, pick, back, dialog, notification, push, location, beacon, account, date, time, refresh, swipe, link, wifi, finger, image, wait, offline, online, quit)");
             }
         }
 
         // tap <id name or text>: a dialog's button or item, else the visible view by id name, else by its text (exact, then partial);
-        // tap <list id> <n>: the list's item n.
+        // tap <list id> <n>: the list's item n; tap @<n>: the touchable view with no id and no text that the screen shows as @n.
         void Tap(string rest)
         {
             string what = Unquote(rest);
@@ -246,7 +275,8 @@ namespace BrateFen.Device
                     Touch(list.GetChildAt(index));
                     return;
                 }
-                View view = Find(what, true);
+                int handle;
+                View view = what.StartsWith("@") && int.TryParse(what.Substring(1), out handle) ? ScreenText.Unnamed().ElementAtOrDefault(handle) : Find(what, true);
                 if (view == null)
                     throw new Refused("tap: nothing called '" + what + "' on the screen" + (Dialog.Shown.Count > 0 ? " (a dialog is open)" : ""));
                 Touch(view);
@@ -383,14 +413,120 @@ namespace BrateFen.Device
                 ActivityThread.Top.OnKeyDown(Keycode.Back, new KeyEvent(KeyEventActions.Down, Keycode.Back));
         }
 
+        // dialog <button>: an alert's button or item, else a button of the app's own dialog, by its text or id name.
         static void PressDialog(string text)
         {
             Dialog top = Dialog.Shown.LastOrDefault();
             if (top == null)
                 throw new Refused("dialog: no dialog is open");
             var alert = top as AlertDialog;
-            if (alert == null || !alert.Press(text))
-                throw new Refused("dialog: no button '" + text + "'" + (alert == null ? "" : " (" + string.Join(", ", alert.ButtonTexts.Concat(alert.Items ?? new string[0])) + ")"));
+            if (alert != null && alert.Press(text))
+                return;
+            List<Button> buttons = ScreenText.Visible(top.ContentView).OfType<Button>().ToList();
+            Button button = buttons.FirstOrDefault(b => ScreenText.IdName(b.Id) == text || string.Equals(b.Text?.Trim(), text, StringComparison.OrdinalIgnoreCase))
+                ?? buttons.FirstOrDefault(b => b.Text?.IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0);
+            if (button == null)
+                throw new Refused("dialog: no button '" + text + "' (" + string.Join(", ", (alert == null ? new string[0] : alert.ButtonTexts.Concat(alert.Items ?? new string[0])).Concat(buttons.Select(b => b.Text))) + ")");
+            Touch(button);
+        }
+
+        // The open date or time picker: the top dialog's, else one on the screen.
+        static T OpenPicker<T>(Func<Dialog, T> ofDialog, string command) where T : View
+        {
+            Dialog top = Dialog.Shown.LastOrDefault();
+            T picker = (top == null ? null : ofDialog(top)) ?? ScreenText.Roots().SelectMany(ScreenText.Visible).OfType<T>().FirstOrDefault();
+            if (picker == null)
+                throw new Refused(command + ": no " + typeof(T).Name + " is open");
+            return picker;
+        }
+
+        // date <yyyy-mm-dd>: the day turned to on the open date picker, within its first and last day.
+        static void SetDate(string rest)
+        {
+            DateTime date;
+            if (!DateTime.TryParseExact(rest, "yyyy-MM-dd", CultureInfo.InvariantCulture, DateTimeStyles.None, out date))
+                throw new Refused("date: give the day as yyyy-mm-dd, e.g. date 2026-12-24");
+            DatePicker picker = OpenPicker(d => (d as DatePickerDialog)?.DatePicker, "date");
+            long millis = new DateTimeOffset(date).ToUnixTimeMilliseconds();
+            if ((picker.MinDate != 0 && millis < picker.MinDate) || (picker.MaxDate != 0 && millis > picker.MaxDate))
+                throw new Refused("date: " + rest + " is outside the picker's days");
+            picker.UpdateDate(date.Year, date.Month - 1, date.Day);
+        }
+
+        // time <HH:mm>: the hour and minute turned to on the open time picker.
+        static void SetTime(string rest)
+        {
+            DateTime time;
+            if (!DateTime.TryParseExact(rest, "H:mm", CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
+                throw new Refused("time: give the time as HH:mm, e.g. time 07:30");
+            TimePicker picker = OpenPicker(d => (d as TimePickerDialog)?.TimePicker, "time");
+            picker.Hour = time.Hour;
+            picker.Minute = time.Minute;
+        }
+
+        // refresh <id>: the person pulls the list down.
+        static void Refresh(string what)
+        {
+            var layout = Find(what, false) as Android.Support.V4.Widget.SwipeRefreshLayout;
+            if (layout == null)
+                throw new Refused("refresh: no pull-to-refresh layout '" + what + "' on the screen");
+            layout.Pull();
+        }
+
+        // swipe <list id> <n> left|right: the finger moves across row n, 300 pixels: to the first of the row's views and its parents that takes touches.
+        static void Swipe(string rest)
+        {
+            List<string> parts = Split(rest, 3);
+            int index;
+            if (parts.Count < 3 || !int.TryParse(parts[1], out index) || (parts[2] != "left" && parts[2] != "right"))
+                throw new Refused("swipe: give the list's id name, the row and left or right, e.g. swipe flightsList 0 left");
+            var list = Find(parts[0], false) as AdapterView;
+            if (list == null || index < 0 || index >= list.ChildCount)
+                throw new Refused("swipe: no row " + parts[1] + " in a list '" + parts[0] + "' on the screen");
+            float from = 600, to = parts[2] == "left" ? 300 : 900;
+            for (View v = list.GetChildAt(index); v != null && v != list; v = v.Parent as View)
+            {
+                if (v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Down, from, 100)))
+                {
+                    v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Move, (from + to) / 2, 100));
+                    v.DispatchTouchEvent(new MotionEvent(MotionEventActions.Up, to, 100));
+                    return;
+                }
+            }
+        }
+
+        // link <url>: the person follows a link in the page shown.
+        static void Link(string url)
+        {
+            var web = ScreenText.Roots().SelectMany(ScreenText.Visible).OfType<Android.Webkit.WebView>().FirstOrDefault();
+            if (web == null)
+                throw new Refused("link: no page on the screen");
+            if (url.Length == 0)
+                throw new Refused("link: give the link's address");
+            web.FollowLink(url);
+        }
+
+        // wifi <ssid>: the phone joins the network (`wifi` alone: leaves it), and sends the broadcasts of the change.
+        void Wifi(string ssid)
+        {
+            Android.Net.Wifi.WifiManager.ConnectedSsid = ssid.Length == 0 ? null : ssid;
+            OnUi(() =>
+            {
+                ActivityThread.SendBroadcast(Application.Context, new Intent(Android.Net.Wifi.WifiManager.NetworkStateChangedAction));
+                ActivityThread.SendBroadcast(Application.Context, new Intent(Android.Net.ConnectivityManager.ConnectivityAction));
+            });
+        }
+
+        // image <file>: the picture chosen in the chooser the app opened, handed back as its result.
+        void Image(string file)
+        {
+            string path = file.Length == 0 ? null : Path.GetFullPath(file);
+            if (path == null || !File.Exists(path))
+                throw new Refused("image: give a picture file that exists");
+            var data = new Intent();
+            data.SetData(Android.Net.Uri.Parse("file://" + path));
+            if (!ActivityThread.AnswerOutside(i => i.Action == Intent.ActionGetContent, Android.App.Result.Ok, data))
+                throw new Refused("image: no picture chooser is open");
         }
 
         // notification <n>: the person taps the n-th notification: its content intent runs and it goes.
@@ -453,7 +589,7 @@ namespace BrateFen.Device
 
         // beacon <uuid> <major> <minor> [rssi]: a beacon in range. To the AltBeacon manager (ranging) as a beacon of those three
         // identifiers, and to the started BLE scanners as an Eddystone-UID advertisement: namespace the UUID elided (its first 4
-        // and last 6 bytes, as Eddystone's spec converts an iBeacon UUID), instance 0000 then major and minor (2 bytes each).
+        // and last 6 bytes, as Eddystone's spec converts an iBeacon UUID), instance major, 0000, minor (2 bytes each).
         void Beacon(string rest)
         {
             List<string> parts = Split(rest, 4);
@@ -474,7 +610,7 @@ namespace BrateFen.Device
             Array.Reverse(big, 4, 2);
             Array.Reverse(big, 6, 2);
             byte[] ns = big.Take(4).Concat(big.Skip(10)).ToArray();
-            byte[] instanceId = { 0, 0, (byte)(major >> 8), (byte)major, (byte)(minor >> 8), (byte)minor };
+            byte[] instanceId = { (byte)(major >> 8), (byte)major, 0, 0, (byte)(minor >> 8), (byte)minor };
             var frame = new List<byte> { 0xAA, 0xFE, 0x00, unchecked((byte)(sbyte)-18) };
             frame.AddRange(ns);
             frame.AddRange(instanceId);
@@ -590,6 +726,8 @@ namespace BrateFen.Device
                     AlarmManager.Scheduled.Clear();
                 ActivityThread.Clear();
                 CrossConnectivity.Connected = true;
+                Android.Net.Wifi.WifiManager.ConnectedSsid = null;
+                Plugin.Fingerprint.FingerprintSensor.Stop();
                 CrossGeolocator.CurrentPosition = null;
                 FacebookAccount.SignedIn = null;
                 inUse.Release();

@@ -1,15 +1,100 @@
-// Stand-in for the Fingerprint plugin 1.x (Plugin.Fingerprint, .Abstractions, .Dialog): the prompt is the plugin's dialog fragment (or the type the app
-// sets), shown on the activity the app's resolver gives, with its status text and buttons; the phone's sensor answers it (a finger recognised or not),
-// its buttons cancel it. The sensor is available once a finger has been set up on the phone (touched with no prompt open).
+// Stand-in for the Fingerprint plugin 1.x (Plugin.Fingerprint, .Abstractions, .Dialog): the plugin's dialog fragment shows its status text and buttons;
+// the phone's sensor, which the Device holds (`finger ok|fail`, `finger enrol`): available once a finger is set up on the phone; authenticating
+// shows the prompt (the dialog type the app sets) on the activity the app's resolver gives and waits for a finger, the prompt's buttons cancel it.
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Android.App;
 using Android.OS;
 using Android.Views;
 using Android.Widget;
-using Plugin.Fingerprint.Abstractions;
-using Plugin.Fingerprint.Dialog;
+
+namespace Plugin.Fingerprint
+{
+    // The phone's fingerprint sensor: a prompt waits for a finger; the Device lays one on it, recognized or not; the prompt's end stops the wait.
+    public static class FingerprintSensor
+    {
+        static TaskCompletionSource<bool> waiting;
+
+        // A new phone (data folder) has no finger set up.
+        static FingerprintSensor()
+        {
+            Stubs.DeviceStorage.Reset += () => Enrolled = false;
+        }
+
+        // A finger is set up on the phone.
+        public static bool Enrolled { get; set; }
+
+        // True when the finger laid on the sensor is the enrolled one.
+        public static Task<bool> WaitForFinger()
+        {
+            var next = new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+            Interlocked.Exchange(ref waiting, next)?.TrySetCanceled();
+            return next.Task;
+        }
+
+        // A finger on the sensor: false when nothing waits for it.
+        public static bool Touch(bool recognized)
+        {
+            var prompt = Interlocked.Exchange(ref waiting, null);
+            return prompt != null && prompt.TrySetResult(recognized);
+        }
+
+        public static void Stop()
+        {
+            Interlocked.Exchange(ref waiting, null)?.TrySetCanceled();
+        }
+    }
+}
+
+namespace Plugin.Fingerprint
+{
+    using Plugin.Fingerprint.Abstractions;
+    using Plugin.Fingerprint.Dialog;
+
+    public static class CrossFingerprint
+    {
+        static Func<Android.App.Activity> activityResolver = () => Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity;
+        static Type dialogType = typeof(FingerprintDialogFragment);
+
+        public static IFingerprint Current { get; } = new Sensor();
+
+        public static void SetCurrentActivityResolver(Func<Android.App.Activity> resolver)
+        {
+            activityResolver = resolver;
+        }
+
+        public static void SetDialogFragmentType<TFragment>() where TFragment : FingerprintDialogFragment
+        {
+            dialogType = typeof(TFragment);
+        }
+
+        sealed class Sensor : IFingerprint
+        {
+            public Task<bool> IsAvailableAsync(bool allowAlternativeAuthentication = false)
+            {
+                return Task.FromResult(FingerprintSensor.Enrolled);
+            }
+
+            public async Task<FingerprintAuthenticationResult> AuthenticateAsync(string reason, CancellationToken cancellationToken = default(CancellationToken))
+            {
+                var dialog = (FingerprintDialogFragment)Activator.CreateInstance(dialogType);
+                dialog.Reason = reason;
+                dialog.Show(activityResolver().FragmentManager, "fingerprint");
+                var result = new FingerprintAuthenticationResult();
+                try
+                {
+                    result.Status = await FingerprintSensor.WaitForFinger() ? FingerprintAuthenticationResultStatus.Succeeded : FingerprintAuthenticationResultStatus.Failed;
+                }
+                catch (TaskCanceledException)
+                {
+                    result.Status = FingerprintAuthenticationResultStatus.Canceled;
+                }
+                dialog.Dismiss();
+                return result;
+            }
+        }
+    }
+}
 
 namespace Plugin.Fingerprint.Abstractions
 {
@@ -39,74 +124,11 @@ namespace Plugin.Fingerprint.Abstractions
     }
 }
 
-namespace Plugin.Fingerprint
-{
-    public static class CrossFingerprint
-    {
-        static Func<Activity> activityResolver = () => Plugin.CurrentActivity.CrossCurrentActivity.Current.Activity;
-        static Type dialogType = typeof(FingerprintDialogFragment);
-        static FingerprintDialogFragment prompt;
-        static bool enrolled;
-
-        // A new phone (data folder) has no finger set up.
-        static CrossFingerprint()
-        {
-            Stubs.DeviceStorage.Reset += () => enrolled = false;
-        }
-
-        public static IFingerprint Current { get; } = new Sensor();
-
-        public static void SetCurrentActivityResolver(Func<Activity> resolver)
-        {
-            activityResolver = resolver;
-        }
-
-        public static void SetDialogFragmentType<TFragment>() where TFragment : FingerprintDialogFragment
-        {
-            dialogType = typeof(TFragment);
-        }
-
-        // Stand-in only: a finger on the phone's sensor, recognised or not, answers the open prompt; with none open, a recognised
-        // finger is set up on the phone (false).
-        public static bool Touch(bool recognised)
-        {
-            FingerprintDialogFragment open = Interlocked.Exchange(ref prompt, null);
-            if (open == null)
-            {
-                enrolled |= recognised;
-                return false;
-            }
-            Looper.MainLooper.Post(() => open.Finish(recognised ? FingerprintAuthenticationResultStatus.Succeeded : FingerprintAuthenticationResultStatus.Failed));
-            return true;
-        }
-
-        sealed class Sensor : IFingerprint
-        {
-            public Task<bool> IsAvailableAsync(bool allowAlternativeAuthentication = false)
-            {
-                return Task.FromResult(enrolled);
-            }
-
-            public Task<FingerprintAuthenticationResult> AuthenticateAsync(string reason, CancellationToken cancellationToken = default(CancellationToken))
-            {
-                var dialog = (FingerprintDialogFragment)Activator.CreateInstance(dialogType);
-                dialog.Reason = reason;
-                prompt = dialog;
-                dialog.Show(activityResolver().FragmentManager, "fingerprint");
-                return dialog.Result.Task;
-            }
-        }
-    }
-}
-
 namespace Plugin.Fingerprint.Dialog
 {
     // The plugin's dialog: a vertical layout with the status text (fingerprint_status) and two buttons (fingerprint_cancel, btnSkip), ids of the app's resources.
     public class FingerprintDialogFragment : Android.App.DialogFragment
     {
-        internal readonly TaskCompletionSource<FingerprintAuthenticationResult> Result =
-            new TaskCompletionSource<FingerprintAuthenticationResult>(TaskCreationOptions.RunContinuationsAsynchronously);
-
         internal string Reason;
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
@@ -120,20 +142,21 @@ namespace Plugin.Fingerprint.Dialog
             Button cancel = new Button(inflater.Context);
             cancel.Id = IdOf(inflater, "fingerprint_cancel");
             cancel.Text = "Cancel";
-            cancel.Click += (sender, e) => Finish(FingerprintAuthenticationResultStatus.Canceled);
+            cancel.Click += (sender, e) => Dismiss();
             root.AddView(cancel);
             Button skip = new Button(inflater.Context);
             skip.Id = IdOf(inflater, "btnSkip");
             skip.Text = "Skip";
-            skip.Click += (sender, e) => Finish(FingerprintAuthenticationResultStatus.Canceled);
+            skip.Click += (sender, e) => Dismiss();
             root.AddView(skip);
             return root;
         }
 
-        internal void Finish(FingerprintAuthenticationResultStatus status)
+        // The prompt gone, the sensor stops waiting.
+        public override void OnDismiss(Android.App.IDialogInterface dialog)
         {
-            Dismiss();
-            Result.TrySetResult(new FingerprintAuthenticationResult { Status = status });
+            FingerprintSensor.Stop();
+            base.OnDismiss(dialog);
         }
 
         static int IdOf(LayoutInflater inflater, string name)

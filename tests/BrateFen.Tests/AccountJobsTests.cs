@@ -49,7 +49,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                phone.Run("finger ok");
+                phone.Run("finger enrol");
                 var offer = LogIn(phone, "mario.rossi@example.com", "Malpensa2026");
                 Assert.Contains("#dlg_title \"Enable fingerprint login\"", offer);
                 Assert.Contains("#fingerprint_status \"Place your finger on the sensor\"", phone.Run("tap OK"));
