@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using BrateFen.Server;
 using Xunit;
 
@@ -149,11 +151,15 @@ namespace BrateFen.Tests
         [Fact]
         public void TheProfileIsEditedThePasswordChangedThenTheUserLogsOut()
         {
-            server.State.AddUser(new ServerUser { Email = "paolo.galli@example.com", Password = "Volo2026", FirstName = "Paolo", LastName = "Galli", Country = "IT" });
+            var paolo = server.State.AddUser(new ServerUser { Email = "paolo.galli@example.com", Password = "Volo2026", FirstName = "Paolo", LastName = "Galli", Country = "IT" });
             using (var phone = new DeviceSession(server))
             {
                 LogIn(phone, "paolo.galli@example.com", "Volo2026");
                 phone.Run("tap Paolo");
+                Assert.Contains("GET_CONTENT", phone.Run("tap editImageProfile"));
+                phone.Run("image " + Path.Combine(AppContext.BaseDirectory, "data", "img", "pixel.png"));
+                Assert.Contains("UserImageBig_" + paolo.UserId, File.ReadAllText(Path.Combine(phone.DataFolder, "default.realm.json")));
+
                 phone.Run("tap Edit profile");
                 phone.Run("type profile_edit_firstname Pietro");
                 phone.Run("tap profile_edit_save");
