@@ -81,7 +81,7 @@ namespace BrateFen.Droid
             var response = await new ControlUser(Activity).LoginSEA(mail, pwd);
             if (response == null || response.Error)
             {
-                ShowError(response?.MessageError ?? AppResources.Strings.ERR_GENERIC);
+                ShowError(response?.Message ?? AppResources.Strings.ERR_GENERIC);
                 return;
             }
             offerFingerprint(response.Value.UserID);
@@ -132,7 +132,7 @@ namespace BrateFen.Droid
             var response = await new ControlUser(Activity).LoginWithTouch();
             if (response == null || response.Error)
             {
-                ShowError(response?.MessageError ?? AppResources.Strings.FINGERPRINT_ERROR);
+                ShowError(response?.Message ?? AppResources.Strings.FINGERPRINT_ERROR);
                 return;
             }
             Close();
@@ -167,7 +167,7 @@ namespace BrateFen.Droid
                 return;
             }
             LoginManager.Instance.LogOut();
-            ShowError(response?.MessageError ?? AppResources.Strings.LOGIN_ERROR_FACEBOOKID_MISS);
+            ShowError(response?.Message ?? AppResources.Strings.LOGIN_ERROR_FACEBOOKID_MISS);
         }
 
         // Facebook's answers: the log-in, then the account's data ("me").

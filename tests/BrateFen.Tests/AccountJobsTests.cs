@@ -75,7 +75,7 @@ namespace BrateFen.Tests
             {
                 var refused = LogIn(phone, "mario.rossi@example.com", "Linate2026");
                 Assert.StartsWith("== LoginActivity ==", refused);
-                Assert.Contains("#dlg_message \"Wrong password\"", refused);
+                Assert.Contains("#dlg_message \"Wrong password. Please try again.\"", refused);
             }
         }
 
