@@ -80,6 +80,8 @@ namespace BrateFen.Tests
                 phone.Run("pick dateSpinner " + Tomorrow().ToString("dd/MM/yy"));
                 var found = phone.Run("tap submitBtn");
                 Assert.Contains("London Heathrow | 11:20 | BA583 |", Rows(found).Single());
+                var again = phone.Run("refresh swipeRefreshLayout");
+                Assert.Contains("London Heathrow | 11:20 | BA583 |", Rows(again).Single());
             }
         }
 
@@ -132,7 +134,7 @@ namespace BrateFen.Tests
         }
 
         [Fact]
-        public void MyFlightsShowsATrackedFlight()
+        public void MyFlightsShowsATrackedFlightAndDeletesIt()
         {
             using (var phone = new DeviceSession(server))
             {
@@ -150,8 +152,15 @@ namespace BrateFen.Tests
                 phone.Run("back");
                 phone.Run("tap Mario");
                 var mine = phone.Run("tap My flights");
-                Assert.Contains("| BARI | W64212 |", mine);
+                var row = Array.FindIndex(Rows(mine), r => r.Contains("| BARI | W64212 |"));
+                Assert.True(row >= 0);
                 Assert.Contains("| AZ7040 |", mine);
+
+                phone.Run("swipe iF_Flights " + row + " left");
+                var left = phone.Run("tap iFI_deleteFlightContainer");
+                Assert.DoesNotContain("W64212", left);
+                Assert.Contains("| AZ7040 |", left);
+                Assert.DoesNotContain(server.State.TrackedBy("1001"), t => t.Code == "W64212");
             }
         }
 
