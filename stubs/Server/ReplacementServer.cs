@@ -56,8 +56,6 @@ namespace BrateFen.Server
             MapAssistanceRoutes(app, middleware);
             MapPushRoutes(app, middleware);
             MapIndoorRoutes(app, middleware);
-            MapAccountRoutes(app, middleware);
-            MapTransportRoutes(app, middleware);
             return app;
         }
 
