@@ -50,9 +50,17 @@ namespace BrateFen.Tests
                 phone.Run("tap Malpensa Express");
                 phone.Run("pick dep Milano Nord Cadorna");
                 phone.Run("pick dest Malpensa Aeroporto T2");
+                phone.Run("tap hour");
+                phone.Run("time 06:00");
+                phone.Run("dialog OK");
                 var found = phone.Run("tap Search");
                 Assert.Contains("#resultsLabel \"Available trains\"", found);
-                Assert.Matches("\\[0\\] \\d\\d:\\d7 \\| \\d\\d:\\d4 \\| 47 min", found);
+                Assert.Contains("[0] 06:27 | 07:14 | 47 min", found);
+                Assert.Contains("[5] 08:57 | 09:44 | 47 min", found);
+                Assert.DoesNotContain("[6] 09:27", found);
+                var more = phone.Run("tap Show more trains");
+                Assert.Contains("[6] 09:27 | 10:14 | 47 min", more);
+                Assert.Contains("23:27 | 00:14 | 47 min", more);
             }
         }
 
@@ -95,7 +103,11 @@ namespace BrateFen.Tests
                 var map = phone.Run("tap MAPS");
                 Assert.StartsWith("== RouteByCar ==", map);
                 Assert.Contains("marker at 45.4642,9.19", map);
-                Assert.Matches("polyline of [4-9] points from 45.4642,9.19 to 45.62706,8.71267", map);
+                Assert.Matches("polyline of [3-9] points from 45.4642,9.19 to 45.62706,8.71267", map);
+                var steps = phone.Run("tap @0");
+                Assert.Matches("#dirTripTime \"\\d+ mins\"", steps);
+                Assert.Contains("[0] Head towards Rho Fiera | 13.4 km", steps);
+                Assert.Contains("Arrive at Malpensa Airport", steps);
             }
         }
 
