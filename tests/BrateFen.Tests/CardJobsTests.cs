@@ -1,0 +1,107 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace BrateFen.Tests
+{
+    // The ViaMilano card (J26) and the quick menu (J33), used on the Device as a person would, against the replacement server.
+    [Collection("app")]
+    public class CardJobsTests
+    {
+        readonly AppServer server;
+
+        public CardJobsTests(AppServer server)
+        {
+            this.server = server;
+        }
+
+        static string LogIn(DeviceSession phone, string email, string password)
+        {
+            phone.Run("tap Log in");
+            phone.Run("type login_email " + email);
+            phone.Run("type login_password " + password);
+            return phone.Run("tap login_button");
+        }
+
+        static string Today => TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, "Europe/Rome").ToString("yyyy-MM-dd");
+
+        [Fact]
+        public void JoinTheCardSeeItsPointsMovementsAndRewardsRequestOneAndLeave()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                LogIn(phone, "giulia.bianchi@example.com", "Linate2026");
+                phone.Run("tap Giulia");
+                Assert.Contains("Button #btnAccetto \"Join\"", phone.Run("tap ViaMilano card"));
+                phone.Run("tap checkBox");
+                phone.Run("tap editViaMilano_No");
+                phone.Run("tap check_box_rules_vmp");
+                phone.Run("tap btnAccetto");
+                Assert.Contains("#point_txt \"150\"", phone.Run("tap ViaMilano card"));
+                Assert.StartsWith("== FullScreenCardActivity ==", phone.Run("tap myVmpCardPic"));
+                phone.Run("back");
+
+                Assert.Contains("Welcome to ViaMilano | Total | 0 | Points | 150 | Date | " + Today, phone.Run("tap POINTS STATEMENT"));
+                phone.Run("tap tv_spinner_account_balance_from1");
+                phone.Run("date 2026-01-01");
+                phone.Run("dialog OK");
+                phone.Run("tap tv_spinner_account_balance_to1");
+                phone.Run("date 2026-01-31");
+                phone.Run("dialog OK");
+                Assert.Contains("#tv_vmp_account_balance_notfound1 \"No transactions found for this period.\"", phone.Run("tap Search"));
+                phone.Run("back");
+
+                var catalogue = phone.Run("tap REWARDS CATALOGUE");
+                Assert.Contains("[0] Fast Track, one passage | REQUEST", catalogue);
+                phone.Run("tap REQUEST");
+                Assert.Contains("Your request has been sent.", phone.Run("dialog OK"));
+                phone.Run("dialog OK");
+                phone.Run("back");
+                Assert.Contains("Fast Track, one passage\\n" + Today + "  150 pt", phone.Run("tap MY REWARDS"));
+                phone.Run("back");
+
+                phone.Run("tap LEAVE THE PROGRAMME");
+                phone.Run("dialog OK");
+                Assert.StartsWith("== HomeActivity ==", phone.Run("dialog OK"));
+                phone.Run("tap Giulia");
+                Assert.Contains("Button #btnAccetto \"Join\"", phone.Run("tap ViaMilano card"));
+                Assert.False(server.State.UserById("1002").ViaMilano);
+            }
+        }
+
+        [Fact]
+        public void JoiningWithoutAcceptingTheRulesIsRefused()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                LogIn(phone, "giulia.bianchi@example.com", "Linate2026");
+                phone.Run("tap Giulia");
+                phone.Run("tap ViaMilano card");
+                phone.Run("tap checkBox");
+                phone.Run("tap editViaMilano_Yes");
+                phone.Run("type editViaMilano VM55550001");
+                var refused = phone.Run("tap btnAccetto");
+                Assert.Contains("#dlg_message \"Please accept the programme rules to continue.\"", refused);
+                Assert.False(server.State.UserById("1002").ViaMilano);
+            }
+        }
+
+        [Fact]
+        public void ARewardThePointsDoNotReachCannotBeRequested()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                LogIn(phone, "sara.conti@example.com", "Terminal2026");
+                phone.Run("tap Sara");
+                Assert.Contains("#point_txt \"60\"", phone.Run("tap ViaMilano card"));
+                var catalogue = phone.Run("tap REWARDS CATALOGUE");
+                Assert.Contains("[0] Fast Track, one passage | REQUEST", catalogue);
+                var still = phone.Run("tap REQUEST");
+                Assert.DoesNotContain("-- dialog --", still);
+                phone.Run("back");
+                Assert.DoesNotContain("Fast Track, one passage\\n" + Today, phone.Run("tap MY REWARDS"));
+            }
+        }
+    }
+}
