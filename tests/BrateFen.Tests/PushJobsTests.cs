@@ -58,6 +58,33 @@ namespace BrateFen.Tests
         }
 
         [Fact]
+        public void ATokenNotDeliveredAtTheFirstStartIsSentAgainAtTheLogIn()
+        {
+            DeviceSession phone;
+            server.Stop();
+            try
+            {
+                phone = new DeviceSession(server);
+            }
+            finally
+            {
+                server.Start();
+            }
+            using (phone)
+            {
+                Assert.StartsWith("== HomeActivity ==", phone.Screen);
+                var token = "VALVOFEN-" + File.ReadAllText(Path.Combine(phone.DataFolder, "firebase", "iid_token")).Trim();
+                Assert.False(server.State.PushTokens.ContainsKey(token));
+
+                phone.Run("tap Log in");
+                phone.Run("type login_email giulia.bianchi@example.com");
+                phone.Run("type login_password Linate2026");
+                phone.Run("tap login_button");
+                Assert.Equal("1002", server.State.PushTokens[token].UserId);
+            }
+        }
+
+        [Fact]
         public async Task TheCallsWithoutAScreenReachTheServer()
         {
             Assert.True(await AppLogsController.SharedInstance.SaveLog(new AppLog { userId = "U1", platform = "android", lang = "en", msg = "map opened" }));
