@@ -115,6 +115,12 @@ namespace BrateFen.Tests
                 Assert.Contains("Our assistance staff will call you back as soon as possible.", phone.Run("tap Call me back"));
                 Assert.Equal("+393471234567", server.State.PrmBookingByFile[code].RecallPhone);
                 Assert.DoesNotContain("Call me back", phone.Run("tap OK"));
+
+                phone.Run("back");
+                phone.Run("back");
+                phone.Run("tap ≡");
+                Assert.Contains("#quickMenu_accessibility_title \"Assistance\"", phone.Run("tap @0"));
+                Assert.Contains("You have already asked to be called back.", phone.Run("tap Find out more"));
             }
         }
 
