@@ -20,13 +20,18 @@ using System.Linq;
 namespace BrateFen.Droid
 {
 	[BroadcastReceiver]
+	[IntentFilter(new[] { WifiManager.NetworkStateChangedAction })]
 	public class BrateFenBroadcastReceiver : BroadcastReceiver
 	{
 		public async override void OnReceive (Context context, Intent intent)
 		{
 			var action = intent.Action;
 			try {		
-				
+				if (WifiManager.NetworkStateChangedAction.Equals(action)) {
+					WiFiWISPService.SharedInstance.Initialize(context);
+					WiFiWISPService.SharedInstance.CheckWiFiAndLogin(false);
+				}
+
 				if (BluetoothAdapter.ActionStateChanged.Equals(action)) {
 
 					if (intent.GetIntExtra(BluetoothAdapter.ExtraState, -1) == 12 || intent.GetIntExtra(BluetoothAdapter.ExtraState, -1) == 11){
