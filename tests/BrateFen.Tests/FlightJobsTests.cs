@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading.Tasks;
-using BrateFen.Services.GateNorvaLinService;
 using Xunit;
 
 namespace BrateFen.Tests
@@ -96,6 +94,7 @@ namespace BrateFen.Tests
                 Assert.StartsWith("== FlightDetailActivity ==", detail);
                 Assert.Contains("#flightDetailFlightCode \"W64212\"", detail);
                 Assert.Contains("#leftIataCode \"BRI\"", detail);
+                Assert.Contains("#flightDetailFlightCode \"W64212\"", phone.Run("refresh refresher"));
 
                 var dialog = phone.Run("tap Track this flight");
                 Assert.Contains("#title \"Flight tracking\"", dialog);
@@ -106,11 +105,24 @@ namespace BrateFen.Tests
         }
 
         [Fact]
-        public async Task TheGateListGivesAGateItsIndoorTarget()
+        public void InTheAirportTheDetailGuidesToTheGate()
         {
-            server.FreshDevice();
-            Assert.True(await GateNorvaLinControl.Shared.GetNorvaLinId("MXP", "B35") > 0);
-            Assert.Equal(-1, await GateNorvaLinControl.Shared.GetNorvaLinId("MXP", "Z99"));
+            using (var phone = new DeviceSession(server))
+            {
+                Search(phone, "QR128");
+                phone.Run("enter QR128");
+                Assert.Contains("#gateValue \"B35\"", phone.Run("tap flightsList 0"));
+                // At Malpensa Terminal 1, by the beacons of the gates' floor.
+                phone.Run("location 45.6275 8.7110");
+                phone.Run("beacon 5e4a11f0-0000-0000-0000-11a0b0c0de01 258 1");
+                var detail = phone.Run("beacon 5e4a11f0-0000-0000-0000-11a0b0c0de01 258 2");
+                for (int i = 0; i < 10 && !detail.Contains("#guideToGateLayout"); i++)
+                    detail = phone.Run("wait 1");
+                Assert.Contains("#guideToGateTextView \"Guide me to the gate\"", detail);
+                var indoor = phone.Run("tap Guide me to the gate");
+                Assert.StartsWith("== IndoorNavigationActivity ==", indoor);
+                Assert.Contains("Destination 257000001186235", indoor);
+            }
         }
 
         [Fact]
