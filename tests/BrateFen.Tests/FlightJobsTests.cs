@@ -22,6 +22,15 @@ namespace BrateFen.Tests
             return phone.Run("type SEARCH " + text);
         }
 
+        // Tomorrow's flight (not gone yet whatever the hour) from the home's flights menu: its detail.
+        static string OpenTomorrows(DeviceSession phone, string list, string code)
+        {
+            phone.Run("tap FLIGHTS");
+            phone.Run("tap " + list);
+            phone.Run("tap imageViewDateForward");
+            return phone.Run("tap " + code);
+        }
+
         static string LogIn(DeviceSession phone, string email, string password)
         {
             phone.Run("tap Log in");
@@ -88,9 +97,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                Search(phone, "W64212");
-                phone.Run("enter W64212");
-                var detail = phone.Run("tap flightsList 0");
+                var detail = OpenTomorrows(phone, "Arrivals", "W64212");
                 Assert.StartsWith("== FlightDetailActivity ==", detail);
                 Assert.Contains("#flightDetailFlightCode \"W64212\"", detail);
                 Assert.Contains("#leftIataCode \"BRI\"", detail);
@@ -109,9 +116,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                Search(phone, "QR128");
-                phone.Run("enter QR128");
-                Assert.Contains("#gateValue \"B35\"", phone.Run("tap flightsList 0"));
+                Assert.Contains("#gateValue \"B35\"", OpenTomorrows(phone, "Departures", "QR128"));
                 // At Malpensa Terminal 1, by the beacons of the gates' floor.
                 phone.Run("location 45.6275 8.7110");
                 phone.Run("beacon 5e4a11f0-0000-0000-0000-11a0b0c0de01 258 1");
@@ -130,9 +135,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                Search(phone, "QR128");
-                phone.Run("enter QR128");
-                phone.Run("tap flightsList 0");
+                OpenTomorrows(phone, "Departures", "QR128");
                 var since = DateTime.UtcNow;
                 Assert.Contains("#title \"Flight tracking\"", phone.Run("tap Track this flight"));
                 Assert.Contains("#trackOutAiportText \"Stop tracking this flight\"", phone.Run("tap closeButton"));
@@ -155,9 +158,7 @@ namespace BrateFen.Tests
                 Assert.Contains("| AZ7040 |", phone.Run("tap My flights"));
                 phone.Run("back");
 
-                Search(phone, "W64212");
-                phone.Run("enter W64212");
-                phone.Run("tap flightsList 0");
+                OpenTomorrows(phone, "Arrivals", "W64212");
                 phone.Run("tap Track this flight");
                 phone.Run("tap closeButton");
                 phone.Run("back");
