@@ -30,6 +30,14 @@ namespace BrateFen.Tests
                 Assert.Contains("#step_title \"Step 2: your journey\"", step2);
                 Assert.Contains("marker at 45.4642,9.19", step2);
                 Assert.Matches("polyline of [3-9] points from 45.4642,9.19 to 45.62706,8.71267", step2);
+                phone.Run("tap post_btn_add");
+                phone.Run("type txtPosition Como");
+                phone.Run("tap buttonSubmitInput");
+                var fromComo = phone.Run("pick positions_origin Como");
+                Assert.Contains("marker at 45.8124,9.0824", fromComo);
+                Assert.Contains("polyline of 3 points from 45.8124,9.0824 to 45.62706,8.71267", fromComo);
+                Assert.Contains("[0] Head towards Gallarate | 36.7 km", phone.Run("tap @0"));
+                phone.Run("tap popup_close");
                 var step3 = phone.Run("tap save2");
                 Assert.Matches("#textView3 \"Car: leave at \\d\\d:\\d\\d on \\d\\d/\\d\\d\"", step3);
                 phone.Run("tap button");
