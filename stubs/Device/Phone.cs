@@ -475,7 +475,9 @@ namespace BrateFen.Device
             int index;
             if (parts.Count < 3 || !int.TryParse(parts[1], out index) || (parts[2] != "left" && parts[2] != "right"))
                 throw new Refused("swipe: give the list's id name, the row and left or right, e.g. swipe flightsList 0 left");
-            var list = Find(parts[0], false) as AdapterView;
+            // a list with no id: by its type, as the screen shows it (e.g. ListView)
+            var list = (Find(parts[0], false) ?? ScreenText.Roots().SelectMany(ScreenText.Visible)
+                .FirstOrDefault(v => v is AdapterView && ScreenText.IdName(v.Id) == null && v.GetType().Name == parts[0])) as AdapterView;
             if (list == null || index < 0 || index >= list.ChildCount)
                 throw new Refused("swipe: no row " + parts[1] + " in a list '" + parts[0] + "' on the screen");
             float from = 600, to = parts[2] == "left" ? 300 : 900;

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -101,6 +100,50 @@ namespace BrateFen.Tests
                 Assert.DoesNotContain("-- dialog --", still);
                 phone.Run("back");
                 Assert.DoesNotContain("Fast Track, one passage\\n" + Today, phone.Run("tap MY REWARDS"));
+            }
+        }
+
+        [Fact]
+        public void TheQuickMenuOpensFromTheBurgerASwipeDeletesAFlightAndEachCardLeadsToItsScreen()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                LogIn(phone, "mario.rossi@example.com", "Malpensa2026");
+                phone.Run("tap ≡");
+                var menu = phone.Run("tap @0");
+                Assert.Contains("#txt_title \"ViaMilano Program\"", menu);
+                var row = Regex.Match(menu, @"\[(\d+)\] [^\n]*\| EK205 \|").Groups[1].Value;
+                phone.Run("swipe ListView " + row + " left");
+                var left = phone.Run("tap Delete");
+                Assert.DoesNotContain("| EK205 |", left);
+                Assert.Contains("| AZ7040 |", left);
+                Assert.DoesNotContain(server.State.Trackings, t => t.Owner == "1001" && t.Code == "EK205");
+
+                Assert.StartsWith("== FlightDetailActivity ==", phone.Run("tap AZ7040"));
+                phone.Run("back");
+                Assert.Contains("outside Intent", phone.Run("tap Start chat"));
+                var card = phone.Run("tap Discover ViaMilano");
+                Assert.StartsWith("== ProfileActivity ==", card);
+                Assert.Contains("#point_txt \"", card);
+                phone.Run("back");
+                Assert.Contains("ListView #purchasesListView", phone.Run("tap My purchases"));
+                phone.Run("back");
+                Assert.Contains("/index.shtml?&what=PARK&token=", phone.Run("tap Go to the shop"));
+            }
+        }
+
+        [Fact]
+        public void AGuestsQuickMenuShowsTheProgrammesPageAndAsksToLogInForPurchases()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                phone.Run("tap ≡");
+                Assert.Contains("#txt_msg \"You are not tracking any flights.\"", phone.Run("tap @0"));
+                var page = phone.Run("tap Discover ViaMilano");
+                Assert.StartsWith("== WebDetailActivity ==", page);
+                Assert.Contains("Collect points with every purchase", page);
+                phone.Run("back");
+                Assert.Contains("#dlg_message \"You need to log in to use this service.\"", phone.Run("tap My purchases"));
             }
         }
     }
