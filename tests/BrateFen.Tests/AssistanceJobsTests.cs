@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.Linq;
+using BrateFen.Server;
 using Xunit;
 
 namespace BrateFen.Tests
@@ -47,11 +49,12 @@ namespace BrateFen.Tests
             return phone;
         }
 
-        // The booking form with the airport (1 Linate, 2 Malpensa T1), tomorrow and the n-th flight chosen.
+        // The booking form with the airport (1 Linate, 2 Malpensa T1), the day after tomorrow and its n-th flight chosen.
         static string FillBooking(DeviceSession phone, int airport, int flight)
         {
             phone.Run("pick prmScalo " + airport);
             phone.Run("tap prmData");
+            phone.Run("date " + ReplacementServer.RomeNow().AddDays(2).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             phone.Run("dialog OK");
             return phone.Run("pick prmVoloNum " + flight);
         }
