@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using BrateFen.Server;
 using Xunit;
 
@@ -41,6 +43,28 @@ namespace BrateFen.Tests
                 var home = phone.Run("tap login_facebook");
                 Assert.StartsWith("== HomeActivity ==", home);
                 Assert.Contains("TextView \"Giulia\"", home);
+            }
+        }
+
+        [Fact]
+        public void TheFingerprintLinkedAfterALogInLogsInAgain()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                phone.Run("finger enrol");
+                var offer = LogIn(phone, "mario.rossi@example.com", "Malpensa2026");
+                Assert.Contains("#dlg_title \"Enable fingerprint login\"", offer);
+                Assert.Contains("#fingerprint_status \"Place your finger on the sensor\"", phone.Run("tap OK"));
+                Assert.Contains("Fingerprint login is now enabled.", phone.Run("finger ok"));
+                phone.Run("tap OK");
+                phone.Run("tap Mario");
+                phone.Run("tap profile_pbar_logout");
+
+                phone.Run("tap Log in");
+                phone.Run("tap login_fingerprint");
+                var home = phone.Run("finger ok");
+                Assert.StartsWith("== HomeActivity ==", home);
+                Assert.Contains("TextView \"Mario\"", home);
             }
         }
 
@@ -127,11 +151,15 @@ namespace BrateFen.Tests
         [Fact]
         public void TheProfileIsEditedThePasswordChangedThenTheUserLogsOut()
         {
-            server.State.AddUser(new ServerUser { Email = "paolo.galli@example.com", Password = "Volo2026", FirstName = "Paolo", LastName = "Galli", Country = "IT" });
+            var paolo = server.State.AddUser(new ServerUser { Email = "paolo.galli@example.com", Password = "Volo2026", FirstName = "Paolo", LastName = "Galli", Country = "IT" });
             using (var phone = new DeviceSession(server))
             {
                 LogIn(phone, "paolo.galli@example.com", "Volo2026");
                 phone.Run("tap Paolo");
+                Assert.Contains("GET_CONTENT", phone.Run("tap editImageProfile"));
+                phone.Run("image " + Path.Combine(AppContext.BaseDirectory, "data", "img", "pixel.png"));
+                Assert.Contains("UserImageBig_" + paolo.UserId, File.ReadAllText(Path.Combine(phone.DataFolder, "default.realm.json")));
+
                 phone.Run("tap Edit profile");
                 phone.Run("type profile_edit_firstname Pietro");
                 phone.Run("tap profile_edit_save");
