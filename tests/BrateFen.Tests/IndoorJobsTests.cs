@@ -16,6 +16,92 @@ namespace BrateFen.Tests
             this.server = server;
         }
 
+        // The user is located: the locator scans for beacons first (one cycle), then follows the GPS.
+        static void Locate(DeviceSession phone, string latitude, string longitude)
+        {
+            phone.Run("location " + latitude + " " + longitude);
+            phone.Run("wait 16");
+            phone.Run("location " + latitude + " " + longitude);
+        }
+
+        static string LogIn(DeviceSession phone, string email, string password)
+        {
+            phone.Run("tap Log in");
+            phone.Run("type login_email " + email);
+            phone.Run("type login_password " + password);
+            return phone.Run("tap login_button");
+        }
+
+        static string OpenTerminal1Departure(DeviceSession phone)
+        {
+            phone.Run("tap FLIGHTS");
+            phone.Run("tap Departures");
+            return phone.Run("tap flightsList 1");
+        }
+
+        [Fact]
+        public void InTerminal1TheFlightsGateGuideFollowsTheUserAndTakesFeedback()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                Locate(phone, "45.6270", "8.7110");
+                var detail = OpenTerminal1Departure(phone);
+                Assert.Contains("#gateValue \"A19\"", detail);
+                phone.Run("tap Guide me to the gate");
+                var map = phone.Run("tap OK");
+                Assert.StartsWith("== IndoorNavigationActivity ==", map);
+                Assert.Contains("script \"setPosition(45.627,8.711,'')\"", map);
+                phone.Run("wait 16");
+                Assert.Contains("script \"setPosition(45.6281,8.7121,'')\"", phone.Run("location 45.6281 8.7121"));
+
+                int before = server.State.IndoorFeedbacks.Count;
+                phone.Run("back");
+                phone.Run("tap fifth_star_indoor_feedback");
+                phone.Run("type comment_edit_text Found the gate");
+                Assert.StartsWith("== FlightDetailActivity ==", phone.Run("tap Send"));
+                var feedback = server.State.IndoorFeedbacks.Skip(before).Single();
+                Assert.Equal((5, "Found the gate", "45.627;8.711", "45.6281;8.7121"), (feedback.Rating, feedback.Message, feedback.Start, feedback.End));
+                // the gate's indoor-map id, the navigation's target
+                Assert.Matches("^[1-9][0-9]{5,}$", feedback.Target);
+            }
+        }
+
+        [Fact]
+        public void OutsideTheAirportsNoGuideToTheGate()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                Locate(phone, "45.4642", "9.1900");
+                var detail = OpenTerminal1Departure(phone);
+                Assert.Contains("#gateValue \"A19\"", detail);
+                Assert.DoesNotContain("Guide me to the gate", detail);
+            }
+        }
+
+        [Fact]
+        public void JoiningTheAirportNetworkLogsInToThePortalAndNotifies()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                LogIn(phone, "mario.rossi@example.com", "Malpensa2026");
+                var joined = phone.Run("wifi ViaMilano.WiFi");
+                Assert.Contains("\"" + AppResources.Strings.WIFI_MESSAGE_SUCCESS_LOGGED + "\"", joined);
+                Assert.True(server.State.PortalSessions.ContainsKey(server.State.WifiAccounts["1001"].Username));
+            }
+        }
+
+        [Fact]
+        public void AnUnknownNetworkIsNotLoggedIn()
+        {
+            using (var phone = new DeviceSession(server))
+            {
+                LogIn(phone, "giulia.bianchi@example.com", "Linate2026");
+                var joined = phone.Run("wifi CafeNet");
+                Assert.Contains("\"" + AppResources.Strings.WIFI_WANTCONNECT_YES_LOGGED_NO_WIFI + "\"", joined);
+                Assert.False(server.State.WifiAccounts.ContainsKey("1002"));
+            }
+        }
+
         [Fact]
         public void AConfiguredBeaconIsReportedWithItsOwnMajorAndMinor()
         {

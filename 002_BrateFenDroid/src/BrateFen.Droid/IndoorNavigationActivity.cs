@@ -107,6 +107,7 @@ namespace BrateFen.Droid
             }
 
             LFManager.LastTarget = Target;
+            FirstLocation = LFManager.LastPosition;
             LFManager.LastCodSpec = CodSpec ?? "";
 
             if (ContextCompat.CheckSelfPermission(this, Manifest.Permission.AccessFineLocation) == Permission.Denied)
@@ -169,7 +170,7 @@ namespace BrateFen.Droid
 
         void OnFirstPositionFound()
         {
-            FirstLocation = LFManager.LastPosition;
+            FirstLocation = FirstLocation ?? LFManager.LastPosition;
             loadingLayout.Animate().AlphaBy(1.0f).Alpha(0f).SetDuration(1000).Start();
         }
    
