@@ -228,8 +228,13 @@ namespace BrateFen.Device
                     Wifi(Unquote(rest));
                     break;
                 case "finger":
+                    if (rest == "enrol")
+                    {
+                        Plugin.Fingerprint.FingerprintSensor.Enrolled = true;
+                        break;
+                    }
                     if (rest != "ok" && rest != "fail")
-                        throw new Refused("finger: give ok (the enrolled finger) or fail");
+                        throw new Refused("finger: give ok (the enrolled finger), fail, or enrol (set a finger up on the phone)");
                     if (!Plugin.Fingerprint.FingerprintSensor.Touch(rest == "ok"))
                         throw new Refused("finger: no fingerprint prompt is waiting");
                     break;
