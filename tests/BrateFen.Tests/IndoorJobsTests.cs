@@ -8,6 +8,7 @@ namespace BrateFen.Tests
     public class IndoorJobsTests
     {
         const string WelcomeUuid = "7a6e0d13-2f1b-4c8e-9d2a-5e4a11f0c0de";
+        const string IndoorUuid = "5e4a11f0-0000-0000-0000-11a0b0c0de01";
 
         readonly AppServer server;
 
@@ -51,8 +52,9 @@ namespace BrateFen.Tests
                 var map = phone.Run("tap OK");
                 Assert.StartsWith("== IndoorNavigationActivity ==", map);
                 Assert.Contains("script \"setPosition(45.627,8.711,'')\"", map);
-                phone.Run("wait 16");
-                Assert.Contains("script \"setPosition(45.6281,8.7121,'')\"", phone.Run("location 45.6281 8.7121"));
+                // a beacon of the second floor's gates A (stubs/Server/data/beacons.json)
+                phone.Run("beacon " + IndoorUuid + " 258 1");
+                Assert.Contains("script \"setPosition(45.6288,8.708,'mxp_t1_2')\"", phone.Run("wait 16"));
 
                 int before = server.State.IndoorFeedbacks.Count;
                 phone.Run("back");
@@ -60,7 +62,7 @@ namespace BrateFen.Tests
                 phone.Run("type comment_edit_text Found the gate");
                 Assert.StartsWith("== FlightDetailActivity ==", phone.Run("tap Send"));
                 var feedback = server.State.IndoorFeedbacks.Skip(before).Single();
-                Assert.Equal((5, "Found the gate", "45.627;8.711", "45.6281;8.7121"), (feedback.Rating, feedback.Message, feedback.Start, feedback.End));
+                Assert.Equal((5, "Found the gate", "45.627;8.711", "45.6288;8.708"), (feedback.Rating, feedback.Message, feedback.Start, feedback.End));
                 // the gate's indoor-map id, the navigation's target
                 Assert.Matches("^[1-9][0-9]{5,}$", feedback.Target);
             }
