@@ -52,8 +52,7 @@ namespace Android.Graphics.Drawables
 
     public class LayerDrawable : Drawable
     {
-        public LayerDrawable(Drawable[] layers) { Layers = layers; }
-        public Drawable[] Layers { get; }
+        public LayerDrawable(Drawable[] layers) { }
     }
 
     public class TransitionDrawable : LayerDrawable

@@ -57,8 +57,6 @@ namespace Xamarin.Facebook
         public static AccessToken CurrentAccessToken { get; set; }
 
         internal FacebookAccount Account { get; set; }
-
-        public string UserId => Account.Id;
     }
 
     public class Profile : Java.Lang.Object

@@ -100,13 +100,9 @@ namespace Plugin.Fingerprint.Abstractions
 {
     public enum FingerprintAuthenticationResultStatus
     {
-        Unknown,
         Succeeded,
-        FallbackRequested,
         Failed,
-        Canceled,
-        TooManyAttempts,
-        NotAvailable
+        Canceled
     }
 
     public class FingerprintAuthenticationResult

@@ -300,60 +300,8 @@ namespace BrateFen.Server
             return Json(new JsonObject { ["token"] = token, ["token_eshop"] = "eshop-" + token });
         }
 
-        // GET /v2.12/{facebookId}/picture?type=square&width=&height= -> a PNG of that size, in a colour of the id's own.
-        static IResult FacebookPicture(string facebookId, int? width, int? height)
-        {
-            if (string.IsNullOrEmpty(facebookId) || !facebookId.All(char.IsDigit))
-                return Results.NotFound();
-            var w = Math.Clamp(width ?? 50, 1, 1024);
-            var h = Math.Clamp(height ?? w, 1, 1024);
-            var hash = System.Security.Cryptography.SHA256.HashData(System.Text.Encoding.ASCII.GetBytes(facebookId));
-            return Results.Bytes(SolidPng(w, h, hash[0], hash[1], hash[2]), "image/png");
-        }
-
-        static byte[] SolidPng(int width, int height, byte r, byte g, byte b)
-        {
-            var raw = new byte[height * (1 + width * 3)];
-            for (var y = 0; y < height; y++)
-                for (var x = 0; x < width; x++)
-                {
-                    var i = y * (1 + width * 3) + 1 + x * 3;
-                    raw[i] = r;
-                    raw[i + 1] = g;
-                    raw[i + 2] = b;
-                }
-            var pixels = new MemoryStream();
-            using (var z = new System.IO.Compression.ZLibStream(pixels, System.IO.Compression.CompressionLevel.Fastest, true))
-                z.Write(raw);
-
-            var png = new MemoryStream();
-            png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 });
-            void chunk(string type, byte[] data)
-            {
-                var typed = System.Text.Encoding.ASCII.GetBytes(type).Concat(data).ToArray();
-                png.Write(BigEndian((uint)data.Length));
-                png.Write(typed);
-                png.Write(BigEndian(Crc32(typed)));
-            }
-            chunk("IHDR", BigEndian((uint)width).Concat(BigEndian((uint)height)).Concat(new byte[] { 8, 2, 0, 0, 0 }).ToArray());
-            chunk("IDAT", pixels.ToArray());
-            chunk("IEND", new byte[0]);
-            return png.ToArray();
-        }
-
-        static byte[] BigEndian(uint v) => new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v };
-
-        static uint Crc32(byte[] data)
-        {
-            var crc = 0xFFFFFFFFu;
-            foreach (var d in data)
-            {
-                crc ^= d;
-                for (var k = 0; k < 8; k++)
-                    crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320u : crc >> 1;
-            }
-            return ~crc;
-        }
+        // GET /v2.12/{facebookId}/picture: the account's picture under data/img/facebook, else the placeholder.
+        static IResult FacebookPicture(string facebookId, ServerData data) => Image("facebook/" + facebookId + ".png", data);
     }
 
     // A user of the airports' middleware: the fields of the app's User (Models/User.cs) and the password.
@@ -442,9 +390,6 @@ namespace BrateFen.Server
 
         public ServerUser UserById(string userId) =>
             userId != null && Users.TryGetValue(userId, out var user) ? user : null;
-
-        // The user of a request: the one logged in with its "token" header, else null.
-        public ServerUser UserOf(HttpRequest req) => UserById(UserIdOf(req));
 
         public ServerUser UserByEmail(string email) =>
             Users.Values.FirstOrDefault(u => string.Equals(u.Email, email?.Trim(), StringComparison.OrdinalIgnoreCase));

@@ -104,8 +104,6 @@ namespace BrateFen.Server
             var now = RomeNow();
             if (f.Cancelled || f.Happened(now))
                 return Error("ERR_FLIGHT_NOT_TRACEABLE", "Flight " + f.Code + " can no longer be tracked");
-            if (state.TrackedBy(owner).Any(t => t.FlightId == f.Id))
-                return Error("4005", "Flight " + f.Code + " is already tracked");
             if (TrackedFlights(state, data.Read("schedule.json"), owner, now).Count(x => !x.Completed(now)) >= MaxTrackedFlights)
                 return Error("4000", "At most " + MaxTrackedFlights + " flights are tracked");
             if (!state.AddTracking(Tracking(owner, f, recipients)))
@@ -114,25 +112,21 @@ namespace BrateFen.Server
         }
 
         // POST /tracking/suspend/{lang}/{airport} TrackingRequest -> TrackingResponse {result: {status, message}}.
-        static async Task<IResult> TrackingSuspend(string lang, string airport, HttpRequest req, ServerData data, ServerState state)
-        {
-            var (f, owner, _, error) = await ReadTracking(airport, req, data, state);
-            if (error != null)
-                return error;
-            if (!state.RemoveTracking(owner, f.Id))
-                return Error("ERR_FLIGHT_NOT_TRACKED", "Flight " + f.Code + " is not tracked");
-            return Json(TrackingResult(f, "tracking suspended"));
-        }
+        static Task<IResult> TrackingSuspend(string lang, string airport, HttpRequest req, ServerData data, ServerState state) =>
+            Suspend(airport, req, data, state, f => Json(TrackingResult(f, "tracking suspended")));
 
         // POST /tracking/suspend-v2/{lang}/{airport} TrackingRequest -> GenericResponse {status}.
-        static async Task<IResult> TrackingSuspendV2(string lang, string airport, HttpRequest req, ServerData data, ServerState state)
+        static Task<IResult> TrackingSuspendV2(string lang, string airport, HttpRequest req, ServerData data, ServerState state) =>
+            Suspend(airport, req, data, state, f => Json(new JsonObject { ["status"] = "OK" }));
+
+        static async Task<IResult> Suspend(string airport, HttpRequest req, ServerData data, ServerState state, Func<FlightRow, IResult> answer)
         {
             var (f, owner, _, error) = await ReadTracking(airport, req, data, state);
             if (error != null)
                 return error;
             if (!state.RemoveTracking(owner, f.Id))
                 return Error("ERR_FLIGHT_NOT_TRACKED", "Flight " + f.Code + " is not tracked");
-            return Json(new JsonObject { ["status"] = "OK" });
+            return answer(f);
         }
 
         // ---- my flights ----

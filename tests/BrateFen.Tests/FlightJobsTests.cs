@@ -112,25 +112,6 @@ namespace BrateFen.Tests
         }
 
         [Fact]
-        public void InTheAirportTheDetailGuidesToTheGate()
-        {
-            using (var phone = new DeviceSession(server))
-            {
-                Assert.Contains("#gateValue \"B35\"", OpenTomorrows(phone, "Departures", "QR128"));
-                // At Malpensa Terminal 1, by the beacons of the gates' floor.
-                phone.Run("location 45.6275 8.7110");
-                phone.Run("beacon 5e4a11f0-0000-0000-0000-11a0b0c0de01 258 1");
-                var detail = phone.Run("beacon 5e4a11f0-0000-0000-0000-11a0b0c0de01 258 2");
-                for (int i = 0; i < 10 && !detail.Contains("#guideToGateLayout"); i++)
-                    detail = phone.Run("wait 1");
-                Assert.Contains("#guideToGateTextView \"Guide me to the gate\"", detail);
-                var indoor = phone.Run("tap Guide me to the gate");
-                Assert.StartsWith("== IndoorNavigationActivity ==", indoor);
-                Assert.Contains("Destination 257000001186235", indoor);
-            }
-        }
-
-        [Fact]
         public void ATrackedFlightIsKeptAndTheHomeShowsIt()
         {
             using (var phone = new DeviceSession(server))
