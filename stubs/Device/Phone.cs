@@ -265,13 +265,12 @@ namespace BrateFen.Device
                     return;
                 List<string> parts = Split(rest, 2);
                 int index;
-                if (parts.Count == 2 && int.TryParse(parts[1], out index) && Find(parts[0], false) is AdapterView list && index >= 0 && index < list.ChildCount)
+                if (parts.Count == 2 && int.TryParse(parts[1], out index) && FindNamed(parts[0]) is AdapterView list && index >= 0 && index < list.ChildCount)
                 {
                     Touch(list.GetChildAt(index));
                     return;
                 }
-                int handle;
-                View view = what.StartsWith("@") && int.TryParse(what.Substring(1), out handle) ? ScreenText.Unnamed().ElementAtOrDefault(handle) : Find(what, true);
+                View view = what.StartsWith("@") ? FindNamed(what) : Find(what, true);
                 if (view == null)
                     throw new Refused("tap: nothing called '" + what + "' on the screen" + (Dialog.Shown.Count > 0 ? " (a dialog is open)" : ""));
                 Touch(view);
@@ -330,6 +329,13 @@ namespace BrateFen.Device
             views = views.Where(kind ?? (v => true)).ToList();
             return views.FirstOrDefault(v => string.Equals(ScreenText.TextOf(v)?.Trim(), what, StringComparison.OrdinalIgnoreCase))
                 ?? views.FirstOrDefault(v => ScreenText.TextOf(v)?.IndexOf(what, StringComparison.OrdinalIgnoreCase) >= 0);
+        }
+
+        // The visible view by id name, or by the handle @n the screen shows on a view with no id.
+        static View FindNamed(string what)
+        {
+            int handle;
+            return what.StartsWith("@") && int.TryParse(what.Substring(1), out handle) ? ScreenText.Unnamed().ElementAtOrDefault(handle) : Find(what, false);
         }
 
         // A text field by id name, else by its hint or text.
@@ -475,7 +481,7 @@ namespace BrateFen.Device
             int index;
             if (parts.Count < 3 || !int.TryParse(parts[1], out index) || (parts[2] != "left" && parts[2] != "right"))
                 throw new Refused("swipe: give the list's id name, the row and left or right, e.g. swipe flightsList 0 left");
-            var list = Find(parts[0], false) as AdapterView;
+            var list = FindNamed(parts[0]) as AdapterView;
             if (list == null || index < 0 || index >= list.ChildCount)
                 throw new Refused("swipe: no row " + parts[1] + " in a list '" + parts[0] + "' on the screen");
             float from = 600, to = parts[2] == "left" ? 300 : 900;

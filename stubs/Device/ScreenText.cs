@@ -1,7 +1,7 @@
 // The Device (the stand-in of the phone): what its screen shows, as text. The top activity, then every visible view of its
 // content (and of open dialogs and popups) with its id name, type and text, indented under the views that are printed;
 // a view with no id and no text is left out and its children take its place, unless it takes taps or touches: then it shows a
-// handle @n that `tap @n` takes. Then toasts, intents for other apps and notifications. Runs on the UI thread.
+// handle @n that `tap @n` takes (a list with no id too: `tap @n <row>`). Then toasts, intents for other apps and notifications. Runs on the UI thread.
 
 namespace BrateFen.Device
 {
@@ -23,11 +23,11 @@ namespace BrateFen.Device
         static Dictionary<int, string> idNames;
         static List<View> unnamed = new List<View>();
 
-        // The views a person can touch that have no id name and no text in them, in the order of their handles @0, @1...
+        // The views a person can touch that have no id name: lists, and views with no text in them; in the order of their handles @0, @1...
         public static List<View> Unnamed()
         {
-            return Roots().SelectMany(Visible).Where(v => IdName(v.Id) == null && (v.HasClickHandler || v.HasTouchHandler) && !(v.Parent is AdapterView)
-                && Visible(v).All(c => TextOf(c) == null)).ToList();
+            return Roots().SelectMany(Visible).Where(v => IdName(v.Id) == null && !(v.Parent is AdapterView)
+                && (v is AdapterView || ((v.HasClickHandler || v.HasTouchHandler) && Visible(v).All(c => TextOf(c) == null)))).ToList();
         }
 
         // The name of an id in the app's Resource.Id (else the framework's), or null.
