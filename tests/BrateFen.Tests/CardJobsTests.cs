@@ -113,7 +113,7 @@ namespace BrateFen.Tests
                 var menu = phone.Run("tap @0");
                 Assert.Contains("#txt_title \"ViaMilano Program\"", menu);
                 var row = Regex.Match(menu, @"\[(\d+)\] [^\n]*\| EK205 \|").Groups[1].Value;
-                phone.Run("swipe ListView " + row + " left");
+                phone.Run("swipe " + Regex.Match(menu, @"ListView (@\d+)").Groups[1].Value + " " + row + " left");
                 var left = phone.Run("tap Delete");
                 Assert.DoesNotContain("| EK205 |", left);
                 Assert.Contains("| AZ7040 |", left);
