@@ -17,6 +17,27 @@ namespace BrateFen.Server
             // Google's addresses keep their path.
             app.MapGet("/maps/api/directions/json", Directions);
             app.MapGet("/maps/api/geocode/json", Geocode);
+
+            // The transport sites' pages the transport screens open: the live status pages (train, metro, webcam) and
+            // "how to reach the airports" (two sites, each in English and Italian).
+            app.MapGet("/e015/{page}.html", (string page, HttpRequest req, ServerData data) => TransportPage(page, req.Query["lang"], req.Query["airport"], data));
+            foreach (var path in new[] { "/{lang}/how-to-reach", "/{lang}/come-raggiungerci", "/{lang}/our-airports/how-to-reach-the-airports", "/{lang}/i-nostri-aeroporti/come-raggiungerci" })
+                app.MapGet(path, (string lang, ServerData data) => TransportPage("how-to-reach", lang, null, data));
+        }
+
+        // A plain HTML page from transport.json's "pages": the airport's variant, else the one for all ("*").
+        static IResult TransportPage(string page, string lang, string airport, ServerData data)
+        {
+            lang = Lang(lang);
+            var apt = Airport(airport);
+            var entry = data.Read("transport.json")["pages"][page];
+            var content = (apt == null ? null : entry?[apt]) ?? entry?["*"];
+            if (content == null)
+                return Results.Content("<html><body><h1>Page not found</h1></body></html>", "text/html; charset=utf-8", null, 404);
+            var title = System.Net.WebUtility.HtmlEncode(Text(content["title"], lang));
+            var body = System.Net.WebUtility.HtmlEncode(Text(content["body"], lang));
+            return Results.Content($"<html lang=\"{lang}\"><head><meta charset=\"utf-8\"><title>{title}</title></head><body><h1>{title}</h1><p>{body}</p></body></html>",
+                "text/html; charset=utf-8");
         }
 
         // ---- coaches and taxis ----

@@ -83,6 +83,7 @@ namespace BrateFen.Tests
                 var companies = phone.Run("pick stationsPullman_spinner Milano Centrale");
                 Assert.Contains("[0] MALPENSA SHUTTLE | 50 min | Piazza Luigi di Savoia", companies);
                 Assert.Contains("[1] TERRAVISION | 50 min", companies);
+                Assert.Contains("/en/our-airports/how-to-reach-the-airports title \"How to reach the Milan airports\"", phone.Run("tap directionsPullmanButton"));
             }
         }
 

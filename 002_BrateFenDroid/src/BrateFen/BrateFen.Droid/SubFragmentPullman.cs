@@ -109,7 +109,7 @@ namespace BrateFen.Droid
 		void OnPullmanDirectionsClick(object sender, EventArgs args)
 		{
 			var bundle = new Bundle();
-			bundle.PutString("UrlToLoad", isLangIt() ? "https://www.travel-portal.example/it/i-nostri-aeroporti/come-raggiungerci" : "https://www.travel-portal.example/en/our-airports/how-to-reach-the-airports");
+			bundle.PutString("UrlToLoad", BrateFen.Constants.ServerAddress(isLangIt() ? "https://www.travel-portal.example/it/i-nostri-aeroporti/come-raggiungerci" : "https://www.travel-portal.example/en/our-airports/how-to-reach-the-airports"));
 			var intent = new Intent(Activity, typeof(WebViewCustom));
 			intent.PutExtras(bundle);
 			StartActivity(intent);

@@ -115,7 +115,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
                 string lang = WSHeaderInfo.SharedInstance.Language;
                 string url = "";
 
-                url = string.Format("http://www1.transit-info.example/e015/webcam.html?lang={0}&airport={1}", lang, ((CalroVex)Activity).SelectedAirport);
+                url = BrateFen.Constants.ServerAddress(string.Format("http://www1.transit-info.example/e015/webcam.html?lang={0}&airport={1}", lang, ((CalroVex)Activity).SelectedAirport));
 
                 var bundle = new Bundle();
                 bundle.PutString("UrlToLoad", url);
@@ -145,7 +145,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
         private void onDirectionsClick(object sender, EventArgs args)
         {
             var bundle = new Bundle();
-            bundle.PutString("UrlToLoad", isLangIt() ? "https://www.transit-hub.example/it/come-raggiungerci" : "https://www.transit-hub.example/en/how-to-reach");
+            bundle.PutString("UrlToLoad", BrateFen.Constants.ServerAddress(isLangIt() ? "https://www.transit-hub.example/it/come-raggiungerci" : "https://www.transit-hub.example/en/how-to-reach"));
 
             Intent myIntent = new Intent(this.Activity, typeof(WebViewCustom));
             myIntent.PutExtras(bundle);

@@ -64,7 +64,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
         private void onTaxiDirectionsClick(object sender, EventArgs args)
         {
             var bundle = new Bundle();
-            bundle.PutString("UrlToLoad", isLangIt() ? "https://www.transit-hub.example/it/come-raggiungerci" : "https://www.transit-hub.example/en/how-to-reach");
+            bundle.PutString("UrlToLoad", BrateFen.Constants.ServerAddress(isLangIt() ? "https://www.transit-hub.example/it/come-raggiungerci" : "https://www.transit-hub.example/en/how-to-reach"));
 
             Intent myIntent = new Intent(this.Activity, typeof(WebViewCustom));
             myIntent.PutExtras(bundle);

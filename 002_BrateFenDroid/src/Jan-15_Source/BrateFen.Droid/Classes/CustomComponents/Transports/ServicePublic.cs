@@ -40,7 +40,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
             {
                 string lang = BrateFen.Models.WSHeaderInfo.SharedInstance.Language;
                 string url = "";
-                url = string.Format("http://www1.transitinfo.example/e015/metro.html?lang={0}&airport={1}", lang, ((CalroVex)Activity).SelectedAirport);
+                url = BrateFen.Constants.ServerAddress(string.Format("http://www1.transitinfo.example/e015/metro.html?lang={0}&airport={1}", lang, ((CalroVex)Activity).SelectedAirport));
 
                 Bundle extras = new Bundle();
                 extras.PutString(Extras.UrlToLoad, url);
@@ -67,7 +67,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
 
         void onPublicDirectionsClick(object sender, EventArgs args)
         {
-            string locationUri = isLangIt() ? "https://www.travelhub.example/it/i-nostri-aeroporti/come-raggiungerci" : "https://www.travelhub.example/en/our-airports/how-to-reach-the-airports";
+            string locationUri = BrateFen.Constants.ServerAddress(isLangIt() ? "https://www.travelhub.example/it/i-nostri-aeroporti/come-raggiungerci" : "https://www.travelhub.example/en/our-airports/how-to-reach-the-airports");
 
             Bundle extras = new Bundle();
             extras.PutString(Extras.UrlToLoad, locationUri);
