@@ -228,8 +228,13 @@ namespace BrateFen.Device
                     Wifi(Unquote(rest));
                     break;
                 case "finger":
+                    if (rest == "enrol")
+                    {
+                        Plugin.Fingerprint.FingerprintSensor.Enrolled = true;
+                        break;
+                    }
                     if (rest != "ok" && rest != "fail")
-                        throw new Refused("finger: give ok (the enrolled finger) or fail");
+                        throw new Refused("finger: give ok (the enrolled finger), fail, or enrol (set a finger up on the phone)");
                     if (!Plugin.Fingerprint.FingerprintSensor.Touch(rest == "ok"))
                         throw new Refused("finger: no fingerprint prompt is waiting");
                     break;
@@ -481,7 +486,9 @@ namespace BrateFen.Device
             int index;
             if (parts.Count < 3 || !int.TryParse(parts[1], out index) || (parts[2] != "left" && parts[2] != "right"))
                 throw new Refused("swipe: give the list's id name, the row and left or right, e.g. swipe flightsList 0 left");
-            var list = FindNamed(parts[0]) as AdapterView;
+            // a list with no id: by its handle @n, or by its type, as the screen shows it (e.g. ListView)
+            var list = (FindNamed(parts[0]) ?? ScreenText.Roots().SelectMany(ScreenText.Visible)
+                .FirstOrDefault(v => v is AdapterView && ScreenText.IdName(v.Id) == null && v.GetType().Name == parts[0])) as AdapterView;
             if (list == null || index < 0 || index >= list.ChildCount)
                 throw new Refused("swipe: no row " + parts[1] + " in a list '" + parts[0] + "' on the screen");
             float from = 600, to = parts[2] == "left" ? 300 : 900;

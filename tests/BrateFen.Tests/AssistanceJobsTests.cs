@@ -1,4 +1,6 @@
+using System.Globalization;
 using System.Linq;
+using BrateFen.Server;
 using Xunit;
 
 namespace BrateFen.Tests
@@ -47,11 +49,12 @@ namespace BrateFen.Tests
             return phone;
         }
 
-        // The booking form with the airport (1 Linate, 2 Malpensa T1), tomorrow and the n-th flight chosen.
+        // The booking form with the airport (1 Linate, 2 Malpensa T1), the day after tomorrow and its n-th flight chosen.
         static string FillBooking(DeviceSession phone, int airport, int flight)
         {
             phone.Run("pick prmScalo " + airport);
             phone.Run("tap prmData");
+            phone.Run("date " + ReplacementServer.RomeNow().AddDays(2).ToString("yyyy-MM-dd", CultureInfo.InvariantCulture));
             phone.Run("dialog OK");
             return phone.Run("pick prmVoloNum " + flight);
         }
@@ -115,6 +118,12 @@ namespace BrateFen.Tests
                 Assert.Contains("Our assistance staff will call you back as soon as possible.", phone.Run("tap Call me back"));
                 Assert.Equal("+393471234567", server.State.PrmBookingByFile[code].RecallPhone);
                 Assert.DoesNotContain("Call me back", phone.Run("tap OK"));
+
+                phone.Run("back");
+                phone.Run("back");
+                phone.Run("tap ≡");
+                Assert.Contains("#quickMenu_accessibility_title \"Assistance\"", phone.Run("tap @0"));
+                Assert.Contains("You have already asked to be called back.", phone.Run("tap Find out more"));
             }
         }
 

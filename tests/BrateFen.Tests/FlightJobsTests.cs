@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading.Tasks;
-using BrateFen.Services.GateNorvaLinService;
 using Xunit;
 
 namespace BrateFen.Tests
@@ -22,6 +20,15 @@ namespace BrateFen.Tests
         {
             phone.Run("tap SEARCH FLIGHT");
             return phone.Run("type SEARCH " + text);
+        }
+
+        // Tomorrow's flight (not gone yet whatever the hour) from the home's flights menu: its detail.
+        static string OpenTomorrows(DeviceSession phone, string list, string code)
+        {
+            phone.Run("tap FLIGHTS");
+            phone.Run("tap " + list);
+            phone.Run("tap imageViewDateForward");
+            return phone.Run("tap " + code);
         }
 
         static string LogIn(DeviceSession phone, string email, string password)
@@ -80,6 +87,8 @@ namespace BrateFen.Tests
                 phone.Run("pick dateSpinner " + Tomorrow().ToString("dd/MM/yy"));
                 var found = phone.Run("tap submitBtn");
                 Assert.Contains("London Heathrow | 11:20 | BA583 |", Rows(found).Single());
+                var again = phone.Run("refresh swipeRefreshLayout");
+                Assert.Contains("London Heathrow | 11:20 | BA583 |", Rows(again).Single());
             }
         }
 
@@ -88,12 +97,11 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                Search(phone, "W64212");
-                phone.Run("enter W64212");
-                var detail = phone.Run("tap flightsList 0");
+                var detail = OpenTomorrows(phone, "Arrivals", "W64212");
                 Assert.StartsWith("== FlightDetailActivity ==", detail);
                 Assert.Contains("#flightDetailFlightCode \"W64212\"", detail);
                 Assert.Contains("#leftIataCode \"BRI\"", detail);
+                Assert.Contains("#flightDetailFlightCode \"W64212\"", phone.Run("refresh refresher"));
 
                 var dialog = phone.Run("tap Track this flight");
                 Assert.Contains("#title \"Flight tracking\"", dialog);
@@ -104,11 +112,22 @@ namespace BrateFen.Tests
         }
 
         [Fact]
-        public async Task TheGateListGivesAGateItsIndoorTarget()
+        public void InTheAirportTheDetailGuidesToTheGate()
         {
-            server.FreshDevice();
-            Assert.True(await GateNorvaLinControl.Shared.GetNorvaLinId("MXP", "B35") > 0);
-            Assert.Equal(-1, await GateNorvaLinControl.Shared.GetNorvaLinId("MXP", "Z99"));
+            using (var phone = new DeviceSession(server))
+            {
+                Assert.Contains("#gateValue \"B35\"", OpenTomorrows(phone, "Departures", "QR128"));
+                // At Malpensa Terminal 1, by the beacons of the gates' floor.
+                phone.Run("location 45.6275 8.7110");
+                phone.Run("beacon 5e4a11f0-0000-0000-0000-11a0b0c0de01 258 1");
+                var detail = phone.Run("beacon 5e4a11f0-0000-0000-0000-11a0b0c0de01 258 2");
+                for (int i = 0; i < 10 && !detail.Contains("#guideToGateLayout"); i++)
+                    detail = phone.Run("wait 1");
+                Assert.Contains("#guideToGateTextView \"Guide me to the gate\"", detail);
+                var indoor = phone.Run("tap Guide me to the gate");
+                Assert.StartsWith("== IndoorNavigationActivity ==", indoor);
+                Assert.Contains("Destination 257000001186235", indoor);
+            }
         }
 
         [Fact]
@@ -116,9 +135,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                Search(phone, "QR128");
-                phone.Run("enter QR128");
-                phone.Run("tap flightsList 0");
+                OpenTomorrows(phone, "Departures", "QR128");
                 var since = DateTime.UtcNow;
                 Assert.Contains("#title \"Flight tracking\"", phone.Run("tap Track this flight"));
                 Assert.Contains("#trackOutAiportText \"Stop tracking this flight\"", phone.Run("tap closeButton"));
@@ -132,7 +149,7 @@ namespace BrateFen.Tests
         }
 
         [Fact]
-        public void MyFlightsShowsATrackedFlight()
+        public void MyFlightsShowsATrackedFlightAndDeletesIt()
         {
             using (var phone = new DeviceSession(server))
             {
@@ -141,17 +158,22 @@ namespace BrateFen.Tests
                 Assert.Contains("| AZ7040 |", phone.Run("tap My flights"));
                 phone.Run("back");
 
-                Search(phone, "W64212");
-                phone.Run("enter W64212");
-                phone.Run("tap flightsList 0");
+                OpenTomorrows(phone, "Arrivals", "W64212");
                 phone.Run("tap Track this flight");
                 phone.Run("tap closeButton");
                 phone.Run("back");
                 phone.Run("back");
                 phone.Run("tap Mario");
                 var mine = phone.Run("tap My flights");
-                Assert.Contains("| BARI | W64212 |", mine);
+                var row = Array.FindIndex(Rows(mine), r => r.Contains("| BARI | W64212 |"));
+                Assert.True(row >= 0);
                 Assert.Contains("| AZ7040 |", mine);
+
+                phone.Run("swipe iF_Flights " + row + " left");
+                var left = phone.Run("tap iFI_deleteFlightContainer");
+                Assert.DoesNotContain("W64212", left);
+                Assert.Contains("| AZ7040 |", left);
+                Assert.DoesNotContain(server.State.TrackedBy("1001"), t => t.Code == "W64212");
             }
         }
 

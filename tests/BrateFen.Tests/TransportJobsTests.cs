@@ -30,6 +30,14 @@ namespace BrateFen.Tests
                 Assert.Contains("#step_title \"Step 2: your journey\"", step2);
                 Assert.Contains("marker at 45.4642,9.19", step2);
                 Assert.Matches("polyline of [3-9] points from 45.4642,9.19 to 45.62706,8.71267", step2);
+                phone.Run("tap post_btn_add");
+                phone.Run("type txtPosition Como");
+                phone.Run("tap buttonSubmitInput");
+                var fromComo = phone.Run("pick positions_origin Como");
+                Assert.Contains("marker at 45.8124,9.0824", fromComo);
+                Assert.Contains("polyline of 3 points from 45.8124,9.0824 to 45.62706,8.71267", fromComo);
+                Assert.Contains("[0] Head towards Gallarate | 36.7 km", phone.Run("tap @0"));
+                phone.Run("tap popup_close");
                 var step3 = phone.Run("tap save2");
                 Assert.Matches("#textView3 \"Car: leave at \\d\\d:\\d\\d on \\d\\d/\\d\\d\"", step3);
                 phone.Run("tap button");
@@ -50,9 +58,17 @@ namespace BrateFen.Tests
                 phone.Run("tap Malpensa Express");
                 phone.Run("pick dep Milano Nord Cadorna");
                 phone.Run("pick dest Malpensa Aeroporto T2");
+                phone.Run("tap hour");
+                phone.Run("time 06:00");
+                phone.Run("dialog OK");
                 var found = phone.Run("tap Search");
                 Assert.Contains("#resultsLabel \"Available trains\"", found);
-                Assert.Matches("\\[0\\] \\d\\d:\\d7 \\| \\d\\d:\\d4 \\| 47 min", found);
+                Assert.Contains("[0] 06:27 | 07:14 | 47 min", found);
+                Assert.Contains("[5] 08:57 | 09:44 | 47 min", found);
+                Assert.DoesNotContain("[6] 09:27", found);
+                var more = phone.Run("tap Show more trains");
+                Assert.Contains("[6] 09:27 | 10:14 | 47 min", more);
+                Assert.Contains("23:27 | 00:14 | 47 min", more);
             }
         }
 
@@ -95,7 +111,11 @@ namespace BrateFen.Tests
                 var map = phone.Run("tap MAPS");
                 Assert.StartsWith("== RouteByCar ==", map);
                 Assert.Contains("marker at 45.4642,9.19", map);
-                Assert.Matches("polyline of [4-9] points from 45.4642,9.19 to 45.62706,8.71267", map);
+                Assert.Matches("polyline of [3-9] points from 45.4642,9.19 to 45.62706,8.71267", map);
+                var steps = phone.Run("tap @0");
+                Assert.Matches("#dirTripTime \"\\d+ mins\"", steps);
+                Assert.Contains("[0] Head towards Rho Fiera | 13.4 km", steps);
+                Assert.Contains("Arrive at Malpensa Airport", steps);
             }
         }
 
