@@ -60,7 +60,8 @@ namespace BrateFen.Droid
 		private void onMapViewCreated(object sender, EventArgs args)
 		{
 			mapFrag.StartingPosition = startingPosition;
-			mapFrag.DestinationPosition = destinationPosition;
+			if (destinationPosition != null)
+				mapFrag.DestinationPosition = destinationPosition;
 		}
 	}
 }
