@@ -33,11 +33,13 @@ namespace BrateFen.Tests
             return phone.Run("tap login_button");
         }
 
+        // Tomorrow's VY6335 (not gone yet whatever the hour), from Terminal 1, gate A19.
         static string OpenTerminal1Departure(DeviceSession phone)
         {
             phone.Run("tap FLIGHTS");
             phone.Run("tap Departures");
-            return phone.Run("tap flightsList 1");
+            phone.Run("tap imageViewDateForward");
+            return phone.Run("tap VY6335");
         }
 
         [Fact]
