@@ -135,7 +135,7 @@ namespace BrateFen.Server
         // Item3: Telepass, Item4: has a card, Item5: card number, Item6: "app"}, and the final call {Item1-9 as step 1's
         // Item2-10, Item10-13 as step 2's Item2-5, Item14-17: consents 1, 2, 3, 5, Item18: Facebook id, Item19: "app"}
         // which adds the user. Each -> {"status": "OK"}.
-        static async Task<IResult> Registration(string lang, string airport, HttpRequest req, ServerState state)
+        static async Task<IResult> Registration(string lang, string airport, HttpRequest req, ServerState state, ServerData data)
         {
             if (Airport(airport) == null)
                 return UnknownAirport(airport);
@@ -183,7 +183,7 @@ namespace BrateFen.Server
                 UserType = "STANDARD",
             });
             if (viaMilano && user.CardVmp == null)
-                user.CardVmp = "VM" + user.UserId + "0001";
+                user.CardVmp = NewVmpCard(state, data);
             return ok;
         }
 
@@ -220,7 +220,7 @@ namespace BrateFen.Server
             var card = Str(body, "Item" + (first + 3));
             if (Str(body, "Item" + (first + 2)) == "true" && card == null)
                 return Error(ErrCard, "The card number is missing");
-            if (card != null && state.Users.Values.Any(u => string.Equals(u.CardVmp, card, StringComparison.OrdinalIgnoreCase)))
+            if (card != null && state.CardUsed(card))
                 return Error(ErrCard, "The card " + card + " belongs to another user");
             return null;
         }
@@ -390,6 +390,9 @@ namespace BrateFen.Server
 
         public ServerUser UserById(string userId) =>
             userId != null && Users.TryGetValue(userId, out var user) ? user : null;
+
+        public bool CardUsed(string card) =>
+            Users.Values.Any(u => string.Equals(u.CardVmp, card, StringComparison.OrdinalIgnoreCase));
 
         public ServerUser UserByEmail(string email) =>
             Users.Values.FirstOrDefault(u => string.Equals(u.Email, email?.Trim(), StringComparison.OrdinalIgnoreCase));

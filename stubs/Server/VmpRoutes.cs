@@ -125,21 +125,26 @@ namespace BrateFen.Server
                     return problem;
                 if (card != null)
                     return Error((string)codes["alreadyMember"], "User " + user.UserId + " already has a ViaMilano card");
-                bool used(string n) => state.Users.Values.Any(u => string.Equals(u.CardVmp, n, StringComparison.OrdinalIgnoreCase));
-                if (withCard && used(number))
+                if (withCard && state.CardUsed(number))
                     return Error((string)codes["cardInUse"], "The card " + number + " belongs to another user");
                 if (!withCard)
-                {
-                    var prefix = (string)vmp["cardPrefix"];
-                    var n = 1;
-                    while (used(number = prefix + n.ToString("0000", CultureInfo.InvariantCulture)))
-                        n++;
-                }
+                    number = NewVmpCard(state, data);
                 user.ViaMilano = true;
                 user.CardVmp = number;
                 user.Telepass = Str(body, "telepass") ?? user.Telepass;
                 return Json(VmpBalanceOf(state.VmpCardOf(data, user), user, req));
             }
+        }
+
+        // The next card number of data/vmp.json's cardPrefix that no user holds.
+        static string NewVmpCard(ServerState state, ServerData data)
+        {
+            var prefix = (string)data.Read("vmp.json")["cardPrefix"];
+            string number;
+            var n = 1;
+            while (state.CardUsed(number = prefix + n.ToString("0000", CultureInfo.InvariantCulture)))
+                n++;
+            return number;
         }
 
         static bool Flag(JsonNode body, string name) => string.Equals(Str(body, name), "true", StringComparison.OrdinalIgnoreCase);

@@ -110,7 +110,7 @@ namespace BrateFen.Tests
 
                 var anna = server.State.UserByEmail("anna.verdi@example.com");
                 Assert.True(anna.ViaMilano);
-                Assert.Equal("VM" + anna.UserId + "0001", anna.CardVmp);
+                Assert.StartsWith("VM", anna.CardVmp);
                 Assert.Contains(anna.UserId, server.State.UserIdByToken.Values);
             }
         }

@@ -22,7 +22,9 @@ namespace BrateFen.Tests
                 phone.Run("location 45.4642 9.19");
                 phone.Run("tap FLIGHTS");
                 phone.Run("tap Departures");
-                phone.Run("tap flightsList 0");
+                // tomorrow's flight from Terminal 1: not gone yet whatever the hour
+                phone.Run("tap imageViewDateForward");
+                phone.Run("tap AZ7041");
                 phone.Run("tap planFlyerButton");
                 phone.Run("tap Online");
                 phone.Run("tap No, hand luggage only");
