@@ -18,20 +18,12 @@ namespace BrateFen.Tests
             this.server = server;
         }
 
-        static string LogIn(DeviceSession phone, string email, string password)
-        {
-            phone.Run("tap Log in");
-            phone.Run("type login_email " + email);
-            phone.Run("type login_password " + password);
-            return phone.Run("tap login_button");
-        }
-
         [Fact]
         public void LogInWithEmailAndPasswordThenWithFacebook()
         {
             using (var phone = new DeviceSession(server))
             {
-                var home = LogIn(phone, "mario.rossi@example.com", "Malpensa2026");
+                var home = phone.LogIn("mario.rossi@example.com", "Malpensa2026");
                 Assert.StartsWith("== HomeActivity ==", home);
                 Assert.Contains("TextView \"Mario\"", home);
                 Assert.Contains("1001", server.State.UserIdByToken.Values);
@@ -52,7 +44,7 @@ namespace BrateFen.Tests
             using (var phone = new DeviceSession(server))
             {
                 phone.Run("finger enrol");
-                var offer = LogIn(phone, "mario.rossi@example.com", "Malpensa2026");
+                var offer = phone.LogIn("mario.rossi@example.com", "Malpensa2026");
                 Assert.Contains("#dlg_title \"Enable fingerprint login\"", offer);
                 Assert.Contains("#fingerprint_status \"Place your finger on the sensor\"", phone.Run("tap OK"));
                 Assert.Contains("Fingerprint login is now enabled.", phone.Run("finger ok"));
@@ -73,7 +65,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                var refused = LogIn(phone, "mario.rossi@example.com", "Linate2026");
+                var refused = phone.LogIn("mario.rossi@example.com", "Linate2026");
                 Assert.StartsWith("== LoginActivity ==", refused);
                 Assert.Contains("#dlg_message \"Wrong password. Please try again.\"", refused);
             }
@@ -154,7 +146,7 @@ namespace BrateFen.Tests
             var paolo = server.State.AddUser(new ServerUser { Email = "paolo.galli@example.com", Password = "Volo2026", FirstName = "Paolo", LastName = "Galli", Country = "IT" });
             using (var phone = new DeviceSession(server))
             {
-                LogIn(phone, "paolo.galli@example.com", "Volo2026");
+                phone.LogIn("paolo.galli@example.com", "Volo2026");
                 phone.Run("tap Paolo");
                 Assert.Contains("GET_CONTENT", phone.Run("tap editImageProfile"));
                 phone.Run("image " + Path.Combine(AppContext.BaseDirectory, "data", "img", "pixel.png"));
@@ -180,7 +172,7 @@ namespace BrateFen.Tests
                 var guest = phone.Run("tap profile_pbar_logout");
                 Assert.StartsWith("== HomeActivity ==", guest);
                 Assert.Contains("TextView \"Log in\"", guest);
-                Assert.Contains("TextView \"Pietro\"", LogIn(phone, "paolo.galli@example.com", "Rotta2027"));
+                Assert.Contains("TextView \"Pietro\"", phone.LogIn("paolo.galli@example.com", "Rotta2027"));
             }
         }
 
@@ -189,7 +181,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                LogIn(phone, "mario.rossi@example.com", "Malpensa2026");
+                phone.LogIn("mario.rossi@example.com", "Malpensa2026");
                 phone.Run("tap Mario");
                 phone.Run("tap Edit profile");
                 phone.Run("type profile_edit_firstname  ");
@@ -204,7 +196,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                LogIn(phone, "mario.rossi@example.com", "Malpensa2026");
+                phone.LogIn("mario.rossi@example.com", "Malpensa2026");
                 var malpensa = phone.Run("tap Mario");
                 Assert.Contains("[1] Parking | ", malpensa);
                 Assert.Contains("| Parking P2 Terminal 1", malpensa);

@@ -42,10 +42,7 @@ namespace BrateFen.Tests
         DeviceSession LoggedIn(string email, string password)
         {
             var phone = new DeviceSession(server);
-            phone.Run("tap Log in");
-            phone.Run("type login_email " + email);
-            phone.Run("type login_password " + password);
-            phone.Run("tap login_button");
+            phone.LogIn(email, password);
             return phone;
         }
 

@@ -15,14 +15,6 @@ namespace BrateFen.Tests
             this.server = server;
         }
 
-        static string LogIn(DeviceSession phone, string email, string password)
-        {
-            phone.Run("tap Log in");
-            phone.Run("type login_email " + email);
-            phone.Run("type login_password " + password);
-            return phone.Run("tap login_button");
-        }
-
         static string Today => TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, "Europe/Rome").ToString("yyyy-MM-dd");
 
         [Fact]
@@ -30,7 +22,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                LogIn(phone, "giulia.bianchi@example.com", "Linate2026");
+                phone.LogIn("giulia.bianchi@example.com", "Linate2026");
                 phone.Run("tap Giulia");
                 Assert.Contains("Button #btnAccetto \"Join\"", phone.Run("tap ViaMilano card"));
                 phone.Run("tap checkBox");
@@ -74,7 +66,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                LogIn(phone, "giulia.bianchi@example.com", "Linate2026");
+                phone.LogIn("giulia.bianchi@example.com", "Linate2026");
                 phone.Run("tap Giulia");
                 phone.Run("tap ViaMilano card");
                 phone.Run("tap checkBox");
@@ -91,7 +83,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                LogIn(phone, "sara.conti@example.com", "Terminal2026");
+                phone.LogIn("sara.conti@example.com", "Terminal2026");
                 phone.Run("tap Sara");
                 Assert.Contains("#point_txt \"60\"", phone.Run("tap ViaMilano card"));
                 var catalogue = phone.Run("tap REWARDS CATALOGUE");
@@ -108,7 +100,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                LogIn(phone, "mario.rossi@example.com", "Malpensa2026");
+                phone.LogIn("mario.rossi@example.com", "Malpensa2026");
                 phone.Run("tap ≡");
                 var menu = phone.Run("tap @0");
                 Assert.Contains("#txt_title \"ViaMilano Program\"", menu);

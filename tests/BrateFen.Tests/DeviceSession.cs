@@ -43,6 +43,15 @@ namespace BrateFen.Tests
             return Screen = Read();
         }
 
+        // Logs in from the home's "Log in" with e-mail and password; answers with the screen after it.
+        public string LogIn(string email, string password)
+        {
+            Run("tap Log in");
+            Run("type login_email " + email);
+            Run("type login_password " + password);
+            return Run("tap login_button");
+        }
+
         string Read()
         {
             var text = new StringBuilder();

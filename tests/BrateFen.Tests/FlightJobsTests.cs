@@ -31,14 +31,6 @@ namespace BrateFen.Tests
             return phone.Run("tap " + code);
         }
 
-        static string LogIn(DeviceSession phone, string email, string password)
-        {
-            phone.Run("tap Log in");
-            phone.Run("type login_email " + email);
-            phone.Run("type login_password " + password);
-            return phone.Run("tap login_button");
-        }
-
         // Tomorrow at the airports, where the phone is.
         static DateTime Tomorrow()
         {
@@ -125,6 +117,9 @@ namespace BrateFen.Tests
                 phone.Run("back");
                 var home = phone.Run("back");
                 Assert.StartsWith("== HomeActivity ==", home);
+                // the banner follows the stored flight, read from the phone's cache
+                for (int i = 0; i < 5 && !home.Contains("#tv_home_flight_next"); i++)
+                    home = phone.Run("wait 1");
                 Assert.Contains("#tv_home_flight_next \"Your next flight\"", home);
             }
         }
@@ -134,7 +129,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                LogIn(phone, "mario.rossi@example.com", "Malpensa2026");
+                phone.LogIn("mario.rossi@example.com", "Malpensa2026");
                 phone.Run("tap Mario");
                 Assert.Contains("| AZ7040 |", phone.Run("tap My flights"));
                 phone.Run("back");
@@ -206,7 +201,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                LogIn(phone, "mario.rossi@example.com", "Malpensa2026");
+                phone.LogIn("mario.rossi@example.com", "Malpensa2026");
                 phone.Run("tap Mario");
                 phone.Run("tap My flights");
                 Assert.Contains("#flightDetailFlightCode \"AZ7040\"", phone.Run("tap AZ7040"));

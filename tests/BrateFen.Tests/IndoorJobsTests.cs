@@ -25,14 +25,6 @@ namespace BrateFen.Tests
             phone.Run("location " + latitude + " " + longitude);
         }
 
-        static string LogIn(DeviceSession phone, string email, string password)
-        {
-            phone.Run("tap Log in");
-            phone.Run("type login_email " + email);
-            phone.Run("type login_password " + password);
-            return phone.Run("tap login_button");
-        }
-
         // Tomorrow's VY6335 (not gone yet whatever the hour), from Terminal 1, gate A19.
         static string OpenTerminal1Departure(DeviceSession phone)
         {
@@ -87,7 +79,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                LogIn(phone, "mario.rossi@example.com", "Malpensa2026");
+                phone.LogIn("mario.rossi@example.com", "Malpensa2026");
                 var joined = phone.Run("wifi ViaMilano.WiFi");
                 Assert.Contains("\"" + AppResources.Strings.WIFI_MESSAGE_SUCCESS_LOGGED + "\"", joined);
                 Assert.True(server.State.PortalSessions.ContainsKey(server.State.WifiAccounts["1001"].Username));
@@ -99,7 +91,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                LogIn(phone, "giulia.bianchi@example.com", "Linate2026");
+                phone.LogIn("giulia.bianchi@example.com", "Linate2026");
                 var joined = phone.Run("wifi CafeNet");
                 Assert.Contains("\"" + AppResources.Strings.WIFI_WANTCONNECT_YES_LOGGED_NO_WIFI + "\"", joined);
                 Assert.False(server.State.WifiAccounts.ContainsKey("1002"));

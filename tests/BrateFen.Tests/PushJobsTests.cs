@@ -76,10 +76,7 @@ namespace BrateFen.Tests
                 var token = "VALVOFEN-" + File.ReadAllText(Path.Combine(phone.DataFolder, "firebase", "iid_token")).Trim();
                 Assert.False(server.State.PushTokens.ContainsKey(token));
 
-                phone.Run("tap Log in");
-                phone.Run("type login_email giulia.bianchi@example.com");
-                phone.Run("type login_password Linate2026");
-                phone.Run("tap login_button");
+                phone.LogIn("giulia.bianchi@example.com", "Linate2026");
                 Assert.Equal("1002", server.State.PushTokens[token].UserId);
             }
         }
