@@ -80,7 +80,9 @@ namespace BrateFen.Tests
             using (var phone = new DeviceSession(server))
             {
                 phone.LogIn("mario.rossi@example.com", "Malpensa2026");
-                var joined = phone.Run("wifi ViaMilano.WiFi");
+                phone.Run("wifi ViaMilano.WiFi");
+                // the app notifies a second later (its SendNotification alarm)
+                var joined = phone.Run("wait 2");
                 Assert.Contains("\"" + AppResources.Strings.WIFI_MESSAGE_SUCCESS_LOGGED + "\"", joined);
                 Assert.True(server.State.PortalSessions.ContainsKey(server.State.WifiAccounts["1001"].Username));
             }
@@ -92,7 +94,9 @@ namespace BrateFen.Tests
             using (var phone = new DeviceSession(server))
             {
                 phone.LogIn("giulia.bianchi@example.com", "Linate2026");
-                var joined = phone.Run("wifi CafeNet");
+                phone.Run("wifi CafeNet");
+                // the app notifies a second later (its SendNotification alarm)
+                var joined = phone.Run("wait 2");
                 Assert.Contains("\"" + AppResources.Strings.WIFI_WANTCONNECT_YES_LOGGED_NO_WIFI + "\"", joined);
                 Assert.False(server.State.WifiAccounts.ContainsKey("1002"));
             }
