@@ -519,8 +519,10 @@ namespace Android.App
         internal virtual void ViewReady(View view) { }
         internal virtual void ViewDestroyed() { }
 
+        // Its child fragments go with it.
         internal void Detach()
         {
+            if (child != null) foreach (var f in child.fragments.ToList()) { child.fragments.Remove(f); f.Detach(); }
             OnPause();
             OnStop();
             OnDestroyView();

@@ -211,6 +211,7 @@ namespace Android.Content
         public Intent PutExtras(Android.OS.Bundle bundle) { if (bundle != null) extras.PutAll(bundle); return this; }
 
         public bool HasExtra(string name) { return extras.ContainsKey(name); }
+        public void RemoveExtra(string name) { extras.values.Remove(name); }
         public string GetStringExtra(string name) { return extras.GetString(name); }
         public int GetIntExtra(string name, int defaultValue) { return extras.GetInt(name, defaultValue); }
         public long GetLongExtra(string name, long defaultValue) { return extras.GetLong(name, defaultValue); }

@@ -258,7 +258,8 @@ namespace BrateFen.Device
         }
 
         // tap <id name or text>: a dialog's button or item, else the visible view by id name, else by its text (exact, then partial);
-        // tap <list id> <n>: the list's item n; tap @<n>: the touchable view with no id and no text that the screen shows as @n.
+        // tap <list id> <n>: the list's item n; tap <list id> <n> <id or text>: that view inside item n;
+        // tap @<n>: the touchable view with no id and no text that the screen shows as @n.
         void Tap(string rest)
         {
             string what = Unquote(rest);
@@ -268,11 +269,15 @@ namespace BrateFen.Device
             {
                 if (Dialog.Shown.LastOrDefault() is AlertDialog alert && alert.Press(what))
                     return;
-                List<string> parts = Split(rest, 2);
+                List<string> parts = Split(rest, 3);
                 int index;
-                if (parts.Count == 2 && int.TryParse(parts[1], out index) && FindNamed(parts[0]) is AdapterView list && index >= 0 && index < list.ChildCount)
+                if (parts.Count >= 2 && int.TryParse(parts[1], out index) && FindNamed(parts[0]) is AdapterView list && index >= 0 && index < list.ChildCount)
                 {
-                    Touch(list.GetChildAt(index));
+                    View row = list.GetChildAt(index);
+                    View inRow = parts.Count == 3 ? Find(parts[2], true, null, row) : row;
+                    if (inRow == null)
+                        throw new Refused("tap: item " + index + " of '" + parts[0] + "' holds nothing called '" + parts[2] + "'");
+                    Touch(inRow);
                     return;
                 }
                 View view = what.StartsWith("@") ? FindNamed(what) : Find(what, true);
@@ -324,10 +329,10 @@ namespace BrateFen.Device
             }
         }
 
-        // The visible view by id name, else (when byText) by text or hint: exact, then partial; the top window first.
-        static View Find(string what, bool byText, Func<View, bool> kind = null)
+        // The visible view by id name, else (when byText) by text or hint: exact, then partial; the top window first (or only within a view).
+        static View Find(string what, bool byText, Func<View, bool> kind = null, View within = null)
         {
-            List<View> views = ScreenText.Roots().SelectMany(ScreenText.Visible).ToList();
+            List<View> views = (within == null ? ScreenText.Roots().SelectMany(ScreenText.Visible) : ScreenText.Visible(within)).ToList();
             View found = views.FirstOrDefault(v => ScreenText.IdName(v.Id) == what);
             if (found != null || !byText)
                 return found;

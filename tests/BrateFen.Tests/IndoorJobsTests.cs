@@ -34,6 +34,16 @@ namespace BrateFen.Tests
             return phone.Run("tap VY6335");
         }
 
+        // The screen once the app's notification shows: its alarm keeps the current second (WiFiWISPService.GetDateTimeMS),
+        // so it rings up to a minute later.
+        static string Notified(DeviceSession phone, string text)
+        {
+            var screen = phone.Run("wait 1");
+            for (int i = 0; i < 70 && !screen.Contains(text); i++)
+                screen = phone.Run("wait 1");
+            return screen;
+        }
+
         [Fact]
         public void InTerminal1TheFlightsGateGuideFollowsTheUserAndTakesFeedback()
         {
@@ -81,8 +91,7 @@ namespace BrateFen.Tests
             {
                 phone.LogIn("mario.rossi@example.com", "Malpensa2026");
                 phone.Run("wifi ViaMilano.WiFi");
-                // the app notifies a second later (its SendNotification alarm)
-                var joined = phone.Run("wait 2");
+                var joined = Notified(phone, AppResources.Strings.WIFI_MESSAGE_SUCCESS_LOGGED);
                 Assert.Contains("\"" + AppResources.Strings.WIFI_MESSAGE_SUCCESS_LOGGED + "\"", joined);
                 Assert.True(server.State.PortalSessions.ContainsKey(server.State.WifiAccounts["1001"].Username));
             }
@@ -95,8 +104,7 @@ namespace BrateFen.Tests
             {
                 phone.LogIn("giulia.bianchi@example.com", "Linate2026");
                 phone.Run("wifi CafeNet");
-                // the app notifies a second later (its SendNotification alarm)
-                var joined = phone.Run("wait 2");
+                var joined = Notified(phone, AppResources.Strings.WIFI_WANTCONNECT_YES_LOGGED_NO_WIFI);
                 Assert.Contains("\"" + AppResources.Strings.WIFI_WANTCONNECT_YES_LOGGED_NO_WIFI + "\"", joined);
                 Assert.False(server.State.WifiAccounts.ContainsKey("1002"));
             }

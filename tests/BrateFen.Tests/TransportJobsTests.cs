@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace BrateFen.Tests
@@ -12,6 +13,14 @@ namespace BrateFen.Tests
         public TransportJobsTests(AppServer server)
         {
             this.server = server;
+        }
+
+        // The time to leave that the trip planner's step 3 gives by the mode.
+        static string LeaveAt(string step3, string mode)
+        {
+            var leave = Regex.Match(step3, "#textView3 \"" + mode + ": leave at (\\d\\d:\\d\\d on \\d\\d/\\d\\d)\"");
+            Assert.True(leave.Success, step3);
+            return leave.Groups[1].Value;
         }
 
         [Fact]
@@ -32,6 +41,14 @@ namespace BrateFen.Tests
                 Assert.Contains("#step_title \"Step 2: your journey\"", step2);
                 Assert.Contains("marker at 45.4642,9.19", step2);
                 Assert.Matches("polyline of [3-9] points from 45.4642,9.19 to 45.62706,8.71267", step2);
+                // each mode's time to leave comes from its own route: the car's, public transport's, the car's again after Back
+                var byCar = LeaveAt(phone.Run("tap save2"), "Car");
+                phone.Run("tap backButton");
+                phone.Run("tap Public transport");
+                Assert.NotEqual(byCar, LeaveAt(phone.Run("tap save2"), "Public transport"));
+                phone.Run("tap backButton");
+                Assert.Equal(byCar, LeaveAt(phone.Run("tap save2"), "Car"));
+                phone.Run("tap backButton");
                 phone.Run("tap post_btn_add");
                 phone.Run("type txtPosition Como");
                 phone.Run("tap buttonSubmitInput");

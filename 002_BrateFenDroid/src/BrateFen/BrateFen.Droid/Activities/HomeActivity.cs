@@ -267,7 +267,10 @@ namespace BrateFen.Droid
 		void ShowTrackError(Intent intent)
 		{
 			if (intent != null && intent.HasExtra("track_err"))
+			{
 				ShowAlert(AppResources.Strings.GENERALE_TEXT_OK, AppResources.Strings.GENERALE_TEXT_ERROR, intent.GetStringExtra("track_err"), (result) => { });
+				intent.RemoveExtra("track_err"); // shown once, not again when the home is recreated
+			}
 		}
 
 		private void EnableTimer()

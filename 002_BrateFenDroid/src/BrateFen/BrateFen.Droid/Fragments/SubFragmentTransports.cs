@@ -48,10 +48,16 @@ namespace BrateFen.Droid
 
 
         private string travelMode = "";
-        // The trip planner's car ("CAR") or public transport ("TRANSPORT") route.
+        private LatLng routeStart;
+        // The trip planner's car ("CAR") or public transport ("TRANSPORT") route, asked again in that mode when the map shows one.
         public void TransportType(string type)
         {
             travelMode = "TRANSPORT".Equals(type) ? "&mode=transit" : "&mode=driving";
+            if (View != null && routeStart != null)
+            {
+                Map.Clear();
+                AddMarker(routeStart.Latitude, routeStart.Longitude);
+            }
         }
 
         public override void OnCreate(Bundle savedInstanceState)
@@ -208,6 +214,7 @@ namespace BrateFen.Droid
         }
         private async void AddMarker(double latitude, double longitude)
         {
+            routeStart = new LatLng(latitude, longitude);
             bounds = new LatLngBounds.Builder();
             MarkerOptions markerPartenza = new MarkerOptions();
             markerPartenza.SetIcon(BitmapDescriptorFactory.DefaultMarker(210));

@@ -87,6 +87,7 @@ namespace BrateFen.Droid
             transportGrid.NumColumns = labels.Length;
             transportGrid.Adapter = pfia;
             transportGrid.ItemClick += changeFragmentIncluded;
+            sfa.TransportType("CAR");
             this.ChildFragmentManager.BeginTransaction().Replace(Resource.Id.sub_fragment_maps_container, sfa).Commit();
             currentSubFragment = sfa;
 
