@@ -43,6 +43,14 @@ namespace BrateFen.Tests
             return Screen = Read();
         }
 
+        // Waits a second at a time, at most the seconds given, until the screen shows the text; answers with the screen.
+        public string WaitFor(string text, int seconds)
+        {
+            for (int i = 0; i < seconds && !Screen.Contains(text); i++)
+                Run("wait 1");
+            return Screen;
+        }
+
         // Logs in from the home's "Log in" with e-mail and password; answers with the screen after it.
         public string LogIn(string email, string password)
         {

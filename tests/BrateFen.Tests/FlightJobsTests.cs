@@ -118,8 +118,7 @@ namespace BrateFen.Tests
                 var home = phone.Run("back");
                 Assert.StartsWith("== HomeActivity ==", home);
                 // the banner follows the stored flight, read from the phone's cache
-                for (int i = 0; i < 5 && !home.Contains("#tv_home_flight_next"); i++)
-                    home = phone.Run("wait 1");
+                home = phone.WaitFor("#tv_home_flight_next", 5);
                 Assert.Contains("#tv_home_flight_next \"Your next flight\"", home);
             }
         }

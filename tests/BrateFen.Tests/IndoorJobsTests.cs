@@ -34,16 +34,6 @@ namespace BrateFen.Tests
             return phone.Run("tap VY6335");
         }
 
-        // The screen once the app's notification shows: its alarm keeps the current second (WiFiWISPService.GetDateTimeMS),
-        // so it rings up to a minute later.
-        static string Notified(DeviceSession phone, string text)
-        {
-            var screen = phone.Run("wait 1");
-            for (int i = 0; i < 70 && !screen.Contains(text); i++)
-                screen = phone.Run("wait 1");
-            return screen;
-        }
-
         [Fact]
         public void InTerminal1TheFlightsGateGuideFollowsTheUserAndTakesFeedback()
         {
@@ -91,7 +81,8 @@ namespace BrateFen.Tests
             {
                 phone.LogIn("mario.rossi@example.com", "Malpensa2026");
                 phone.Run("wifi ViaMilano.WiFi");
-                var joined = Notified(phone, AppResources.Strings.WIFI_MESSAGE_SUCCESS_LOGGED);
+                // the notification's alarm keeps the current second (WiFiWISPService.GetDateTimeMS): up to a minute later
+                var joined = phone.WaitFor(AppResources.Strings.WIFI_MESSAGE_SUCCESS_LOGGED, 70);
                 Assert.Contains("\"" + AppResources.Strings.WIFI_MESSAGE_SUCCESS_LOGGED + "\"", joined);
                 Assert.True(server.State.PortalSessions.ContainsKey(server.State.WifiAccounts["1001"].Username));
             }
@@ -104,7 +95,8 @@ namespace BrateFen.Tests
             {
                 phone.LogIn("giulia.bianchi@example.com", "Linate2026");
                 phone.Run("wifi CafeNet");
-                var joined = Notified(phone, AppResources.Strings.WIFI_WANTCONNECT_YES_LOGGED_NO_WIFI);
+                // the notification's alarm keeps the current second (WiFiWISPService.GetDateTimeMS): up to a minute later
+                var joined = phone.WaitFor(AppResources.Strings.WIFI_WANTCONNECT_YES_LOGGED_NO_WIFI, 70);
                 Assert.Contains("\"" + AppResources.Strings.WIFI_WANTCONNECT_YES_LOGGED_NO_WIFI + "\"", joined);
                 Assert.False(server.State.WifiAccounts.ContainsKey("1002"));
             }
