@@ -60,6 +60,23 @@ namespace BrateFen.Tests
             return Run("tap login_button");
         }
 
+        // The home's flights menu, the list given, on tomorrow at the airports: the list opens on the first flight
+        // from half an hour ago, so just after midnight on yesterday's, and the forward arrow is tapped until tomorrow.
+        public string OpenTomorrowsFlights(string list)
+        {
+            Run("tap FLIGHTS");
+            Run("tap " + list);
+            for (int i = 0; i < 2 && !Screen.Contains("#textViewData \"" + Tomorrow().Day + " "); i++)
+                Run("tap imageViewDateForward");
+            return Screen;
+        }
+
+        // Tomorrow at the airports, where the phone is.
+        public static DateTime Tomorrow()
+        {
+            return TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, "Europe/Rome").Date.AddDays(1);
+        }
+
         string Read()
         {
             var text = new StringBuilder();

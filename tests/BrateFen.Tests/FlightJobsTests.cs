@@ -25,16 +25,8 @@ namespace BrateFen.Tests
         // Tomorrow's flight (not gone yet whatever the hour) from the home's flights menu: its detail.
         static string OpenTomorrows(DeviceSession phone, string list, string code)
         {
-            phone.Run("tap FLIGHTS");
-            phone.Run("tap " + list);
-            phone.Run("tap imageViewDateForward");
+            phone.OpenTomorrowsFlights(list);
             return phone.Run("tap " + code);
-        }
-
-        // Tomorrow at the airports, where the phone is.
-        static DateTime Tomorrow()
-        {
-            return TimeZoneInfo.ConvertTimeBySystemTimeZoneId(DateTime.UtcNow, "Europe/Rome").Date.AddDays(1);
         }
 
         static string[] Rows(string screen)
@@ -68,15 +60,13 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                phone.Run("tap FLIGHTS");
-                phone.Run("tap Departures");
-                var tomorrow = phone.Run("tap imageViewDateForward");
-                Assert.Contains("#textViewData \"" + Tomorrow().Day + " ", tomorrow);
+                var tomorrow = phone.OpenTomorrowsFlights("Departures");
+                Assert.Contains("#textViewData \"" + DeviceSession.Tomorrow().Day + " ", tomorrow);
                 Assert.Contains("Doha | 19:00 | QR128 |", tomorrow);
 
                 phone.Run("tap Advanced search");
                 phone.Run("type cityAuto LONDON HEATHROW - LHR");
-                phone.Run("pick dateSpinner " + Tomorrow().ToString("dd/MM/yy"));
+                phone.Run("pick dateSpinner " + DeviceSession.Tomorrow().ToString("dd/MM/yy"));
                 var found = phone.Run("tap submitBtn");
                 Assert.Contains("London Heathrow | 11:20 | BA583 |", Rows(found).Single());
                 var again = phone.Run("refresh swipeRefreshLayout");

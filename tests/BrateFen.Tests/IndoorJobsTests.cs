@@ -28,9 +28,7 @@ namespace BrateFen.Tests
         // Tomorrow's VY6335 (not gone yet whatever the hour), from Terminal 1, gate A19.
         static string OpenTerminal1Departure(DeviceSession phone)
         {
-            phone.Run("tap FLIGHTS");
-            phone.Run("tap Departures");
-            phone.Run("tap imageViewDateForward");
+            phone.OpenTomorrowsFlights("Departures");
             return phone.Run("tap VY6335");
         }
 

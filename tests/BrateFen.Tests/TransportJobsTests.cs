@@ -29,10 +29,8 @@ namespace BrateFen.Tests
             using (var phone = new DeviceSession(server))
             {
                 phone.Run("location 45.4642 9.19");
-                phone.Run("tap FLIGHTS");
-                phone.Run("tap Departures");
                 // tomorrow's flight from Terminal 1: not gone yet whatever the hour
-                phone.Run("tap imageViewDateForward");
+                phone.OpenTomorrowsFlights("Departures");
                 phone.Run("tap AZ7041");
                 phone.Run("tap planFlyerButton");
                 phone.Run("tap Online");
