@@ -18,6 +18,20 @@ namespace BrateFen.Tests
             this.server = server;
         }
 
+        // Anna Verdi's first step of the sign-up from the home, with the e-mail confirmed as given; the screen after "next".
+        static string SignUpFirstStep(DeviceSession phone, string confirmEmail)
+        {
+            phone.Run("tap Log in");
+            phone.Run("tap Sign up");
+            phone.Run("type reg_firstname Anna");
+            phone.Run("type reg_lastname Verdi");
+            phone.Run("type email anna.verdi@example.com");
+            phone.Run("type confermaEmail " + confirmEmail);
+            phone.Run("type passwordUpd Segreta123");
+            phone.Run("type confermaPasswordUpd Segreta123");
+            return phone.Run("tap next");
+        }
+
         [Fact]
         public void LogInWithEmailAndPasswordThenWithFacebook()
         {
@@ -76,15 +90,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                phone.Run("tap Log in");
-                phone.Run("tap Sign up");
-                phone.Run("type reg_firstname Anna");
-                phone.Run("type reg_lastname Verdi");
-                phone.Run("type email anna.verdi@example.com");
-                phone.Run("type confermaEmail anna.verdi@example.com");
-                phone.Run("type passwordUpd Segreta123");
-                phone.Run("type confermaPasswordUpd Segreta123");
-                Assert.Contains("#labelTitle \"Sign up 2/4\"", phone.Run("tap next"));
+                Assert.Contains("#labelTitle \"Sign up 2/4\"", SignUpFirstStep(phone, "anna.verdi@example.com"));
                 phone.Run("tap reg_vmp_join");
                 Assert.Contains("#labelTitle \"Sign up 3/4\"", phone.Run("tap next"));
                 phone.Run("tap reg_gender_f");
@@ -112,15 +118,7 @@ namespace BrateFen.Tests
         {
             using (var phone = new DeviceSession(server))
             {
-                phone.Run("tap Log in");
-                phone.Run("tap Sign up");
-                phone.Run("type reg_firstname Anna");
-                phone.Run("type reg_lastname Verdi");
-                phone.Run("type email anna.verdi@example.com");
-                phone.Run("type confermaEmail anna.verde@example.com");
-                phone.Run("type passwordUpd Segreta123");
-                phone.Run("type confermaPasswordUpd Segreta123");
-                var refused = phone.Run("tap next");
+                var refused = SignUpFirstStep(phone, "anna.verde@example.com");
                 Assert.Contains("#labelTitle \"Sign up 1/4\"", refused);
                 Assert.Contains("#dlg_message \"The e-mail addresses do not match.\"", refused);
             }
