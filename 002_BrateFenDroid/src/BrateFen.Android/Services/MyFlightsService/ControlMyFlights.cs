@@ -52,7 +52,7 @@ namespace BrateFen.Services.MyFlightsService
             {
                 var res = await QuickMenuController.SharedInstance.RetrieveQuickMenu();
                 if (res.Error) return null;
-                if (res != null && res.Value != null && res.Value.Flights != null)
+                if (res != null && res.Value != null && res.Value.Flights != null && res.Value.Flights.Count > 0)
                 {
                     QMFlight element = res.Value.Flights[0];
                     Response<FlightDetail> detailResponse = await ControlFlight.SharedInstance.RetrieveFlightDetail(element.FlightId.ToString());
