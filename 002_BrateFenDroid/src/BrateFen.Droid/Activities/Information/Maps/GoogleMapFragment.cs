@@ -196,7 +196,7 @@ namespace BrateFen.Droid
 												infoHeader.Language);	
 			}
 
-			await GetDirections("http://maps.googleapis.com/maps/api/directions" + urlFormatted);
+			await GetDirections("https://maps.googleapis.com/maps/api/directions" + urlFormatted);
 
 			LatLngBounds.Builder bounds = new LatLngBounds.Builder();
 			bounds.Include(new LatLng(StartingPosition.Latitude, StartingPosition.Longitude));
