@@ -139,10 +139,12 @@ namespace BrateFen.Droid.Classes.CustomComponents
         }
         private async void DownScrollHandler(object sender, EventArgs e)
         {
+            loading = true;
             father.showLoading();
             cachedObj = await PRMGateAppointmentManager.GetRecallRequest();
             var result = await QuickMenuController.SharedInstance.RetrieveQuickMenu();
             father.hideLoading();
+            loading = false;
 
             if (result.Error)
             {
