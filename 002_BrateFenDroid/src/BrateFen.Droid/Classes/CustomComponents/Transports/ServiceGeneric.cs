@@ -87,6 +87,8 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
 		async void GetBusTable()
 		{
 			var resp = await PullmanControl.SharedInstance.RetrievePullman();
+			if (Activity == null)
+				return;
 			if (!resp.Error)
 			{
 				var intent = new Intent(Activity, typeof(TransportActivity));
