@@ -525,7 +525,11 @@ namespace BrateFen.Droid
                             deleteBtn.Visibility = ViewStates.Gone;
                         }));
 
-                    }else if(tappedOnButton)
+                    }else if(args.Event.ActionMasked != MotionEventActions.Up)
+                    {
+                        // Gesture taken over by the list: not a tap
+                    }
+                    else if(tappedOnButton)
                     {
                         TextView posTV = view.FindViewById<TextView>(Resource.Id.posTV);
                         int deletePosition = int.Parse(posTV.Text);
