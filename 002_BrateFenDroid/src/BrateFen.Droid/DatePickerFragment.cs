@@ -22,24 +22,40 @@ namespace BrateFen.Droid
 
         public event EventHandler<DatePickerArgs> DateSelected;
 
+        public DatePickerFragment()
+        {
+        }
+
         public DatePickerFragment(bool pastOnly)
         {
             minDate = pastOnly ? DateTime.Today.AddYears(-10) : DateTime.Today;
             maxDate = pastOnly ? DateTime.Today : DateTime.Today.AddYears(10);
+            SaveBounds();
         }
 
         public DatePickerFragment(int fromDays, int forMonths)
         {
             minDate = DateTime.Today.AddDays(fromDays);
             maxDate = minDate.AddMonths(forMonths);
+            SaveBounds();
+        }
+
+        void SaveBounds()
+        {
+            var args = new Bundle();
+            args.PutLong("minDate", minDate.Ticks);
+            args.PutLong("maxDate", maxDate.Ticks);
+            Arguments = args;
         }
 
         public override Dialog OnCreateDialog(Bundle savedInstanceState)
         {
-            DateTime start = DateTime.Today < minDate ? minDate : (DateTime.Today > maxDate ? maxDate : DateTime.Today);
+            DateTime min = Arguments != null ? new DateTime(Arguments.GetLong("minDate", minDate.Ticks)) : minDate;
+            DateTime max = Arguments != null ? new DateTime(Arguments.GetLong("maxDate", maxDate.Ticks)) : maxDate;
+            DateTime start = DateTime.Today < min ? min : (DateTime.Today > max ? max : DateTime.Today);
             var dialog = new DatePickerDialog(Activity, this, start.Year, start.Month - 1, start.Day);
-            dialog.DatePicker.MinDate = ToMillis(minDate);
-            dialog.DatePicker.MaxDate = ToMillis(maxDate);
+            dialog.DatePicker.MinDate = ToMillis(min);
+            dialog.DatePicker.MaxDate = ToMillis(max);
             return dialog;
         }
 
