@@ -194,7 +194,7 @@ namespace BrateFen.Droid
                 {
                     //reset form
                     mail = new MailRequest();
-                    mailAreaCode = ""; mailSubjCode = "";
+                    mailAreaCode = ""; mailSubjCode = ""; mailType = ""; mailArea = ""; mailSubj = "";
                     bodyMailTxt.Text = "";
                     firstSpinThree = true; firstSpinOne = true; firstSpinTwo = true;
                     initSpinners();
