@@ -151,9 +151,9 @@ namespace BrateFen.Droid
         {
             var html = await NorvaLinMap.GetHTMLMap(this,false,CodSpec != null);
             if (CodSpec != null) { 
-                html = html.Replace("{lat}",LFManager.LastPosition.Lat.ToString().Replace(",","."));
-                html = html.Replace("{lon}",LFManager.LastPosition.Lon.ToString().Replace(",","."));
-                html = html.Replace("{target}",LFManager.LastPosition.Map);
+                html = html.Replace("{lat}",(LFManager.LastPosition?.Lat ?? Latitude).ToString().Replace(",","."));
+                html = html.Replace("{lon}",(LFManager.LastPosition?.Lon ?? Longitude).ToString().Replace(",","."));
+                html = html.Replace("{target}",LFManager.LastPosition?.Map ?? Floor);
                 html = html.Replace("{codspec}",CodSpec);
                 html = html.Replace("{baseURL}", LFManager.GetBaseUrl());
             }
