@@ -58,6 +58,7 @@ namespace Android.OS
         public void PutInt(string key, int value) { Put(key, value); }
         public void PutLong(string key, long value) { Put(key, value); }
         public void PutDouble(string key, double value) { Put(key, value); }
+        public void PutBoolean(string key, bool value) { Put(key, value); }
 
         public string GetString(string key) { return Get<string>(key, null); }
         public string GetString(string key, string defaultValue) { return Get(key, defaultValue); }

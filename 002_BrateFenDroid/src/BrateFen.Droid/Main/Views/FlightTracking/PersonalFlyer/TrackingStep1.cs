@@ -13,9 +13,15 @@ namespace BrateFen.Droid
         private bool isDeparture = false;
 
 
+        public TrackingStep1() {
+        }
+
         public TrackingStep1(bool departure) {
             
             this.isDeparture = departure;
+            var args = new Android.OS.Bundle();
+            args.PutBoolean("isDeparture", departure);
+            this.Arguments = args;
         }
 
 
@@ -24,6 +30,10 @@ namespace BrateFen.Droid
             base.OnCreate(savedInstanceState);
 
             father = (FlightDetailActivity)this.Activity;
+            if (this.Arguments != null)
+            {
+                isDeparture = this.Arguments.GetBoolean("isDeparture", false);
+            }
         }
         public override Android.Views.View OnCreateView(Android.Views.LayoutInflater inflater, Android.Views.ViewGroup container, Android.OS.Bundle savedInstanceState)
         {
