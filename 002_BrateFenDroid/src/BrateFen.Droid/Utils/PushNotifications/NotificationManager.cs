@@ -119,7 +119,7 @@ namespace BrateFen.Utils.PushNotifications
         private static void IncrementPushCount()
         {
             var prevCount = GetActiveNotificationsCount();
-            var count = prevCount + 1;
+            var count = prevCount;
             NewPreferences.SetPreference<int>(COUNT_PUSH, count);
         }
 
