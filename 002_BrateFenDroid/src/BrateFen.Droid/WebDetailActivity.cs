@@ -73,7 +73,7 @@ namespace BrateFen.Droid {
             CallToActionButton.SetTextColor(Android.Graphics.Color.White);
 			CallToActionButton.Click += async (sender, e) => {
                 try {
-                    if(!details.CallToAction.Flow.Type.Equals ("NATIVE"))
+                    if(details.CallToAction.Flow.Type.Equals ("NATIVE"))
                         switch(details.CallToAction.Flow.Value){
                             case "VMP_SIGN_UP":
                                 extra.PutString(ProfileActivity.SECTION, "cardSection");
