@@ -245,13 +245,15 @@ namespace BrateFen.Droid
 
 			  homeMessageLayout.ScrollTo(0, 0);
 
-              NewPreferences.SetPreference<string>(alertPrefkey, homeAlert.Id);
+              if (homeAlert != null)
+                  NewPreferences.SetPreference<string>(alertPrefkey, homeAlert.Id);
             };
 
 			homeMessageCloseButton.Click += (sender, e) =>
 			{
 				popupLayer.RemoveAllViews();
-                NewPreferences.SetPreference<string>(alertPrefkey, homeAlert.Id);
+                if (homeAlert != null)
+                    NewPreferences.SetPreference<string>(alertPrefkey, homeAlert.Id);
                 popupLayer.Visibility = ViewStates.Gone;
             };
 
@@ -440,7 +442,7 @@ namespace BrateFen.Droid
 
 				if(permissions.Length > 0 && permissions[0] == Android.Manifest.Permission.AccessFineLocation)
 				{
-					LabsFollowManager.ForceRetryStartTrackingAfterpermission();
+					LabsFollowManager?.ForceRetryStartTrackingAfterpermission();
 				}
 			}
 			else
@@ -678,15 +680,18 @@ namespace BrateFen.Droid
 					else
 					{
 						icons.enableWidget();
-						var type = selectedIcon.IconId;
-
-						Intent intent = new Intent(this, typeof(MapActivity));
-						if (type.Equals("MAP_LIN"))
+						if (selectedIcon != null && (selectedIcon.SubMenu == null || selectedIcon.SubMenu.Count == 0) && string.IsNullOrEmpty(selectedIcon.Url))
 						{
-							intent.PutExtra("LATITUDE", 45.4611512);
-							intent.PutExtra("LONGITUDE", 9.2795372);
+							var type = selectedIcon.IconId;
+
+							Intent intent = new Intent(this, typeof(MapActivity));
+							if (type.Equals("MAP_LIN"))
+							{
+								intent.PutExtra("LATITUDE", 45.4611512);
+								intent.PutExtra("LONGITUDE", 9.2795372);
+							}
+							this.StartActivity(intent);
 						}
-						this.StartActivity(intent);
 					}
 
 					break;
