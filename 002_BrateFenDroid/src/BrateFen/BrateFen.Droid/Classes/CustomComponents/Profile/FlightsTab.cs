@@ -135,6 +135,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
 		private void updateView(){
 			if (this.flights != null) {
 				if (flights.Active.Count > 0 || flights.History.Count > 0) {
+					this.flightsTabContainer.Visibility = ViewStates.Visible;
 					if (this.flightsTabContainer.Alpha < 1.0f)
 						this.flightsTabContainer.Animate ().Alpha (1.0f).SetDuration (200);
 					if (selectedButton == activeBtn) {
@@ -196,6 +197,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
 				flightsTabContainer.Visibility = ViewStates.Gone;
                 this.list.Visibility = ViewStates.Gone;
                 noResultLbl.Visibility = ViewStates.Visible;
+				updateView ();
 			} else {
 				adapter.DeleteItem ();
 				updateView ();
@@ -218,6 +220,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
 						response.MessageError,
 						(res) => { }
 					);
+					return;
 				}
 
 				Intent i = new Intent ( Application.Context, typeof( FlightDetailActivity ) );
@@ -232,6 +235,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
 					}
 				}
 			}catch( System.Exception ex ){
+				((ProfileActivity)Activity).hideLoading ();
 				this.baseActivity.ShowAlert (
 					AppResources.Strings.ERR_GENERIC,
 					AppResources.Strings.SEARCHFLIGHT_NO_FLIGHT_FOUND,
@@ -299,6 +303,8 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
         private float startTouchX = 0;
 
         private int deletingItemPosition;
+
+        private Dictionary<View, System.EventHandler> pdfHandlers = new Dictionary<View, System.EventHandler>();
 
         public FlightsAdapter(Activity _context, List<MyFlight> _list)
         {
@@ -389,7 +395,10 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
                 pdfButton.Visibility = ViewStates.Visible;
                 deleteLbl.Text = AppResources.Strings.MF_TRACKING_ENABLED;
 
-                pdfButton.Click += (object sender, System.EventArgs e) =>
+                System.EventHandler previousPdfHandler;
+                if (this.pdfHandlers.TryGetValue(pdfButton, out previousPdfHandler))
+                    pdfButton.Click -= previousPdfHandler;
+                System.EventHandler pdfHandler = (object sender, System.EventArgs e) =>
                 {
                     try
                     {
@@ -402,6 +411,8 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
                         Toast.MakeText(context, "No PDF Viewer Installed", ToastLength.Long).Show();
                     }
                 };
+                this.pdfHandlers[pdfButton] = pdfHandler;
+                pdfButton.Click += pdfHandler;
             }
             else
             {
@@ -431,6 +442,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
                     }
                 }
                 contDelete.Visibility = ViewStates.Gone;
+                contDelete.Touch -= this.onTouch;
                 contDelete.Touch += this.onTouch;
             });
 
@@ -483,6 +495,10 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
                     {
                         deleteBtn.Visibility = ViewStates.Gone;
                     }));
+                }
+                else if (args.Event.ActionMasked != MotionEventActions.Up)
+                {
+                    // Gesture taken over by the list: not a tap
                 }
                 else if (isFromDeleteBtn)
                 {
