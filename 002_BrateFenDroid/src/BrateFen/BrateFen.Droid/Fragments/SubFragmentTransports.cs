@@ -108,8 +108,7 @@ namespace BrateFen.Droid
             Android.Gms.Maps.Model.LatLng thisAirport;
             if (GetCurrentPosition != null)
             {
-                myCurrentLocation.Latitude = GetCurrentPosition.Latitude;
-                myCurrentLocation.Longitude = GetCurrentPosition.Longitude;
+                myCurrentLocation = new Android.Gms.Maps.Model.LatLng(GetCurrentPosition.Latitude, GetCurrentPosition.Longitude);
             }
 
             Map = map;
