@@ -125,6 +125,10 @@ namespace BrateFen.Services.HomeServices
 				{
 					return this.ReturnCachedHome(CachedHome);
 				}
+				if (response == null)
+				{
+					return new Response<Home> { Error = true, MessageError = AppResources.Strings.ERR_GENERIC };
+				}
 				return new Response<Home> { Error = true, CodeError = response.CodeError, MessageError = response.MessageError };
 			}
 		}
