@@ -110,7 +110,7 @@ namespace BrateFen.Droid
 				if (!resp.Error)
 				{
 					connMxp = resp.Value;
-					if (connMxp.Connections.Count > 3)
+					if (connMxp.Connections.Count >= 3)
 					{
 						table.View.FindViewById<TextView>(Resource.Id.departure).Text = departure;
 						table.View.FindViewById<TextView>(Resource.Id.arrival).Text = AppResources.Strings.PERSONALFLYER_MXPEXP_MXPAIRPORT_LABEL;
