@@ -37,15 +37,19 @@ namespace BrateFen.Droid
 
 			view.FindViewById<TextView>(Resource.Id.taxiDescription).Text = AppResources.Strings.PERSONALFLYER_TAXI_FARES_LABEL_TEXT;
 
-			drawTaxiTable();
-
 			return view;
+		}
+
+		public override void OnViewCreated(View view, Bundle savedInstanceState)
+		{
+			base.OnViewCreated(view, savedInstanceState);
+			drawTaxiTable();
 		}
 
 		private async void drawTaxiTable()
 		{
 			var resp = await ctmxp.GetTaxi();
-			if (!resp.Error)
+			if (!resp.Error && View != null && Activity != null)
 			{
 				ListView list = View.FindViewById<ListView>(Resource.Id.taxiListView);
 				list.Adapter = new TaxiAdapter(Activity, resp.Value.Taxis);
