@@ -21,6 +21,7 @@ namespace BrateFen.Droid
         CalroVex context;
         List<VmpBenefit> list;
         User currentUser;
+        Dictionary<TextView, EventHandler> requestHandlers = new Dictionary<TextView, EventHandler>();
         public BenefitsListAdapter(CalroVex _context, List<VmpBenefit> _list, User currentUserParam)
         {
             context = _context;
@@ -55,10 +56,16 @@ namespace BrateFen.Droid
 			TextView tvRequestPrize = row.FindViewById<TextView>(Resource.Id.rowVmpRequestPrize);
 			tvRequestPrize.Text = AppResources.Strings.VMP_REQUEST_PRIZE_LABEL.ToUpper();
 			tvRequestPrize.Typeface = FontCache.Instance.HelveticaBoldCn;
+			EventHandler oldHandler;
+			if (requestHandlers.TryGetValue(tvRequestPrize, out oldHandler))
+			{
+				tvRequestPrize.Click -= oldHandler;
+				requestHandlers.Remove(tvRequestPrize);
+			}
 			if (item.userCanRequestBenefit)
 			{
 				tvRequestPrize.SetTextColor(Color.Black);
-				tvRequestPrize.Click += (sender, ea) =>
+				EventHandler handler = (sender, ea) =>
 				{
 					string msg = String.Format(AppResources.Strings.VMP_REQUEST_PRIZE_ALERT_MSG, item.name);
 
@@ -77,6 +84,8 @@ namespace BrateFen.Droid
 						}
 					});
 				};
+				tvRequestPrize.Click += handler;
+				requestHandlers[tvRequestPrize] = handler;
 			}
 			else
 			{
