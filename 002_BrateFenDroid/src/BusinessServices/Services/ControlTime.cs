@@ -33,14 +33,19 @@ namespace BrateFen.Services
             {
                 Response<TimeResponse> wsRes = await ws.RetrievePullmanList();
 
-                if (!wsRes.Error && wsRes.Value != null)
+                if (wsRes != null)
                 {
                     response = wsRes;
+                }
+                if (response.Value == null)
+                {
+                    response.Error = true;
                 }
             }
             catch (Exception e)
             {
                 Console.WriteLine("Error while trying to retrieve TimeResponse: {0}", e.Message);
+                response.Error = true;
             }
             return response;
         }
