@@ -103,7 +103,7 @@ namespace BrateFen.Droid
 
                 details = new GenericPage();
 
-                string image_url = EvteDex.imageUrlFoodAndShop(shopDetails.Images[0].Image, true);
+                string image_url = shopDetails.Images.Count > 0 ? EvteDex.imageUrlFoodAndShop(shopDetails.Images[0].Image, true) : null;
 
                 details.Image = image_url;
                 details.Text = shopDetails.Longdescr;
