@@ -103,6 +103,12 @@ namespace BrateFen.Tests
                 Assert.Contains("#title \"Flight tracking\"", phone.Run("tap Track this flight"));
                 Assert.Contains("#trackOutAiportText \"Stop tracking this flight\"", phone.Run("tap closeButton"));
                 Assert.Contains(server.State.Trackings, t => t.Code == "QR128" && t.Since >= since && t.Recipients.Any(r => r.Type == "gcm" && r.Receiver == t.Owner));
+                // tracked again after stopping: the phone is sent once
+                phone.Run("tap Stop tracking this flight");
+                since = DateTime.UtcNow;
+                phone.Run("tap Track this flight");
+                phone.Run("tap closeButton");
+                Assert.Single(server.State.Trackings.Single(t => t.Code == "QR128" && t.Since >= since).Recipients);
 
                 phone.Run("back");
                 var home = phone.Run("back");

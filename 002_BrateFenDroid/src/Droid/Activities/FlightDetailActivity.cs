@@ -231,6 +231,7 @@ namespace BrateFen.Droid
 
             guideToGate = FindViewById<RelativeLayout>(Resource.Id.guideToGateLayout);
             trackText = FindViewById<TextView>(Resource.Id.trackInFlightText);
+            guideToGate.Click -= listenTouchGuideToGate;
             guideToGate.Click += listenTouchGuideToGate;
 
             if (SelectedFlight != null)
@@ -655,21 +656,8 @@ namespace BrateFen.Droid
                     flyerButton.Text = AppResources.Strings.FLIGHTDETAIL_PERSONAL_TAB_NAVI_BTN;
                     flyerButton.Typeface = FontCache.Instance.HelveticaBold;
                     flyerLayout.Visibility = ViewStates.Visible;
-                    flyerButton.Click += (a, b) =>
-                    {
-                        string urlString = string.Format(
-                            CultureInfo.InvariantCulture,
-                            "http://maps.google.com/maps?saddr={0},{1}&daddr={2},{3}",
-                            personal_infos.StartPositionLatitude,
-                            personal_infos.StartPositionLongitude,
-                            personal_infos.ArrivalPositionLatitude,
-                            personal_infos.ArrivalPositionLongitude
-                        );
-
-                        var intentMaps = new Intent(Intent.ActionView, Android.Net.Uri.Parse(urlString));
-
-                        this.StartActivity(intentMaps);
-                    };
+                    flyerButton.Click -= NavigateToAirport;
+                    flyerButton.Click += NavigateToAirport;
                 }
                 else
                 {
@@ -750,16 +738,20 @@ namespace BrateFen.Droid
                     if (personal_infos.SelectedTransport == "CAR")
                     {
                         parcheggioLayout.Visibility = ViewStates.Visible;
-                        parcheggioLayout.Click += (sender, e) => openShopView("PARK");
+                        parcheggioLayout.Click -= ShopTileClick;
+                        parcheggioLayout.Click += ShopTileClick;
                     }
                     else
                     {
                         parcheggioLayout.Visibility = ViewStates.Gone;
                     }
 
-                    vipLoungeLayout.Click += (sender, e) => openShopView("VL");
-                    fasttrackLayout.Click += (sender, e) => openShopView("FT");
-                    avvolgiBagagliLayout.Click += (sender, e) => openShopView("SB");
+                    vipLoungeLayout.Click -= ShopTileClick;
+                    vipLoungeLayout.Click += ShopTileClick;
+                    fasttrackLayout.Click -= ShopTileClick;
+                    fasttrackLayout.Click += ShopTileClick;
+                    avvolgiBagagliLayout.Click -= ShopTileClick;
+                    avvolgiBagagliLayout.Click += ShopTileClick;
                     vipLoungeLayout.Visibility = ViewStates.Visible;
                     fasttrackLayout.Visibility = ViewStates.Visible;
                     avvolgiBagagliLayout.Visibility = ViewStates.Visible;
@@ -785,7 +777,7 @@ namespace BrateFen.Droid
 				{
 					locator.DesiredAccuracy = 200;
 
-					var position = await Task.FromResult(locator.GetPositionAsync(TimeSpan.FromMilliseconds(10000)).Result);
+					var position = await locator.GetPositionAsync(TimeSpan.FromMilliseconds(10000));
 
 					if (null != position)
 						geolocalization = position;
@@ -813,6 +805,7 @@ namespace BrateFen.Droid
         {
             try
             {
+                recipients.Clear();
                 // AGGIUNGI GCM PUSH TOKEN nella lista recipients
                 var deviceToken = NewPreferences.GetPreference<string>("PushDeviceToken", "");
                 if (!string.IsNullOrEmpty(deviceToken))
@@ -910,6 +903,7 @@ namespace BrateFen.Droid
         {
             try
             {
+                recipients.Clear();
                 // AGGIUNGI GCM PUSH TOKEN nella lista recipients
                 var deviceToken = NewPreferences.GetPreference<string>("PushDeviceToken", "");
                 if (!string.IsNullOrEmpty(deviceToken))
@@ -1186,6 +1180,28 @@ namespace BrateFen.Droid
 				}
             }
 		}
+        private void NavigateToAirport(object a, EventArgs b)
+        {
+            string urlString = string.Format(
+                CultureInfo.InvariantCulture,
+                "https://maps.google.com/maps?saddr={0},{1}&daddr={2},{3}",
+                personal_infos.StartPositionLatitude,
+                personal_infos.StartPositionLongitude,
+                personal_infos.ArrivalPositionLatitude,
+                personal_infos.ArrivalPositionLongitude
+            );
+
+            var intentMaps = new Intent(Intent.ActionView, Android.Net.Uri.Parse(urlString));
+
+            this.StartActivity(intentMaps);
+        }
+
+        private void ShopTileClick(object sender, EventArgs e)
+        {
+            int id = ((View)sender).Id;
+            openShopView(id == Resource.Id.parcheggioLayout ? "PARK" : id == Resource.Id.vipLoungeLayout ? "VL" : id == Resource.Id.fasttrackLayout ? "FT" : "SB");
+        }
+
         private void openShopView(string type)
         {
             try
