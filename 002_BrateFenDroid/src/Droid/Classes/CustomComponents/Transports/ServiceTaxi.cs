@@ -24,7 +24,6 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
             View view = inflater.Inflate(Resource.Layout.service_table, container, false);
-            drawTaxiTable();
             TextView TaxiHeadingLabel = view.FindViewById<TextView>(Resource.Id.taxi_table_heading_label);
             RelativeLayout btnDirections = view.FindViewById<RelativeLayout>(Resource.Id.btnDirections);
 
@@ -36,10 +35,16 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
             return view;
         }
 
+        public override void OnViewCreated(View view, Bundle savedInstanceState)
+        {
+            base.OnViewCreated(view, savedInstanceState);
+            drawTaxiTable();
+        }
+
 		async void drawTaxiTable()
 		{
 			var resp = await ctmxp.GetTaxi();
-            if (!resp.Error)
+            if (!resp.Error && View != null && Activity != null)
 			{
 				ListView list = View.FindViewById<ListView>(Resource.Id.service_list);
 				list.Adapter = new TaxiAdapter(Activity, resp.Value.Taxis);
