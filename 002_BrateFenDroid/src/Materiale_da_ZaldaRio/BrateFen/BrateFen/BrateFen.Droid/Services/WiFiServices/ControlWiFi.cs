@@ -295,8 +295,8 @@ namespace BrateFen.Services.WiFiServices
                 {
                     request.Method = "POST";
                     request.ContentType = "application/x-www-form-urlencoded";
-                    var postString = "UserName=" + Uri.EscapeUriString(WiFiUser.Domain + "/" + WiFiUser.Username);
-                    postString += "&Password=" + Uri.EscapeUriString(WiFiUser.Password);
+                    var postString = "UserName=" + Uri.EscapeDataString(WiFiUser.Domain + "/" + WiFiUser.Username);
+                    postString += "&Password=" + Uri.EscapeDataString(WiFiUser.Password);
                     using (var streamWriter = new StreamWriter(await request.GetRequestStreamAsync()))
                     {
                         string json = postString;
