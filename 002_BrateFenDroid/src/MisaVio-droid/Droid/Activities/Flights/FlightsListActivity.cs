@@ -152,6 +152,7 @@ namespace BrateFen.Droid
 				}
 				catch (System.Exception ex)
 				{
+					refresher.Refreshing = false;
 					Android.Util.Log.Debug("DEBUG_SEA", ex.StackTrace);
 				}
 			};
@@ -341,6 +342,7 @@ namespace BrateFen.Droid
 
 		protected async void onBackClicked(object sender, EventArgs args)
 		{
+			var previousFlightsDate = currentFlightsDate;
 			try
 			{
 				showLoading();
@@ -387,12 +389,15 @@ namespace BrateFen.Droid
 			}
 			catch (Exception ex)
 			{
+				currentFlightsDate = previousFlightsDate;
+				hideLoading();
 				Console.WriteLine(ex);
 			}
 		}
 
 		protected async void onForwardClicked(object sender, EventArgs args)
 		{
+			var previousFlightsDate = currentFlightsDate;
 			try
 			{
 				showLoading();
@@ -431,6 +436,8 @@ namespace BrateFen.Droid
 			}
 			catch (Exception ex)
 			{
+				currentFlightsDate = previousFlightsDate;
+				hideLoading();
 				Console.WriteLine(ex);
 			}
 		}
