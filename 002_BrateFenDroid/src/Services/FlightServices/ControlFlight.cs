@@ -149,7 +149,7 @@ namespace BrateFen.Services.FlightServices
                 var wsRes = await wsf.GetFlights(from, to, airline, codeFlight, airport);
 
                 if (wsRes.Error)
-                    response = new Response<List<Flights>>() { Error = true, CodeError = wsRes.CodeError, MessageError = AppResources.Strings.ERR_FLIGHTS, Value = null };
+                    return new Response<List<Flights>>() { Error = true, CodeError = wsRes.CodeError, MessageError = AppResources.Strings.ERR_FLIGHTS, Value = null };
                 if (wsRes == null || wsRes.Value.Count == 0)
                     response = new Response<List<Flights>>() { Error = false, MessageError = AppResources.Strings.SEARCHFLIGHT_NO_FLIGHT_FOUND, Value = new List<Flights>() };
 
