@@ -220,7 +220,7 @@ namespace BrateFen.Droid
                     resultIntent = new Intent(ctx, typeof(WebViewCustom));
                     resultIntent.PutExtras(bundle);
                 }
-                resultPendingIntent = PendingIntent.GetActivity(ctx, 0, resultIntent, 0);
+                resultPendingIntent = PendingIntent.GetActivity(ctx, GetRandom(), resultIntent, PendingIntentFlags.UpdateCurrent);
                 NotificationCompat.Builder mBuilder =
                         new NotificationCompat.Builder(ctx, id)
                             .SetColor(ContextCompat.GetColor(ctx, Resource.Color.maincolor))
@@ -283,7 +283,7 @@ namespace BrateFen.Droid
                     var serviceIntent = new Intent(ctx, typeof(PromoIntentService));
                     serviceIntent.PutExtras(bundle);
 
-                    PendingIntent resultPendingIntentService = PendingIntent.GetService(ctx, 0, serviceIntent, PendingIntentFlags.UpdateCurrent);
+                    PendingIntent resultPendingIntentService = PendingIntent.GetService(ctx, uid, serviceIntent, PendingIntentFlags.UpdateCurrent);
 
                     NotificationCompat.Builder mBuilder =
                         new NotificationCompat.Builder(ctx, id)
@@ -422,7 +422,7 @@ namespace BrateFen.Droid
                 resultIntent.PutExtra(FLIGHT_ID, flightId);
 
                 int notificationId = int.Parse(flightId);
-                PendingIntent resultPendingIntent = PendingIntent.GetService(ctx, 0, resultIntent, PendingIntentFlags.UpdateCurrent);
+                PendingIntent resultPendingIntent = PendingIntent.GetService(ctx, notificationId, resultIntent, PendingIntentFlags.UpdateCurrent);
 
                 NotificationCompat.Builder builder = new NotificationCompat.Builder(ctx, id)
                             .SetColor(ContextCompat.GetColor(ctx, Resource.Color.maincolor))
