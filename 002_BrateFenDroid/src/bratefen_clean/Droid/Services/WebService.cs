@@ -228,7 +228,8 @@ namespace BrateFen.Services
         // Warning:: questa verifica controlla solo che la stringa sia un JSON, non prospetta qualsiasi errore dovuto alla media typed String.
         private static bool IsValidJSON(IRestResponse response)
         {
-            if (!response.ContentType.Replace(" ", "").Equals("application/json;charset=UTF-8"))
+            var mediaType = (response.ContentType ?? "").Split(';')[0].Trim();
+            if (mediaType.Length > 0 && !mediaType.Equals("application/json", StringComparison.OrdinalIgnoreCase))
                 return false;
 
             try
