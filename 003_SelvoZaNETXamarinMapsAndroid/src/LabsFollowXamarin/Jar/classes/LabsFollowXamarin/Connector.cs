@@ -123,7 +123,8 @@ namespace LabsFollowXamarin {
 				}
 				catch (JSONException e)
 				{
-					throw new Java.Lang.RuntimeException(e);
+					LFLog.D("LOCATOR/CONNECTOR","Could not parse response: {0}",e);
+					receiver.HandleDataError((int)response.StatusCode, resString);
 				}
 
 			}
