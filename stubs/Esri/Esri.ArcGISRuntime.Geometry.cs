@@ -80,27 +80,33 @@ namespace Esri.ArcGISRuntime.Geometry
 
     public class Polygon : Geometry
     {
-        readonly List<MapPoint> points;
+        readonly List<List<MapPoint>> rings;
 
-        // The ring through the points in order (closed if it isn't); null points are skipped.
-        public Polygon(IEnumerable<MapPoint> points, SpatialReference spatialReference) : base(spatialReference)
+        // The rings through their points in order (each closed if it isn't), the first the outer one and the others its holes; null points are skipped.
+        public Polygon(IEnumerable<IEnumerable<MapPoint>> parts, SpatialReference spatialReference) : base(spatialReference)
         {
-            this.points = points.Where(p => p != null).ToList();
+            rings = parts.Select(points => points.Where(p => p != null).ToList()).ToList();
         }
 
         internal override Nts.Geometry ToNts()
         {
+            List<Coordinate[]> closed = rings.Select(Close).ToList();
+            if (closed.Count == 0 || closed[0].Length < 4)
+                return Factory.CreatePolygon();
+            return Factory.CreatePolygon(Factory.CreateLinearRing(closed[0]), closed.Skip(1).Where(r => r.Length >= 4).Select(Factory.CreateLinearRing).ToArray());
+        }
+
+        static Coordinate[] Close(List<MapPoint> points)
+        {
             List<Coordinate> ring = points.Select(p => new Coordinate(p.X, p.Y)).ToList();
             if (ring.Count > 0 && !ring[0].Equals2D(ring[ring.Count - 1]))
                 ring.Add(ring[0].Copy());
-            if (ring.Count < 4)
-                return Factory.CreatePolygon();
-            return Factory.CreatePolygon(ring.ToArray());
+            return ring.ToArray();
         }
 
         public override string ToString()
         {
-            return "POLYGON ((" + string.Join(", ", points.Select(p => Text(p.X, p.Y))) + "))";
+            return "POLYGON (" + string.Join(", ", rings.Select(r => "(" + string.Join(", ", r.Select(p => Text(p.X, p.Y))) + ")")) + ")";
         }
     }
 

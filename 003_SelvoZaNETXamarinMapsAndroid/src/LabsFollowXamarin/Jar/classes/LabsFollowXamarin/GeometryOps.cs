@@ -17,7 +17,7 @@ namespace LabsFollowXamarin
 
     internal static Polygon CreatePolygonWkt(string src)
     {
-      return new Polygon(Parse(src),SR);
+      return new Polygon(src.Replace("), (", "),(").Split("),(").Select(ring => Parse(ring)),SR);
     }
 
     internal static List<MapPoint> Parse(string stringToParse)
