@@ -69,6 +69,7 @@ namespace LabsFollowXamarin.Locators {
         }
 
         internal void setPosition(Location position) {
+            this.position = position;
             LFLog.D("LOC/NETGPS", "received loc updates from LOCMAN and provider {0}", position.Provider);
             string match = getVenueMatch(position);
             LFLog.D("LOC/NETGPS", "Matching coordinates to mapset: {0} ",  match);
