@@ -35,7 +35,7 @@ namespace BrateFen.Services.FlightServices
             DateTime from = DateTime.Now.AddMinutes(-30);
 
             DateTime to = from.AddDays(4);
-            //26671 fix date to endday
+            //fix date to endday
             to = new DateTime(to.Year, to.Month, to.Day, 23, 59, 0);
 
             return await GetFlightsByFlightCode(FlightCode, from, to);
@@ -83,7 +83,7 @@ namespace BrateFen.Services.FlightServices
         {
             DateTime from = DateTime.Now.AddMinutes(-30);
             DateTime to = from.AddDays(4);
-            //26671 fix date to endday
+            //fix date to endday
             to = new DateTime(to.Year, to.Month, to.Day, 23, 59, 0);
 
             return await GetFlightsByAirportCode(AirportCode, from, to);
@@ -135,7 +135,7 @@ namespace BrateFen.Services.FlightServices
         {
             DateTime from = DateTime.Now.AddMinutes(-30);
             DateTime to = from.AddDays(4);
-            //26671 fix date to endday
+            //fix date to endday
             to = new DateTime(to.Year, to.Month, to.Day, 23, 59, 0);
             return await NewGetFlights(from, to, null, null, null);
         }
