@@ -5,7 +5,7 @@ using Xunit;
 
 namespace BrateFen.Tests
 {
-    // The user's account (J22-J25), used on the Device as a person would, against the replacement server.
+    // The user's account, used on the Device as a person would, against the replacement server.
     [Collection("app")]
     public class AccountJobsTests
     {

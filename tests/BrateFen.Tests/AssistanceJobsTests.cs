@@ -5,7 +5,7 @@ using Xunit;
 
 namespace BrateFen.Tests
 {
-    // Assistance (J27-J30): PRM booking, gate appointment and call-back, PRM information, contact us; on the Device.
+    // Assistance: PRM booking, gate appointment and call-back, PRM information, contact us; on the Device.
     [Collection("app")]
     public class AssistanceJobsTests
     {

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace BrateFen.Tests
 {
-    // The ViaMilano card (J26) and the quick menu (J33), used on the Device as a person would, against the replacement server.
+    // The ViaMilano card and the quick menu, used on the Device as a person would, against the replacement server.
     [Collection("app")]
     public class CardJobsTests
     {

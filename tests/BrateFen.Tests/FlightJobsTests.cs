@@ -4,7 +4,7 @@ using Xunit;
 
 namespace BrateFen.Tests
 {
-    // Flights (J7-J11): search, list, detail, tracking and my flights, used on the Device as a person would.
+    // Flights: search, list, detail, tracking and my flights, used on the Device as a person would.
     [Collection("app")]
     public class FlightJobsTests
     {

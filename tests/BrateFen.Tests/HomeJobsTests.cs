@@ -4,7 +4,7 @@ using Xunit;
 
 namespace BrateFen.Tests
 {
-    // The start and the home screen (J1-J6), used on the Device as a person would, against the replacement server.
+    // The start and the home screen, used on the Device as a person would, against the replacement server.
     [Collection("app")]
     public class HomeJobsTests
     {

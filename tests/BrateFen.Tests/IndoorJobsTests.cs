@@ -3,7 +3,7 @@ using Xunit;
 
 namespace BrateFen.Tests
 {
-    // Indoor navigation (J20), the airport Wi-Fi (J21) and the welcome beacons (J32), used on the Device as a person would.
+    // Indoor navigation, the airport Wi-Fi and the welcome beacons, used on the Device as a person would.
     [Collection("app")]
     public class IndoorJobsTests
     {

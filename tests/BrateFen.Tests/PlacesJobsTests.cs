@@ -2,7 +2,7 @@ using Xunit;
 
 namespace BrateFen.Tests
 {
-    // At the airport (J15-J19): terminal plans, car parks, shops, pages and weather, used on the Device from the launcher.
+    // At the airport: terminal plans, car parks, shops, pages and weather, used on the Device from the launcher.
     [Collection("app")]
     public class PlacesJobsTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace BrateFen.Tests
 {
-    // Pushes (J31) on the Device, and the service calls without a screen (J34) through the app's controllers.
+    // Pushes on the Device, and the service calls without a screen through the app's controllers.
     [Collection("app")]
     public class PushJobsTests
     {

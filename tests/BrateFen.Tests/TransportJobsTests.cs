@@ -3,7 +3,7 @@ using Xunit;
 
 namespace BrateFen.Tests
 {
-    // Getting to the airports (J12-J14): the trip planner, the transport services and the route by car, used on the Device
+    // Getting to the airports: the trip planner, the transport services and the route by car, used on the Device
     // from the launcher as a person would, against the replacement server.
     [Collection("app")]
     public class TransportJobsTests
