@@ -118,9 +118,7 @@ namespace BrateFen.Utils.PushNotifications
 
         private static void IncrementPushCount()
         {
-            var prevCount = GetActiveNotificationsCount();
-            var count = prevCount;
-            NewPreferences.SetPreference<int>(COUNT_PUSH, count);
+            NewPreferences.SetPreference<int>(COUNT_PUSH, GetActiveNotificationsCount());
         }
 
         public static int GetActiveNotificationsCount()
