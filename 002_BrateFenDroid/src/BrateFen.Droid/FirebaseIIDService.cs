@@ -7,7 +7,7 @@ namespace BrateFen.Droid
 {
     [Service]
     [IntentFilter(new[] { "com.google.firebase.INSTANCE_ID_EVENT" })]
-    public class QuasaZo : FirebaseInstanceIdService
+    public class FirebaseIIDService : FirebaseInstanceIdService
     {
         const string TAG = "FIREBASE_IID";
 
