@@ -15,7 +15,7 @@ using System.Timers;
 namespace BrateFen.Droid
 {
 	[Activity(Label = "WebViewCustom", ScreenOrientation = ScreenOrientation.Portrait)]
-	public class WebViewCustom : CalroVex
+	public class WebViewCustom : BaseActivity
 	{
 		private const int ANIM_DURATION = 400;
 

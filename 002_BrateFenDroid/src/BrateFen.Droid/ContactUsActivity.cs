@@ -14,7 +14,7 @@ namespace BrateFen.Droid
 {
     // Contact us: four tabs (FAQ, e-mail, phone call-back, Twitter), whose lists are loaded here once for all.
     [Activity(Label = "ContactUsActivity", ScreenOrientation = ScreenOrientation.Portrait)]
-    public class ContactUsActivity : CalroVex
+    public class ContactUsActivity : BaseActivity
     {
         const int CALL_PHONE_REQUEST = 124;
 

@@ -20,7 +20,7 @@ using BrateFen.Droid.Classes.CustomComponents;
 namespace BrateFen.Droid
 {
     [Activity(Label = "Indoor", ScreenOrientation = ScreenOrientation.Portrait,WindowSoftInputMode = SoftInput.StateHidden | SoftInput.AdjustNothing, LaunchMode = Android.Content.PM.LaunchMode.SingleTask)]
-    public class IndoorNavigationActivity : CalroVex,ILFDebugger
+    public class IndoorNavigationActivity : BaseActivity,ILFDebugger
     {
         public static readonly string KEY_FLOOR = "KEY_FLOOR";
         public static readonly string KEY_LATITUDE = "KEY_LATITUDE";

@@ -11,7 +11,7 @@ using BrateFen.Utils;
 namespace BrateFen.Droid
 {
     [Activity(Label = "IndoorPermissionsActivity",ScreenOrientation = ScreenOrientation.Portrait)]
-    public class IndoorPermissionsActivity : CalroVex
+    public class IndoorPermissionsActivity : BaseActivity
     {
         PermissionManager permissionManager;
 

@@ -14,7 +14,7 @@ namespace BrateFen.Droid
 {
     // The maps of a terminal (Linate, Malpensa T1, T2) as pictures: each map's label over its image.
     [Activity(Label = "MapsImgActivity", ScreenOrientation = ScreenOrientation.Portrait)]
-    public class MapsImgActivity : CalroVex
+    public class MapsImgActivity : BaseActivity
     {
         public const string PAGE_CONTENT = "pageContent";
         public const string PAGE_AIRPORT = "pageAirport";

@@ -13,7 +13,7 @@ namespace BrateFen.Droid
     // The signed-in user's profile data to edit (name, surname, ZIP code, country), saved on the middleware and in the
     // saved user ("UserObj"); the password's change, for a user who has one of their own (ControlModifyPwd).
     [Activity(Label = "ProfileEdit", ScreenOrientation = ScreenOrientation.Portrait)]
-    public class ProfileEdit : CalroVex
+    public class ProfileEdit : BaseActivity
     {
         EditText firstName, lastName, zipCode, country;
         EditText currentPwd, newPwd, confirmPwd;

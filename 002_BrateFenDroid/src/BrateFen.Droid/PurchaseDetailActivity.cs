@@ -14,7 +14,7 @@ namespace BrateFen.Droid
 {
     // One purchase of the e-shop (extra "purchaseExtra"): what, when, its code and PIN, and its barcode to show at the airport.
     [Activity(Label = "PurchaseDetailActivity", ScreenOrientation = ScreenOrientation.Portrait)]
-    public class PurchaseDetailActivity : CalroVex
+    public class PurchaseDetailActivity : BaseActivity
     {
         public const string PURCHASE_EXTRA = "purchaseExtra";
 

@@ -10,7 +10,7 @@ namespace BrateFen.Droid
     // The quick launcher (the top bar's menu): the quick menu of the user (tracked flights, chat, card, shop), with the
     // number of flights the user tracks ("countVoli").
     [Activity(Label = "QuickLauncherActivity", ScreenOrientation = ScreenOrientation.Portrait)]
-    public class QuickLauncherActivity : CalroVex
+    public class QuickLauncherActivity : BaseActivity
     {
         public const string COUNT_FLIGHTS = "countVoli";
 

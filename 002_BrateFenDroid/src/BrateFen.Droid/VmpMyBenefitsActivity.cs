@@ -14,7 +14,7 @@ namespace BrateFen.Droid
 {
     // The ViaMilano card's prizes already redeemed (loaded by CardTab into IntentArgs): description, date, points.
     [Activity(Label = "VmpMyBenefitsActivity", ScreenOrientation = ScreenOrientation.Portrait)]
-    public class VmpMyBenefitsActivity : CalroVex
+    public class VmpMyBenefitsActivity : BaseActivity
     {
         protected override void OnCreate(Bundle savedInstanceState)
         {

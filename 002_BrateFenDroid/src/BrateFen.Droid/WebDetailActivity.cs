@@ -14,7 +14,7 @@ using BrateFen.Models.PRM;
 
 namespace BrateFen.Droid {
     [Activity(Label = "WebDetailActivity")]
-    public class WebDetailActivity : CalroVex {
+    public class WebDetailActivity : BaseActivity {
 
         public static readonly string EXTRA_WEBVIEW_CONTENT = "EXTRA_WEBVIEW_CONTENT";
 

@@ -12,7 +12,7 @@ using Newtonsoft.Json;
 namespace BrateFen.Droid
 {
     [Activity(Label = "PrmFaqActivity", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
-    public class PrmFaqActivity : CalroVex
+    public class PrmFaqActivity : BaseActivity
     {
         /*
                Intent extras 

@@ -23,7 +23,7 @@ namespace BrateFen.Droid
     /*                                                                             */
     /* *************************************************************************** */
     [Activity(Label = "PrmListsActivity", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
-    public class PrmListsActivity : CalroVex
+    public class PrmListsActivity : BaseActivity
     {
         /*
         Intent extras 

@@ -30,7 +30,7 @@ using Xamarin.Facebook.Login;
 namespace BrateFen.Droid
 {
     [Activity(ScreenOrientation = ScreenOrientation.Portrait, Label = "RegistrationActivity", Theme = "@android:style/Theme.NoTitleBar", WindowSoftInputMode = SoftInput.AdjustResize)]
-    public class RegistrationActivity : CalroVex
+    public class RegistrationActivity : BaseActivity
     {
         public bool facebookWlow = false;
 
@@ -400,7 +400,7 @@ namespace BrateFen.Droid
 
 
     [Activity(Label = "WelcomeActivity",ScreenOrientation = ScreenOrientation.Portrait)]
-    public class WelcomeActivity : CalroVex
+    public class WelcomeActivity : BaseActivity
     {
         private User user;
         private CircleImageView personalImg;

@@ -13,7 +13,7 @@ using Newtonsoft.Json;
 namespace BrateFen.Droid
 {
     [Activity(Label = "WeatherActivity", ScreenOrientation = ScreenOrientation.Portrait)]
-    public class WeatherActivity : CalroVex
+    public class WeatherActivity : BaseActivity
     {
         public static string WEATHER_DETAILS = "weatherDetails";
         WeatherDetail details;

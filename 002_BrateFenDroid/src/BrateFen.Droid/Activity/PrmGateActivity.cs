@@ -20,7 +20,7 @@ namespace BrateFen.Droid
 {
     [Activity(Label="PrmGateActivity", ScreenOrientation = ScreenOrientation.Portrait,
               WindowSoftInputMode = Android.Views.SoftInput.StateHidden)]
-    public class PrmGateActivity : CalroVex
+    public class PrmGateActivity : BaseActivity
     {
         public static string PRM_GATE_BUNDLE = "prm_gate";
 

@@ -23,7 +23,7 @@ using AppResources;
 namespace BrateFen.Droid
 {
     [Activity(Label = "BenefitsList", WindowSoftInputMode = SoftInput.AdjustNothing | SoftInput.StateHidden,  ScreenOrientation = ScreenOrientation.Portrait)]
-    public class VmpBenefitsList : CalroVex
+    public class VmpBenefitsList : BaseActivity
     {
         ListView listViewBenefits;
         private List<VmpBenefit> benefitsList;

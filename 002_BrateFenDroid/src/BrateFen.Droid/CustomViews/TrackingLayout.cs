@@ -274,7 +274,7 @@ namespace BrateFen.Droid
             {
                 QMFlight flightToDelete = Flights[args.ItemPos];
                 // Loading block
-                CalroVex father = (CalroVex)ctx;
+                BaseActivity father = (BaseActivity)ctx;
                 father.showLoading();
                 var result = await DeleteFlight(flightToDelete);
                 // Loading unblock
@@ -323,7 +323,7 @@ namespace BrateFen.Droid
             {
                 _fd = quickMenuItem.Flights.ElementAt(args.ItemPos);
 
-                CalroVex father = (CalroVex)ctx;
+                BaseActivity father = (BaseActivity)ctx;
                 father.showLoading();
                 var response = await ControlFlight.SharedInstance.RetrieveFlightDetail(_fd.FlightId.ToString(), _fd.SchedAirport);
                 father.hideLoading();

@@ -34,7 +34,7 @@ using Position = Plugin.Geolocator.Abstractions.Position;
 namespace BrateFen.Droid
 {
     [Activity(Label = "FlightDetailActivity", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait, ParentActivity = typeof(HomeActivity))]
-    public class FlightDetailActivity : CalroVex, ILFManagerPositionListener
+    public class FlightDetailActivity : BaseActivity, ILFManagerPositionListener
     {
         public const string FLIGHTDETAIL_EXTRA = "Flight";
         public const string FLIGHT_ID = "flightId";

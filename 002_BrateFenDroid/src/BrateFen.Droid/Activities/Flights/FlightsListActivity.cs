@@ -28,7 +28,7 @@ using static Android.Widget.AdapterView;
 namespace BrateFen.Droid
 {
 	[global::Android.App.Activity(Label = "FlightsListActivity", WindowSoftInputMode = (SoftInput.StateAlwaysHidden | SoftInput.AdjustResize), ScreenOrientation = ScreenOrientation.Portrait)]
-	public class FlightsListActivity : CalroVex
+	public class FlightsListActivity : BaseActivity
 	{
 		const int ANIM_DURATION = 400;
 

@@ -11,7 +11,7 @@ using BrateFen.Utils;
 namespace BrateFen.Droid
 {
 	[Activity(Label = "LiveChatActivity", ScreenOrientation = ScreenOrientation.Portrait)]
-	public class LiveChatActivity : CalroVex
+	public class LiveChatActivity : BaseActivity
 	{
 		private WebView webView;
 		private User user;

@@ -24,7 +24,7 @@ using System.Collections.Generic;
 namespace BrateFen.Droid
 {
     [Activity(Label = "PrmBookingActivity", ScreenOrientation = ScreenOrientation.Portrait, WindowSoftInputMode = SoftInput.AdjustNothing | SoftInput.StateHidden)]
-    public class PrmBookingActivity : CalroVex, IOnTouchListener
+    public class PrmBookingActivity : BaseActivity, IOnTouchListener
     {
         public static string PRM_BOOKING_BUNDLE = "prm_booking";
 

@@ -14,7 +14,7 @@ using BrateFen.Utils;
 namespace BrateFen.Droid
 {
 	[Activity(Label = "FullScreenCardActivity", ScreenOrientation = ScreenOrientation.Portrait)]
-	public class FullScreenCardActivity : CalroVex
+	public class FullScreenCardActivity : BaseActivity
 	{
 		public static string CARD_URL = "CardUrl";
 		public static string BARCODE_URL = "BarCodeUrl";

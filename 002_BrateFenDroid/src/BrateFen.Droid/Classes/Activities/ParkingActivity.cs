@@ -15,7 +15,7 @@ using Newtonsoft.Json;
 namespace BrateFen.Droid
 {
     [Activity(Label = "ParkingsActivity", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
-    public class ParkingsActivity : CalroVex
+    public class ParkingsActivity : BaseActivity
     {
         public static string PARKINGS_DATA = "parkingsData";
 

@@ -19,7 +19,7 @@ using Newtonsoft.Json;
 namespace BrateFen.Droid
 {
     [Activity(Label = "ShopsActivity", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
-    public class ShopsActivity : CalroVex
+    public class ShopsActivity : BaseActivity
     {
         private const int ANIM_DURATION = 400;
         private const string T0 = "T0";

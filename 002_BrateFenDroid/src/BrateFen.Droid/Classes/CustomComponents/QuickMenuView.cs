@@ -49,7 +49,7 @@ namespace BrateFen.Droid.Classes.CustomComponents
 
         Activity ctx;
         MyAlert myAlert;
-        CalroVex father;
+        BaseActivity father;
 
         Bitmap imageBlurred;
         bool loading = false;
@@ -58,7 +58,7 @@ namespace BrateFen.Droid.Classes.CustomComponents
         {
             ctx = context;
             myAlert = new MyAlert();
-            father = (CalroVex)ctx;
+            father = (BaseActivity)ctx;
             if (user != null)
             {
                 currentUser = user;

@@ -35,7 +35,7 @@ namespace BrateFen.Droid
 {
 	[Activity(Label = "Milan Airports", LaunchMode=LaunchMode.SingleTask, ScreenOrientation = ScreenOrientation.Portrait,
 		WindowSoftInputMode=SoftInput.StateHidden | SoftInput.AdjustNothing)]
-	public class HomeActivity : CalroVex, ILFManagerPositionListener
+	public class HomeActivity : BaseActivity, ILFManagerPositionListener
 	{
 		const int ANIM_DURATION = 400;
 		const string KNOB_MENU_OFFSET = "220dp";

@@ -14,7 +14,7 @@ using AppResources;
 namespace BrateFen.Droid
 {
 	[Activity (Label = "MapActivity", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
-	public class MapActivity : CalroVex, IOnMapReadyCallback
+	public class MapActivity : BaseActivity, IOnMapReadyCallback
 	{
 		public const string PARAM_LONGITUDE = "LONGITUDE";
 		public const string PARAM_LATITUDE = "LATITUDE";

@@ -12,7 +12,7 @@ using AppResources;
 namespace BrateFen.Droid
 {
 	[Activity (Label = "TransportActivity", ScreenOrientation = Android.Content.PM.ScreenOrientation.Portrait)]
-	public class TransportActivity : CalroVex
+	public class TransportActivity : BaseActivity
 	{
 		public const string SERVICE_TYPE = "serviceType";
 		public const string SERVICE_GENERIC = "serviceGeneric";

@@ -226,7 +226,7 @@ namespace BrateFen.Droid
 
             
 
-            if (((CalroVex)Activity).SelectedAirport.Equals("MXP"))
+            if (((BaseActivity)Activity).SelectedAirport.Equals("MXP"))
             {
                 destCoord = new Android.Gms.Maps.Model.LatLng(45.6270640486229, 8.71267318725586);
             }

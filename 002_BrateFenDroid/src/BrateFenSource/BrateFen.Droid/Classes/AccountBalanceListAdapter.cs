@@ -17,10 +17,10 @@ namespace BrateFen.Droid
 	public class AccountBalanceListAdapter : BaseAdapter<VMPCreditMovement>
 	{
 
-		readonly CalroVex context;
+		readonly BaseActivity context;
 		List<VMPCreditMovement> list;
 		User currentUser;
-		public AccountBalanceListAdapter ( CalroVex _context, List<VMPCreditMovement> _list, User currentUserParam )
+		public AccountBalanceListAdapter ( BaseActivity _context, List<VMPCreditMovement> _list, User currentUserParam )
 		{
 			context = _context;
 			list = _list;

@@ -18,11 +18,11 @@ namespace BrateFen.Droid
     public class BenefitsListAdapter : BaseAdapter<VmpBenefit>
     {
 
-        CalroVex context;
+        BaseActivity context;
         List<VmpBenefit> list;
         User currentUser;
         Dictionary<TextView, EventHandler> requestHandlers = new Dictionary<TextView, EventHandler>();
-        public BenefitsListAdapter(CalroVex _context, List<VmpBenefit> _list, User currentUserParam)
+        public BenefitsListAdapter(BaseActivity _context, List<VmpBenefit> _list, User currentUserParam)
         {
             context = _context;
             list = _list;

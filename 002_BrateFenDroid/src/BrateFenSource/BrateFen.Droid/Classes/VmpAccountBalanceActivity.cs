@@ -12,7 +12,7 @@ using BrateFen.Droid.Classes.Utils;
 
 namespace BrateFen.Droid{
 	[Activity(Label = "VmpAccountBalanceActivity", ScreenOrientation = ScreenOrientation.Portrait, WindowSoftInputMode = Android.Views.SoftInput.StateHidden | Android.Views.SoftInput.AdjustNothing)]
-	public class VmpAccountBalanceActivity : CalroVex
+	public class VmpAccountBalanceActivity : BaseActivity
 	{
 		ListView listMovements;
 		System.Collections.Generic.List<VMPCreditMovement> list;

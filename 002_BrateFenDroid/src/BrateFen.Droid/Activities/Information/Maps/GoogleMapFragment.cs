@@ -417,7 +417,7 @@ namespace BrateFen.Droid
 
 			try
 			{
-				switch (((CalroVex) Activity).SelectedAirport)
+				switch (((BaseActivity) Activity).SelectedAirport)
 				{
 					case "LIN":
 						position.Latitude = 45.4611512;

@@ -13,7 +13,7 @@ using Android.Util;
 namespace BrateFen.Droid
 {
 	[Activity(Label = "RouteByCar", ScreenOrientation = ScreenOrientation.Portrait)]
-	public class RouteByCar : CalroVex
+	public class RouteByCar : BaseActivity
 	{
 		public const string STARTING_POSITION = "startingPosition";
 		public const string DESTINATION_POSITION = "destinationPosition";

@@ -32,7 +32,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Knob
             airportLbl.Typeface = FontCache.Instance.HelveticaBold;
             airportLbl.SetTextColor(Color.White);
             string str = AppResources.Strings.HOMEPAGE_MALPENSA_TIME.ToUpper();
-            if (((CalroVex)this.Activity).SelectedAirport.Equals("LIN"))
+            if (((BaseActivity)this.Activity).SelectedAirport.Equals("LIN"))
             {
                 str = AppResources.Strings.HOMEPAGE_LINATE_TIME.ToUpper();
             }

@@ -38,7 +38,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
         {
             
 
-            BrateFen.Models.User user = ((CalroVex)Activity).LoggedUser;
+            BrateFen.Models.User user = ((BaseActivity)Activity).LoggedUser;
 
             View v = inflater.Inflate(Resource.Layout.profile_picture_bar, container, false);
 

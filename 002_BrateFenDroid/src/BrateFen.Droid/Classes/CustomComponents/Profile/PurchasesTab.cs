@@ -163,7 +163,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
 
         async Task GetData(bool useCache)
         {
-            if (((CalroVex)Activity).LoggedUser != null)
+            if (((BaseActivity)Activity).LoggedUser != null)
             {
                 if (cp == null)
                 {
@@ -171,7 +171,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
                 }
 
                 ((ProfileActivity)Activity).showLoading();
-                var res = await cp.RetrievePurchases(((CalroVex)Activity).LoggedUser, useCache);
+                var res = await cp.RetrievePurchases(((BaseActivity)Activity).LoggedUser, useCache);
                 ((ProfileActivity)Activity).hideLoading();
 
                 if (res.Error)

@@ -69,7 +69,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Shops
             id.Text = item.Id.ToString();
             try
             {
-                string url = EvteDex.imageUrlFoodAndShop(item.Logo,false);
+                string url = ImageUrls.imageUrlFoodAndShop(item.Logo,false);
                 ImageService.Instance.LoadUrl(url, TimeSpan.FromHours(12)).Into(image);
             }
             catch (Exception)

@@ -74,7 +74,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
             TextView malpensaPhone = view.FindViewById<TextView>(Resource.Id.malpensaPhone);
             malpensaPhone.Typeface = FontCache.Instance.HelveticaMdCn;
 
-            if (((CalroVex)Activity).SelectedAirport.Equals("MXP"))
+            if (((BaseActivity)Activity).SelectedAirport.Equals("MXP"))
             {
                 malpensaTitle.Text = AppResources.Strings.TRANSPORTS_MALPENSA_TITLE.ToUpper();
                 malpensaAddress.Text = AppResources.Strings.TRANSPORTS_MALPENSA_ADDRESS;
@@ -88,7 +88,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
             }
             
             moreBtn.Visibility = ViewStates.Gone;
-            var airportIsLIN = ((CalroVex)Activity).SelectedAirport.Equals("LIN");
+            var airportIsLIN = ((BaseActivity)Activity).SelectedAirport.Equals("LIN");
 
             switch (currentActivity.SectionService)
             {

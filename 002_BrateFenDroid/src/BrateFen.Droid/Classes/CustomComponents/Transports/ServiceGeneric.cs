@@ -64,7 +64,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
 					string lang = WSHeaderInfo.SharedInstance.Language;
 					string url = "";
 
-					url = BrateFen.Constants.ServerAddress(string.Format("http://www1.transit-info.example/e015/metro.html?lang={0}&airport={1}", lang, ((CalroVex)Activity).SelectedAirport));
+					url = BrateFen.Constants.ServerAddress(string.Format("http://www1.transit-info.example/e015/metro.html?lang={0}&airport={1}", lang, ((BaseActivity)Activity).SelectedAirport));
 
 					var bundle = new Bundle();
 					bundle.PutString("UrlToLoad", url);

@@ -40,7 +40,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
             {
                 string lang = BrateFen.Models.WSHeaderInfo.SharedInstance.Language;
                 string url = "";
-                url = BrateFen.Constants.ServerAddress(string.Format("http://www1.transitinfo.example/e015/metro.html?lang={0}&airport={1}", lang, ((CalroVex)Activity).SelectedAirport));
+                url = BrateFen.Constants.ServerAddress(string.Format("http://www1.transitinfo.example/e015/metro.html?lang={0}&airport={1}", lang, ((BaseActivity)Activity).SelectedAirport));
 
                 Bundle extras = new Bundle();
                 extras.PutString(Extras.UrlToLoad, url);

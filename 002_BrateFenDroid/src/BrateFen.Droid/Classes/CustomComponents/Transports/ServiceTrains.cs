@@ -33,7 +33,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
             PubTranspLabel.Click += onPublicTransportsClick;
             MXPETTable.Click += onMXPEClick;
 
-            if (((CalroVex)Activity).SelectedAirport.Equals("LIN"))
+            if (((BaseActivity)Activity).SelectedAirport.Equals("LIN"))
                 view.FindViewById(Resource.Id.separator).Visibility = ViewStates.Gone;
 
             TextView btnDirectionsText = view.FindViewById<TextView>(Resource.Id.btnDirectionsTxt);
@@ -50,7 +50,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
             string lang = WSHeaderInfo.SharedInstance.Language;
             string url = "";
 
-            url = BrateFen.Constants.ServerAddress(string.Format("http://www1.transit-info.example/e015/train.html?lang={0}&airport={1}", lang, ((CalroVex)Activity).SelectedAirport));
+            url = BrateFen.Constants.ServerAddress(string.Format("http://www1.transit-info.example/e015/train.html?lang={0}&airport={1}", lang, ((BaseActivity)Activity).SelectedAirport));
 
             var bundle = new Bundle();
             bundle.PutString("UrlToLoad", url);

@@ -22,7 +22,7 @@ namespace BrateFen.Droid
     using BrateFen.Services.UserServices;
 
     [Activity(Label = "ProfileActivity", WindowSoftInputMode = SoftInput.AdjustPan, ScreenOrientation = ScreenOrientation.Portrait)]
-    public class ProfileActivity : CalroVex
+    public class ProfileActivity : BaseActivity
 	{
         public static readonly int PickImageId = 1000;
         public static readonly string SECTION = "section";

@@ -16,7 +16,7 @@ namespace BrateFen.Droid
     using BrateFen.Services.PropertiesServices;
 
     [Activity(MainLauncher = true, Theme = "@style/Theme.Splash", NoHistory = true, ScreenOrientation = ScreenOrientation.Portrait)]
-	public class SplashScreenActivity : CalroVex
+	public class SplashScreenActivity : BaseActivity
 	{
 		protected override void OnResume()
 		{

@@ -22,7 +22,7 @@ namespace BrateFen.Droid
     using System.Globalization;
 
     [Android.App.Activity(ScreenOrientation = ScreenOrientation.Portrait)]
-    public class EditorialPageActivity : CalroVex, ILFManagerPositionListener
+    public class EditorialPageActivity : BaseActivity, ILFManagerPositionListener
     {
         public static string PAGE_CONTENT = "pageContent";
         public static string PAGE_CONTENT_SHOPS = "pageContentShops";
@@ -103,7 +103,7 @@ namespace BrateFen.Droid
 
                 details = new GenericPage();
 
-                string image_url = shopDetails.Images.Count > 0 ? EvteDex.imageUrlFoodAndShop(shopDetails.Images[0].Image, true) : null;
+                string image_url = shopDetails.Images.Count > 0 ? ImageUrls.imageUrlFoodAndShop(shopDetails.Images[0].Image, true) : null;
 
                 details.Image = image_url;
                 details.Text = shopDetails.Longdescr;

@@ -80,7 +80,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
 
             if (AndroidCommon.InternetConnected(Activity))
             {
-                ((CalroVex)Activity).showLoading();
+                ((BaseActivity)Activity).showLoading();
 
                 var position = await AndroidCommon.GetLocation(Activity);
 
@@ -88,13 +88,13 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
                 {
                     Intent myIntent = new Intent(this.Activity, typeof(RouteByCar));
                     myIntent.PutExtra("startingPosition", JsonConvert.SerializeObject(position));
-                    ((CalroVex)Activity).hideLoading();
+                    ((BaseActivity)Activity).hideLoading();
                     StartActivity(myIntent);
                     return;
                 }
                 else
                 {
-                    ((CalroVex)Activity).hideLoading();
+                    ((BaseActivity)Activity).hideLoading();
                     Toast.MakeText(Activity, AppResources.Strings.TOAST_NO_GPS, ToastLength.Long).Show();
                     return;
                 }
@@ -115,7 +115,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Transports
                 string lang = WSHeaderInfo.SharedInstance.Language;
                 string url = "";
 
-                url = BrateFen.Constants.ServerAddress(string.Format("http://www1.transit-info.example/e015/webcam.html?lang={0}&airport={1}", lang, ((CalroVex)Activity).SelectedAirport));
+                url = BrateFen.Constants.ServerAddress(string.Format("http://www1.transit-info.example/e015/webcam.html?lang={0}&airport={1}", lang, ((BaseActivity)Activity).SelectedAirport));
 
                 var bundle = new Bundle();
                 bundle.PutString("UrlToLoad", url);

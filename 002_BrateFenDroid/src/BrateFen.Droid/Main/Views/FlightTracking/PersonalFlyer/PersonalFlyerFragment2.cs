@@ -19,7 +19,7 @@ namespace BrateFen.Droid
 
         private FlightDetailActivity father;
 
-        private CalroVex baseActivity;
+        private BaseActivity baseActivity;
 
         public event EventHandler<EventArgs> PersonalFlyerBack2;
         public event EventHandler<EventArgs> PersonalFlyerSave2;
@@ -55,7 +55,7 @@ namespace BrateFen.Droid
             View view = inflater.Inflate(Resource.Layout.personalFlyer2, container, false);
             this.Cancelable = false;
             this.Dialog.Window.RequestFeature(Android.Views.WindowFeatures.NoTitle);
-            baseActivity = (CalroVex)Activity;
+            baseActivity = (BaseActivity)Activity;
 
             string[] labels;
 

@@ -53,7 +53,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
 		RelativeLayout flightsTabContainer;
 		RelativeLayout searchBarContainer;
 
-		CalroVex baseActivity;
+		BaseActivity baseActivity;
 
         SwipeRefreshLayout refresher;
 
@@ -61,7 +61,7 @@ namespace BrateFen.Droid.Classes.CustomComponents.Profile
 		{
 			base.OnCreate(savedInstanceState);
 
-			baseActivity = (CalroVex)Activity;
+			baseActivity = (BaseActivity)Activity;
 			user = baseActivity.LoggedUser;
 		}
 

@@ -14,8 +14,8 @@ using BrateFen.Utils;
 
 namespace BrateFen.Droid
 {
-    [Activity(Label = "CalroVex")]
-    public abstract class CalroVex : Activity
+    [Activity(Label = "BaseActivity")]
+    public abstract class BaseActivity : Activity
     {
         protected View progressRing;
         protected RelativeLayout rootRelative;
@@ -236,7 +236,7 @@ namespace BrateFen.Droid
             CalendarDialog.Alert1B(this, btn1, title, msg, callback);
         }
 
-        protected CalroVex()
+        protected BaseActivity()
         {
 
         }

@@ -13,7 +13,7 @@ using Newtonsoft.Json.Linq;
 
 namespace BrateFen.Utils
 {
-    public class EvteDex
+    public class ImageUrls
     {
         public static string imageUrlFoodAndShop(string url, bool detail = false)
         {
