@@ -97,6 +97,8 @@ namespace BrateFen.Tests
                 phone.Run("type reg_zipcode 20100");
                 phone.Run("type reg_country IT");
                 Assert.Contains("I have read and accept the rules of the ViaMilano Program.", phone.Run("tap next"));
+                Assert.Contains("Please accept the privacy policy to continue.", phone.Run("tap next"));
+                Assert.DoesNotContain("-- dialog --", phone.Run("tap OK"));
                 phone.Run("tap " + Privacy);
                 Assert.Contains("To join the ViaMilano Program you must accept the programme rules.", phone.Run("tap next"));
                 phone.Run("tap OK");

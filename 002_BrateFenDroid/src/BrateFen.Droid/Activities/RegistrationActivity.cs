@@ -179,9 +179,8 @@ namespace BrateFen.Droid
             if (step.CheckForm())
             {
                 user = step.FillUserData(user);
+                CallRegisterUser(user);
             }
-
-            CallRegisterUser(user);
         }
         //******************* END CLICK *************************
 
