@@ -123,7 +123,30 @@ namespace BrateFen.Droid
 
             if (shopDetails == null)
             {
-                OnBackPressed();
+                if (details == null)
+                {
+                    OnBackPressed();
+                    return;
+                }
+
+                FindViewById<TextView>(Resource.Id.bigtitle).Text = details.Title;
+                FindViewById<TextView>(Resource.Id.DetailText).TextFormatted = Android.Text.Html.FromHtml(details.Text ?? "");
+
+                if (!String.IsNullOrEmpty(details.Image))
+                    LoadImage(FindViewById<ImageViewAsync>(Resource.Id.PageImage), details.Image);
+                else
+                    FindViewById<RelativeLayout>(Resource.Id.PageImageLayout).Visibility = ViewStates.Gone;
+
+                TitleWhereSection.Visibility = ViewStates.Gone;
+                DetailFloorName.Visibility = ViewStates.Gone;
+                TitleOpeningHoursSection.Visibility = ViewStates.Gone;
+                DetailOpeningLayout.Visibility = ViewStates.Gone;
+                mapButton.Visibility = ViewStates.Gone;
+
+                this.topBar = new TopBar(this, null, null, true, false, true);
+                this.topBar.Back += this.onTopBarBack;
+
+                layout_html.AddView(this.topBar, 0);
             }
             else
             {
