@@ -102,11 +102,11 @@ namespace BrateFen
 
                 if (string.IsNullOrEmpty(url))
                 {
-                    request = WebRequest.Create(url) as HttpWebRequest;
+                    request = WebRequest.Create(WiFi_LoginUrl) as HttpWebRequest;
                 }
                 else
                 {
-                    request = WebRequest.Create(WiFi_LoginUrl) as HttpWebRequest;
+                    request = WebRequest.Create(url) as HttpWebRequest;
                 }
 
                 request.AllowAutoRedirect = false; // IMPORTANT
